@@ -1,0 +1,18 @@
+namespace OblaVo.Bacchus.BusinessObjects.Common
+{
+	/// <summary>
+	/// Indicates the status of an audit.
+	/// </summary>
+	public enum AuditStatus
+	{
+		/// <summary>
+		/// The values start at one, so zero is not a valid status.
+		/// </summary>
+		Scheduled = 1,
+		ScheduledConfirmed = 2,
+		Performed = 3,
+		ReportComplete = 4,
+		FindingsComplete = 5,
+		Closed = 6,
+	}
+}

@@ -1,0 +1,13 @@
+namespace OblaVo.Bacchus.BusinessObjects.CommonTypes.Attachment
+{
+    /// <summary>
+    /// Value 0 means the attachment has no object type.
+    /// </summary>
+    public enum ObjectType
+    {
+        None = 0,
+        Revision = 1,
+        DocumentChangeRequest = 2,
+        DocumentChange = 3,
+    }
+}

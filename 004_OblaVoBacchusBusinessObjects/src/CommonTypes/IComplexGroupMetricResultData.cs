@@ -1,0 +1,4 @@
+namespace OblaVo.Bacchus.BusinessObjects.CommonTypes
+{
+
+}

@@ -1,0 +1,72 @@
+using System;
+using System.Reflection;
+using System.Configuration;
+
+namespace OblaVo.Bacchus.Traceability
+{
+	public abstract class AuditLog : MarshalByRefObject
+	{
+		private static string mRegisterdLogger;
+        private static string mRegisterdAssembly;
+		
+		/// <summary>
+		/// The built-in logger type and assembly are used unless both app settings are present and
+		/// non-empty. Setting only one of them is ignored.
+		/// </summary>
+		static AuditLog()
+		{
+			mRegisterdLogger = "OblaVo.Bacchus.Traceability.DBAuditLog";
+            mRegisterdAssembly = "Traceability.dll";
+
+            string assemblyName = System.Configuration.ConfigurationManager.AppSettings["AuditLoggerAssembly"];
+            string loggerName = System.Configuration.ConfigurationManager.AppSettings["AuditLoggerType"];
+            if (assemblyName != null && assemblyName.Length > 0 &&
+                loggerName != null && loggerName.Length > 0)
+            {
+                mRegisterdAssembly = assemblyName;
+                mRegisterdLogger = loggerName;
+            }
+		}
+		public static string RegisteredLogger
+		{
+			get
+			{
+				return mRegisterdLogger;
+			}
+		}
+
+		public abstract AuditLogEntry BeginEntry();
+		public abstract AuditLogEntry CommitEntry(AuditLogEntry entry);
+		public abstract void RollbackEntry(AuditLogEntry entry);
+
+        
+
+		/// <summary>
+		/// Creates the current auditlog object
+		/// </summary>
+		public static AuditLog CreateLogger(object[] args)
+		{
+            // CodeBase is a file URI; after GetDirectoryName, the "file:\" prefix is removed to
+            // get a local folder for the logger assembly.
+            string codeBase = System.IO.Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase);
+            codeBase = codeBase.Replace(@"file:\", "");
+            string qualifiedAssemblyName = System.IO.Path.Combine(codeBase, mRegisterdAssembly);
+			Assembly asm = Assembly.LoadFrom(qualifiedAssemblyName);
+
+			// Looks the type up ignoring case and passes args to its constructor. Returns null if
+			// the type is not found; the cast throws if the type is not an AuditLog.
+			object o = 
+				asm.CreateInstance
+				(RegisteredLogger, 
+				true,
+				System.Reflection.BindingFlags.Default,  null,
+				args,  null,  null);
+
+			if (o != null)
+			{
+				return (AuditLog)o;
+			}
+			return null;
+		}
+	}
+}

@@ -1,0 +1,7 @@
+namespace LorbeLiaRestService
+{
+    public partial class Waiting
+    {
+        protected global::System.Web.UI.WebControls.Label WaitingLabel;
+    }
+}

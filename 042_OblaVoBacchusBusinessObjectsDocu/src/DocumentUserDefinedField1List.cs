@@ -1,0 +1,178 @@
+using System;
+
+using CSLA;
+
+using OblaVo.Bacchus.BusinessObjects.Common;
+using OblaVo.Bacchus.DataAccess.ModularCreation;
+using OblaVo.Bacchus.BusinessObjects.CommonTypes;
+
+using OblaVo.Bacchus.Security.Common.Exceptions;
+using OblaVo.Bacchus.Security.Common;
+
+using OblaVo.Filters.Conditions;
+
+namespace OblaVo.Bacchus.BusinessObjects.Documents
+{
+	/// <summary>
+	/// This is a generated <see cref="DocumentUserDefinedField1List"/> business object.
+	/// </summary>
+	/// <remarks>
+	/// This class is an <see cref="ManagedListBase"/> collection, which is a 1:m relation to <see cref="DocumentUserDefinedField1"/>.<br/>
+	/// The items of the collection are <see cref="DocumentUserDefinedField1"/> objects.
+	/// <list type="table">
+	/// <listheader>
+	/// <term>Operation</term>
+	/// <description>Description</description>
+	/// </listheader>
+	/// <item>
+	/// <term>Add:</term>
+	/// <description>A method to add a <see cref="DocumentUserDefinedField1"/> object to the current <see cref="DocumentUserDefinedField1List"/>.</description>
+	/// </item>
+	/// <item>
+	/// <term>Remove:</term>
+	/// <description>A method to remove a <see cref="DocumentUserDefinedField1"/> object from a the current <see cref="DocumentUserDefinedField1List"/>.</description>
+	/// </item>
+	/// </list><br/>
+	/// </remarks>
+	[Serializable]
+	public class DocumentUserDefinedField1List : ManagedListBase
+	{
+		#region Factory Methods
+		/// <summary>
+		/// Private so every instance comes from a factory that also registers it on the
+		/// notification channel.
+		/// </summary>
+		private DocumentUserDefinedField1List() 
+		{/* require use of Factory Method */}
+
+		/// <summary>
+		///	Factory Method: Creates a new, empty <see cref="DocumentUserDefinedField1List"/> object.
+		/// </summary>
+		public static DocumentUserDefinedField1List NewDocumentUserDefinedField1List()
+		{
+			DocumentUserDefinedField1List list = new DocumentUserDefinedField1List();
+
+			// The channel name must match the one the item and lookup list use, so that changes
+			// are seen across all of them.
+			list.RegisterToChannel("DocumentUserDefinedField1");
+			
+			return list;
+		}
+
+		/// <summary>
+		///	Gets/fetches a list of <see cref="DocumentUserDefinedField1"/> objects based on the given context.
+		/// </summary>
+		public static DocumentUserDefinedField1List GetDocumentUserDefinedField1List()
+		{
+			// A null condition fetches with no filter.
+			return GetDocumentUserDefinedField1List(null);
+		}
+
+		/// <summary>
+		///	Gets/fetches a list of <see cref="DocumentUserDefinedField1"/> objects based on the given context.
+		/// </summary>
+		/// <remarks>
+		///	This static method is a synchronous call; it will <b>block</b> until the object is available.
+		/// </remarks>
+		public static DocumentUserDefinedField1List GetDocumentUserDefinedField1List(OblaVo.Filters.Conditions.Condition searchCondition)
+		{
+			// Registration happens after the fetch. If the portal returns another type, the "as"
+			// cast gives null and the next line throws.
+			DocumentUserDefinedField1List list = OblaVo.CSLAUtils.Session.Session2.Instance().GetList(
+				new BacchusRootCollectionBase2.DefaultCriteria(
+					searchCondition, 
+					typeof(DocumentUserDefinedField1List))) as DocumentUserDefinedField1List;
+			
+			list.RegisterToChannel("DocumentUserDefinedField1");
+			
+			return list;
+		}
+		#endregion
+
+		#region Collection Members
+
+		/// <summary>
+		/// This returns null rather than throwing when the element is not this item type.
+		/// </summary>
+		public DocumentUserDefinedField1 this[int index]
+		{
+			get { return List[index] as DocumentUserDefinedField1; }
+		}
+
+		public void Add(DocumentUserDefinedField1 documentUserDefinedField1)
+		{
+			base.Add(documentUserDefinedField1);
+		}
+
+		public void Remove(DocumentUserDefinedField1 documentUserDefinedField1)
+		{
+			base.Remove(documentUserDefinedField1);
+		}
+
+		public bool Contains(DocumentUserDefinedField1 item)
+		{
+			return base.Contains(item);
+		}
+
+		#endregion
+
+		#region IBacchusBusinessCollection Members
+
+		/// <summary>
+		/// The returned item is not added to the list here.
+		/// </summary>
+		public override ManagedListItemBase AddNew()
+		{
+			return DocumentUserDefinedField1.NewDocumentUserDefinedField1();
+		}
+
+		protected override OblaVo.QueryBuilder.FieldCollection GetSelectFields()
+		{
+			return DocumentUserDefinedField1.GetSelectProperties();
+		}
+
+		/// <summary>
+		/// Called once per reader row by the base collection while it fills the list.
+		/// </summary>
+		protected override BacchusBusinessBase2 PopulateObject(CSLA.Data.SafeDataReader reader)
+		{
+			return DocumentUserDefinedField1.GetDocumentUserDefinedField1(reader);
+		}
+
+		/// <summary>
+		/// Goes through the factory so that empty lists are registered on the channel too.
+		/// </summary>
+		protected override BacchusRootCollectionBase2 GetNewList()
+		{
+			return NewDocumentUserDefinedField1List();
+		}
+
+		/// <summary>
+		/// This must match the literal used in RegisterToChannel and in the lookup list's
+		/// FetchContext.
+		/// </summary>
+		protected override string GetFetchContext() 
+		{
+			return "DocumentUserDefinedField1";
+		}
+
+		protected override System.Collections.IList DoFetchChildren(IReferenceItem parentItem)
+		{
+			return DocumentUserDefinedField1List.GetDocumentUserDefinedField1List(
+				new SimpleCondition(GetParentIDPath(), "=", parentItem.ID));
+		}
+
+		protected override ManagedListBase DoFetchChildren(int parentID)
+		{
+			// A parent ID of -1 means no parent filter, so every item is returned; any other value
+			// restricts the list to that parent's items.
+			if (parentID == -1)
+				return DocumentUserDefinedField1List.GetDocumentUserDefinedField1List(
+					new SimpleCondition(GetParentIDPath(), Operator.NoCondition));
+			else return DocumentUserDefinedField1List.GetDocumentUserDefinedField1List(
+					new SimpleCondition(GetParentIDPath(), "=", parentID));
+		}
+
+		#endregion
+	}//~END: class DocumentUserDefinedField1List
+}//~END: Namespace Bacchus.BusinessObjects.Documents

@@ -1,0 +1,107 @@
+#region Using Directives
+
+using System;
+using System.Globalization;
+
+using OblaVo.Utilities;
+
+using Velnozo.SQL.Query;
+
+#endregion
+
+namespace Velnozo.SQL.Elements.Terms
+{
+    /// <summary>
+    /// Literal value written directly into query text rather than sent as a parameter.
+    /// </summary>
+    public class Constant : Term
+    {
+        #region Constructors
+
+        public Constant(object value)
+        {
+            Value = value;
+        }
+
+        #endregion
+
+        private string AsString
+        {
+            get
+            {
+                if (Value == null)
+                {
+                    return string.Empty;
+                }
+                else if (Value is DateTime)
+                {
+                    DateTime t = (DateTime)Value;
+                    // A date with no time part is written as yyyyMMdd, e.g. 20240315. Otherwise
+                    // the time is added to the nearest second and fractions are dropped.
+                    return t.ToString(t.TimeOfDay == TimeSpan.Zero ? "yyyyMMdd" : "yyyyMMdd HH:mm:ss", CultureInfo.InvariantCulture);
+                }
+                else
+                {
+                    return Convert.ToString(Value, CultureInfo.InvariantCulture);
+                }
+            }
+        }
+
+        public override DataKind DataKind => Utils.ToDataKind(Value);
+
+        /// <summary>
+        /// Null when Value is null.
+        /// </summary>
+        public override Type DataType => Value?.GetType() ?? null;
+
+        private bool IsString => Value is char || Value is string;
+
+        public override QueryBuilder QueryBuilder
+        {
+            get
+            {
+                // Constants do not belong to any query builder.
+                return null;
+            }
+        }
+
+        public object Value
+        {
+            get;
+            set;
+        }
+
+        #region Protected
+
+        protected override SqlBuilder Write(SqlBuilder s)
+        {
+            if (Value is bool)
+            {
+                // Booleans become 1 or 0, because SQL has no true/false literal.
+                return s.Add("{0}", ((bool)Value) ? 1 : 0);
+            }
+            if (Value is Enum)
+            {
+                // The unboxing cast only succeeds for enums whose underlying type is int; any
+                // other underlying type throws InvalidCastException.
+                return s.Add("{0}", (int)Value);
+            }
+            else if (IsString)
+            {
+                // Single quotes are doubled so the value stays one string literal.
+                return s.Add("'{0}'", AsString.Replace("'", "''"));
+            }
+            else if (Value is DateTime)
+            {
+                return s.Add("'{0}'", AsString);
+            }
+            else
+            {
+                // A null value writes empty text here, not NULL.
+                return s.Add(AsString);
+            }
+        }
+
+        #endregion
+    }
+}

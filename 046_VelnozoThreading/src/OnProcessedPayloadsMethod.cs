@@ -1,0 +1,4 @@
+namespace Velnozo.Threading
+{
+	public delegate void OnProcessedPayloadsMethod();
+}

@@ -1,0 +1,4 @@
+namespace Velnozo.Threading
+{
+	public delegate void ProcessedPayloadsEventHandler(object sender, PerformanceCounterEventArgs args);
+}

@@ -1,0 +1,9 @@
+namespace Velnozo.Threading.Processor
+{
+	public enum ProcessorState
+	{
+		UnStarted,
+		Started,
+		Stopped
+	}
+}

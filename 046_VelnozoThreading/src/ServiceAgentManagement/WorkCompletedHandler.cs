@@ -1,0 +1,4 @@
+namespace Velnozo.Threading.ServiceAgentManagement
+{
+	public delegate void WorkCompletedHandler(object sender, WorkResultArgs args);
+}

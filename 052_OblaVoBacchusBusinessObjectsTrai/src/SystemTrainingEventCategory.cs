@@ -1,0 +1,11 @@
+namespace OblaVo.Bacchus.BusinessObjects.TrainingCommon
+{
+    /// <summary>To indicate system training categories.</summary>
+    public enum SystemTrainingEventCategory
+    {
+        /// <summary>To indicate an undefined category instance.</summary>
+        Undefined,
+        /// <summary>To indicate the unclassified category.</summary>
+        Unclassified = 1,
+    }
+}

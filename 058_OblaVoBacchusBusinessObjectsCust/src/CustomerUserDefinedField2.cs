@@ -1,0 +1,165 @@
+ namespace OblaVo.Bacchus.BusinessObjects.Customers
+{
+	using System;
+	using OblaVo.Common;
+	using CSLA;
+	using CSLA.Data;
+	using OblaVo.Bacchus.BusinessObjects.CommonTypes;
+	using OblaVo.Bacchus.BusinessObjects.Common;
+	using OblaVo.Bacchus.Security.Common;
+	using OblaVo.QueryBuilder;
+	using OblaVo.CSLAUtils.ValueSetter; 
+	using OblaVo.CSLAUtils.Queries;
+	using OblaVo.CSLAUtils.Session;
+	
+	#region  Constants Definition
+	#endregion // End of  Constants Definition
+	
+	
+	/// <summary>
+	/// Editable CustomerUserDefinedField2 value; it only supplies its security type, module and
+	/// select fields, and the base class does the rest.
+	/// </summary>
+	[Serializable()]
+	public class CustomerUserDefinedField2 : ManagedListItemBase
+	{
+		#region Constructors
+        /// <summary>
+        /// Parameterless constructor
+        /// </summary>
+        private CustomerUserDefinedField2() : base(true)
+		{
+			// use factory methods and do not use direct creation.
+		}
+
+        /// <summary>
+        /// Overloaded constructor to create a new object
+        /// </summary>
+        private CustomerUserDefinedField2(int ID) : base(ID, true)
+		{
+			// use factory methods and do not use direct creation.
+		}
+
+
+		#endregion // End of Constructors
+	
+		#region Properties
+		#endregion // End of Properties
+	
+		#region Secured properties
+		#endregion // End of Secured properties
+
+		#region QueryProperties
+        #endregion // End of QueryProperties
+
+
+        #region Exists properties
+        #endregion //End of Exists properties
+    
+		#region Other Properties
+    
+		#endregion // End of Other Properties
+    
+		#region Methods and Functions
+        #region Secured methods
+        #endregion //End of Secured methods
+
+		#region QueryMethods
+    
+        #endregion
+    
+		#region Other Methods and Functions
+        #endregion  // End of Other Methods and Functions
+    
+        #endregion  // End of Methods and Functions
+    
+		#region Factory  Methods
+		
+		
+        /// <summary>
+		/// Created a new Customers.CustomerUserDefinedField2
+        /// </summary>
+        /// <returns>A Customers.CustomerUserDefinedField2 object.</returns>
+        public static CustomerUserDefinedField2 NewCustomerUserDefinedField2()
+        {
+            // A new object gets its ID from the session before it is ever saved.
+            return new CustomerUserDefinedField2(Session2.NewID);
+        }
+
+        /// <summary>
+		/// Returns a Customers.CustomerUserDefinedField2
+        /// </summary>
+        /// <param name="id">The ID of the CustomerUserDefinedField2 to get.</param>
+		/// <returns>A Customers.CustomerUserDefinedField2 object.</returns>
+        public static CustomerUserDefinedField2 GetCustomerUserDefinedField2(int id)
+        {
+            // Loaded by ID through the shared session; null if the session hands back some other
+            // type.
+            return Session2.Instance().GetObject(new DefaultCriteria(id, typeof(CustomerUserDefinedField2))) as CustomerUserDefinedField2;
+        }
+
+        /// <summary>
+		/// Returns a Customers.CustomerUserDefinedField2
+        /// </summary>
+        /// <param name="reader">A SafeDataReader positioned at the correct place.</param>
+		/// <returns>A Customers.CustomerUserDefinedField2.</returns>
+        internal static CustomerUserDefinedField2 GetCustomerUserDefinedField2(SafeDataReader reader)
+        {
+            // Builds an object from the current reader row; the reader must already be on that
+            // row, and this method does not advance it.
+            CustomerUserDefinedField2 result = new CustomerUserDefinedField2();
+            result.Fetch(reader, false);
+            return result;
+        }
+
+		#endregion
+		// End of Factory  Methods
+		
+		#region Utilitary methods
+		#endregion
+		
+        #region Abstract implementation
+		#region Properties
+        protected override SecurableObjectType ObjectType
+        {
+			// Security checks for this object use this value.
+			get { return SecurableObjectType.CustomerUserDefinedField2; }
+        }
+
+        protected override ModuleKey Module
+        {
+			get { return ModuleKey.CustomersModule; }
+        }
+
+		#endregion
+		
+        #region QueryProperties
+        #endregion
+        #region QueryMethods
+        #endregion
+        #region Validation
+        #endregion
+        #region Utilities
+        #endregion
+
+        #endregion //Abstract implementation
+	
+		#region Exists methods
+        #endregion
+    
+		#region Contraint methods
+        #endregion
+
+		#region Reflection
+	
+        public static FieldCollection GetSelectProperties()
+        {
+			// Select fields come from the base class, keyed on this type's name.
+			return ManagedListItemBase.GetSelectProperties(typeof(CustomerUserDefinedField2).Name, true);
+        }
+
+		
+        #endregion
+		
+  	}
+}

@@ -1,0 +1,47 @@
+using Migrator.Framework;
+using Migrator.Framework.SchemaBuilder;
+
+namespace Velnozo.LorbeLia.DBMigrations
+{
+    /// <summary>
+    /// Migration to add the document active ownership metric
+    /// </summary>
+    [Migration(20100215134910)]
+    public class M20100215134910_AddDocumentActiveOwnerOwnershipMetric : Migration
+    {
+        /// <summary>
+        /// The table name is shared by Up, Down and the identity insert statements so all three
+        /// target the same table.
+        /// </summary>
+        string mTableName = "WorkloadMetric";
+        /// <summary>
+        /// The ID is fixed at 452 so Down deletes exactly the row that Up inserted.
+        /// </summary>
+        int mId = 452;
+        /// <summary>
+        /// Removes ownership metric
+        /// </summary>
+        public override void Down()
+        {
+            // Deleting by the fixed ID reverses Up; if no such row exists, nothing is deleted.
+            Database.Delete(mTableName, "ID", mId.ToString());
+        }
+
+        /// <summary>
+        /// Adds ownership metric
+        /// </summary>
+        public override void Up()
+        {
+            // Identity insert must be on first; the insert below gives no DepartmentFilter or
+            // DateFilter values.
+            Database.ExecuteNonQuery(string.Format(Resources.Constraints.SSetIdentityInsertOn, mTableName));
+
+            //RecordColumnName has to be set based on which form is being made into a metric
+            Database.Insert(mTableName,
+                new string[] { "ID", "Condition", "SelectElement", "CountElement", "Title", "PersonFilter", "WorkloadMetricType", "ModuleKey", "CreatedByPersonID", "ToolTip", "ContextModuleKey", "Availability", "RegisterViewType", "RecordColumnName" },
+                new string[] { mId.ToString(), Resources.Workload.SDocumentActiveOwnerCondition, Resources.Workload.SDocumentActiveOwnerSelectElement, Resources.Workload.SDocumentActiveOwnerCountElement, Resources.Workload.SDocumentActiveOwnerTitle, Resources.Workload.SDocumentActiveOwnerPersonFilter, "2", "3", "1", Resources.Workload.SDocumentActiveOwnerTooltip, "3", "4", "2", "ID" });
+            // Identity insert is switched off after the insert so later rows get generated IDs.
+            Database.ExecuteNonQuery(string.Format(Resources.Constraints.SSetIdentityInsertOff, mTableName));
+        }
+    }
+}

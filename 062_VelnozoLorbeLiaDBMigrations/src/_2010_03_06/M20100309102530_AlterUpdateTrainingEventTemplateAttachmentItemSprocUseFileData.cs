@@ -1,0 +1,26 @@
+using Velnozo.LorbeLia.DBMigrations.Resources;
+using Migrator.Framework;
+
+namespace Velnozo.LorbeLia.DBMigrations._2010_03_06
+{
+    /// <summary>
+    /// Replaces the stored procedure with the script held in the Attachments resource; rolling back
+    /// leaves it in place.
+    /// </summary>
+    [Migration(20100309102530)]
+    public class M20100309102530_AlterUpdateTrainingEventTemplateAttachmentItemSprocUseFileData : Migration
+    {
+        #region Overrides of Migration
+
+        public override void Up()
+        {
+            Database.ExecuteNonQuery(Attachments.SAlterUpdateTrainingEventTemplateAttachmentItemSprocUseFileData);
+        }
+
+        public override void Down()
+        {
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,32 @@
+using Velnozo.LorbeLia.DBMigrations.Resources;
+using Migrator.Framework;
+
+namespace Velnozo.LorbeLia.DBMigrations._2010_03_09
+{
+    [Migration(20100309105631)]
+    public class M20100309105631_AddActivateWithoutApprovalToSystemWideAccess : Migration
+    {
+        #region Overrides of Migration
+
+        public override void Up()
+        {
+            object id = Database.ExecuteScalar(string.Format(Constraints.SStaticRoleNameQuery, "System Wide Access"));
+
+            // A null scalar means no static role has that name, so no permission row is inserted
+            // and the step still counts as applied.
+            if (id != null)
+            {
+                Database.Insert("Permission",
+
+                    new[] { "ObjectFunctionID", "InstanceKey", "RoleType", "AppliesToStaticRoleID" },
+                    new[] { "354", "-1", "3", id.ToString() });
+            }
+        }
+
+        public override void Down()
+        {
+        }
+
+        #endregion
+    }
+}

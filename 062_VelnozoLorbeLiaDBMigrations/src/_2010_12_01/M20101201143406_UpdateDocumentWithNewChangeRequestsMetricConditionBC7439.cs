@@ -1,0 +1,26 @@
+using Velnozo.LorbeLia.DBMigrations.Resources;
+using Migrator.Framework;
+
+namespace Velnozo.LorbeLia.DBMigrations._2010_12_01
+{
+    /// <summary>
+    /// The version number has one digit fewer than the class name, so it orders by that number, not
+    /// by the name.
+    /// </summary>
+    [Migration(2010120114340)]
+    public class M20101201143406_UpdateDocumentWithNewChangeRequestsMetricConditionBC7439 : Migration
+    {
+        #region Overrides of Migration
+
+        public override void Up()
+        {
+            Database.Update("WorkloadMetric", new[] { "Condition" }, new[] { Workload.SUpdateDocumentNewChangeRequestsConditionBC7439 }, "ID = 369");
+        }
+
+        public override void Down()
+        {
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,24 @@
+using Migrator.Framework;
+namespace Velnozo.LorbeLia.DBMigrations._2012_01_18
+{
+    [Migration(20120118085831)]
+    public class M20120118085831_AddSelectOccurrenceIncidentTemplateActionByTemplateStageIDSproc : AddSprocMigration
+    {
+        public override void Up()
+        {
+            // The script must create the procedure before base.Up works from SprocName.
+            Database.ExecuteNonQuery(Resources.OccurrenceIncidentSprocs.SAddSelectOccurrenceIncidentTemplateActionsByTemplateStageID);
+            #region (base) add sproc migration
+            base.Up();
+            #endregion
+        }
+
+        /// <summary>
+        /// Must match the procedure name the script creates, because base.Up uses this name.
+        /// </summary>
+        protected override string SprocName
+        {
+            get { return "SelectOccurrenceIncidentTemplateActionsByTemplateStageID"; }
+        }
+    }
+}

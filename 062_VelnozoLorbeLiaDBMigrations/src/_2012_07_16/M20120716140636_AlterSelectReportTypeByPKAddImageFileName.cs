@@ -1,0 +1,20 @@
+using Migrator.Framework;
+using Resources = Velnozo.LorbeLia.DBMigrations.Resources.Occurrences;
+
+namespace Velnozo.LorbeLia.DBMigrations._2012_07_16
+{
+    [Migration(20120716140636)]
+    public class M20120716140636_AlterSelectReportTypeByPKAddImageFileName : Migration
+    {
+        public override void Up()
+        {
+            // The procedure can only refer to ImageFileName once the report type image columns
+            // exist.
+            Database.ExecuteNonQuery(Resources.SAlterSelectReportTypeByPKAddImageFileName);
+        }
+
+        public override void Down()
+        {
+        }
+    }
+}

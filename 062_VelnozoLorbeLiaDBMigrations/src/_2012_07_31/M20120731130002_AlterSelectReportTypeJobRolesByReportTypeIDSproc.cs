@@ -1,0 +1,20 @@
+using Migrator.Framework;
+using Resources = Velnozo.LorbeLia.DBMigrations.Resources.ReportTypeJobRole;
+
+namespace Velnozo.LorbeLia.DBMigrations._2012_07_31
+{
+    [Migration(20120731130002)]
+    public class M20120731130002_AlterSelectReportTypeJobRolesByReportTypeIDSproc: Migration
+    {
+        public override void Up()
+        {
+            // Changes the procedure that migration 20120725090002 created; later migration
+            // 20120803120001 changes it again.
+            Database.ExecuteNonQuery(Resources.SAlterSelectReportTypeJobRolesByReportTypeIDSproc);
+        }
+
+        public override void Down()
+        {
+        }
+    }
+}

@@ -1,0 +1,11 @@
+namespace LorbeLiaRestService.CoreServices.Helpers
+{
+    /// <summary>
+    /// Linked is implicitly 1.
+    /// </summary>
+    public enum AttachmentType
+    {
+        Embedded = 0,
+        Linked
+    }
+}

@@ -1,0 +1,16 @@
+using System.Runtime.Serialization;
+
+namespace IxteLin.Contracts.Data
+{
+    /// <summary>
+    /// Both members are always emitted, even a null Description or the default Severity.
+    /// </summary>
+    [DataContract(Namespace = "http://www.services.example/IxteLin/v1.1/")]
+    public class BrokenRule
+    {
+        [DataMember]
+        public string Description;
+        [DataMember]
+        public BrokenRuleSeverity Severity;
+    }
+}

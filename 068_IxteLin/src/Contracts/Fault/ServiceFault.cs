@@ -1,0 +1,24 @@
+using System.Runtime.Serialization;
+
+namespace IxteLin.Contracts.Fault
+{
+    /// <summary>
+    /// Represents an error that occurred in the IxteLin layer.
+    /// </summary>
+    [DataContract(Namespace = "http://www.records.example/IxteLin/v1.1/")]
+    public class ServiceFault
+    {
+        /// <summary>
+        /// Code identifying the kind of failure; always emitted, so SessionInvalid (0) is still
+        /// sent.
+        /// </summary>
+        [DataMember]
+        public ServiceFaultCode FaultCode;
+
+        /// <summary>
+        /// Text describing the failure.
+        /// </summary>
+        [DataMember]
+        public string Message;
+    }
+}
