@@ -515,4 +515,11 @@ namespace Observer
         /// <param name="evt">Event</param>
         void ChannelNotification(ChannelEvent evt);
     }
+
+    /// <summary>
+    /// Marks an object that publishes ChannelEvents to channels; it is the Source of those events.
+    /// </summary>
+    public interface IPublisher
+    {
+    }
 }
