@@ -35,6 +35,24 @@ namespace OblaVo.Bacchus.Security.Common
         /// <summary>
         /// Authenticate using user identity token that needs no password
         /// </summary>
-        UserIdentityToken
+        UserIdentityToken,
+
+        // Members that other parts use, numbered after the existing ones.
+        ActiveDirectory = 6,
+        Basic = 7,
+        ClientSideSSO = 8,
+        Codebase = 9,
+        Custom = 10,
+        Database = 11,
+        DomainSync = 12,
+        IdentityToken = 13,
+        Ldap = 14,
+        OktaSso = 15,
+        SingleSignOn = 16,
+        Sso = 17,
+        UserOrWindowsUser = 18,
+        Username = 19,
+        Windows = 20,
+        WindowsPrompted = 21,
     }
 }

@@ -52,5 +52,20 @@ namespace OblaVo.Bacchus.Security.Common
         /// Client for accessing the LaunchPad's Identity Server.
         /// </summary>
         IdentityServer = 64,
+
+        // Members that other parts use, numbered after the existing ones.
+        API = 128,
+        BacchusIdentityServer = 256,
+        Default = 512,
+        Escalation = 1024,
+        Invalid = 2048,
+        LegacyWindows = 4096,
+        LorbeLiaWeb = 8192,
+        ManagementConsole = 16384,
+        NotDefined = 32768,
+        Smart = 65536,
+        Undefined = 131072,
+        WebServiceClient = 262144,
+        WorkerProcess = 524288,
     }
 }

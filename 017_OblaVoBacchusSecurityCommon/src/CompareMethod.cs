@@ -16,6 +16,8 @@ namespace OblaVo.Bacchus.Security.Common
         GreaterThan = 3,
         LessThan = 4,
         EqualOrGreater = 5,
-        EqualOrLess = 6
+        EqualOrLess = 6,
+        // 019 (SecurityClient) tests equality of a match operator under this name.
+        Equals = Equal
     }
 }

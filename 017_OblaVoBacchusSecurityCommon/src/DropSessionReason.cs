@@ -23,6 +23,10 @@ namespace OblaVo.Bacchus.Security.Common
         /// <summary>
         /// Forced by Signature failure count exceed
         /// </summary>
-        SignatureFailureCountExceeded = 3
+        SignatureFailureCountExceeded = 3,
+
+        // Members that other parts use, numbered after the existing ones.
+        Exception = 4,
+        LoggedOutByAdmin = 5
     }
 }
