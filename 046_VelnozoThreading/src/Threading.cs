@@ -801,7 +801,7 @@ namespace Velnozo.Threading
 
 		public Payload( RequestPriority priority, ProxyContextBase workMethod, Guid serviceAgentGuid, ServiceAgentContext callBackMethod, params object[] workerArgs )
 		{
-			ID = new Guid();
+			ID = Guid.NewGuid();
 			this.Priority = priority;
 			this.WorkMethod = workMethod;
 			this.ServiceAgentGuid = serviceAgentGuid;
@@ -813,7 +813,7 @@ namespace Velnozo.Threading
 		public Payload( RequestPriority priority, ProxyContextBase workMethod, Guid serviceAgentGuid, ServiceAgentContext callBackMethod,
 						Type[] typesArgs, params object[] workerArgs )
 		{
-			ID = new Guid();
+			ID = Guid.NewGuid();
 			this.Priority = priority;
 			this.WorkMethod = workMethod;
 			this.ServiceAgentGuid = serviceAgentGuid;

@@ -1,7 +1,6 @@
 using System;
 using System.Runtime.Remoting.Messaging;
 using System.Threading;
-using Velnozo.EnterpriseLogging;
 using Velnozo.Threading.Queue;
 using Velnozo.Threading.ServiceAgentManagement;
 

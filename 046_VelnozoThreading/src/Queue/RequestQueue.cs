@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using OblaVo.CommonStructures;
-using Velnozo.EnterpriseLogging;
 
 namespace Velnozo.Threading.Queue
 {

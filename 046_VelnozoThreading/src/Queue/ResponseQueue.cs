@@ -1,7 +1,6 @@
 using OblaVo.CommonStructures;
 using System;
 using System.Collections.Generic;
-using Velnozo.EnterpriseLogging;
 
 namespace Velnozo.Threading.Queue
 {
