@@ -150,7 +150,7 @@ namespace Garnoro.Install.CustomActions
             // The endpoint is expected as "server:port". For example, "srv:8080" gives the port
             // "8080".
             int index = lastElementServerPort.IndexOf(':');
-            string serverPort = lastElementServerPort.Substring(index + 1, lastElementServerPort.Length - ++index);
+            string serverPort = lastElementServerPort.Substring(index + 1, lastElementServerPort.Length - index - 1);
 
             session["GQ_APPSERVER"] = lastElementServerPort.Substring(0, index);
             session["GQ_SERVERPORT"] = serverPort;
