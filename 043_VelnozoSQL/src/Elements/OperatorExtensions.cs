@@ -183,7 +183,7 @@ namespace Velnozo.SQL.Elements
 		public static bool IsPrefix(this Operator op)
 		{
 			var _op = Base(op);
-			return _op == Operator.BitwiseNot || _op == Operator.Negative || _op == Operator.Positive || _op == Operator.Exists || _op == Operator.All;
+			return _op == Operator.BitwiseNot || _op == Operator.Not || _op == Operator.Negative || _op == Operator.Positive || _op == Operator.Exists || _op == Operator.All;
 		}
 
 		/// <summary>

@@ -7,8 +7,6 @@ using System.Xml.Serialization;
 using System.Data;
 using System.Data.SqlClient;
 
-using Velnozo.SQL.Collections;
-using Velnozo.SQL.Utilities;
 using Velnozo.SQL.Loggers;
 
 using Velnozo.SQL.Elements;

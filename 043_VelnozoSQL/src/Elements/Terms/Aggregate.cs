@@ -6,7 +6,6 @@ using OblaVo.Utilities;
 
 using Velnozo.SQL.Attributes;
 using Velnozo.SQL.Elements.Clauses;
-using Velnozo.SQL.Query;
 
 #endregion
 

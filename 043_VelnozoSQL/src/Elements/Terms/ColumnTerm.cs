@@ -6,7 +6,6 @@ using System.Linq;
 using OblaVo.Utilities;
 
 using Velnozo.SQL.Metadata;
-using Velnozo.SQL.Query;
 
 #endregion
 

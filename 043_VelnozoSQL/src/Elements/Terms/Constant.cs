@@ -5,7 +5,6 @@ using System.Globalization;
 
 using OblaVo.Utilities;
 
-using Velnozo.SQL.Query;
 
 #endregion
 

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using OblaVo.Utilities;
 
 namespace Velnozo.SQL.Elements.Terms {
-	using DataElements;
-	using Logic;
 
 	/// <summary>
 	/// An operator applied to an ordered list of terms; binary operators take two terms, Between
@@ -275,6 +273,7 @@ namespace Velnozo.SQL.Elements.Terms {
 							return NormKeywords();
 						case global::OblaVo.Utilities.DataKind.Choice:
 							return NormContaining(Terms[1].Escape());
+						case global::OblaVo.Utilities.DataKind.Text:
 						case global::OblaVo.Utilities.DataKind.Hierarchy:
 							return NormContaining(Terms[1]);
 						case global::OblaVo.Utilities.DataKind.FreetextQuery:

@@ -1,0 +1,11 @@
+using Velnozo.SQL.Elements.Terms;
+
+namespace Velnozo.SQL.Elements.Clauses
+{
+	public class GroupByClause : ListClause
+	{
+		public GroupByClause(Query query)
+			: base(query, "GROUP BY")
+		{ }
+	}
+}

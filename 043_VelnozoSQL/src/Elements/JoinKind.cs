@@ -1,0 +1,10 @@
+namespace Velnozo.SQL.Elements
+{
+	public enum JoinKind
+	{
+		Inner,
+		Left,
+		Right,
+		Full
+	}
+}

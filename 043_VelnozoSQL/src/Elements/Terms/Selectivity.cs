@@ -1,0 +1,8 @@
+namespace Velnozo.SQL.Elements.Terms
+{
+	public enum Selectivity
+	{
+		ALL,
+		DISTINCT
+	}
+}

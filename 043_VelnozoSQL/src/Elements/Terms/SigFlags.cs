@@ -1,0 +1,11 @@
+using System;
+
+namespace Velnozo.SQL.Elements.Terms
+{
+	[Flags]
+	public enum SigFlags
+	{
+		ParamNames = 1,
+		ParamTypes = 2
+	}
+}

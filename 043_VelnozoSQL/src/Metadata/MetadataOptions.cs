@@ -1,0 +1,11 @@
+using System;
+
+namespace Velnozo.SQL.Metadata
+{
+	[Flags]
+	public enum MetadataOptions
+	{
+		OmitOccurrenceModule = 1,
+		IncludeDynamicColumns = 2
+	}
+}
