@@ -25,7 +25,23 @@ namespace OblaVo.Metadata
         Blob,
         Any,
         Xml,
-        FixedList
+        FixedList,
+        DateTime,
+        Currency,
+        FixedPoint,
+        Memo,
+        WritableReference,
+        WritableHierarchyReference,
+        ForeignKey,
+        EnumListText,
+        YesNo,
+        Number,
+        Decimal,
+        MemoText,
+        ReferenceText,
+        ReferenceDate,
+        MultipleReferenceOption,
+        NotApplicable
     }
 
     public enum FieldDataType
@@ -38,7 +54,8 @@ namespace OblaVo.Metadata
         Reference = 5,
         Money = 6,
         Boolean = 7,
-        Fixed = 8
+        Fixed = 8,
+        ReferenceList = 9
     }
 
     public enum FieldDataSubType

@@ -203,9 +203,8 @@ namespace OblaVo.Metadata
 					
 					if (store != null && store.HasData)
 					{
-						// Only the list is taken over; AddReferences must still be called to link
-						// the loaded infos to this store.
 						mClassInfosList = store.ClassInfosList;
+						AddReferences();
 					}
 				}
 			}

@@ -29,9 +29,7 @@ namespace Velnozo.LorbeLia.DBMigrations
 				new Column("PersonID", DbType.Int32),
 				new Column("GroupID", DbType.Int32)
 				);
-			// This targets OccurrenceFolder with the same PK name its own migration already added,
-			// not the new table, so the new table gets no key from this line.
-			Database.AddPrimaryKey("PK_OccurrenceFolder", "OccurrenceFolder", "ID");
+			Database.AddPrimaryKey("PK_OccurrenceFolderPublishedToItem", "OccurrenceFolderPublishedToItem", "ID");
 
 			// Index names repeat those on other tables; they are scoped to this table.
 			Database.ExecuteNonQuery("CREATE INDEX OccurrenceFolder ON OccurrenceFolderPublishedToItem (OccurrenceFolderID)");

@@ -1,5 +1,4 @@
 using Migrator.Framework;
-using Migrator.Framework.SchemaBuilder;
 
 namespace Velnozo.LorbeLia.DBMigrations
 {

@@ -1,6 +1,5 @@
 using System.Linq;
 using Migrator.Framework;
-using Migrator.Framework.SchemaBuilder;
 namespace Velnozo.LorbeLia.DBMigrations._11_02_2010
 {
     /// <summary>

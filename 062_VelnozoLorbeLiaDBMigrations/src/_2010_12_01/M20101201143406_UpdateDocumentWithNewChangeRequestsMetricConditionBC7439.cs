@@ -3,11 +3,7 @@ using Migrator.Framework;
 
 namespace Velnozo.LorbeLia.DBMigrations._2010_12_01
 {
-    /// <summary>
-    /// The version number has one digit fewer than the class name, so it orders by that number, not
-    /// by the name.
-    /// </summary>
-    [Migration(2010120114340)]
+    [Migration(20101201143406)]
     public class M20101201143406_UpdateDocumentWithNewChangeRequestsMetricConditionBC7439 : Migration
     {
         #region Overrides of Migration

@@ -7,7 +7,7 @@ namespace Velnozo.LorbeLia.DBMigrations._2011_05_31
     /// <summary>
     /// Add predefined response columns to the AuditChecklistQuestion table
     /// </summary>
-    [Migration(2011053112552)]
+    [Migration(20110531125527)]
     public class M20110531125527_UpdateAuditChecklistQuestionWithPredefinedResponse : Migration
     {
         /// <summary>

@@ -1,5 +1,6 @@
 using Migrator.Framework;
 using Velnozo.LorbeLia.DBMigrations.Resources;
+using Velnozo.LorbeLia.Common.Constants;
 
 namespace Velnozo.LorbeLia.DBMigrations._2012_02_29
 {

@@ -1,8 +1,8 @@
 using Migrator.Framework;
-using Resources = Velnozo.LorbeLia.DBMigrations.Resources.Workload;
 
 namespace Velnozo.LorbeLia.DBMigrations._2012_04_13
 {
+    using Resources = Velnozo.LorbeLia.DBMigrations.Resources.Workload;
     [Migration(20120413150701)]
     public class M20120413150701_UpdateNewOccurrenceMetricConditions : Migration
     {

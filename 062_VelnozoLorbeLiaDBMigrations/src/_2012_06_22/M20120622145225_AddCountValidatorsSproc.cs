@@ -1,7 +1,6 @@
-using Resources = Velnozo.LorbeLia.DBMigrations.Resources.Occurrences;
-
 namespace Velnozo.LorbeLia.DBMigrations._2012_06_22
 {
+    using Resources = Velnozo.LorbeLia.DBMigrations.Resources.Occurrences;
     /// <summary>
     /// The procedure is created first and base.Up runs afterwards, using SprocName as it does so.
     /// </summary>

@@ -1,7 +1,6 @@
-using Resources = Velnozo.LorbeLia.DBMigrations.Resources.Occurrences;
-
 namespace Velnozo.LorbeLia.DBMigrations._2012_07_16
 {
+    using Resources = Velnozo.LorbeLia.DBMigrations.Resources.Occurrences;
     /// <summary>
     /// The SELECT procedure is created before base.Up, which uses the SprocName below.
     /// </summary>

@@ -1,8 +1,8 @@
 using Migrator.Framework;
-using Resources = Velnozo.LorbeLia.DBMigrations.Resources.PeopleSprocs;
 
 namespace Velnozo.LorbeLia.DBMigrations._2012_07_16
 {
+    using Resources = Velnozo.LorbeLia.DBMigrations.Resources.PeopleSprocs;
     [Migration(20120716151800)]
     public class M20120716151800_UpdateSelectPersonsSproc : Migration
     {

@@ -1,8 +1,8 @@
 using Migrator.Framework;
-using Resources = Velnozo.LorbeLia.DBMigrations.Resources.Occurrences;
 
 namespace Velnozo.LorbeLia.DBMigrations._2012_07_16
 {
+    using Resources = Velnozo.LorbeLia.DBMigrations.Resources.Occurrences;
     [Migration(20120716155117)]
     public class M20120716155117_AlterUpdateReportTypeByPKAddImageDataColumns : Migration
     {

@@ -1,8 +1,8 @@
 using Migrator.Framework;
-using Resources = Velnozo.LorbeLia.DBMigrations.Resources.Documents;
 
 namespace Velnozo.LorbeLia.DBMigrations._2012_07_16
 {
+    using Resources = Velnozo.LorbeLia.DBMigrations.Resources.Documents;
     [Migration(20120716163000)]
     public class M20120716163000_AlterSelectCopyHolderSprocs : Migration
     {

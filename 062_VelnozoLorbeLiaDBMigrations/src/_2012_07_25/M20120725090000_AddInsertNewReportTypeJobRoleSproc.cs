@@ -1,7 +1,6 @@
-using Resources = Velnozo.LorbeLia.DBMigrations.Resources.ReportTypeJobRole;
-
 namespace Velnozo.LorbeLia.DBMigrations._2012_07_25
 {
+    using Resources = Velnozo.LorbeLia.DBMigrations.Resources.ReportTypeJobRole;
     [Migrator.Framework.Migration(20120725090000)]
     public class M20120725090000_AddInsertNewReportTypeJobRoleSproc : AddSprocMigration
     {

@@ -1,8 +1,8 @@
 using Migrator.Framework;
-using Resources = Velnozo.LorbeLia.DBMigrations.Resources.Metadata20120725Onwards;
 
 namespace Velnozo.LorbeLia.DBMigrations._2012_07_25
 {
+    using Resources = Velnozo.LorbeLia.DBMigrations.Resources.Metadata20120725Onwards;
     [Migration(20120725135800)]
     public class M20120725135800_UpdateSupplierAttachmentMetadata : Migration
     {

@@ -1,8 +1,8 @@
 using Migrator.Framework;
-using Resources = Velnozo.LorbeLia.DBMigrations.Resources.JobRoles;
 
 namespace Velnozo.LorbeLia.DBMigrations._2012_07_31
 {
+    using Resources = Velnozo.LorbeLia.DBMigrations.Resources.JobRoles;
     [Migration(20120731130000)]
     public class M20120731130000_AlterSelectJobRolesSproc: Migration
     {

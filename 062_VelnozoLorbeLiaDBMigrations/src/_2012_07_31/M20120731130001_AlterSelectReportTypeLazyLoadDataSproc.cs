@@ -1,8 +1,8 @@
 using Migrator.Framework;
-using Resources = Velnozo.LorbeLia.DBMigrations.Resources.ReportType;
 
 namespace Velnozo.LorbeLia.DBMigrations._2012_07_31
 {
+    using Resources = Velnozo.LorbeLia.DBMigrations.Resources.ReportType;
     [Migration(20120731130001)]
     public class M20120731130001_AlterSelectReportTypeLazyLoadDataSproc: Migration
     {

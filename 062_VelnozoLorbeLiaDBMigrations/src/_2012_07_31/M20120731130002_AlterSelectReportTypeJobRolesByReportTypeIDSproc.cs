@@ -1,8 +1,8 @@
 using Migrator.Framework;
-using Resources = Velnozo.LorbeLia.DBMigrations.Resources.ReportTypeJobRole;
 
 namespace Velnozo.LorbeLia.DBMigrations._2012_07_31
 {
+    using Resources = Velnozo.LorbeLia.DBMigrations.Resources.ReportTypeJobRole;
     [Migration(20120731130002)]
     public class M20120731130002_AlterSelectReportTypeJobRolesByReportTypeIDSproc: Migration
     {

@@ -1,8 +1,8 @@
 using Migrator.Framework;
-using Resources = Velnozo.LorbeLia.DBMigrations.Resources.ReportType;
 
 namespace Velnozo.LorbeLia.DBMigrations._2012_08_02
 {
+    using Resources = Velnozo.LorbeLia.DBMigrations.Resources.ReportType;
     [Migration(20120802120000)]
     public class M20120802120000_AlterSelectReportTypeByPKSproc : Migration
     {

@@ -1,8 +1,8 @@
 using Migrator.Framework;
-using Resources = Velnozo.LorbeLia.DBMigrations.Resources.ReportType;
 
 namespace Velnozo.LorbeLia.DBMigrations._2012_08_03
 {
+    using Resources = Velnozo.LorbeLia.DBMigrations.Resources.ReportType;
     [Migration(20120803120000)]
     public class M20120803120000_AlterSelectReportTypeByPKSproc : Migration
     {

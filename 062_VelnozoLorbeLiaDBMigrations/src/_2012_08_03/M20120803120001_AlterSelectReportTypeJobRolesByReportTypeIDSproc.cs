@@ -1,8 +1,8 @@
 using Migrator.Framework;
-using Resources = Velnozo.LorbeLia.DBMigrations.Resources.ReportTypeJobRole;
 
 namespace Velnozo.LorbeLia.DBMigrations._2012_08_03
 {
+    using Resources = Velnozo.LorbeLia.DBMigrations.Resources.ReportTypeJobRole;
     [Migration(20120803120001)]
     public class M20120803120001_AlterSelectReportTypeJobRolesByReportTypeIDSproc: Migration
     {

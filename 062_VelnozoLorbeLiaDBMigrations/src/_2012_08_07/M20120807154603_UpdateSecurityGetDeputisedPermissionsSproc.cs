@@ -1,8 +1,6 @@
 using System.Data.SqlClient;
 using Migrator.Framework;
 using Velnozo.LorbeLia.Common.Constants;
-using Velnozo.LorbeLia.DAL.Common.Utils;
-using NUnit.Framework;
 using Velnozo.LorbeLia.DBMigrations.Resources;
 
 namespace Velnozo.LorbeLia.DBMigrations._2012_08_07

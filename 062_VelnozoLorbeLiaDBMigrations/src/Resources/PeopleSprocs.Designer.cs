@@ -1,0 +1,57 @@
+namespace Velnozo.LorbeLia.DBMigrations.Resources {
+    /// <summary>
+    ///   A strongly-typed resource class, for looking up localized strings, etc.
+    /// </summary>
+    [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Resources.Tools.StronglyTypedResourceBuilder", "4.0.0.0")]
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+    [global::System.Runtime.CompilerServices.CompilerGeneratedAttribute()]
+    internal class PeopleSprocs {
+        
+        private static global::System.Resources.ResourceManager resourceMan;
+        
+        private static global::System.Globalization.CultureInfo resourceCulture;
+        
+        [global::System.Diagnostics.CodeAnalysis.SuppressMessageAttribute("Microsoft.Performance", "CA1811:AvoidUncalledPrivateCode")]
+        internal PeopleSprocs() {
+        }
+        
+        [global::System.ComponentModel.EditorBrowsableAttribute(global::System.ComponentModel.EditorBrowsableState.Advanced)]
+        internal static global::System.Resources.ResourceManager ResourceManager {
+            get {
+                if (object.ReferenceEquals(resourceMan, null)) {
+                    global::System.Resources.ResourceManager temp = new global::System.Resources.ResourceManager("Velnozo.LorbeLia.DBMigrations.Resources.PeopleSprocs", typeof(PeopleSprocs).Assembly);
+                    resourceMan = temp;
+                }
+                return resourceMan;
+            }
+        }
+        
+        [global::System.ComponentModel.EditorBrowsableAttribute(global::System.ComponentModel.EditorBrowsableState.Advanced)]
+        internal static global::System.Globalization.CultureInfo Culture {
+            get {
+                return resourceCulture;
+            }
+            set {
+                resourceCulture = value;
+            }
+        }
+        
+        internal static string SAlterSelectPersonsSproc {
+            get {
+                return ResourceManager.GetString("SAlterSelectPersonsSproc", resourceCulture);
+            }
+        }
+        
+        internal static string SAlterUpdatePersonReviewByPK {
+            get {
+                return ResourceManager.GetString("SAlterUpdatePersonReviewByPK", resourceCulture);
+            }
+        }
+        
+        internal static string SUpdateInsertNewPersonReview {
+            get {
+                return ResourceManager.GetString("SUpdateInsertNewPersonReview", resourceCulture);
+            }
+        }
+    }
+}
