@@ -78,6 +78,18 @@ namespace CSLA
       NotifyEvent(propertyName, value);
       NotifyEvent("IsDirty", IsDirty);
     }
+    protected void MarkDirtyNotify(string propertyName, Object value)
+    {
+      MarkDirtyNotify(propertyName, value, "");
+    }
+    protected void MarkDirtyNotify(string propertyName)
+    {
+      MarkDirtyNotify(propertyName, null, "");
+    }
+    protected void MarkDirtyNotify()
+    {
+      MarkDirtyNotify("", null, "");
+    }
     protected void CheckRules(string ruleName)
     {
       // A blank name re-checks every rule. Either way, observers then get the new IsValid.

@@ -58,7 +58,7 @@ namespace CSLA
     {
       this.mEventsManager.PublishToChannel(this, channel, name, value);
     }
-    protected void RegisterToChannel(string channel)
+    public void RegisterToChannel(string channel)
     {
       this.mEventsManager.RegisterToChannel(this, channel);
     }

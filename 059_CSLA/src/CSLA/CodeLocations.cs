@@ -7,7 +7,7 @@ namespace CSLA
   /// that the code will be running on server or on client.
   /// This is the backing class for the <see cref="CSLA.CodeRunning"/> class.
   /// </summary>
-  public class CodeLocations
+  internal class CodeLocations
   {
     private CodeLocations()
     { /* private contructor used to create a class that cannot be instantiated*/ }
