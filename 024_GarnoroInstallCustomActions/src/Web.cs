@@ -125,8 +125,8 @@ namespace Garnoro.Install.CustomActions
         [CustomAction]
         public static ActionResult BackUpWebConfigs(Session session)
         {
-            string installationPath = session["ARPINSTALLLACTION"];
-            // ARPINSTALLLACTION must end in a path separator, since it is joined by plain
+            string installationPath = session["ARPINSTALLLOCATION"];
+            // ARPINSTALLLOCATION must end in a path separator, since it is joined by plain
             // concatenation; File.Copy without overwrite throws if Web.config already exists in
             // the temp folder.
             File.Copy(installationPath + "Web.config", Path.GetTempPath() + "Web.config");

@@ -18,6 +18,11 @@ static class Program
         typeof(Garnoro.Install.CustomActions.Core.IIS),
         typeof(Garnoro.Install.CustomActions.Core.EventLogHelper),
         typeof(Garnoro.Install.CustomActions.DRS),
+        typeof(Garnoro.Install.CustomActions.Common),
+        typeof(Garnoro.Install.CustomActions.Server),
+        typeof(Garnoro.Install.CustomActions.Web),
+        typeof(Garnoro.Install.CustomActions.Traceability),
+        typeof(Garnoro.Install.CustomActions.Database.Database),
     };
 
     static int Main(string[] args)
