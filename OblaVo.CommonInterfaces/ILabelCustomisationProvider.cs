@@ -1,0 +1,9 @@
+namespace OblaVo.CommonInterfaces
+{
+	/// <summary>
+	/// Marks a source of customised field and table labels.
+	/// </summary>
+	public interface ILabelCustomisationProvider
+	{
+	}
+}
