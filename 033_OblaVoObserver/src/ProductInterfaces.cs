@@ -109,6 +109,14 @@ namespace OblaVo.Observer
 
     #region publish subscribe interfaces
     ///<summary>
+    ///Publisher must implement this interface to be able to publish
+    ///events to any channels through EventChannels.
+    ///</summary>
+    public interface IPublisher{
+    }
+
+
+    ///<summary>
     ///Subscriber must implement this interface to be able to register
     ///to any channels.
     ///</summary>

@@ -28,6 +28,7 @@ namespace OblaVo.Observer
         public WeakEventManager(){
             // The overload that takes enabled skips this line, leaving the weak reference null.
             mWeakReference = new WeakReference(this);
+            WeakEventGC.AddEventManager(mWeakReference);
         }
         ///<summary>
         ///Constructor that takes a boolean to specify
