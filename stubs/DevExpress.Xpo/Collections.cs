@@ -17,6 +17,7 @@ namespace DevExpress.Xpo
 {
     public enum SortDirection { None, Ascending, Descending }
 
+    [Serializable]
     public class SortProperty
     {
         public SortProperty() { }
@@ -27,6 +28,7 @@ namespace DevExpress.Xpo
         public SortingDirection Direction { get; set; }
     }
 
+    [Serializable]
     public class SortingCollection : List<SortProperty>
     {
         public SortingCollection() { }

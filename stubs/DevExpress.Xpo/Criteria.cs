@@ -48,6 +48,19 @@ namespace DevExpress.Data.Filtering
     }
 
     [Serializable]
+    [System.Runtime.Serialization.KnownType(typeof(OperandProperty))]
+    [System.Runtime.Serialization.KnownType(typeof(OperandValue))]
+    [System.Runtime.Serialization.KnownType(typeof(ConstantValue))]
+    [System.Runtime.Serialization.KnownType(typeof(OperandParameter))]
+    [System.Runtime.Serialization.KnownType(typeof(BinaryOperator))]
+    [System.Runtime.Serialization.KnownType(typeof(GroupOperator))]
+    [System.Runtime.Serialization.KnownType(typeof(UnaryOperator))]
+    [System.Runtime.Serialization.KnownType(typeof(InOperator))]
+    [System.Runtime.Serialization.KnownType(typeof(BetweenOperator))]
+    [System.Runtime.Serialization.KnownType(typeof(FunctionOperator))]
+    [System.Runtime.Serialization.KnownType(typeof(AggregateOperand))]
+    [System.Runtime.Serialization.KnownType(typeof(DevExpress.Xpo.DB.QueryOperand))]
+    [System.Runtime.Serialization.KnownType(typeof(DevExpress.Xpo.DB.ParameterValue))]
     public abstract class CriteriaOperator
     {
         private static readonly Dictionary<string, ICustomFunctionOperator> customFunctions =

@@ -70,6 +70,7 @@ namespace DevExpress.Xpo.DB
         public QueryParameterCollection(params OperandValue[] parameters) : base(parameters) { }
     }
 
+    [Serializable]
     public abstract class JoinNode
     {
         protected JoinNode() { }

@@ -345,6 +345,7 @@ namespace DevExpress.Xpo.Generators
         private readonly CriteriaOperatorCollection properties;
         private SelectStatementResultRow[] rows = new SelectStatementResultRow[0];
         private int current = -1;
+        private Dictionary<string, object> currentRow;
 
         public QueryData(XPClassInfo classInfo, CriteriaOperatorCollection properties)
         {
@@ -360,13 +361,18 @@ namespace DevExpress.Xpo.Generators
             current = -1;
         }
 
-        public bool MoveNext() { return ++current < rows.Length; }
+        // The current row is copied when it is reached, so values written back into it are not read again.
+        public bool MoveNext()
+        {
+            if (++current >= rows.Length) return false;
+            currentRow = new Dictionary<string, object>();
+            for (int i = 0; i < columns.Count; i++) currentRow[columns[i]] = rows[current].Values[i];
+            return true;
+        }
 
         public QueryDataAccessor GetAccessor(int index)
         {
-            var row = new Dictionary<string, object>();
-            for (int i = 0; i < columns.Count; i++) row[columns[i]] = rows[current].Values[i];
-            return new QueryDataAccessor(new ExpressionEvaluator(properties[index]).Evaluate(row));
+            return new QueryDataAccessor(new ExpressionEvaluator(properties[index]).Evaluate(currentRow));
         }
     }
 
