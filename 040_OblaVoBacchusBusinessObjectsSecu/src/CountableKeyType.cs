@@ -13,6 +13,14 @@ namespace OblaVo.Bacchus.BusinessObjects.Security
 		Viewers, //There is a limit as to how many concurrent viewers can log into a server
 		EnterpriseViewers, //There is a limit as to how many concurrent enterprise viewers logged in on a server
 		MaxDBCount, //How many databases the client is allowed to use (Naturalised as supplied by a different licence key.)
-        Administrator //Only one of these at a time per database
+        Administrator, //Only one of these at a time per database
+		Users,
+		ConcurrentUsers,
+		User,
+		Unrestricted,
+		Secondary,
+		SystemConcurrentUsers,
+		SystemActiveRecords,
+		FullClient
 	}
 }

@@ -296,6 +296,12 @@ namespace OblaVo.Filters.Conditions {
             get { return mOwner; }
         }
 
+        public new System.Collections.Generic.IEnumerator<Condition> GetEnumerator()
+        {
+            foreach (Condition condition in List)
+                yield return condition;
+        }
+
 
         private bool AcceptCondition(Condition condition)
         {

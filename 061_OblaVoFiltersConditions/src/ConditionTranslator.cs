@@ -8,6 +8,8 @@ using OblaVo.CommonInterfaces;
 using OblaVo.Metadata;
 using OblaVo.Utilities;
 using OblaVo.QueryBuilder;
+using OblaVo.Filters.Functions;
+using Velnozo.SQL;
 using Trace = System.Diagnostics.Trace;
 using DevExpress.Data.Filtering.Helpers;
 

@@ -5,7 +5,6 @@ using DevExpress.Data.Filtering;
 using DevExpress.Data.Filtering.Helpers;
 using DevExpress.Xpo;
 using OblaVo.Filters.Functions;
-using OblaVo.Filters.Criteria;
 
 namespace OblaVo.Filters.Conditions
 {

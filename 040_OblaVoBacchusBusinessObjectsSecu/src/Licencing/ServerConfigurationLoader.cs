@@ -13,9 +13,10 @@ namespace OblaVo.Bacchus.BusinessObjects.Security.Licencing
     public class ServerConfigurationLoader
     {
         /// <summary>
-        /// the key for the data file
+        /// the key for the data file. The product's key is not in the repository (a placeholder
+        /// stood in its place), so no file is read: every one is refused as invalid.
         /// </summary>
-        private const String LicenceKey = "LICENCE-FILE-KEY-PLACEHOLDER";
+        private static readonly String LicenceKey = null;
 
         /// <summary>
         /// Load the licence provider settings from a file into a serializable
@@ -32,6 +33,11 @@ namespace OblaVo.Bacchus.BusinessObjects.Security.Licencing
                 // not read, so these are reported as not found too. FileNotFound is set only here,
                 // so callers can tell a missing file from other failures.
                 throw new LicenceAllocationFileLoadException(LicenceStrings.SLicenceAllocationLoadFileNotFoundError) { FileNotFound = true };
+            }
+
+            if (LicenceKey == null)
+            {
+                throw new LicenceAllocationFileLoadException(LicenceStrings.SLicenceAllocationLoadFileInvalidError);
             }
 
             // read the data and deserialize it tooutput data

@@ -35,6 +35,9 @@ namespace OblaVo.Utilities
 
 		public static byte FirstDayOfWeek = 1;
 
+		// For the XML serializer, which stores periods inside saved conditions.
+		public Period() { }
+
 		public Period(int value, int valueA = 0, int valueB = 0)
 		{
 			Value = value;
@@ -42,9 +45,9 @@ namespace OblaVo.Utilities
 			ValueB = valueB;
 		}
 
-		public int Value { get; private set; }
-		public int ValueA { get; private set; }
-		public int ValueB { get; private set; }
+		public int Value { get; set; }
+		public int ValueA { get; set; }
+		public int ValueB { get; set; }
 
 		public DateTimeRange GetDateRange(DateTime now)
 		{
