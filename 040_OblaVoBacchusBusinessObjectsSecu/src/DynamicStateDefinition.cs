@@ -32,12 +32,18 @@ namespace OblaVo.Bacchus.BusinessObjects.Security
 			}
 			this.ID = read.ID;
 			this.OrOperator = read.OrOperator;
+			this.AppliedToSecurableCommand = read.AppliedToSecurableCommand;
 			this.MatchConditions = read.MatchConditions;
 		}
 
 		public int ID { get; set; }
 
 		public bool OrOperator { get; set; }
+
+		/// <summary>
+		/// The command a conditional permission grants when its conditions hold.
+		/// </summary>
+		public SecurableCommandID AppliedToSecurableCommand { get; set; }
 
 		public List<MatchCondition> MatchConditions { get; set; }
 

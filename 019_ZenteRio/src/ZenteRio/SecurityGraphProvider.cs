@@ -1,4 +1,3 @@
-using OblaVo.Bacchus.BusinessObjects.Security.Graph;
 using OblaVo.Bacchus.Security.Common;
 using System;
 using System.Collections.Concurrent;

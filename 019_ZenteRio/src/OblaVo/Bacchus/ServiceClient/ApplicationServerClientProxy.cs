@@ -73,9 +73,8 @@ namespace OblaVo.Bacchus.ServiceClient
 		{
 			#region Determine location of configuration file
 
-			// CodeBase is a URI, so the directory comes back with a "file:\" prefix that the
-			// in-process branch strips before loading.
-			string binBaseDir = Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase);
+			// CodeBase (this assembly's own folder, even when shadow-copied) is a URI: LocalPath makes it a path.
+			string binBaseDir = Path.GetDirectoryName(new Uri(System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase).LocalPath);
 
 			#endregion
 
@@ -481,7 +480,7 @@ namespace OblaVo.Bacchus.ServiceClient
         /// <summary>
         /// Gets the details of the current licence.
         /// </summary>
-        public Garnoro.BusinessObjects.Security.Licencing.LicenceDetails GetCurrentLicenceDetails()
+        public OblaVo.Bacchus.BusinessObjects.Security.Licencing.LicenceDetails GetCurrentLicenceDetails()
         {
             return mApplicationServer.GetCurrentLicenceDetails();
         }
@@ -489,7 +488,7 @@ namespace OblaVo.Bacchus.ServiceClient
         /// <summary>
         /// Gets a list of current db allocations
         /// </summary>
-        public List<Garnoro.BusinessObjects.Security.Licencing.DbLicenceAllocation> GetDatabaseLicenceAllocations()
+        public List<OblaVo.Bacchus.BusinessObjects.Security.Licencing.DbLicenceAllocation> GetDatabaseLicenceAllocations()
         {
             return mApplicationServer.GetDatabaseLicenceAllocations();
         }
