@@ -41,6 +41,9 @@ namespace OblaVo.CSLAUtils.ReferenceListCache
             mListRegistry = new ListRegistry();
             mServiceAgents = new List<Guid>();
             mAsyncOp = AsyncOperationManager.CreateOperation(null);
+            // String-keyed lists are fetched by queued background work, which runs only once the
+            // work manager is started.
+            WorkManager.Instance.Start();
         }
 
         private ReadOnlyCollectionBase AddNewList(CriteriaBase criteria)
@@ -141,11 +144,12 @@ namespace OblaVo.CSLAUtils.ReferenceListCache
             }
             catch (Exception ex)
             {
-                // Only a DataPortalException tells which list failed. For other errors the flag
-                // stays true, and GetList does not fetch that list again unless AlwaysFetchFromDB
-                // is set or the cache is flushed.
-                if (ex.InnerException is DataPortalException)
-                    mListRegistry.SetListFetched(((DataPortalException)ex.InnerException).BusinessObject.GetType(), false);
+                // Only a DataPortalException (as the session hands it on, or wrapped) tells which
+                // list failed. For other errors the flag stays true, and GetList does not fetch that
+                // list again unless AlwaysFetchFromDB is set or the cache is flushed.
+                var portalError = ex as DataPortalException ?? ex.InnerException as DataPortalException;
+                if (portalError != null)
+                    mListRegistry.SetListFetched(portalError.BusinessObject.GetType(), false);
 
                 RaiseExceptionDelegate raiseError = ReRaiseException;
                 // Rethrown on the UI thread through BeginInvoke so it reaches the UI's exception
