@@ -159,6 +159,8 @@ namespace OblaVo.Bacchus.BusinessObjects.Attributes
 	[AttributeUsage(AttributeTargets.Class, Inherited = true)]
 	public class ReferenceListAttribute : ClientMetadataAttribute
 	{
+		public ReferenceListAttribute() {}
+
 		/// <summary>
 		/// Defaults the sub type to None when no sub type is given.
 		/// </summary>

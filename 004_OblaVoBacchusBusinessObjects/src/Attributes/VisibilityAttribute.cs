@@ -20,6 +20,10 @@ namespace OblaVo.Bacchus.BusinessObjects.Attributes
 			mTargets = targets;
 		}
 
+		public VisibilityAttribute()
+		{
+		}
+
 		public VisibilityTargets Targets
 		{
 			get

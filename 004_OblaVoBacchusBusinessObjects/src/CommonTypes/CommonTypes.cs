@@ -213,7 +213,7 @@ namespace OblaVo.Bacchus.BusinessObjects.CommonTypes
 					{
 						supplierPropertyCondition.Code = Operator.IsNull;
 						customerPropertyCondition.Code = Operator.IsNull;
-						newCondition.Junction = Junction.Conjunction;
+						newCondition.Junction = Junction.And;
 						// Returning here ends the foreach right after the collection was changed.
 						// Enumeration must not continue past this point.
 						return;
@@ -222,7 +222,7 @@ namespace OblaVo.Bacchus.BusinessObjects.CommonTypes
 					{
 						supplierPropertyCondition.Code = Operator.IsNotNull;
 						customerPropertyCondition.Code = Operator.IsNotNull;
-						newCondition.Junction = Junction.Disjunction;
+						newCondition.Junction = Junction.Or;
 						return;
 					}
 				}
@@ -988,7 +988,7 @@ namespace OblaVo.Bacchus.BusinessObjects.CommonTypes
 
 			for (int i = 0; i < oldgrids.Count - 1; i++)
 			{
-				if (! oldgrids[0].Equals(newgrids[0]))
+				if (! oldgrids[i].Equals(newgrids[i]))
 				{
 					return false;
 				}

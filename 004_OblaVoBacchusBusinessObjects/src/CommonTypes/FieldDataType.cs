@@ -51,6 +51,19 @@ namespace OblaVo.Bacchus.BusinessObjects.CommonTypes
         /// All fixed numeric values, e.g. Money
         /// </summary>
         Fixed,
+        // same value as OblaVo.Metadata.FieldDataType.ReferenceList, into which this type is cast
+        ReferenceList = 9,
+        DateField,
+        Domain,
+        Double,
+        ID,
+        Identifier,
+        Int,
+        Integer,
+        Object,
+        ReferenceCombo,
+        VarChar,
+        WeakReference,
     }
 
     /// <summary>
@@ -93,6 +106,45 @@ namespace OblaVo.Bacchus.BusinessObjects.CommonTypes
         /// Float
         /// A float of any precision without any rounding
         /// </summary>
-        Float
+        Float,
+        AllowNull,
+        DynamicListValue,
+        IDReferenceList,
+        IDReferenceListIdentifier,
+        IDReferenceListNullableIdentifier,
+        Id,
+        IdNameReferenceType,
+        IdRefValueReferenceType,
+        Key,
+        List,
+        LocalCodeTable,
+        LongText,
+        Lookup,
+        LookupList,
+        LookupTable,
+        OccurrenceIncidentPriority,
+        Occurrences_DefaultAction,
+        People,
+        PersonList,
+        PersonListValue,
+        RankedLookupTable,
+        RdxRecordLocator,
+        Read,
+        ReadOnly,
+        ReadWrite,
+        ReferenceBusinessObject,
+        ReferenceList,
+        ReferenceListForeign,
+        ReferenceListManaged,
+        ReferenceListStandard,
+        ReferenceListValue,
+        Select,
+        Simple,
+        SingleValueList,
+        StaticCodeTable,
+        String,
+        SysData,
+        Typed,
+        ValueText,
     }
 }

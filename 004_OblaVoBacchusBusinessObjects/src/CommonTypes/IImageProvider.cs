@@ -16,6 +16,10 @@ namespace OblaVo.Bacchus.BusinessObjects.CommonTypes
     public enum IdentityClientType
     {
         AzureAD = 1,
-        PingOne = 2
+        PingOne = 2,
+        AAD = 3,
+        Azure = 4,
+        MicrosoftAzure = 5,
+        Win = 6,
     }
 }

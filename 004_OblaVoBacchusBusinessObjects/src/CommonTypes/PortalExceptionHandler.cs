@@ -12,7 +12,6 @@ using OblaVo.Bacchus.ServiceClient;
 using OblaVo.CSLAUtils.Session;
 using OblaVo.CSLAUtils.SessionExceptions;
 using ConcurrencyException=OblaVo.Bacchus.Core.Exceptions.ConcurrencyException;
-using System.DirectoryServices.AccountManagement;
 using Bacchus.Security.SSO;
 using OblaVo.Bacchus.Core.Components;
 

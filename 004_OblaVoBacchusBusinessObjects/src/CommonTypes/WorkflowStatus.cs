@@ -19,5 +19,20 @@ namespace OblaVo.Bacchus.BusinessObjects.CommonTypes
         /// Workflow is in the completed state
         /// </summary>
         Completed,
+        CanStart,
+        Closed,
+        Complete,
+        Converted,
+        Draft,
+        InProcess,
+        InProgress,
+        New,
+        NotStarted,
+        OnHold,
+        Open,
+        Pending,
+        Running,
+        Stopped,
+        Waiting,
     }
 }

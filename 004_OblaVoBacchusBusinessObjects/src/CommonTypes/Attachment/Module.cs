@@ -10,5 +10,8 @@ namespace OblaVo.Bacchus.BusinessObjects.CommonTypes.Attachment
         /// </summary>
         None = 0,
         Document = 1,
+        ChangeRequest = 2,
+        QDocumentation = 3,
+        Undefined = 4,
     }
 }

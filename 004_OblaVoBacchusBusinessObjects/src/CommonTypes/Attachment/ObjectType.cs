@@ -9,5 +9,10 @@ namespace OblaVo.Bacchus.BusinessObjects.CommonTypes.Attachment
         Revision = 1,
         DocumentChangeRequest = 2,
         DocumentChange = 3,
+        ChangeRequest = 4,
+        ChangeRequestAttachment = 5,
+        Document = 6,
+        RevisionChange = 7,
+        Undefined = 8,
     }
 }

@@ -9,5 +9,6 @@ namespace OblaVo.Bacchus.BusinessObjects.CommonTypes.Attachment
         /// Server is the only supported storage type.
         /// </summary>
         Server = 1,
+        DatabaseAndFileSystem = 2,
     }
 }

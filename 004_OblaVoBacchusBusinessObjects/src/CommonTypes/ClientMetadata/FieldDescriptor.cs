@@ -47,11 +47,6 @@ namespace OblaVo.Bacchus.BusinessObjects.CommonTypes.ClientMetadata
         public BusinessObjectFieldDescriptor()
         { }
 
-        /// <summary>
-        /// Most overloads store their first argument nowhere. Only the single-name constructor and
-        /// direct field writes set Name, so descriptors built through the other overloads keep an
-        /// empty Name.
-        /// </summary>
         public BusinessObjectFieldDescriptor(string displayName, FieldDataType dataType, FieldDataSubType dataSubType, bool systemRequired, string referenceTypeName)
             : this(displayName, true, false, null, dataType, dataSubType, systemRequired, true, true, referenceTypeName)
 		{
@@ -97,8 +92,7 @@ namespace OblaVo.Bacchus.BusinessObjects.CommonTypes.ClientMetadata
         {}
 
         /// <summary>
-        /// A Virtual field with quick add and default values off. This is the only public overload
-        /// that records its name.
+        /// A Virtual field with quick add and default values off.
         /// </summary>
         public BusinessObjectFieldDescriptor(string fieldName)
             : this(fieldName, false, false, null, FieldDataType.Virtual, FieldDataSubType.None, false, true, false, string.Empty)
@@ -117,6 +111,7 @@ namespace OblaVo.Bacchus.BusinessObjects.CommonTypes.ClientMetadata
 		public BusinessObjectFieldDescriptor(string displayName, bool canQuickAdd, bool userRequired, object userDefaultValue, FieldDataType dataType, FieldDataSubType dataSubType, bool systemRequired, bool canWizard, bool canSetDefault, string referenceTypeName)
 			:this()
 		{
+			mName = displayName;
 			mCanQuickAdd = canQuickAdd;
 			mUserRequired = userRequired;
 			mUserDefaultValue = userDefaultValue;

@@ -19,5 +19,13 @@ namespace OblaVo.Bacchus.BusinessObjects.CommonTypes.ClientMetadata
         /// Object definition is not known by the user - cannot search or browse for it
         /// </summary>
         NotSelectable,
+        AddEdit,
+        AddEditDelete,
+        AddOnly,
+        None,
+        Read,
+        ReadWriteNull,
+        SelectNameValue,
+        Simple,
     }
 }

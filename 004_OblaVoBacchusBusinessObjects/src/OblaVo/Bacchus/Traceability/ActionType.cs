@@ -30,6 +30,19 @@ namespace OblaVo.Bacchus.Traceability
 		DeleteRecord,
 		AccountLogOnFail,
         Signature,
-        ServerShutdown
+        ServerShutdown,
+		Create,
+		DataCreate,
+		DataDelete,
+		Delete,
+		ESignature,
+		Edit,
+		Lookup,
+		New,
+		ObjectCreated,
+		ObjectDeleted,
+		ObjectModified,
+		Occurrence,
+		Reassign,
 	}
 }

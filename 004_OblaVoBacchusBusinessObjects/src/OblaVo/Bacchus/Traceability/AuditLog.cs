@@ -44,11 +44,10 @@ namespace OblaVo.Bacchus.Traceability
 		/// <summary>
 		/// Creates the current auditlog object
 		/// </summary>
-		public static AuditLog CreateLogger(object[] args)
+		public static AuditLog CreateLogger(params object[] args)
 		{
-            // CodeBase is a file URI; after GetDirectoryName, the "file:\" prefix is removed to
-            // get a local folder for the logger assembly.
-            string codeBase = System.IO.Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase);
+            // CodeBase is a file URI; its local path gives the folder of the logger assembly.
+            string codeBase = System.IO.Path.GetDirectoryName(new Uri(Assembly.GetExecutingAssembly().GetName().CodeBase).LocalPath);
             codeBase = codeBase.Replace(@"file:\", "");
             string qualifiedAssemblyName = System.IO.Path.Combine(codeBase, mRegisterdAssembly);
 			Assembly asm = Assembly.LoadFrom(qualifiedAssemblyName);

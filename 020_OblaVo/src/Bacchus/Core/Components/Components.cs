@@ -11,7 +11,6 @@ using OblaVo.Bacchus.Core.Components.Interfaces;
 using Csla;
 using OblaVo.CommonInterfaces;
 
-using FilterConditions;
 
 
 using OblaVo.Bacchus.Core.Exceptions;
@@ -258,9 +257,8 @@ namespace OblaVo.Bacchus.Core.Components
                 }
                 catch
                 {
-                    // Removal uses cacheKey against the inner table, which is keyed by object
-                    // keys.
-                    typeHash.Remove(cacheKey);
+                    // A failed refresh drops the entry, as a failed Replace does.
+                    typeHash.Remove(objectKey);
                     throw;
                 }
                 finally

@@ -1,9 +1,9 @@
-namespace OblaVo.Garnoro.Core.Components
+namespace OblaVo.Bacchus.Core.Components
 {
 	using System;
     using System.Collections;
     using System.Reflection;
-    using OblaVo.Garnoro.Core.Components.Interfaces;
+    using OblaVo.Bacchus.Core.Components.Interfaces;
     using OblaVo.CommonStructures;
     using System.ComponentModel;
 

@@ -1,7 +1,7 @@
 using System;
-using OblaVo.Garnoro.Core.Components.Interfaces;
+using OblaVo.Bacchus.Core.Components.Interfaces;
 
-namespace OblaVo.Garnoro.Core.Components
+namespace OblaVo.Bacchus.Core.Components
 {
     /// <summary>
     /// Holds the object weakly so the cache does not keep it alive. The key is held strongly so the

@@ -3,11 +3,11 @@ using System.Collections;
 using System.Security.Principal;
 using System.Threading;
 using Belikov.GenuineChannels.Security;
-using OblaVo.Garnoro.Security.Common;
+using OblaVo.Bacchus.Security.Common;
 using Csla;
 using OblaVo.CSLAUtils.SessionExceptions;
 
-namespace OblaVo.Garnoro.Core.Components
+namespace OblaVo.Bacchus.Core.Components
 {
     /// <summary>
     /// Client session that refuses data requests while offline and forwards them to the CSLA

@@ -1,4 +1,4 @@
-namespace OblaVo.Garnoro.Core.Components
+namespace OblaVo.Bacchus.Core.Components
 {
     /// <summary>
     /// Reports whether GetList returned a cached list without queuing a background fetch.

@@ -1,7 +1,7 @@
 using System;
 using System.Collections;
 
-namespace OblaVo.Garnoro.Core.Components
+namespace OblaVo.Bacchus.Core.Components
 {
     /// <summary>
     /// Holds lookup lists by key. Each entry has a flag telling whether its contents are fetched or

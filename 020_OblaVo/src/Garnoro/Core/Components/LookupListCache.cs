@@ -3,13 +3,13 @@ using System;
 using System.Collections;
 using Velnozo.Threading.ServiceAgentManagement;
 using System.Collections.Generic;
-using OblaVo.Garnoro.Core.Components.Interfaces;
+using OblaVo.Bacchus.Core.Components.Interfaces;
 using OblaVo.CommonStructures;
-using OblaVo.Garnoro.Core.Components;
+using OblaVo.Bacchus.Core.Components;
 using OblaVo.CommonInterfaces;
 using Velnozo.Threading;
 
-namespace OblaVo.Garnoro.Core.Components
+namespace OblaVo.Bacchus.Core.Components
 {
     /// <summary>
     /// Process-wide cache. It returns the cached list instance at once and refreshes it on a
@@ -28,6 +28,8 @@ namespace OblaVo.Garnoro.Core.Components
             mListStore = new ListStore();
             mServiceAgents = new List<Guid>();
             mAsyncOp = AsyncOperationManager.CreateOperation(null);
+            // Lists are fetched by queued background work, which runs only once the work manager is started.
+            WorkManager.Instance.Start();
         }
 
         public event LookupListUpdatedEventHandler LookupListUpdated;		

@@ -1,4 +1,4 @@
-namespace OblaVo.Garnoro.Core.Components
+namespace OblaVo.Bacchus.Core.Components
 {
 	/// <summary>
 	/// ListName is the cache key whose fetch finished, whether it succeeded or failed.

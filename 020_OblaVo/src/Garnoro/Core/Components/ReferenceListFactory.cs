@@ -1,11 +1,11 @@
 using System;
-using OblaVo.Garnoro.Core.Components.Interfaces;
+using OblaVo.Bacchus.Core.Components.Interfaces;
 using System.Collections;
 using System.Reflection;
-using OblaVo.Garnoro.Security.Common;
+using OblaVo.Bacchus.Security.Common;
 using OblaVo.Filters.Conditions;
 
-namespace OblaVo.Garnoro.Core.Components
+namespace OblaVo.Bacchus.Core.Components
 {
     /// <summary>
     /// Maps list names to list types and reaches their static methods by naming convention

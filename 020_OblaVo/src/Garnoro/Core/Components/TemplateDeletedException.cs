@@ -1,4 +1,4 @@
-namespace OblaVo.Garnoro.Core.Components
+namespace OblaVo.Bacchus.Core.Components
 {
 	using System;
 
