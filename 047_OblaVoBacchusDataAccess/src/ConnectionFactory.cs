@@ -40,6 +40,11 @@ namespace OblaVo.Bacchus.DataAccess
 			return param;
 		}
 
+		public static IDataParameter GetParameter(string paramName, object val)
+		{
+			return GetParameter(paramName, val, "Sql");
+		}
+
 		private static IDataParameter GetParameter(string paramName, object val, string dbType = "Sql")
 		{
 			dbType = dbType.ToLower();

@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.ComponentModel;
 using System.IO;
 using System.Reflection;
 using System.Runtime.Serialization;
@@ -18,7 +19,7 @@ namespace CSLA
   /// child objects and lists. CancelEdit restores the last copy, ApplyEdit drops it.
   /// </remarks>
   [Serializable()]
-  public abstract class BusinessBase : ICloneable
+  public abstract class BusinessBase : ICloneable, IEditableObject
   {
     private bool mIsNew = true;
     private bool mIsDeleted;
@@ -47,6 +48,15 @@ namespace CSLA
     /// </summary>
     [NotUndoable]
     public int mOID;
+
+    /// <summary>
+    /// While set, data binding's IEditableObject calls are ignored; objects that take part in
+    /// bound edits clear it.
+    /// </summary>
+    [NotUndoable]
+    protected bool mSuspendIEditable = true;
+    [NotUndoable]
+    private bool mBindingEdit;
 
     #region State
 
@@ -235,6 +245,27 @@ namespace CSLA
     public void ApplyEdit()
     {
       AcceptChanges();
+    }
+
+    void IEditableObject.BeginEdit()
+    {
+      if (mSuspendIEditable || mBindingEdit) return;
+      mBindingEdit = true;
+      BeginEdit();
+    }
+
+    void IEditableObject.CancelEdit()
+    {
+      if (mSuspendIEditable || !mBindingEdit) return;
+      mBindingEdit = false;
+      CancelEdit();
+    }
+
+    void IEditableObject.EndEdit()
+    {
+      if (mSuspendIEditable || !mBindingEdit) return;
+      mBindingEdit = false;
+      ApplyEdit();
     }
 
     internal void CopyState()

@@ -14,5 +14,6 @@ namespace OblaVo.Bacchus.BusinessObjects.CommonTypes.Attachment
         Document = 6,
         RevisionChange = 7,
         Undefined = 8,
+        Normal = 9,
     }
 }
