@@ -3,7 +3,6 @@ using System.Data;
 using System.Collections.Generic;
 
 using CSLA;
-using CSLA.Validation;
 using CSLA.Data;
 using CSLA.Server;
 
@@ -12,9 +11,6 @@ using GotDotNet.ApplicationBlocks.Data;
 using OblaVo.QueryBuilder;
 using OblaVo.Metadata;
 using OblaVo.CSLAUtils.Session;
-using OblaVo.Security.Common;
-using OblaVo.ZenteRio;
-using OblaVo.ZenteRio.Common;
 using OblaVo.Bacchus.DataAccess;
 using OblaVo.Bacchus.BusinessObjects;
 using OblaVo.Bacchus.BusinessObjects.Attributes;

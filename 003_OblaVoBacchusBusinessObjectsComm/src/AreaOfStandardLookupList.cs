@@ -3,8 +3,6 @@ using System.Data.SqlClient;
 
 using CSLA;
 using CSLA.Data;
-using CSLA.Validation;
-using CSLA.Serialization;
 
 using GotDotNet.ApplicationBlocks.Data;
 

@@ -4,8 +4,6 @@ using System.Collections;
 
 using CSLA;
 using CSLA.Data;
-using CSLA.Validation;
-using CSLA.Serialization;
 
 using GotDotNet.ApplicationBlocks.Data;
 
@@ -13,11 +11,8 @@ using OblaVo.Filters;
 using OblaVo.Filters.Conditions;
 using OblaVo.QueryBuilder;
 using OblaVo.Metadata;
-using OblaVo.Security.Common;
 using OblaVo.Bacchus.Core.Versioning;
-using OblaVo.Bacchus.Core.Versioning.Common;
 using OblaVo.Bacchus.DataAccess;
-using OblaVo.Bacchus.Business.Dynamic;
 using OblaVo.CSLAUtils.Session;
 using OblaVo.Bacchus.BusinessObjects;
 using OblaVo.Bacchus.BusinessObjects.Attributes;

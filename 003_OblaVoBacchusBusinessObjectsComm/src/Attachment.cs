@@ -15,7 +15,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
 
         #region Val props
 
-        protected StorageOptionsDefinition mStorageOptionsDefinition = null;
+        protected StorageOptionsDefinition mStorageOptionsDefinition = StorageOptionsDefinition.NotSet;
 
         protected bool mRemoveFiles = false;
 
@@ -33,12 +33,12 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
 
         public virtual OblaVo.Bacchus.BusinessObjects.CommonTypes.Attachment.Module Module
         {
-            get { return Module.None; }
+            get { return CommonTypes.Attachment.Module.None; }
         }
 
         public virtual OblaVo.Bacchus.BusinessObjects.CommonTypes.Attachment.ObjectType ObjectType
         {
-            get { return ObjectType.Normal; }
+            get { return CommonTypes.Attachment.ObjectType.Normal; }
         }
 
         public StorageOptionsDefinition StorageOptionsDefinition

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Data;
+using System.IO;
 using CSLA;
 using CSLA.Data;
 using OblaVo.Bacchus.BusinessObjects.Attributes;
@@ -133,17 +134,17 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
             ArrayList parametersArray = new ArrayList();
 
             if (updateType == BusinessBaseUpdateType.Modify)
-                parametersArray.Add(ConnectionFactory.GetParameter("@ID", ID, -1, ConnectionFactory.ConnectionType.Sql));
+                parametersArray.Add(ConnectionFactory.GetParameter("@ID", ID, -1, "Sql"));
 
-            parametersArray.Add(ConnectionFactory.GetParameter("@ParentID", ParentID, -1, ConnectionFactory.ConnectionType.Sql));
-            parametersArray.Add(ConnectionFactory.GetParameter("@Name", mName.Trim(), string.Empty, ConnectionFactory.ConnectionType.Sql));
-            parametersArray.Add(ConnectionFactory.GetParameter("@StorageType", mStorageType, -1, ConnectionFactory.ConnectionType.Sql));
-            parametersArray.Add(ConnectionFactory.GetParameter("@TargetLocation", mTargetLocation, string.Empty, ConnectionFactory.ConnectionType.Sql));
-            parametersArray.Add(ConnectionFactory.GetParameter("@TargetFolderName", mTargetFolderName, string.Empty, ConnectionFactory.ConnectionType.Sql));
-            parametersArray.Add(ConnectionFactory.GetParameter("@RemoveFiles", mRemoveFiles, false, ConnectionFactory.ConnectionType.Sql));
+            parametersArray.Add(ConnectionFactory.GetParameter("@ParentID", ParentID, -1, "Sql"));
+            parametersArray.Add(ConnectionFactory.GetParameter("@Name", mName.Trim(), string.Empty, "Sql"));
+            parametersArray.Add(ConnectionFactory.GetParameter("@StorageType", mStorageType, -1, "Sql"));
+            parametersArray.Add(ConnectionFactory.GetParameter("@TargetLocation", mTargetLocation, string.Empty, "Sql"));
+            parametersArray.Add(ConnectionFactory.GetParameter("@TargetFolderName", mTargetFolderName, string.Empty, "Sql"));
+            parametersArray.Add(ConnectionFactory.GetParameter("@RemoveFiles", mRemoveFiles, false, "Sql"));
 
             if (updateType == BusinessBaseUpdateType.Insert)
-                parametersArray.Add(ConnectionFactory.GetParameter("@CreatedByPersonID", mCreatedByPersonID, -1, ConnectionFactory.ConnectionType.Sql));
+                parametersArray.Add(ConnectionFactory.GetParameter("@CreatedByPersonID", mCreatedByPersonID, -1, "Sql"));
 
             return (IDataParameter[])parametersArray.ToArray(typeof(IDataParameter));
         }

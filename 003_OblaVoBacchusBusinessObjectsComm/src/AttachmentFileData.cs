@@ -124,7 +124,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
             // Cater for fetch single which returns the stream only
             try
             {
-                contentWriter = receiver.Mode == AttachmentContainerMode.Stream ? receiver.PrepareDownload(id, fileName, 0, dataModified) : receiver.GetStreamWriter();
+                contentWriter = receiver.Mode == ContentMode.Stream ? receiver.PrepareDownload(id, fileName, 0, dataModified) : receiver.GetStreamWriter();
             }
             catch (TempFileCreationException)
             {

@@ -8,13 +8,11 @@ using System.Reflection;
 using System.Threading;
 
 using OblaVo.Bacchus.BusinessObjects.CommonTypes;
-using OblaVo.Bacchus.BusinessObjects.Security.Common;
 using OblaVo.Bacchus.DataAccess;
 using OblaVo.Bacchus.Security.Common;
 using OblaVo.Bacchus.Messaging.ServiceClient;
 using OblaVo.Bacchus.Messaging.ServerInterface;
 using OblaVo.Bacchus.ServiceClient;
-using OblaVo.Bacchus.Utilities;
 using OblaVo.Bacchus.Core.Versioning;
 
 using CSLA;
@@ -1492,11 +1490,11 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
                     {
                         connection.Close();
                     }
-                    if (updateInTransaction == false && this.IsValid == true)
+                    if (updateInTransaction == false && this.IsValid == true && unitOfWork != null)
                     {
                         // don't invoke unit of work if update in transaction
                         // was called -- the calling code will do the unit of work
-                        // later
+                        // later; there is none when loading the server state failed
 
                         this.ProcessUnitOfWork(unitOfWork);
                         this.ProcessSecurityUnitOfWork(unitOfWork.InitialState(), this);
@@ -1595,7 +1593,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
 
         protected virtual void ProcessUnitOfWork(BacchusBusinessBaseUnitOfWork unitOfWork)
         {
-            ConnectionInfo connectionInfo = GetMessagingConnectionInfo();
+            OblaVo.Bacchus.Messaging.ServerInterface.ConnectionInfo connectionInfo = GetMessagingConnectionInfo();
             ((MessageTriggerServerInterface)MessageTriggerClient.Instance()).ProcessUnitOfWork(
                 Thread.CurrentPrincipal, connectionInfo, unitOfWork);
         }
@@ -1740,11 +1738,11 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
             return ConnectionFactory.GetConnection(info.ConnectionString, info.DBType);
         }
 
-        protected ConnectionInfo GetMessagingConnectionInfo()
+        protected OblaVo.Bacchus.Messaging.ServerInterface.ConnectionInfo GetMessagingConnectionInfo()
         {
             ServicedConnectionInfo info = ServerConnectionRetriever.GetConnection(this.ConnectionID);
 
-            return new ConnectionInfo(ConnectionID, info.ConnectionString, info.Provider, info.DBType, Culture);
+            return new OblaVo.Bacchus.Messaging.ServerInterface.ConnectionInfo(ConnectionID, info.ConnectionString, info.Provider, info.DBType, Culture);
         }
 
         /// <summary>

@@ -186,6 +186,14 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
         }
 
         /// <summary>
+        /// The stored procedure Fetch(int) runs; subclasses that rely on it must override this.
+        /// </summary>
+        protected virtual string FetchSprocName
+        {
+            get { throw new NotImplementedException("FetchSprocName not implemented"); }
+        }
+
+        /// <summary>
         /// Override to build one child from the current reader row.
         /// </summary>
         protected virtual BacchusBusinessBase2 PopulateChildObject(SafeDataReader reader)

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using CSLA;
-using CSLA.Validation;
 using GotDotNet.ApplicationBlocks.Data;
 using System.Data;
 using System.Data.SqlTypes;

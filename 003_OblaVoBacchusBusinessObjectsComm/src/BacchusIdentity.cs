@@ -13,9 +13,6 @@ using OblaVo.Bacchus.DataAccess;
 using OblaVo.Bacchus.BusinessObjects;
 using OblaVo.Bacchus.BusinessObjects.Security;
 using OblaVo.Bacchus.BusinessObjects.CommonTypes;
-using OblaVo.Bacchus.BusinessObjects.Exceptions;
-using OblaVo.Bacchus.ManagedTypes;
-using OblaVo.Bacchus.Constants;
 using OblaVo.Bacchus.ServiceClient;
 using OblaVo.Bacchus.Security.Common;
 
@@ -421,7 +418,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
 				// attempts do not write it again.
 				if (info.LockedOutOnThisAttempt)
 				{
-					ProcessUnitOfWork(new BacchusBusinessBaseUnitOfWork(new Garnoro.BusinessObjects.Common.UserLockOut(mUserID, info.UserFullName)), crit.mConnectionID);
+					ProcessUnitOfWork(new BacchusBusinessBaseUnitOfWork(new OblaVo.Bacchus.BusinessObjects.Common.UserLockOut(mUserID, info.UserFullName)), crit.mConnectionID);
 				}
 			}
 		}

@@ -130,19 +130,19 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
             }
         }
 
-        protected ConnectionInfo GetMessagingConnectionInfo(string connectionID = null)
+        protected OblaVo.Bacchus.Messaging.ServerInterface.ConnectionInfo GetMessagingConnectionInfo(string connectionID = null)
         {
             // With no connection ID given, the current user's connection is used.
             string cid = connectionID ?? this.ConnectionID;
             ServicedConnectionInfo conn = ServerConnectionRetriever.GetConnection(cid);
-            ConnectionInfo ci = new ConnectionInfo(cid, conn.ConnectionString, conn.DBType, conn.Provider, IdentityUtils.GetCurrentuserCulture());
+            OblaVo.Bacchus.Messaging.ServerInterface.ConnectionInfo ci = new OblaVo.Bacchus.Messaging.ServerInterface.ConnectionInfo(cid, conn.ConnectionString, conn.Provider, conn.DBType, IdentityUtils.GetCurrentuserCulture());
             ci.Provider = conn.Provider;
             return ci;
         }
 
         protected virtual void ProcessUnitOfWork(BacchusBusinessBaseUnitOfWork unitOfWork, string connectionID = null)
         {
-            ConnectionInfo ci = GetMessagingConnectionInfo(connectionID);
+            OblaVo.Bacchus.Messaging.ServerInterface.ConnectionInfo ci = GetMessagingConnectionInfo(connectionID);
             MessageTriggerServerInterface msgTrigger = (MessageTriggerServerInterface)MessageTriggerClient.Instance();
             msgTrigger.ProcessUnitOfWork(System.Threading.Thread.CurrentPrincipal, ci, unitOfWork);
         }

@@ -7,7 +7,6 @@ using CSLA;
 using CSLA.Data;
 using GotDotNet.ApplicationBlocks.Data;
 
-using Csla = OblaVo.CSLAUtils.CslaIntegration;
 
 namespace OblaVo.Bacchus.BusinessObjects.Common
 {

@@ -2,7 +2,6 @@ using System;
 using OblaVo.Bacchus.DataAccess;
 using OblaVo.Bacchus.BusinessObjects.CommonTypes;
 using OblaVo.Bacchus.BusinessObjects.Security;
-using OblaVo.Bacchus.Services.Common;
 using OblaVo.Bacchus.ServiceClient;
 using OblaVo.CSLAUtils;
 using OblaVo.Bacchus.Security.Common;

@@ -127,11 +127,11 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
 			}
 		}
 
-		public void UploadLargeFile(int parentId, Attachment.Module module, Attachment.ObjectType objectType, string attachmentName)
+		public void UploadLargeFile(int parentId, CommonTypes.Attachment.Module module, CommonTypes.Attachment.ObjectType objectType, string attachmentName)
 		{
 			// Skips the upload only when both module and object type are None.
 			if (mStreamableContent == null
-				|| module == Attachment.Module.None && objectType == Attachment.ObjectType.None)
+				|| module == CommonTypes.Attachment.Module.None && objectType == CommonTypes.Attachment.ObjectType.None)
 			{
 				return;
 			}

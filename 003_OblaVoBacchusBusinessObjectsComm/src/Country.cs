@@ -13,8 +13,6 @@ using OblaVo.Filters.Conditions;
 using OblaVo.Bacchus.BusinessObjects.Security;
 using OblaVo.QueryBuilder;
 
-using Csla = OblaVo.CSLAUtils.CslaIntegration;
-using OblaVo.CSLAUtils.CslaIntegration.Extensions;
 
 namespace OblaVo.Bacchus.BusinessObjects.Common
 {

@@ -15,7 +15,6 @@ using OblaVo.Filters.Conditions;
 using OblaVo.CSLAUtils;
 using OblaVo.CSLAUtils.Session;
 
-using Csla = OblaVo.CSLAUtils.CslaIntegration;
 
 namespace OblaVo.Bacchus.BusinessObjects.Common
 {

@@ -11,7 +11,6 @@ using OblaVo.QueryBuilder;
 using OblaVo.Filters.Conditions;
 using OblaVo.CSLAUtils;
 using OblaVo.CSLAUtils.Session;
-using Csla = OblaVo.CSLAUtils.CslaIntegration;
 
 namespace OblaVo.Bacchus.BusinessObjects.Common
 {

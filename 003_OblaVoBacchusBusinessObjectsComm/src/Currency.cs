@@ -17,7 +17,6 @@ using OblaVo.QueryBuilder;
 using OblaVo.Bacchus.BusinessObjects.Security;
 using OblaVo.Bacchus.BusinessObjects.Attributes;
 
-using Csla = OblaVo.CSLAUtils.CslaIntegration;
 
 namespace OblaVo.Bacchus.BusinessObjects.Common
 {

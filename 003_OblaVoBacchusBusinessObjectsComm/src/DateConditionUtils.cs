@@ -2,6 +2,7 @@ using System;
 
 using OblaVo.Utilities;
 using OblaVo.Filters.Conditions;
+using Velnozo.SQL;
 
 namespace OblaVo.Bacchus.BusinessObjects.Common
 {
@@ -16,8 +17,6 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
             {
                 case Operator.WithinPeriod:
                     return Operator.Between;
-                case Operator.WithinPeriodInclusive:
-                    return Operator.BetweenInclusive;
                 case Operator.AfterPeriod:
                     return Operator.GreaterEqual;
                 case Operator.AfterPeriodExclusive:
@@ -54,7 +53,6 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
             switch(condition.Code)
             {
                 case Operator.Between:
-                case Operator.BetweenInclusive:
                 {
                     // remove delta
                     condition.Values[0] = DateTime.Parse(condition.Values[0].ToString()).AddHours(-deltaHours);

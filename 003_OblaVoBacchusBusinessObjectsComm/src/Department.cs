@@ -9,7 +9,6 @@ using OblaVo.Bacchus.BusinessObjects.CommonTypes;
 using OblaVo.Bacchus.BusinessObjects.Security;
 using OblaVo.Bacchus.DataAccess;
 using OblaVo.Bacchus.BusinessObjects.Attributes;
-using OblaVo.Bacchus.BusinessObjects.Common.Core;
 using OblaVo.Bacchus.Security.Common;
 
 namespace OblaVo.Bacchus.BusinessObjects.Common

@@ -6,7 +6,6 @@ using Csla.Validation;
 
 using OblaVo.Bacchus.DataAccess;
 using GotDotNet.ApplicationBlocks.Data;
-using OblaVo.Bacchus.BusinessObjects.Common.Core;
 using OblaVo.Bacchus.BusinessObjects.Attributes;
 
 namespace OblaVo.Bacchus.BusinessObjects.Common

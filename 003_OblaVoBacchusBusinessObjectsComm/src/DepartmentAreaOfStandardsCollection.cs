@@ -6,7 +6,6 @@ using GotDotNet.ApplicationBlocks.Data;
 
 using Observer;
 using OblaVo.CSLAUtils.Session;
-using OblaVo.Bacchus.BusinessObjects.Common.Core;
 
 namespace OblaVo.Bacchus.BusinessObjects.Common
 {

@@ -7,9 +7,7 @@ using Csla.Validation;
 using System.ComponentModel;
 using OblaVo.CSLAUtils.Session;
 using GotDotNet.ApplicationBlocks.Data;
-using OblaVo.Bacchus.BusinessObjects.Document;
 using OblaVo.Bacchus.BusinessObjects.Attributes;
-using OblaVo.Bacchus.BusinessObjects.Common.Core;
 using OblaVo.Bacchus.DataAccess;
 
 namespace OblaVo.Bacchus.BusinessObjects.Common

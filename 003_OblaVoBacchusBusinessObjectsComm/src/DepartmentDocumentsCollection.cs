@@ -7,7 +7,6 @@ using GotDotNet.ApplicationBlocks.Data;
 using Observer;
 using OblaVo.CSLAUtils.Session;
 using System.Collections.Generic;
-using OblaVo.Bacchus.BusinessObjects.Common.Core;
 
 namespace OblaVo.Bacchus.BusinessObjects.Common
 {

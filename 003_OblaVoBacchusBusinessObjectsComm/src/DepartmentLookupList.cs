@@ -1,14 +1,11 @@
 using System;
 using CSLA;
 using CSLA.Data;
-using Csla.Security;
 
-using OblaVo.Bacchus.BusinessObjects.Core;
 using OblaVo.CSLAUtils.Session;
 using Observer;
 using GotDotNet.ApplicationBlocks.Data;
 using OblaVo.Filters.Conditions;
-using OblaVo.Bacchus.BusinessObjects.Common.Core;
 using OblaVo.QueryBuilder;
 
 namespace OblaVo.Bacchus.BusinessObjects.Common

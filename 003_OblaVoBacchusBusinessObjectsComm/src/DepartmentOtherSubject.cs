@@ -179,7 +179,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
             if (parentServerObject != null)
             {
                 Department serverParent = (Department)parentServerObject;
-                DepartmentOtherSubject serverObject = serverParent.DepartmentOtherSubjectsCollection.ItemByID(this.ID);
+                DepartmentOtherSubject serverObject = (DepartmentOtherSubject)serverParent.DepartmentOtherSubjectsCollection.ItemByID(this.ID);
                 return serverObject;
             }
             else

@@ -177,7 +177,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
             if (parentServerObject != null)
             {
                 Department serverParent = (Department)parentServerObject;
-                DepartmentProcess serverObject = serverParent.DepartmentProcessesCollection.ItemByID(this.ID);
+                DepartmentProcess serverObject = (DepartmentProcess)serverParent.DepartmentProcessesCollection.ItemByID(this.ID);
                 return serverObject;
             }
             else

@@ -6,6 +6,7 @@ using System.Collections.Generic;
 
 using CSLA;
 using CSLA.Data;
+using ReadOnlyCollectionBase = CSLA.ReadOnlyCollectionBase;
 
 using OblaVo.Filters.Conditions;
 using OblaVo.QueryBuilder;

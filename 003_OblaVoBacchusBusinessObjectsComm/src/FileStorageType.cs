@@ -18,6 +18,11 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
         /// <summary>
         /// Linked and managed by MDS
         /// </summary>
-        SystemManagedLinked = 3
+        SystemManagedLinked = 3,
+
+        /// <summary>
+        /// The name Attachment uses for the system-managed linked storage.
+        /// </summary>
+        Archived = SystemManagedLinked
     }
 }

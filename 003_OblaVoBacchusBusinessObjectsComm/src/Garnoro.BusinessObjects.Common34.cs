@@ -6,7 +6,6 @@ using CSLA;
 using CSLA.Data;
 using GotDotNet.ApplicationBlocks.Data;
 
-using OblaVo.Bacchus.Core.Components.Core.Configuration;
 using OblaVo.Bacchus.DataAccess;
 using OblaVo.Bacchus.BusinessObjects;
 using OblaVo.Filters.Conditions;
@@ -104,7 +103,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
             return "ProductServiceView";
         }
 
-        protected override System.Collections.IList DoFetchChildren(OblaVo.Bacchus.BusinessObjects.IReferenceItem parentItem)
+        protected override System.Collections.IList DoFetchChildren(IReferenceItem parentItem)
         {
             return GetProductServicesList(new SimpleCondition(GetParentIDPath(), "=", parentItem.ID));
         }

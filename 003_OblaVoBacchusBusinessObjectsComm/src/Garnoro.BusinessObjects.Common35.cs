@@ -5,8 +5,6 @@ using CSLA;
 using CSLA.Data;
 using GotDotNet.ApplicationBlocks.Data;
 
-using OblaVo.Bacchus.Core.Common.Versioning;
-using OblaVo.Bacchus.Core.Components.Core.Configuration;
 using OblaVo.Bacchus.DataAccess;
 using OblaVo.Bacchus.BusinessObjects;
 using OblaVo.Bacchus.BusinessObjects.Attributes;
@@ -15,9 +13,6 @@ using OblaVo.Bacchus.BusinessObjects.Common;
 
 using OblaVo.QueryBuilder;
 using OblaVo.Bacchus.Security.Common;
-using StatusDLL = OblaVo.Bacchus.BusinessObjects.CommonTypes.Status;
-using wfSecurity = OblaVo.Bacchus.BusinessObjects.SecurityCommon;
-using OblaVo.Bacchus.BusinessObjects.Workflow;
 
 namespace OblaVo.Bacchus.BusinessObjects.Common
 {

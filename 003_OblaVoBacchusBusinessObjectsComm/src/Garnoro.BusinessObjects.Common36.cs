@@ -6,10 +6,7 @@ using CSLA;
 
 using CSLA.Data;
 using GotDotNet.ApplicationBlocks.Data;
-using Metadata.Common;
 
-using OblaVo.Bacchus.Core.Common.Versioning;
-using OblaVo.Bacchus.Core.Components.Core.Configuration;
 using OblaVo.Bacchus.DataAccess;
 using OblaVo.Bacchus.BusinessObjects;
 using OblaVo.Bacchus.BusinessObjects.Attributes;
@@ -24,8 +21,6 @@ using OblaVo.Filters.Conditions;
 using OblaVo.QueryBuilder;
 
 using OblaVo.Bacchus.Security.Common;
-using StatusDLL = OblaVo.Bacchus.BusinessObjects.CommonTypes.Status;
-using wfSecurity = OblaVo.Bacchus.BusinessObjects.SecurityCommon;
 
 namespace OblaVo.Bacchus.BusinessObjects.Common
 {

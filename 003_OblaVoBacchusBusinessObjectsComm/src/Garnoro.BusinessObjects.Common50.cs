@@ -9,59 +9,15 @@ using CSLA;
 using CSLA.Data;
 using GotDotNet.ApplicationBlocks.Data;
 
-using OblaVo.Bacchus.Core.Components.Core.Configuration;
 using OblaVo.Bacchus.DataAccess;
 using OblaVo.Bacchus.BusinessObjects;
 using OblaVo.Bacchus.BusinessObjects.Attributes;
 using OblaVo.Bacchus.BusinessObjects.CommonTypes;
-using OblaVo.Bacchus.BusinessObjects.Process;
-using OblaVo.Bacchus.BusinessObjects.Tabbing;
-using OblaVo.Bacchus.BusinessObjects.QualityDoc;
-using OblaVo.Bacchus.BusinessObjects.GapAnalysis;
-using OblaVo.Bacchus.BusinessObjects.ProductService;
-using OblaVo.Bacchus.BusinessObjects.QualityDocument;
-using OblaVo.Bacchus.BusinessObjects.TCBModule;
 using OblaVo.Bacchus.BusinessObjects.Security;
-using OblaVo.Bacchus.BusinessObjects.Crm;
-using OblaVo.Bacchus.BusinessObjects.Personnel;
-using OblaVo.Bacchus.BusinessObjects.Management;
-using OblaVo.Bacchus.BusinessObjects.Supplier;
-using OblaVo.Bacchus.BusinessObjects.Financial;
-using OblaVo.Bacchus.BusinessObjects.SupplyChain;
-using OblaVo.Bacchus.BusinessObjects.Tracking;
-using OblaVo.Bacchus.BusinessObjects.ExPrAnalysis;
-using OblaVo.Bacchus.BusinessObjects.EngRev;
-using OblaVo.Bacchus.BusinessObjects.DesRev;
-using OblaVo.Bacchus.BusinessObjects.Resources;
-using OblaVo.Bacchus.BusinessObjects.Training;
-using OblaVo.Bacchus.BusinessObjects.JobDescription;
-using OblaVo.Bacchus.BusinessObjects.Workflow;
-using OblaVo.Bacchus.BusinessObjects.Assets;
-using OblaVo.Bacchus.BusinessObjects.SecurityCommon;
-using OblaVo.Bacchus.BusinessObjects.Microsoft;
-using OblaVo.Bacchus.BusinessObjects.Calibration;
-using OblaVo.Bacchus.BusinessObjects.CostConsumable;
-using OblaVo.Bacchus.BusinessObjects.Checklist;
-using OblaVo.Bacchus.BusinessObjects.BusinessReviews;
-using OblaVo.Bacchus.BusinessObjects.Discussions;
-using OblaVo.Bacchus.BusinessObjects.PQR;
-using OblaVo.Bacchus.BusinessObjects.Phast;
-using OblaVo.Bacchus.BusinessObjects.Payroll;
-using OblaVo.Bacchus.BusinessObjects.PerformanceObjectivesModule;
-using OblaVo.Bacchus.BusinessObjects.Personnel.DataTypes;
-using OblaVo.Bacchus.BusinessObjects.Profiles;
-using OblaVo.Bacchus.BusinessObjects.Profiles.DataTypes;
-using OblaVo.Bacchus.BusinessObjects.Profiles.StructuredSelectionDataTypes;
-using OblaVo.Bacchus.BusinessObjects.Collaboration;
 
 using OblaVo.Bacchus.Security.Common;
-using wfSecurity = OblaVo.Bacchus.BusinessObjects.SecurityCommon;
-using StatusDLL = OblaVo.Bacchus.BusinessObjects.CommonTypes.Status;
 
 using Aspose.Cells;
-using OblaVo.Bacchus.BusinessObjects.Training.Exams;
-using OblaVo.Bacchus.BusinessObjects.Training.SurveyLinks;
-using OblaVo.Bacchus.BusinessObjects.BIScorecardModule.KPIDataTypes;
 
 namespace OblaVo.Bacchus.BusinessObjects.Common
 {

@@ -7,7 +7,6 @@ using CSLA;
 using CSLA.Data;
 using GotDotNet.ApplicationBlocks.Data;
 
-using OblaVo.Bacchus.Core.Components.Core.Configuration;
 using OblaVo.Bacchus.DataAccess;
 using OblaVo.Bacchus.BusinessObjects;
 using OblaVo.Bacchus.BusinessObjects.CommonTypes;

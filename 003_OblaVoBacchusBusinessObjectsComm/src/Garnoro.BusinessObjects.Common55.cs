@@ -6,9 +6,7 @@ using CSLA;
 
 using CSLA.Data;
 using GotDotNet.ApplicationBlocks.Data;
-using Metadata.Common;
 
-using OblaVo.Bacchus.Core.Components.Core.Configuration;
 using OblaVo.Bacchus.DataAccess;
 using OblaVo.Bacchus.BusinessObjects;
 using OblaVo.Bacchus.BusinessObjects.Attributes;
@@ -22,8 +20,6 @@ using OblaVo.Filters.Conditions;
 
 using OblaVo.QueryBuilder;
 
-using StatusDLL = OblaVo.Bacchus.BusinessObjects.CommonTypes.Status;
-using wfSecurity = OblaVo.Bacchus.BusinessObjects.SecurityCommon;
 
 namespace OblaVo.Bacchus.BusinessObjects.Common
 {

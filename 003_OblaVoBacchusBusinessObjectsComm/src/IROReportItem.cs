@@ -22,7 +22,8 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
 		FactorySet  = 32,
 		Published   = 64,
 		MustUseBase = 128,
-		Any         = Base | Details | List | Calendar
+		Any         = Base | Details | List | Calendar,
+		All         = Any | Default | FactorySet | Published | MustUseBase
 	}
 
 	public interface IROReportItem

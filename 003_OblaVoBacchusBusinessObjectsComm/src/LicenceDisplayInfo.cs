@@ -20,7 +20,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
     /// loaded once per process.
     /// </summary>
     [Serializable()]
-	public class LicenceDisplayInfo : BacchusBusinessBase
+	public class LicenceDisplayInfo : BacchusReadOnlyBase
     {
         [Serializable()]
         private class Criteria : CriteriaBase

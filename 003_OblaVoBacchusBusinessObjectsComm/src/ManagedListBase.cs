@@ -128,7 +128,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
                 // Matches only a condition on "<objectType>.IsVisible" that uses the IsTrue
                 // operator.
                 return ((((SimpleCondition)condition).FieldName == string.Format("{0}.IsVisible", objectType)) &&
-                    (((SimpleCondition)condition).Code == QueryOperator.IsTrue));
+                    (((SimpleCondition)condition).Code == Operator.IsTrue));
             }
             else
             {

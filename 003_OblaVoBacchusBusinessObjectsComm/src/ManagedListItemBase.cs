@@ -12,7 +12,6 @@ using OblaVo.Bacchus.BusinessObjects.CommonTypes;
 using OblaVo.Bacchus.Security.Common;
 using OblaVo.Bacchus.BusinessObjects.Attributes;
 using OblaVo.Bacchus.BusinessObjects;
-using OblaVo.Bacchus.Interfaces;
 
 namespace OblaVo.Bacchus.BusinessObjects.Common
 {
@@ -140,6 +139,16 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
 		public bool HasChildren
 		{
 			get { return mHasChildren; }
+		}
+
+		/// <summary>
+		/// Takes the name, parent and path of another reference item.
+		/// </summary>
+		void IReferenceItem.ApplyValues(IReferenceItem fromItem)
+		{
+			mName = fromItem.Name;
+			SetParentID(fromItem.ParentID);
+			mCalculatedPath = fromItem.FullName;
 		}
 
 		#endregion
@@ -623,7 +632,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
 			// reported as the saved object.
 			if( !UpdatedListContains( updateID ) && updateID != ID)
 			{
-				UpdatedObject uo;
+				UpdatedObject uo = new UpdatedObject();
 
 				uo.Type = this.GetType();
 				uo.ID	= updateID;

@@ -1,7 +1,6 @@
 using System;
 using System.Data;
 using CSLA;
-using OblaVo.Bacchus.Interfaces;
 using OblaVo.Bacchus.BusinessObjects.CommonTypes;
 using OblaVo.Bacchus.DataAccess;
 using OblaVo.Bacchus.ServiceClient;

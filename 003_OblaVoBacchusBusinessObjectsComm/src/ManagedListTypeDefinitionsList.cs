@@ -7,6 +7,7 @@ using OblaVo.Bacchus.BusinessObjects.Attributes;
 using OblaVo.Bacchus.BusinessObjects.CommonTypes;
 using OblaVo.Bacchus.DataAccess;
 using GotDotNet.ApplicationBlocks.Data;
+using ClientMetadata = OblaVo.Bacchus.BusinessObjects.CommonTypes.ClientMetadata;
 
 namespace OblaVo.Bacchus.BusinessObjects.Common
 {

@@ -1,6 +1,5 @@
 using System;
 
-using OblaVo.Bacchus.Interfaces;
 
 namespace OblaVo.Bacchus.BusinessObjects.Common
 {

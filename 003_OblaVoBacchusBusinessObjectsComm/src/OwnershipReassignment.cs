@@ -22,7 +22,6 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
     using OblaVo.QueryBuilder;
     using OblaVo.Utilities.ThreadUtils;
 
-    using WinFormsEx;
     using Field = QueryBuilder.Field;
     using IProgress = Utilities.IProgress;
 
@@ -211,8 +210,8 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
             ServicedConnectionInfo connInfo = ApplicationServerClientProxy.DefaultInstance().
                 GetConnection(IdentityUtils.GetCurrentUserConnectionID());
 
-            ConnectionInfo conn =
-                new ConnectionInfo(IdentityUtils.GetCurrentUserConnectionID(), connInfo.ConnectionString,
+            OblaVo.Bacchus.Messaging.ServerInterface.ConnectionInfo conn =
+                new OblaVo.Bacchus.Messaging.ServerInterface.ConnectionInfo(IdentityUtils.GetCurrentUserConnectionID(), connInfo.ConnectionString,
                                    connInfo.Provider,
                                    connInfo.DBType, IdentityUtils.GetCurrentuserCulture());
 
@@ -459,10 +458,10 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
     }
 
     [Serializable]
-    public class OwnershipReassignmentCompletedEventArgs : WinFormsEx.AsyncCompletedEventArgs
+    public class OwnershipReassignmentCompletedEventArgs : System.ComponentModel.AsyncCompletedEventArgs
     {
         public OwnershipReassignmentCompletedEventArgs(OwnershipReassignment actionList, Exception error, bool cancel)
-            : base(error, cancel)
+            : base(error, cancel, null)
         {
             ActionList = actionList;
         }

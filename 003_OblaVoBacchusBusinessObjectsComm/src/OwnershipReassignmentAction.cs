@@ -9,7 +9,6 @@ using OblaVo.Filters.Conditions;
 using OblaVo.QueryBuilder;
 using System.Data.SqlClient;
 using OblaVo.Bacchus.Security.Common;
-using OblaVo.Bacchus.Utilities;
 using OblaVo.Bacchus.DataAccess;
 
 namespace OblaVo.Bacchus.BusinessObjects.Common

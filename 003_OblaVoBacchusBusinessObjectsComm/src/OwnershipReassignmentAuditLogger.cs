@@ -3,8 +3,6 @@ using OblaVo.Bacchus.Traceability;
 using CSLA.Server;
 using CSLA;
 using System.Data.SqlClient;
-using CSLA.Security;
-using OblaVo.Bacchus.Security.BusinessObjects;
 using CSLA.Data;
 using OblaVo.Bacchus.Security.Common;
 using OblaVo.Bacchus.ServiceClient;

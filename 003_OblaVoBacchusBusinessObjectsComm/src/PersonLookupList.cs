@@ -6,12 +6,9 @@ using System.Linq;
 using CSLA;
 using CSLA.Data;
 using OblaVo.Bacchus.BusinessObjects.Attributes;
-using OblaVo.Bacchus.BusinessObjects.Interfaces;
-using OblaVo.BusinessObjects.Interfaces;
 using OblaVo.Bacchus.BusinessObjects.CommonTypes;
 using OblaVo.Bacchus.Security.Common;
 using OblaVo.Bacchus.DataAccess;
-using Bacchus.Resources;
 using OblaVo.CSLAUtils.Session;
 using OblaVo.Filters.Conditions;
 using SimpleCondition = OblaVo.Filters.Conditions.SimpleCondition;
@@ -191,7 +188,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
       // Archived persons come back only when includeArchived is true; GetPersonLookupList uses the
       // default of false.
       var persons = externalLoader.GetPeople(includeArchived: includeArchived); 
-      persons.ForEach(p=> result.Add(p));
+      persons.ToList().ForEach(p=> result.Add(p));
       
       result.EndUpdate();
       return result;

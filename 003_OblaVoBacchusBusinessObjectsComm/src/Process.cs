@@ -1,6 +1,5 @@
 using System;
 using CSLA;
-using CSLA.Contrib.ValidationRules;
 using CSLA.Data;
 using OblaVo.Bacchus.BusinessObjects;
 using OblaVo.Bacchus.BusinessObjects.Attributes;
@@ -9,7 +8,7 @@ using OblaVo.Bacchus.BusinessObjects.CommonTypes;
 using OblaVo.Bacchus.Security.Common;
 using OblaVo.Bacchus.DataAccess;
 using OblaVo.Bacchus.BusinessObjects.Common;
-using OblaVo.Bacchus.BusinessObjects.Competency;
+using OblaVo.QueryBuilder;
 
 namespace OblaVo.Bacchus.BusinessObjects.Common
 {
@@ -206,7 +205,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
       }
     }
 
-    protected override void DoUpdateChildCollections(CSLA.UpdateEventArgs args)
+    protected override void DoUpdateChildCollections(UpdateEventArgs args)
     {
       // A null collection was never loaded, so it has nothing to save.
       if (mProcessDepartmentsCollection != null)

@@ -5,7 +5,6 @@ using System.Data.SqlClient;
 using System.Data;
 using CSLA;
 using CSLA.Data;
-using OblaVo.Bacchus.Resources;
 using OblaVo.Bacchus.BusinessObjects.Attributes;
 using OblaVo.Bacchus.DataAccess;
 using GotDotNet.ApplicationBlocks.Data;

@@ -1,11 +1,9 @@
 using System;
 using CSLA;
 using CSLA.Data;
-using OblaVo.Bacchus.Resources;
 using OblaVo.Bacchus.DataAccess;
 using GotDotNet.ApplicationBlocks.Data;
 using System.Data;
-using Utilities;
 using OblaVo.CSLAUtils.Session;
 using System.Collections.Generic;
 

@@ -2,12 +2,9 @@ using System;
 using System.Data;
 using GotDotNet.ApplicationBlocks.Data;
 using QueryBuilder = OblaVo.QueryBuilder;
-using gq = OblaVo.DataAccess;
-using bus = Garnoro.BusinessObjects;
 using cslavalid = Csla.Validation;
 using cslabase = Csla;
 using CSLA.Data;
-using OblaVo.CSLAUtils.Utils;
 using System.Security;
 using System.Security.Cryptography;
 

@@ -2,11 +2,8 @@ using System;
 using System.Text;
 using CSLA;
 using CSLA.Data;
-using Garnoro.BusinessObjects.Security;
-using Garnoro.BusinessObjects.Security.CommonTypes;
 using OblaVo.Bacchus.BusinessObjects.CommonTypes.ClientMetadata;
 using OblaVo.Bacchus.BusinessObjects.CommonTypes;
-using OblaVo.Bacchus.DataAccess.DataPortal;
 using OblaVo.Bacchus.BusinessObjects.Common;
 
 namespace OblaVo.Bacchus.BusinessObjects.Common

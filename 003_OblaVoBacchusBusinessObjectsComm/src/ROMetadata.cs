@@ -4,7 +4,6 @@ using GotDotNet.ApplicationBlocks.Data;
 using cslabase = Csla;
 using csla = Csla.Core;
 using CSLA.Data;
-using bus = Garnoro.BusinessObjects;
 using Observer;
 using System.Text;
 using System.IO;

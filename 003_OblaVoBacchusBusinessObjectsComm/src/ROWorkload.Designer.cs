@@ -1,5 +1,4 @@
 using System;
-using OblaVo.Filters.Metadata;
 using OblaVo.Filters.Conditions;
 using OblaVo.Bacchus.BusinessObjects.CommonTypes;
 

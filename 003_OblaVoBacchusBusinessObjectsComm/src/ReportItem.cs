@@ -59,7 +59,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
 		#endregion
 
 		#region Properties
-		[Garnoro.BusinessObjects.Attributes.Visibility(VisibilityTargets.Server)]
+		[OblaVo.Bacchus.BusinessObjects.Attributes.Visibility(VisibilityTargets.Server)]
 		public string Title
 		{
 			get
@@ -93,7 +93,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
 				}
 			}
 		}
-		[Garnoro.BusinessObjects.Attributes.Visibility(VisibilityTargets.Server)]
+		[OblaVo.Bacchus.BusinessObjects.Attributes.Visibility(VisibilityTargets.Server)]
 		public CommonTypes.ModuleKey ModuleKey
 		{
 			get
@@ -124,8 +124,8 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
 				}
 			}
 		}
-		[Garnoro.BusinessObjects.Attributes.Visibility(VisibilityTargets.Server)]
-		[Garnoro.BusinessObjects.Attributes.AuditLogCustomComparison(typeof(Garnoro.BusinessObjects.CommonTypes.ByteArrayComparer))]
+		[OblaVo.Bacchus.BusinessObjects.Attributes.Visibility(VisibilityTargets.Server)]
+		[OblaVo.Bacchus.BusinessObjects.Attributes.AuditLogCustomComparison(typeof(OblaVo.Bacchus.BusinessObjects.CommonTypes.ByteArrayComparer))]
 		public byte[] BinaryStream
 		{
 			get
@@ -143,7 +143,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
 				}
 			}
 		}
-		[Garnoro.BusinessObjects.Attributes.Visibility(VisibilityTargets.Server)]
+		[OblaVo.Bacchus.BusinessObjects.Attributes.Visibility(VisibilityTargets.Server)]
 		public ReportType ReportType
 		{
 			get
@@ -159,7 +159,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
 				}
 			}
 		}
-		[Garnoro.BusinessObjects.Attributes.Visibility(VisibilityTargets.Server)]
+		[OblaVo.Bacchus.BusinessObjects.Attributes.Visibility(VisibilityTargets.Server)]
 		public int DataContext
 		{
 			get
@@ -175,7 +175,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
 				}
 			}
 		}
-		[Garnoro.BusinessObjects.Attributes.Visibility(VisibilityTargets.Server)]
+		[OblaVo.Bacchus.BusinessObjects.Attributes.Visibility(VisibilityTargets.Server)]
 		public int PaperKind
 		{
 			get
@@ -191,7 +191,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
 				}
 			}
 		}
-		[Garnoro.BusinessObjects.Attributes.Visibility(VisibilityTargets.Server)]
+		[OblaVo.Bacchus.BusinessObjects.Attributes.Visibility(VisibilityTargets.Server)]
 		public string PaperName
 		{
 			get
@@ -207,7 +207,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
 				}
 			}
 		}
-		[Garnoro.BusinessObjects.Attributes.Visibility(VisibilityTargets.Server)]
+		[OblaVo.Bacchus.BusinessObjects.Attributes.Visibility(VisibilityTargets.Server)]
 		public int PaperWidth
 		{
 			get
@@ -223,7 +223,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
 				}
 			}
 		}
-		[Garnoro.BusinessObjects.Attributes.Visibility(VisibilityTargets.Server)]
+		[OblaVo.Bacchus.BusinessObjects.Attributes.Visibility(VisibilityTargets.Server)]
 		public int PaperHeight
 		{
 			get
@@ -239,7 +239,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
 				}
 			}
 		}
-		[Garnoro.BusinessObjects.Attributes.Visibility(VisibilityTargets.Server)]
+		[OblaVo.Bacchus.BusinessObjects.Attributes.Visibility(VisibilityTargets.Server)]
 		public int ReportUnit
 		{
 			get
@@ -255,7 +255,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
 				}
 			}
 		}
-		[Garnoro.BusinessObjects.Attributes.Visibility(VisibilityTargets.Server)]
+		[OblaVo.Bacchus.BusinessObjects.Attributes.Visibility(VisibilityTargets.Server)]
 		public bool Landscape
 		{
 			get

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using CSLA;
 using CSLA.Data;
-using CSLA.Validation;
 using GotDotNet.ApplicationBlocks.Data;
 using System.Data;
 using System.Data.SqlTypes;
@@ -14,7 +13,6 @@ using Items = OblaVo.Bacchus.BusinessObjects.CommonTypes;
 using OblaVo.Bacchus.BusinessObjects.CommonTypes;
 using OblaVo.Bacchus.Security.Common;
 using OblaVo.QueryBuilder;
-using OblaVo.Bacchus.Utils;
 
 namespace OblaVo.Bacchus.BusinessObjects.Common
 {
@@ -113,7 +111,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
 			return GetTitleList(null);
 		}
 
-		public static TitleList GetTitleList(Filters.Condition searchCondition)
+		public static TitleList GetTitleList(Filters.Conditions.Condition searchCondition)
 		{
 			BacchusRootCollectionBase2.DefaultCriteria criteria = new BacchusRootCollectionBase2.DefaultCriteria(searchCondition, typeof (TitleList));
 			// The as-cast yields null if the session returns another type, and the next line then
@@ -199,7 +197,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
 			return tll;
 		}
 
-		public static TitleLookupList GetTitleLookupList(Filters.Condition searchCondition)
+		public static TitleLookupList GetTitleLookupList(Filters.Conditions.Condition searchCondition)
 		{
 			BacchusReadOnlyCollectionBase2.DynamicCriteria criteria = new BacchusReadOnlyCollectionBase2.DynamicCriteria(searchCondition, typeof (TitleLookupList));
 			TitleLookupList tll = Session2.Instance().GetList(criteria) as TitleLookupList;

@@ -5,7 +5,6 @@ using System.Collections;
 
 using GotDotNet.ApplicationBlocks.Data;
 
-using PrilaNia.CSLA.Server;
 
 using OblaVo.QueryBuilder;
 using OblaVo.Filters;
@@ -20,8 +19,6 @@ using OblaVo.Bacchus.BusinessObjects.CommonTypes;
 using OblaVo.Bacchus.BusinessObjects.Attributes;
 using CSLA;
 using CSLA.Data;
-using OblaVo.Bacchus.BusinessObjects.BacchusAPI;
-using PrilaNia.CommonInterfaces;
 
 namespace OblaVo.Bacchus.BusinessObjects.Common
 {

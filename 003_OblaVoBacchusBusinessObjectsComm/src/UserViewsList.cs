@@ -9,7 +9,6 @@ using OblaVo.Filters;
 using OblaVo.Filters.Conditions;
 using OblaVo.CSLAUtils.Session;
 
-using PrilaNia.CSLA.Server;
 
 using Observer;
 

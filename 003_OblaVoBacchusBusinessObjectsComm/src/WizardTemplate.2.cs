@@ -337,7 +337,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
                     (new UserPasswordHashLoader.Criteria(username, connectionID));
              // If no row matches the user name, PasswordHash stays an empty string and that is
              // what is passed to the login.
-             LoginWithHash(username, passwordHash.PasswordHash, connectionID, Security.Common.ClientType.WorkerProcess);
+             LoginWithHash(username, passwordHash.PasswordHash, connectionID, Bacchus.Security.Common.ClientType.WorkerProcess);
          }
 
          // This was created because the Connection existed at  the ApplicationContextManager BEFORE the Security 
@@ -358,7 +358,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
             protected void DataPortal_Fetch(object criteria)
             {
                 Criteria crit = criteria as Criteria;
-                Security.Common.ServicedConnectionInfo sci
+                Bacchus.Security.Common.ServicedConnectionInfo sci
                     = Bacchus.ServiceClient.ApplicationServerClientProxy.DefaultInstance().GetConnection(crit.mConnectionID);
                 using (IDbConnection conn = DataAccess.ConnectionFactory.GetConnection(sci.ConnectionString, sci.DBType))
                 {

@@ -4,20 +4,12 @@ using System.ComponentModel;
 using System.Data;
 using System.Xml.Serialization;
 using CSLA;
-using CSLA.CriteriaBase_;
-using CSLA.Validation;
-using Csla3.Core;
-using Csla3.Utilities.SQLGen;
 using OblaVo.Bacchus.ServiceClient;
-using OblaVo.Bacchus.ServiceClient.ApplicationServer;
-using OblaVo.CoreComponents.Exceptions;
 using OblaVo.Filters.Conditions;
-using OblaVo.Globalization;
 using OblaVo.QueryBuilder;
 using OblaVo.Utilities;
 using GotDotNet.ApplicationBlocks.Data;
 using Observer;
-using CSLA.DataPortalClient;
 
 namespace OblaVo.Bacchus.BusinessObjects.Common
 {

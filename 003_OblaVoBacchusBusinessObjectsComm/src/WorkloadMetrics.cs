@@ -8,7 +8,6 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
 
     using CSLA;
     using CSLA.Data;
-	using WinFormsEx;
     using System.Runtime.Remoting.Messaging;
 	using OblaVo.Bacchus.BusinessObjects.CommonTypes;
 	using System.Windows.Forms;
@@ -16,18 +15,18 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
 	using GotDotNet.ApplicationBlocks.Data;
 
 	[Serializable()]
-	public class WorkloadMetricsCompletedEventArgs : WinFormsEx.AsyncCompletedEventArgs
+	public class WorkloadMetricsCompletedEventArgs : System.ComponentModel.AsyncCompletedEventArgs
 	{
 		public readonly object Result;
 
-		public WorkloadMetricsCompletedEventArgs(object result, Exception error, bool cancel) : base(error, cancel)
+		public WorkloadMetricsCompletedEventArgs(object result, Exception error, bool cancel) : base(error, cancel, null)
 		{
 			Result = result;
 		}
 	}
 
 	[Serializable()]
-	public class WorkloadMetricArgs : WinFormsEx.CancleEventArgs
+	public class WorkloadMetricArgs : System.ComponentModel.CancelEventArgs
 	{
 		private WorkloadMetricsCompletedEventHandler mCompletionCallback;
 		private OblaVo.Utilities.IProgress mProgress;

@@ -3,12 +3,10 @@ namespace OblaVo.Bacchus.Xpo.Common
     using DevExpress.Data.Filtering;
     using DevExpress.Xpo;
     using DevExpress.Xpo.DB;
-    using DevExpress.Xpo.DB.Exceptions;
     using DevExpress.Xpo.Exceptions;
     using DevExpress.Xpo.Generators;
     using DevExpress.Xpo.Helpers;
     using DevExpress.Xpo.Metadata;
-    using OblaVo.Bacchus.Xpo.Common.Helpers;
 
     /// <summary>
     /// Data layer whose selects go through the connection provider's extended select, so security

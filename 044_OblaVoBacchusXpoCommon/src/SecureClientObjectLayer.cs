@@ -32,7 +32,6 @@ using XPDictionaryProvider = DevExpress.Xpo.Metadata.Helpers.IXPDictionaryProvid
 using Stub = DevExpress.Xpo.XPObjectStub;
 using DBIDataStore = DevExpress.Xpo.DB.IDataStore;
 using MemberPathCollection = DevExpress.Xpo.Metadata.Helpers.MemberPathCollection;
-using OblaVo.Bacchus.Extensions.XpoTypes;
 
 #endregion Using directives
 

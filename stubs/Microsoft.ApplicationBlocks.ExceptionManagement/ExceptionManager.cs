@@ -23,7 +23,8 @@ namespace Microsoft.ApplicationBlocks.ExceptionManagement
 			additionalInfo.Add("ExceptionManager.MachineName", Environment.MachineName);
 			additionalInfo.Add("ExceptionManager.TimeStamp", DateTime.Now.ToString());
 			additionalInfo.Add("ExceptionManager.AppDomainName", AppDomain.CurrentDomain.FriendlyName);
-			additionalInfo.Add("ExceptionManager.ThreadIdentity", Thread.CurrentPrincipal.Identity.Name);
+			// A principal still being built has no identity yet.
+			additionalInfo.Add("ExceptionManager.ThreadIdentity", Thread.CurrentPrincipal == null || Thread.CurrentPrincipal.Identity == null ? string.Empty : Thread.CurrentPrincipal.Identity.Name);
 
 			ExceptionManagementSettings settings = (ExceptionManagementSettings)ConfigurationManager.GetSection("exceptionManagement");
 			if (settings == null)

@@ -9,13 +9,13 @@ namespace OblaVo.Bacchus.BusinessObjects.Common.FileAttachment
     [AttributeUsage(AttributeTargets.Class)]
     public class StorageTypeAttribute : Attribute
     {
-        private readonly Attachment.StorageType _storageType;
+        private readonly CommonTypes.Attachment.StorageType _storageType;
         
-        public StorageTypeAttribute(Attachment.StorageType storageType)
+        public StorageTypeAttribute(CommonTypes.Attachment.StorageType storageType)
         {
             _storageType = storageType;
         }
 
-        public Attachment.StorageType StorageType { get { return _storageType; } }
+        public CommonTypes.Attachment.StorageType StorageType { get { return _storageType; } }
     }
 }

@@ -1,6 +1,5 @@
 using System.Data;
 using CSLA.Data;
-using Velnozo.Cst.Bacchus.Data;
 using OblaVo.Bacchus.ServiceClient;
 using OblaVo.Filters.Conditions;
 using GotDotNet.ApplicationBlocks.Data;

@@ -1,5 +1,4 @@
 using CSLA.Data;
-using Velnozo.Cst.Bacchus.Data;
 using OblaVo.Bacchus.ServiceClient;
 using OblaVo.Filters.Conditions;
 using GotDotNet.ApplicationBlocks.Data;

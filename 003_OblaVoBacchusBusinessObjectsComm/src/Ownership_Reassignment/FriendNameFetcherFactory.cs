@@ -1,4 +1,3 @@
-using Velnozo.Cst.Bacchus.Data;
 using OblaVo.Bacchus.BusinessObjects.Common.Ownership_Reassignment.FriendlyNameFetchers;
 
 namespace OblaVo.Bacchus.BusinessObjects.Common.Ownership_Reassignment

@@ -1,11 +1,8 @@
 using System;
 using System.Data;
-using Velnozo.Cst.Bacchus.Data;
-using OblaVo.Bacchus.BusinessObjects.Exceptions;
 using OblaVo.Bacchus.DataAccess;
 using OblaVo.Bacchus.Security.Common;
 using OblaVo.Bacchus.ServiceClient;
-using OblaVo.Bacchus.ServiceClient.ConnectionData;
 using GotDotNet.ApplicationBlocks.Data;
 
 namespace OblaVo.Bacchus.BusinessObjects.Common.Ownership_Reassignment

@@ -1,10 +1,8 @@
 using System;
 using System.Data;
 using CSLA.Data;
-using Velnozo.Cst.Bacchus.Data;
 using OblaVo.Bacchus.DataAccess;
 using OblaVo.Bacchus.ServiceClient;
-using OblaVo.Bacchus.ServiceClient.ConnectionData;
 using OblaVo.Filters.Conditions;
 using GotDotNet.ApplicationBlocks.Data;
 

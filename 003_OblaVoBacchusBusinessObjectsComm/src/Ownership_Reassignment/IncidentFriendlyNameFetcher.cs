@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Data;
 using CSLA.Data;
-using Velnozo.Cst.Bacchus.Data;
 using OblaVo.Bacchus.ServiceClient;
 using OblaVo.Filters.Conditions;
 using GotDotNet.ApplicationBlocks.Data;

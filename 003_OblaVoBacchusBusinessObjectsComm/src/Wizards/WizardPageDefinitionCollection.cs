@@ -7,7 +7,6 @@ using System.Runtime.Serialization;
 using CSLA;
 using CSLA.Data;
 using System.ComponentModel;
-using Bacchus.DataAccess;
 using Observer;
 
 using GotDotNet.ApplicationBlocks.Data;

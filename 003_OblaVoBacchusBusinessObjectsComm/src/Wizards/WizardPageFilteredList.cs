@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel;
 
-using CSLA.Validation;
 using CSLA;
 
 namespace OblaVo.Bacchus.BusinessObjects.Common.Wizards

@@ -19,8 +19,6 @@ using OblaVo.Bacchus.DataAccess;
 
 using Conjunction = OblaVo.Filters.Conditions.Conjunction;
 using SimpleCondition = OblaVo.Filters.Conditions.SimpleCondition;
-using CommandType = OblaVo.Bacchus.BusinessObjects.CommonTypes.CommandType;
-using OblaVo.Bacchus.BusinessObjects.Permission;
 using Session2 = OblaVo.CSLAUtils.Session.Session2;
 
 namespace OblaVo.Bacchus.BusinessObjects.Common.Wizards

@@ -8,8 +8,8 @@ namespace OblaVo.Bacchus.BusinessObjects.Common.FileAttachment.Contract
     public class BaseAttachmentContract
     {
         public int ParentID { get; set; }
-        public Attachment.Module Module { get; set; }
-        public Attachment.ObjectType ObjectType { get; set; }
+        public CommonTypes.Attachment.Module Module { get; set; }
+        public CommonTypes.Attachment.ObjectType ObjectType { get; set; }
         public string FileName { get; set; }
     }
 }

@@ -10,7 +10,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Common.FileAttachment.PhysicalStorage
     /// <summary>
     /// Copies a stored file to another attachment's folder, overwriting any file already there.
     /// </summary>
-    [StorageType(Attachment.StorageType.DatabaseAndFileSystem)]
+    [StorageType(CommonTypes.Attachment.StorageType.DatabaseAndFileSystem)]
     internal class CopyFile : ICopyFile
     {
        public void CopyAttachment(BaseAttachmentContract source, BaseAttachmentContract destination)

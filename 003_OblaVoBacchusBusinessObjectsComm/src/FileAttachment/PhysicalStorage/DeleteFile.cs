@@ -7,7 +7,7 @@ using OblaVo.Bacchus.BusinessObjects.CommonTypes;
 
 namespace OblaVo.Bacchus.BusinessObjects.Common.FileAttachment.PhysicalStorage
 {
-    [StorageType(Attachment.StorageType.DatabaseAndFileSystem)]
+    [StorageType(CommonTypes.Attachment.StorageType.DatabaseAndFileSystem)]
     internal class DeleteFile : IDeleteFile
     {
         /// <summary>

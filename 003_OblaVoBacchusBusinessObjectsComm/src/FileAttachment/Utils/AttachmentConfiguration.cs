@@ -16,7 +16,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Common.FileAttachment.Utils
         private const int DefaultDownloadChunkSize = 512000;
         private const int DefaultUploadChunkSize = 512000;
         private const string DefaultLargeAttachmentFolder = @"C:\LorbeLiaAttachment";
-        private const Attachment.StorageType DefaultStorageType = Attachment.StorageType.DatabaseAndFileSystem;
+        private const CommonTypes.Attachment.StorageType DefaultStorageType = CommonTypes.Attachment.StorageType.DatabaseAndFileSystem;
         /// <summary>
         /// 200000000 bytes, about 190 MB, is the default size threshold.
         /// </summary>
@@ -84,12 +84,12 @@ namespace OblaVo.Bacchus.BusinessObjects.Common.FileAttachment.Utils
             }
         }
 
-        public static Attachment.StorageType StorageType
+        public static CommonTypes.Attachment.StorageType StorageType
         {
             get
             {
                 var largeAttachmentStorageTypeString = ConfigurationManager.AppSettings["LargeAttachmentStorageType"];
-                Attachment.StorageType largeAttachmentStorageType;
+                CommonTypes.Attachment.StorageType largeAttachmentStorageType;
 
                 // Enum.TryParse is case sensitive here, so a wrongly cased name falls back to the
                 // default.

@@ -7,20 +7,20 @@ using OblaVo.Bacchus.BusinessObjects.CommonTypes;
 namespace OblaVo.Bacchus.BusinessObjects.Common.FileAttachment.Utils
 {
     /// <summary>
-    /// Builds the folder for one attachment as root\connection\module\object type\parent ID, with
-    /// the file name inside it.
+    /// Builds the folder for one attachment as root\connection\module\object type\parent ID (with
+    /// the platform's separator), with the file name inside it.
     /// </summary>
     public class FolderPath
     {
         private readonly string _db;
         private readonly string _folderPath;
         private readonly string _fileName;
-        private readonly Attachment.Module _module;
-        private readonly Attachment.ObjectType _objectType;
+        private readonly CommonTypes.Attachment.Module _module;
+        private readonly CommonTypes.Attachment.ObjectType _objectType;
         private readonly int _parentID;
-        private const string delimeter = @"\";
+        private static readonly string delimeter = Path.DirectorySeparatorChar.ToString();
 
-        public FolderPath(string folderPath, Attachment.Module module, Attachment.ObjectType objectType, int parentID, string fileName)
+        public FolderPath(string folderPath, CommonTypes.Attachment.Module module, CommonTypes.Attachment.ObjectType objectType, int parentID, string fileName)
         {
             // Get current db object
             _db = IdentityUtils.GetCurrentUserConnectionID();

@@ -21,9 +21,9 @@ namespace OblaVo.Bacchus.BusinessObjects.Common.Ownership_Reassignment.FriendlyN
             mStageId = stageId;
         }
 
-        protected override void ReadResults ( IDataReader reader, FriendlyNameFetcher2.IdentifierType identifierType )
+        protected override void ReadResults ( IDataReader reader, IdentifierType identifierType )
         {
-            if ( identifierType == FriendlyNameFetcher2.IdentifierType.Leaf )
+            if ( identifierType == IdentifierType.Leaf )
             {
                 // The leaf name is the root name followed by the stage type name, for example
                 // "Template A - Review".

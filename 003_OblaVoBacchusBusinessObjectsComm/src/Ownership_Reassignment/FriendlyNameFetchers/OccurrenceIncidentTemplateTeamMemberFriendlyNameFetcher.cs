@@ -23,9 +23,9 @@ namespace OblaVo.Bacchus.BusinessObjects.Common.Ownership_Reassignment.FriendlyN
             mID = stageId;
         }
 
-        protected override void ReadResults ( IDataReader reader, FriendlyNameFetcher2.IdentifierType identifierType )
+        protected override void ReadResults ( IDataReader reader, IdentifierType identifierType )
         {
-            if ( identifierType == FriendlyNameFetcher2.IdentifierType.Leaf )
+            if ( identifierType == IdentifierType.Leaf )
             {
                 // Expects two columns in the order of CreateLeafFields: template name, then stage
                 // type name, and adds a fixed suffix.

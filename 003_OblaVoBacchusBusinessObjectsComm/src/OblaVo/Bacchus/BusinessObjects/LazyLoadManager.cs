@@ -2,6 +2,7 @@ using Observer;
 using CSLA;
 using CSLA.Data;
 using GotDotNet.ApplicationBlocks.Data;
+using OblaVo.Bacchus.BusinessObjects.Common;
 
 namespace OblaVo.Bacchus.BusinessObjects
 {

@@ -4,8 +4,8 @@ using System.Threading;
 using OblaVo.Bacchus.BusinessObjects.Common;
 using System.Security;
 using System.Security.Principal;
-using OblaVo.Bacchus.Common.CommonActivities;
 using OblaVo.Bacchus.BusinessObjects.CommonTypes;
+using OblaVo.Bacchus.BusinessObjects.Security;
 namespace OblaVo.Bacchus.Common.Security
 {
 	/// <summary>
