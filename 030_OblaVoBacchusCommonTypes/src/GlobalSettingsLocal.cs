@@ -33,6 +33,8 @@ namespace OblaVo.Bacchus.CommonTypes
 		private string mLastUserName = System.String.Empty;
 		private bool mLoginDialogExpanded;
 		private string mLastSignatureUserName = System.String.Empty;
+		private int mNumDetails = CNumDetails;
+		private int mNumList = CNumList;
 		
 		#region Constructor
 		public GlobalSettingsLocal()
@@ -243,12 +245,26 @@ namespace OblaVo.Bacchus.CommonTypes
 
 		public int NumDetails
 		{
-			get;set;
+			get
+			{
+				return mNumDetails;
+			}
+			set
+			{
+				mNumDetails = value;
+			}
 		}
 
 		public int NumList
 		{
-			get;set;
+			get
+			{
+				return mNumList;
+			}
+			set
+			{
+				mNumList = value;
+			}
 		}
 
 		public int WindowHeight

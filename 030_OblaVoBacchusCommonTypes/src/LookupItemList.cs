@@ -390,16 +390,9 @@ namespace OblaVo.Bacchus.CommonTypes
 
 		public void CopyTo(Array array, int index)
 		{
-			int localIndex = index - mAdditionalList.Count;
-
-			if(localIndex > -1)
-			{
-				mList.CopyTo(array, localIndex);
-			}
-			else
-			{
-				mAdditionalList.CopyTo(array, index);
-			}
+			// index is the start in array: the extra entries, then the wrapped list, in enumeration order.
+			mAdditionalList.CopyTo(array, index);
+			mList.CopyTo(array, index + mAdditionalList.Count);
 		}
 
 		public object SyncRoot 
