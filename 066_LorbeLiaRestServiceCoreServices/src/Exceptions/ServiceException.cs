@@ -2,6 +2,7 @@ using System;
 using System.ServiceModel;
 using System.ServiceModel.Web;
 using System.Net;
+using Microsoft.ServiceModel.Web;
 
 namespace LorbeLiaRestService.CoreServices.Exceptions
 {
@@ -13,47 +14,56 @@ namespace LorbeLiaRestService.CoreServices.Exceptions
     {
         #region Public Methods
 
-        public static WebFaultException<string> NotFound(string objectType, string identifier)
+        public static WebProtocolException NotFound(string objectType, string identifier)
         {
             // Uses one message for "not found" and "access denied", so a client cannot tell which
             // of the two happened.
-            return new WebFaultException<string>(string.Format("Specified {0} ({1}) not found or access denied.", objectType, identifier), HttpStatusCode.NotFound);
+            return Fault(string.Format("Specified {0} ({1}) not found or access denied.", objectType, identifier), HttpStatusCode.NotFound);
         }
 
-        public static WebFaultException<string> CustomNotFound(string message)
+        public static WebProtocolException CustomNotFound(string message)
         {
-            return new WebFaultException<string>(message, HttpStatusCode.NotFound);
+            return Fault(message, HttpStatusCode.NotFound);
         }
 
-        public static WebFaultException<string> ServerError()
+        public static WebProtocolException ServerError()
         {
             // Uses a generic message so internal details are not sent to the client.
-            return new WebFaultException<string>("There was an internal service error.", HttpStatusCode.InternalServerError);
+            return Fault("There was an internal service error.", HttpStatusCode.InternalServerError);
         }
 
-        public static WebFaultException<string> ServerUnavailable()
+        public static WebProtocolException ServerUnavailable()
         {
-            return new WebFaultException<string>("The LorbeLia service is not available.", HttpStatusCode.ServiceUnavailable);
+            return Fault("The LorbeLia service is not available.", HttpStatusCode.ServiceUnavailable);
         }
 
-        public static WebFaultException<string> UserNotAuthenticated(string username)
+        public static WebProtocolException UserNotAuthenticated(string username)
         {
             // Echoes the supplied user name back in the 401 message.
-            return new WebFaultException<string>(String.Format("User {0} could not be authenticated", username), HttpStatusCode.Unauthorized);
+            return Fault(String.Format("User {0} could not be authenticated", username), HttpStatusCode.Unauthorized);
         }
 
-        public static WebFaultException<string> InvalidParameter(string parameterName, string validParameters)
+        public static WebProtocolException InvalidParameter(string parameterName, string validParameters)
         {
-            return new WebFaultException<string>(String.Format("The value supplied for {0} is invalid. {1}", parameterName, validParameters), HttpStatusCode.BadRequest);
+            return Fault(String.Format("The value supplied for {0} is invalid. {1}", parameterName, validParameters), HttpStatusCode.BadRequest);
         }
 
-        public static WebFaultException<string> UnexpectedResult(string message)
+        public static WebProtocolException UnexpectedResult(string message)
         {
             // Sent as 400, not 500, so clients treat it as a request-side problem.
-            return new WebFaultException<string>(message, HttpStatusCode.BadRequest);
+            return Fault(message, HttpStatusCode.BadRequest);
         }
 
 
         #endregion Public Methods
+
+        /// <summary>
+        /// Mono's System.ServiceModel.Web lacks WebFaultException, so the fault is a WebProtocolException
+        /// carrying the same status code and string body.
+        /// </summary>
+        private static WebProtocolException Fault(string message, HttpStatusCode statusCode)
+        {
+            return new WebProtocolException(statusCode, message, message, null);
+        }
     }
 }
