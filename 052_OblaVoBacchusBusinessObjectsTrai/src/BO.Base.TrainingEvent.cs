@@ -10,7 +10,6 @@ using OblaVo.Bacchus.DataAccess;
 using OblaVo.Bacchus.BusinessObjects.Attributes;
 using System.Collections;
 using CSLA.Data;
-using OblaVo.Bacchus.BusinessObjects.TrainingAndDevelopment;
 
 namespace OblaVo.Bacchus.BusinessObjects.TrainingCommon
 {

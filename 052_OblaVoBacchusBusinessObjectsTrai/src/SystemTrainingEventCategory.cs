@@ -7,5 +7,7 @@ namespace OblaVo.Bacchus.BusinessObjects.TrainingCommon
         Undefined,
         /// <summary>To indicate the unclassified category.</summary>
         Unclassified = 1,
+        /// <summary>To indicate the Academy category, the one new templates start in.</summary>
+        Academy,
     }
 }

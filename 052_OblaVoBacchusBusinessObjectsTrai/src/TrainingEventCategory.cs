@@ -10,8 +10,6 @@ using OblaVo.Bacchus.BusinessObjects.Security;
 using OblaVo.Bacchus.BusinessObjects.CommonTypes;
 using OblaVo.Bacchus.DataAccess;
 using OblaVo.Bacchus.Security.Common;
-using OblaVo.Bacchus.BusinessObjects.Exceptions;
-using OblaVo.Bacchus.BusinessObjects.Data;
 
 namespace OblaVo.Bacchus.BusinessObjects.TrainingCommon
 {

@@ -67,7 +67,7 @@ namespace OblaVo.Bacchus.BusinessObjects.TrainingCommon
     private TrainingEventTemplate()
     {
       // New templates default to the Academy category and a renewal measured in years.
-      mEventCategoryID = ( int ) TrainingEventCategoryRef.Academy;
+      mEventCategoryID = ( int ) SystemTrainingEventCategory.Academy;
       m_RenewMeasure = ( int ) TrainingEventRenewMeasure.Years;
 
       // The attachment's stored procedure names are derived from the runtime type name, so a
@@ -458,8 +458,7 @@ namespace OblaVo.Bacchus.BusinessObjects.TrainingCommon
     {
       if ( mDurationMeasureLabels == null )
       {
-        // Labels are cached on first use and skip Undefined, so index 0 holds the first defined
-        // value.
+        // Labels are cached on first use; index 0 holds Undefined, so each value is its own index.
         mDurationMeasureLabels = EnumUtils.GetLabels( Resources, typeof( TrainingEventDurationMeasure ), TrainingEventDurationMeasure.Undefined, "S{0}" );
       }
       return mDurationMeasureLabels;
@@ -468,9 +467,7 @@ namespace OblaVo.Bacchus.BusinessObjects.TrainingCommon
 
     private static string DurationMeasureLabel( TrainingEventDurationMeasure value )
     {
-      // Subtracts 1 because Undefined is left out of the labels: a value of 1 maps to index 0.
-      // Undefined or 0 gives -1 and throws.
-      return DurationMeasureLabels()[ ( int ) value - 1 ];
+      return DurationMeasureLabels()[ ( int ) value ];
     }
 
     public static string[] RenewMeasureLabels()
@@ -485,8 +482,7 @@ namespace OblaVo.Bacchus.BusinessObjects.TrainingCommon
 
     private static string RenewMeasureLabel( TrainingEventRenewMeasure value )
     {
-      // Same offset as the duration labels; an undefined renew measure throws IndexOutOfRange.
-      return RenewMeasureLabels()[ ( int ) value - 1 ];
+      return RenewMeasureLabels()[ ( int ) value ];
     }
 
     private static ResourceManager Resources
@@ -546,9 +542,9 @@ namespace OblaVo.Bacchus.BusinessObjects.TrainingCommon
       }
     }
 
-    protected override void OnNotification( Observer.EventBase evt )
+    protected override void OnNotification( global::Observer.EventBase evt )
     {
-      Observer.SimpleEvent simpleEvt = evt as Observer.SimpleEvent;
+      global::Observer.SimpleEvent simpleEvt = evt as global::Observer.SimpleEvent;
 
       // Reacts only when an attachment finishes an update with unsaved changes, so the bound Name
       // field refreshes. The cast assumes every event is a SimpleEvent.
@@ -605,11 +601,11 @@ namespace OblaVo.Bacchus.BusinessObjects.TrainingCommon
 
     #region Abstracts
 
-    protected override Security.Common.SecurableObjectType ObjectType
+    protected override Bacchus.Security.Common.SecurableObjectType ObjectType
     {
       get
       {
-        return Security.Common.SecurableObjectType.TrainingEventTemplates;
+        return Bacchus.Security.Common.SecurableObjectType.TrainingEventTemplates;
       }
     }
 

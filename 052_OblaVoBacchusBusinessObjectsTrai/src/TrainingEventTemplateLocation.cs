@@ -9,6 +9,7 @@ namespace OblaVo.Bacchus.BusinessObjects.TrainingCommon
 
   using OblaVo.Bacchus.BusinessObjects.Attributes;
   using OblaVo.Bacchus.BusinessObjects.Common;
+  using OblaVo.Bacchus.DataAccess;
 
 
 	/// <summary>

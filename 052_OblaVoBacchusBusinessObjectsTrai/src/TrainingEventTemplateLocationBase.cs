@@ -9,6 +9,7 @@ namespace OblaVo.Bacchus.BusinessObjects.TrainingCommon
   using QueryBuilder;
 
   using OblaVo.Bacchus.BusinessObjects.Common;
+  using OblaVo.Bacchus.DataAccess;
   using OblaVo.Bacchus.BusinessObjects.Attributes;
   using OblaVo.Bacchus.Security.Common;
 

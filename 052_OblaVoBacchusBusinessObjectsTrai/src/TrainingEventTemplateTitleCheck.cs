@@ -4,6 +4,7 @@ using System.Data.SqlClient;
 
 using CSLA;
 using CSLA.Data;
+using OblaVo.Bacchus.BusinessObjects.Common;
 
 using GotDotNet.ApplicationBlocks.Data;
 

@@ -11,7 +11,6 @@ using OblaVo.Filters.Conditions;
 using OblaVo.CSLAUtils.Session;
 using OblaVo.Bacchus.BusinessObjects.Common;
 
-using OblaVo.Util;
 
 namespace OblaVo.Bacchus.BusinessObjects.TrainingCommon
 {

@@ -13,7 +13,6 @@ using OblaVo.Bacchus.BusinessObjects.Common;
 using OblaVo.Bacchus.BusinessObjects.Security;
 using OblaVo.Bacchus.Security.Common;
 
-using OblaVo.Bacchus.BusinessObjects.CommonLists;
 
 using OblaVo.QueryBuilder;
 
