@@ -13,6 +13,7 @@ namespace OblaVo.Bacchus.BusinessObjects.CommonTypes
 		{
 			switch(dataType)
 			{
+				case FieldDataType.DateField:
 				case FieldDataType.Date:
 				case FieldDataType.DateTime:
 					return DataType.DateTime;

@@ -1,3 +1,4 @@
+using Csla;
 using Csla.Validation;
 using OblaVo.Bacchus.BusinessObjects;
 

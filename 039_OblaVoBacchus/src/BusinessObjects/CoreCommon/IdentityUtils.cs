@@ -62,11 +62,11 @@ namespace OblaVo.Bacchus.BusinessObjects.CoreCommon
                // key type falls through to "None", the same as having no identity.
                switch (bacchusIdentity.AssignedLicenceType)
                {
-                   case Garnoro.BusinessObjects.Security.CountableKeyType.SystemConcurrentUsers:
+                   case OblaVo.Bacchus.BusinessObjects.Security.CountableKeyType.SystemConcurrentUsers:
                        return "Limited";
-                   case Garnoro.BusinessObjects.Security.CountableKeyType.SystemActiveRecords:
+                   case OblaVo.Bacchus.BusinessObjects.Security.CountableKeyType.SystemActiveRecords:
                        return "Limited";
-                   case Garnoro.BusinessObjects.Security.CountableKeyType.FullClient:
+                   case OblaVo.Bacchus.BusinessObjects.Security.CountableKeyType.FullClient:
                        return "Full";
                }
            }

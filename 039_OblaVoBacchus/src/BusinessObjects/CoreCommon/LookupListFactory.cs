@@ -53,6 +53,7 @@ namespace OblaVo.Bacchus.BusinessObjects.CoreCommon
     /// </summary>
     private LookupListFactory()
     {
+      ReferenceListCache.Instance.ReferenceListFactory = this;
     }
 
     /// <summary>

@@ -6,13 +6,13 @@ namespace OblaVo.Bacchus.BusinessObjects.CoreCommon
   /// <summary>
   /// Class that performs date formatting using Regional Settings for its value.
   /// </summary>
-  public class SmartDateFormat
+  public static class SmartDateFormat
   {
     /// <summary>
     /// Applies the date format.
     /// </summary>
     /// <param name="dateValue">The date value.</param>
-    public static void ApplyFormat(ref SmartDate dateValue)
+    public static void ApplyFormat(this ref SmartDate dateValue)
     {
       // An empty SmartDate keeps its existing format string.
       if (!dateValue.IsEmpty)

@@ -20,7 +20,7 @@ namespace OblaVo.Bacchus.Core.FieldDescriptorsRegistrars
                 if (objectDescriptor == null)
                 {
                     objectDescriptor = new BusinessObjectDescriptor(objectName, false);
-                    ObjectDescriptorStore.Instance.Add(objectDescriptor);
+                    objectDescriptor = ObjectDescriptorStore.Instance.Add(objectDescriptor);
                 }
 
                 fieldDescriptor = new BusinessObjectFieldDescriptor(fieldName);

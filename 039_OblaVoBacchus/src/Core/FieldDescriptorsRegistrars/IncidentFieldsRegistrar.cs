@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Reflection;
 using OblaVo.Bacchus.BusinessObjects.CommonTypes.ClientMetadata;
-using OblaVo.Bacchus.BusinessObjects.CommonTypes.ClientMetadataDescriptors;
 using OblaVo.CSLAUtils.TypeFactory;
 using OblaVo.Bacchus.BusinessObjects.CommonTypes;
 using System.Collections;
@@ -23,9 +22,9 @@ namespace OblaVo.Bacchus.Core.FieldDescriptorsRegistrars
         /// </summary>
         public static void Register()
         {
-            var locationPath = Assembly.GetCallingAssembly().CodeBase.Substring(8);
+            var locationPath = new Uri(Assembly.GetCallingAssembly().CodeBase).LocalPath;
             var path = Path.GetDirectoryName(locationPath);
-            path = Path.Combine(path, "Bacchus.BusinessObjects.Incidents.dll");
+            path = Path.Combine(path, "OblaVo.Bacchus.BusinessObjects.Incidents.dll");
             // LoadFile needs the absolute path built above. It throws if the file is not in that
             // folder.
             Assembly assembly = Assembly.LoadFile(path);
