@@ -10,6 +10,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
         /// With Flags, File being zero means it cannot be tested with HasFlag.
         /// </summary>
         File = 0,
-        Stream = 1
+        Stream = 1,
+        Many = 2
     }
 }

@@ -1,4 +1,4 @@
-using Garnoro.BusinessObjects.CommonTypes.Interfaces;
+using OblaVo.Bacchus.BusinessObjects.CommonTypes;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -13,12 +13,9 @@ using OblaVo.ActiveObjects;
 using OblaVo.Bacchus.BusinessObjects.Attributes;
 using OblaVo.Bacchus.BusinessObjects.Common;
 using OblaVo.Bacchus.BusinessObjects.CoreCommon;
-using OblaVo.Bacchus.BusinessObjects.Observer;
 using OblaVo.Bacchus.Core.Components;
-using OblaVo.Bacchus.Core.Constants;
 using OblaVo.Bacchus.Core.Exceptions;
 using OblaVo.Bacchus.DataAccess;
-using OblaVo.Bacchus.DataAccess.SQLGeneration;
 using OblaVo.Bacchus.Traceability;
 
 namespace OblaVo.Bacchus.BusinessObjects.Core

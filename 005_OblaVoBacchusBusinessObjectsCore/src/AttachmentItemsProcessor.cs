@@ -6,6 +6,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Core
     using System.IO;
     using ICSharpCode.SharpZipLib.Core;
     using ICSharpCode.SharpZipLib.Zip;
+    using ProcessFileEvents = ICSharpCode.SharpZipLib.Zip.FastZipEvents;
     
     #endregion
      
@@ -79,7 +80,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Core
             // Directories are only reported when this flag is set before the call;
             // ProcessDirectory checks it again too.
             if (CreateEmptyDirectories)
-                fileSystemScanner.ProcessDirectory += new ProcessDirectoryHandler(this.ProcessDirectory);
+                fileSystemScanner.ProcessDirectory += new EventHandler<DirectoryEventArgs>(this.ProcessDirectory);
 
             // Scan
             fileSystemScanner.Scan(sourceDirectory, recurse);

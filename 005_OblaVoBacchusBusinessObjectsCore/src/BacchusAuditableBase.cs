@@ -3,7 +3,6 @@ using System.Security.Principal;
 
 using Csla;
 using Csla.Core;
-using ActiveObjects;
 
 using OblaVo.Bacchus.BusinessObjects.Attributes;
 using OblaVo.Bacchus.BusinessObjects.Common;

@@ -24,6 +24,7 @@ using OblaVo.Bacchus.BusinessObjects.CoreCommon;
 using OblaVo.Bacchus.BusinessObjects.Core;
 using OblaVo.Bacchus.Core.Components;
 using OblaVo.Bacchus.Core.Exceptions;
+using BacchusConcurrencyException = OblaVo.Bacchus.Core.Exceptions.BacchusConcurrencyException;
 using OblaVo.Bacchus.DataAccess;
 using OblaVo.Bacchus.Messaging.ServerInterface;
 using OblaVo.Bacchus.Messaging.ServiceClient;
@@ -1984,6 +1985,14 @@ namespace OblaVo.Bacchus.BusinessObjects.Core
             }
             base.MarkDirty(true);
             OnPropertyChanged(propertyName);
+        }
+
+        /// <summary>
+        /// The name of the property a lambda such as () => SortOrder reads.
+        /// </summary>
+        protected static string GetPropertyName<TProperty>(System.Linq.Expressions.Expression<Func<TProperty>> property)
+        {
+            return ((System.Linq.Expressions.MemberExpression)property.Body).Member.Name;
         }
 
         public virtual int UniqueObjectID

@@ -7,10 +7,10 @@ using OblaVo.ActiveObjects;
 using OblaVo.Bacchus.BusinessObjects.CommonTypes;
 using OblaVo.Bacchus.BusinessObjects.Common;
 using OblaVo.Bacchus.Core.Exceptions;
+using BacchusConcurrencyException = OblaVo.Bacchus.Core.Exceptions.BacchusConcurrencyException;
 using OblaVo.CommonStructures;
 using Csla;
 using Csla.Data;
-using OblaVo.DataAccess;
 using OblaVo.Observer;
 using OblaVo.Bacchus.DataAccess;
 using OblaVo.Bacchus.ServiceClient;
@@ -218,7 +218,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Core
             // A null parent leaves the list unregistered and its edit level unchanged.
             if (parent != null)
             {
-                Register(parent);
+                Register((IObserver)parent);
 
                 // BeginEdit is called once for each level this list is behind the parent, so both
                 // finish at the same edit level.

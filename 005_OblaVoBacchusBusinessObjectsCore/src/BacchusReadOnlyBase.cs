@@ -5,17 +5,16 @@ using System.Transactions;
 using OblaVo.Observer;
 using OblaVo.ActiveObjects;
 using OblaVo.Bacchus.BusinessObjects.CommonTypes;
-using OblaVo.Bacchus.BusinessObjects.Core.Caching;
 using OblaVo.Bacchus.Core.Components;
 using OblaVo.CommonInterfaces;
 using OblaVo.CommonStructures;
 using Csla;
 using Csla.Data;
-using OblaVo.DataAccess;
 using OblaVo.Bacchus.BusinessObjects.Common;
 using OblaVo.Bacchus.BusinessObjects.Core.Folders;
 using OblaVo.Bacchus.DataAccess;
 using OblaVo.Bacchus.Messaging.ServerInterface;
+using ConnectionInfo = OblaVo.Bacchus.Messaging.ServerInterface.ConnectionInfo;
 using OblaVo.Bacchus.Messaging.ServiceClient;
 using OblaVo.Bacchus.Security.Common;
 using OblaVo.Bacchus.ServiceClient;
@@ -26,7 +25,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Core
     /// The base object for any CSLA client/server read-only business object
     /// </summary>
     [Serializable]
-    public abstract class BacchusReadOnlyBase<T> : ActiveReadOnlyBase<T>, ISelectionVisited, ISecurable, IBacchusReadOnlyBase, IFolderRelatedObject where T : BacchusReadOnlyBase<T>
+    public abstract class BacchusReadOnlyBase<T> : ActiveReadOnlyBase<T>, ISelectionVisited, ISecurable, IBacchusReadOnlyBase, Folders.IFolderRelatedObject where T : BacchusReadOnlyBase<T>
     {
         #region Security Helpers
 

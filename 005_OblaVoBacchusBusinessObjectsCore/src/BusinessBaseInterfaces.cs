@@ -58,7 +58,8 @@ namespace OblaVo.Bacchus.BusinessObjects.Core
 	{
 		Linked				= 1,
 		SystemManagedEmbed	= 2,
-		SystemManagedLinked	= 3
+		SystemManagedLinked	= 3,
+		Referenced			= 4
 	}
 
 	/// <summary>
@@ -69,7 +70,10 @@ namespace OblaVo.Bacchus.BusinessObjects.Core
 	{
 		Delete,
 		Insert,
-		Modify
+		Modify,
+		Remove = Delete,
+		None = Delete,
+		Fetch = Delete
 	}
 
 	public enum ConcurrencyManagement

@@ -7,7 +7,6 @@ using OblaVo.Bacchus.BusinessObjects.Common;
 using System.Data;
 using OblaVo.Bacchus.BusinessObjects.CommonTypes;
 using OblaVo.Bacchus.Security.Common;
-using Csla.Security;
 using Csla;
 using System.Collections.ObjectModel;
 using Csla.Validation;

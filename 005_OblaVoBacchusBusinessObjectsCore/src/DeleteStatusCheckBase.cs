@@ -94,6 +94,16 @@ namespace OblaVo.Bacchus.BusinessObjects.Core
                 return (int)result > 0;
         }
 
+        protected virtual string ReferenceCheckSprocName
+        {
+            get { throw new NotImplementedException(); }
+        }
+
+        protected virtual string ManagedAttachmentCheckSprocName
+        {
+            get { throw new NotImplementedException(); }
+        }
+
         protected virtual bool CanDeleteDir(SafeDataReader reader)
         {
             // By default no directory is deletable; subclasses override this.

@@ -22,6 +22,14 @@ namespace OblaVo.Bacchus.BusinessObjects.Core
 	public class JobRoleLookupList : BacchusReadOnlyListBase<JobRoleLookupList, ROJobRole>
 	{
 		/// <summary>
+		/// Subscribes on creation so JobRole events keep the list in sync.
+		/// </summary>
+		private JobRoleLookupList()
+		{
+			RegisterAndSubscribe();
+		}
+
+		/// <summary>
 		/// Turns each row of SelectJobRoles into a read-only job role.
 		/// </summary>
 		protected override ROJobRole PopulateROObject(SafeDataReader reader, bool textBased)

@@ -8,7 +8,6 @@ using OblaVo.Bacchus.BusinessObjects.CommonTypes;
 using OblaVo.ActiveObjects;
 using OblaVo.Filters.Conditions;
 using OblaVo.Bacchus.Security.Common;
-using OblaVo.Bacchus.Security.Common.Enumerations;
 using OblaVo.Bacchus.BusinessObjects.Common;
 using OblaVo.Bacchus.BusinessObjects;
 using OblaVo.QueryBuilder;

@@ -6,7 +6,6 @@ using OblaVo.ActiveObjects;
 using OblaVo.Bacchus.BusinessObjects.Security;
 using OblaVo.Bacchus.Core.Components;
 using OblaVo.Bacchus.Security.Common;
-using OblaVo.Bacchus.Security.Common.Enumerations;
 using OblaVo.Bacchus.BusinessObjects.Common;
 using OblaVo.Bacchus.BusinessObjects;
 using OblaVo.Bacchus.BusinessObjects.CommonTypes;

@@ -12,7 +12,6 @@ using Csla.Data;
 
 using OblaVo.Filters.Conditions;
 using OblaVo.QueryBuilder;
-using OblaVo.Bacchus.Services;
 using OblaVo.Bacchus.DataAccess;
 using OblaVo.Bacchus.BusinessObjects.Common;
 using OblaVo.Bacchus.BusinessObjects.CommonTypes;
@@ -143,6 +142,21 @@ namespace OblaVo.Bacchus.BusinessObjects.Core
 				}
 				return this.mName;
 			}
+		}
+
+		/// <summary>
+		/// Copies the values of the given item into this item.
+		/// </summary>
+		public virtual void ApplyValues(IReferenceItem fromItem)
+		{
+			if (fromItem == null)
+				throw new ArgumentNullException("fromItem");
+
+			this.mName = fromItem.Name;
+			this.SetParentID(fromItem.ParentID);
+			this.mCalculatedPath = fromItem.FullName;
+			this.mIsHierarchical = fromItem.IsHierarchical;
+			this.mHasChildren = fromItem.HasChildren;
 		}
 
 		/// <summary>

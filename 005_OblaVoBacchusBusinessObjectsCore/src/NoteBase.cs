@@ -6,7 +6,6 @@ using Csla.Data;
 using Csla.Validation;
 using OblaVo.Bacchus.BusinessObjects.Attributes;
 using OblaVo.Bacchus.BusinessObjects.CoreCommon;
-using OblaVo.Bacchus.Services.Common;
 using OblaVo.Bacchus.Core.Components;
 using OblaVo.Bacchus.BusinessObjects.CommonTypes;
 using OblaVo.Bacchus.DataAccess;
@@ -179,17 +178,17 @@ namespace OblaVo.Bacchus.BusinessObjects.Core
         }
 
         protected override System.Collections.ObjectModel.Collection<IDataParameter> GetParametersCollection(
-            OblaVo.Bacchus.BusinessObjects.Common.BusinessBaseUpdateType updateType)
+            OblaVo.Bacchus.BusinessObjects.Core.BusinessBaseUpdateType updateType)
         {
             // A removal uses only the base parameters. None of the note fields are sent.
-            if (updateType == OblaVo.Bacchus.BusinessObjects.Common.
+            if (updateType == OblaVo.Bacchus.BusinessObjects.Core.
                 BusinessBaseUpdateType.Remove)
                 return base.GetParametersCollection(updateType);
 
             System.Collections.ObjectModel.Collection<IDataParameter> 
                 dataParameters = new System.Collections.ObjectModel.Collection<IDataParameter>();
             // The ID parameter is added only on Modify. An insert has no ID yet.
-            if (updateType == OblaVo.Bacchus.BusinessObjects.Common.
+            if (updateType == OblaVo.Bacchus.BusinessObjects.Core.
                 BusinessBaseUpdateType.Modify)
                 dataParameters.Add(ConnectionFactory.GetParameter("ID", ID));
             dataParameters.Add(ConnectionFactory.GetParameter("ParentID", ParentID));
@@ -201,7 +200,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Core
                 "NoteSubject"        , mNoteSubject        , string.Empty                ));
             // The creation date and creator are sent only on Insert. Once a note is saved, later
             // edits to these values are not written.
-            if (updateType==OblaVo.Bacchus.BusinessObjects.Common.BusinessBaseUpdateType.Insert)
+            if (updateType==OblaVo.Bacchus.BusinessObjects.Core.BusinessBaseUpdateType.Insert)
             {
                 dataParameters.Add(ConnectionFactory.GetParameter(
                     "DateCreated", mDateCreated.DBValue, null));

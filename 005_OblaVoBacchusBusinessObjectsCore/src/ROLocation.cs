@@ -1,6 +1,5 @@
 using System;
 using Csla;
-using Csla.Core.FieldManager;
 using OblaVo.Bacchus.DataAccess;
 using OblaVo.Bacchus.BusinessObjects.CommonTypes;
 using Csla.Validation;

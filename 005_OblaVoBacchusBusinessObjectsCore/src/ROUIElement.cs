@@ -1,7 +1,6 @@
 using System;
 using System.Text;
 using Csla;
-using Csla.Core.FieldManager;
 using OblaVo.Bacchus.DataAccess;
 using OblaVo.Bacchus.BusinessObjects.CommonTypes;
 using Csla.Validation;

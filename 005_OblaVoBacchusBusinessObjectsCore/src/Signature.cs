@@ -273,7 +273,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Core
 
                     // Populate Log Entry
                     auditEngine.PopulateLogEntry(IdentityUtils.GetCurrentUserSessionID(),
-                                                 this.ID, Module, mFullSignedItemName, SecurableObjectType.Signature, args.ServerObject, this);
+                                                 this.ID, Module, mFullSignedItemName, SecurableObjectType.Signature, args.ServerObject, this, new XmlChangeSetGenerator());
 
                     auditEngine.LogEntry.ActionType = ActionType.ESignature;
 

@@ -9,7 +9,6 @@ namespace OblaVo.Bacchus.BusinessObjects.Core
     using Csla.Data;
 
 using OblaVo.Bacchus.BusinessObjects.CommonTypes;
-using OblaVo.Bacchus.Core.Interfaces;
 using OblaVo.Bacchus.DataAccess;
 using OblaVo.Bacchus.Security.Common;
 using OblaVo.QueryBuilder;

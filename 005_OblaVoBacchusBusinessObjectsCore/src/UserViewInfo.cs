@@ -9,15 +9,12 @@ using OblaVo.ActiveObjects;
 using OblaVo.Bacchus.BusinessObjects.Attributes;
 using OblaVo.Bacchus.Core.Components;
 using OblaVo.Bacchus.DataAccess;
-using OblaVo.Bacchus.DataAccess.Common;
-using OblaVo.Bacchus.Resources.Strings;
 using OblaVo.Bacchus.Security.Common;
 using OblaVo.Observer;
 using OblaVo.QueryBuilder;
 using OblaVo.Filters.Conditions;
 using OblaVo.Bacchus.BusinessObjects.Common;
 using OblaVo.Bacchus.BusinessObjects.CommonTypes;
-using OblaVo.Bacchus.BusinessObjects.CommonTypes.ViewInterfaces;
 
 namespace OblaVo.Bacchus.BusinessObjects.Core
 {

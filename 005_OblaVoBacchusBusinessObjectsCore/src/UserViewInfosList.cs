@@ -1,14 +1,10 @@
 using System;
 using OblaVo.ActiveObjects;
-using OblaVo.Bacchus.DataAccess.Common;
-using OblaVo.Bacchus.Observer;
 using OblaVo.QueryBuilder;
 using OblaVo.Filters.Conditions;
 using OblaVo.Observer;
 using OblaVo.Bacchus.Core.Components;
 using OblaVo.Bacchus.BusinessObjects.Common;
-using OblaVo.Bacchus.BusinessObjects.CommonTypes.ViewInterfaces;
-using OblaVo.Bacchus.Core.Components.Status;
 
 namespace OblaVo.Bacchus.BusinessObjects.Core
 {

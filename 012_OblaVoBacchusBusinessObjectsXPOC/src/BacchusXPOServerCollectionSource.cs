@@ -10,8 +10,8 @@ using DevExpress.Xpo.Helpers;
 using DevExpress.Xpo.Metadata;
 using OblaVo.Bacchus.BusinessObjects.Common;
 using OblaVo.Bacchus.Security;
-using OblaVo.Bacchus.Security.Interfaces;
 using OblaVo.Bacchus.Xpo.Common;
+using OblaVo.Bacchus.Extensions;
 using IContainer = System.ComponentModel.IContainer;
 
 namespace OblaVo.Bacchus.BusinessObjects.XPO.Common

@@ -213,8 +213,7 @@ namespace OblaVo.Bacchus.BusinessObjects.XPO.Common
 		}
 
 		/// <summary>
-		/// The component-model DisplayName wins over the XPO one; an empty value from either counts
-		/// as absent.
+		/// The component-model DisplayName; an empty value counts as absent.
 		/// </summary>
 		private static string GetDisplayNameMetadata(XPTypeInfo memberInfo)
 		{
@@ -224,14 +223,6 @@ namespace OblaVo.Bacchus.BusinessObjects.XPO.Common
 			if (displayNameAttribute != null && !string.IsNullOrEmpty(displayNameAttribute.DisplayName))
 			{
 				return displayNameAttribute.DisplayName;
-			}
-
-			var xpDisplayNameAttribute = memberInfo.Attributes.OfType<
-				DevExpress.Xpo.DisplayNameAttribute>().FirstOrDefault();
-
-			if (xpDisplayNameAttribute != null && !string.IsNullOrEmpty(xpDisplayNameAttribute.DisplayName))
-			{
-				return xpDisplayNameAttribute.DisplayName;
 			}
 
 			return string.Empty;

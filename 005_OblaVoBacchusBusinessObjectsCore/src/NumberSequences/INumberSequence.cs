@@ -1,10 +1,5 @@
 using OblaVo.Bacchus.BusinessObjects.Common;
-using OblaVo.Bacchus.BusinessObjects.Common.Documents;
 using OblaVo.Bacchus.BusinessObjects.Core.Assignment;
-using OblaVo.Bacchus.BusinessObjects.Core.ChangeControl.RecordType;
-using BacchusFilterCollection = OblaVo.Bacchus.BusinessObjects.Common.FilterCollection;
-using BacchusFilterExpression = OblaVo.Bacchus.BusinessObjects.Common.FilterExpression;
-using OblaVo.Bacchus.BusinessObjects.Core.Process;
 
 
 namespace OblaVo.Bacchus.BusinessObjects.Core.NumberSequences

@@ -4,7 +4,6 @@ namespace OblaVo.Bacchus.BusinessObjects.Core.ReferenceLists
     using System.Collections.Generic;
     using System.Collections.ObjectModel;
     using System.Data;
-    using OblaVo.Bacchus.BusinessObjects.Instrumentation;
     using OblaVo.Bacchus.Core.Components;
     using OblaVo.Bacchus.DataAccess;
     using OblaVo.Bacchus.ServiceClient;

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Text;
 using System.Xml.Linq;
 using Csla.Data;
-using Csla.Serialization;
 using OblaVo.Bacchus.BusinessObjects.CommonTypes;
 using OblaVo.Filters.Conditions;
 using OblaVo.QueryBuilder;

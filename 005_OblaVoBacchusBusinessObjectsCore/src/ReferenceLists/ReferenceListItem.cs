@@ -5,7 +5,6 @@ using System.Data;
 using System.Linq;
 using System.Text;
 using System.Xml.Linq;
-using Core.Components;
 using Csla;
 using Csla.Data;
 using Csla.Validation;

@@ -1,5 +1,4 @@
 using System;
-using OblaVo.Validation;
 using OblaVo.Bacchus.Security.Common;
 using OblaVo.Bacchus.BusinessObjects.Attributes;
 using OblaVo.Bacchus.BusinessObjects.Common;

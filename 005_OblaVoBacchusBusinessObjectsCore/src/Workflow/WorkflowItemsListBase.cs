@@ -3,7 +3,6 @@ namespace OblaVo.Bacchus.BusinessObjects.Core.Workflow
     using System;
     using System.Collections.ObjectModel;
     using OblaVo.Bacchus.Core.Components;
-    using OblaVo.Bacchus.Core.Components.CommonStructures.Structures;
     using Csla.Validation;
     using Csla;
     using Csla.Data;

@@ -1,6 +1,5 @@
 using System.ComponentModel;
 using DevExpress.Xpo;
-using OblaVo.Bacchus.Security.Interfaces;
 using OblaVo.Bacchus.Xpo.Common;
 
 namespace OblaVo.Bacchus.BusinessObjects.XPO.Common.Entities

@@ -509,7 +509,7 @@ namespace OblaVo.Bacchus.BusinessObjects.XPO.Common.Entities
         private int _createdByPersonId;
         private string _title;
         private ModuleKey _moduleKey;
-        private Garnoro.BusinessObjects.Common.ReportType _reportType;
+        private OblaVo.Bacchus.BusinessObjects.Common.ReportType _reportType;
         private string _reportStream;
         private int _context;
         private int _paperKind;
@@ -554,7 +554,7 @@ namespace OblaVo.Bacchus.BusinessObjects.XPO.Common.Entities
             set { SetPropertyValue("ModuleKey", ref _moduleKey, value); }
         }
 
-        public Garnoro.BusinessObjects.Common.ReportType ReportType
+        public OblaVo.Bacchus.BusinessObjects.Common.ReportType ReportType
         {
             get { return _reportType; }
             set { SetPropertyValue("ReportType", ref _reportType, value); }

@@ -3,8 +3,6 @@ using System.Linq;
 using DevExpress.Data.Filtering;
 using DevExpress.Xpo;
 using OblaVo.Bacchus.BusinessObjects.Common;
-using OblaVo.Bacchus.BusinessObjects.Common.Messaging;
-using OblaVo.Bacchus.BusinessObjects.Common.Messaging.Entities;
 using OblaVo.Bacchus.BusinessObjects.XPO.Common.Entities;
 using OblaVo.Bacchus.Xpo.Common;
 using OblaVo.Utilities;
@@ -155,7 +153,7 @@ namespace OblaVo.Bacchus.BusinessObjects.XPO.Common.Lists
         {
             using (var session = XpoClientSession.CreateSession())
             {
-                var view = new XPView(session, typeof(Group));
+                var view = new XPView(session, typeof(Entities.Group));
                 // As with roles, the ID also fills GroupID so the recipient is recognisable as a
                 // group.
                 view.Properties.AddRange(new[]
