@@ -5,7 +5,6 @@ using DevExpress.Data.Filtering;
 using DevExpress.Xpo;
 using DevExpress.Xpo.Helpers;
 using OblaVo;
-using OblaVo.Bacchus.BusinessObjects.Security.Extensions;
 using OblaVo.Bacchus.BusinessObjects.XPO.Common.Entities;
 using OblaVo.Bacchus.Security.Common;
 using IPermission = OblaVo.Bacchus.BusinessObjects.XPO.Common.Entities.IPermission;

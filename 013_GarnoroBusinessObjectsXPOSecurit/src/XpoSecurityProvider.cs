@@ -144,7 +144,45 @@ namespace Garnoro.BusinessObjects.XPO.Security
         OccurrenceIncidentNoteCreator,
         OccurrenceIncidentCreator,
         OccurrenceIncidentActionOwner,
-        OccurrenceIncidentActionCreator
+        OccurrenceIncidentActionCreator,
+
+        // Names the module providers use: incidents (Capa) and documents (revisions, change requests).
+        RaisingRole = CapaRaiser,
+        Raiser = CapaRaiser,
+        RecordRaiser = CapaRaiser,
+        OwnerRole = CapaOwner,
+        RecordOwner = CapaOwner,
+        CreatorRole = CapaCreator,
+        RecordCreator = CapaCreator,
+        StageOwnerRole = CapaStageOwner,
+        StageOwner = CapaStageOwner,
+        StageCreatorRole = CapaStageCreator,
+        StageCreator = CapaStageCreator,
+        StageActionOwner = CapaStageActionOwner,
+        StageActionCreatorRole = CapaStageActionCreator,
+        StageActionCreator = CapaStageActionCreator,
+
+        Owner = DocumentOwner,
+        RevisionOwner = DocumentOwner,
+        Author = DocumentAuthor,
+        RevisionAuthor = DocumentAuthor,
+        ChangeRequestRaiser = DocumentChangeRequestRaiser,
+        ChangeRequestOwner = DocumentChangeRequestOwner,
+        CopyHolder = DocumentCopyholder,
+        RevisionCopyHolder = DocumentCopyholder,
+        ReviewOwner = DocumentReviewOwner,
+        Approver = DocumentApprover,
+        RevisionApprover = DocumentApprover,
+        Submitter = DocumentSubmitter,
+        RevisionSubmitter = DocumentSubmitter,
+        Creator = DocumentCreator,
+        RevisionCreator = DocumentCreator,
+        NoteCreator = DocumentNoteCreator,
+        ActionOwner = DocumentActionOwner,
+        ActionCreator = DocumentActionCreator,
+        Reviewer = DocumentReviewer,
+        NotifiedOnly = DocumentNotifiedOnly,
+        RevisionNotifiedOnly = DocumentNotifiedOnly
     }
 
     public interface IDynamicDeputyRole
