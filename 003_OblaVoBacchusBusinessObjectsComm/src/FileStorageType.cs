@@ -23,6 +23,8 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
         /// <summary>
         /// The name Attachment uses for the system-managed linked storage.
         /// </summary>
-        Archived = SystemManagedLinked
+        Archived = SystemManagedLinked,
+        FileStreaming = SystemManagedEmbed,
+        ManagedFolder = SystemManagedLinked
     }
 }

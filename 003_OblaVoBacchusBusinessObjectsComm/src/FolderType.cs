@@ -12,6 +12,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
         /// <summary>
         /// Search (specified at runtime)
         /// </summary>
-        Search = 2
+        Search = 2,
+        MyInformation = Virtual
     }
 }

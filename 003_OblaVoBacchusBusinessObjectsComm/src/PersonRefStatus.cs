@@ -3,5 +3,5 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
 	/// <summary>
 	/// Values rise from no references, to references, to references with actions.
 	/// </summary>
-	public enum PersonRefStatus{NoRefs=0,HasRefs=1,HasRefsAndActions=2}
+	public enum PersonRefStatus{NoRefs=0,HasRefs=1,HasRefsAndActions=2,IsReferenced=HasRefs}
 }

@@ -1187,11 +1187,10 @@ namespace OblaVo.Bacchus.BusinessObjects.Customers
 			Customer cast = dbObj as Customer;
 			// The db object is always copied into this one when any cached count or its validity
 			// flag differs, even if no editable field changed, so counts worked out on the server
-			// reach the client. The compliments flag is compared negated, so it counts as
-			// differing when the two flags are equal.
+			// reach the client.
 			return (cast != null && (this.mCustomerIncidentSummaryIsValid != cast.mCustomerIncidentSummaryIsValid
 				|| this.mNumberOfIncidentSummariesCount != cast.mNumberOfIncidentSummariesCount
-				|| !this.mComplimentsCountIsValid != cast.mComplimentsCountIsValid
+				|| this.mComplimentsCountIsValid != cast.mComplimentsCountIsValid
 				|| this.mCustomerIncidentSummaryOpenCountIsValid != cast.mCustomerIncidentSummaryOpenCountIsValid
 				|| this.mCustomerIncidentSummaryOverdueCountIsValid != cast.mCustomerIncidentSummaryOverdueCountIsValid));
 		}

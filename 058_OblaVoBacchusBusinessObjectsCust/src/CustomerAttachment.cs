@@ -71,7 +71,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Customers
 			}
 		}
 
-		[Garnoro.BusinessObjects.Attributes.Visibility(VisibilityTargets.EDefault)]
+		[OblaVo.Bacchus.BusinessObjects.Attributes.Visibility(VisibilityTargets.EDefault)]
 		public CustomerAttachmentItemsCollection CustomerAttachmentItemsCollection
 		{
 			get

@@ -5,7 +5,6 @@ using System.Data.SqlClient;
 
 using CSLA;
 using CSLA.Data;
-using CSLA.Validation;
 
 using OblaVo.Bacchus.BusinessObjects.Common;
 using OblaVo.Bacchus.BusinessObjects.CommonTypes;

@@ -7,7 +7,6 @@ using OblaVo.Bacchus.BusinessObjects.CommonTypes;
 using OblaVo.Bacchus.BusinessObjects.Common;
 using GotDotNet.ApplicationBlocks.Data;
 using System.Diagnostics.CodeAnalysis;
-using BacchusTypes;
 using System.Collections;
 using Observer;
 using OblaVo.Bacchus.BusinessObjects.Common.Wizards;
@@ -204,10 +203,8 @@ namespace OblaVo.Bacchus.BusinessObjects.Customers
 		{
 			get 
 			{
-				// Each read appends the person name again, so a second read gives
-				// "Path(Name)(Name)"; the result is stored back into the field.
 				if (mRaisedAgainstPersonName != String.Empty)
-					mRaisedAgainstSupplierPath = mRaisedAgainstSupplierPath + "(" + mRaisedAgainstPersonName + ")";	
+					return mRaisedAgainstSupplierPath + "(" + mRaisedAgainstPersonName + ")";	
 				
 				return mRaisedAgainstSupplierPath; }    
 		}
@@ -219,10 +216,8 @@ namespace OblaVo.Bacchus.BusinessObjects.Customers
 		{
 			get
 			{
-				// Like RaisedAgainstSupplierPath, this appends to the stored field on every read,
-				// so repeated reads keep growing the text.
 				if (mRaisingPersonName != String.Empty)
-					mRaisingCustomerPath = mRaisingCustomerPath + "(" + mRaisingPersonName + ")";	
+					return mRaisingCustomerPath + "(" + mRaisingPersonName + ")";	
 				return mRaisingCustomerPath; 
 			}    
 		}
@@ -1045,7 +1040,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Customers
 		private void SetupFilters()
 		{
 			// Keeps only templates whose TemplateModule flags include the Incidents bit.
-			Filters.Add(new BitwiseInComparer("TemplateModule", (int)TemplateModuleFilter.Incidents));
+			Filters.Add(new BitwiseInComparer("TemplateModule", (int)IncidentWizardTemplateModule.Incidents));
 		}
 	}
 
@@ -1055,7 +1050,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Customers
 
 	public class CustomerIncidentWizardFilteredList : FilterableCollectionBase
 	{
-		public CustomerIncidentWizardFilteredList(WizardTemplatesList wizardTemplatesList)
+		public CustomerIncidentWizardFilteredList(Common.WizardTemplatesList wizardTemplatesList)
 			: base(wizardTemplatesList)
 		{
 			SetupFilters();
@@ -1064,13 +1059,13 @@ namespace OblaVo.Bacchus.BusinessObjects.Customers
 		private void SetupFilters()
 		{
 			// Keeps only wizards whose WizardModule flags include the Customers bit.
-			Filters.Add(new BitwiseInComparer("WizardModule", (int)WizardModuleFilter.Customers));
+			Filters.Add(new BitwiseInComparer("WizardModule", (int)IncidentWizardTemplateModule.Customer));
 		}
 
-		public WizardTemplate ObjectByIndex(int index)
+		public Common.WizardTemplate ObjectByIndex(int index)
 		{
 			// Returns null when the item at the index is not a WizardTemplate.
-			return List[index] as WizardTemplate;
+			return List[index] as Common.WizardTemplate;
 		}
 	}
 

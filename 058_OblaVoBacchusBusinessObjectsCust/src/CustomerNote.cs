@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using CSLA;
 using CSLA.Core;
-using CSLA.Validation;
 using CSLA.Data;
 using GotDotNet.ApplicationBlocks.Data;
 using OblaVo.Bacchus.BusinessObjects;

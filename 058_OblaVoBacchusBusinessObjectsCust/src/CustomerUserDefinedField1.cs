@@ -3,12 +3,12 @@ using System.Data.SqlTypes;
 using GotDotNet.ApplicationBlocks.Data;
 using CSLA;
 using CSLA.Data;
-using CSLA.Validation;
 using OblaVo.Bacchus.BusinessObjects;
 using OblaVo.Bacchus.BusinessObjects.Common;
 using OblaVo.Bacchus.BusinessObjects.CommonTypes;
 using OblaVo.CSLAUtils.Session;
 using OblaVo.Bacchus.Security.Common;
+using OblaVo.QueryBuilder;
 
 namespace OblaVo.Bacchus.BusinessObjects.Customers
 {

@@ -1,15 +1,12 @@
  namespace OblaVo.Bacchus.BusinessObjects.Customers
 {
 	using System;
-	using OblaVo.Common;
 	using CSLA;
 	using CSLA.Data;
 	using OblaVo.Bacchus.BusinessObjects.CommonTypes;
 	using OblaVo.Bacchus.BusinessObjects.Common;
 	using OblaVo.Bacchus.Security.Common;
 	using OblaVo.QueryBuilder;
-	using OblaVo.CSLAUtils.ValueSetter; 
-	using OblaVo.CSLAUtils.Queries;
 	using OblaVo.CSLAUtils.Session;
 	
 	#region  Constants Definition

@@ -5,8 +5,6 @@ using OblaVo.Bacchus.Security.Common;
 using OblaVo.QueryBuilder;
 using System.Data.SqlClient;
 using OblaVo.Filters.Conditions;
-using Bacchus.DataAccess;
-using OblaVo.Bacchus.EntityLoader.TypeFactory;
 using OblaVo.CSLAUtils.Session;
 using CSLA.Data;
 

@@ -5,8 +5,6 @@ using System.Data.SqlClient;
 using OblaVo.Bacchus.BusinessObjects.Common;
 using OblaVo.QueryBuilder;
 using OblaVo.Filters.Conditions;
-using Bacchus.DataAccess;
-using OblaVo.Bacchus.EntityLoader.TypeFactory;
 using OblaVo.CSLAUtils.Session;
 using CSLA.Data;
 using CSLA;

@@ -5,7 +5,6 @@ using OblaVo.Bacchus.BusinessObjects.Common;
 using System.Data.SqlClient;
 using OblaVo.Filters.Conditions;
 using OblaVo.Bacchus.DataAccess;
-using OblaVo.Bacchus.EntityLoader.TypeFactory;
 using OblaVo.QueryBuilder;
 using OblaVo.Bacchus.BusinessObjects.CommonTypes;
 using OblaVo.CSLAUtils.Session;

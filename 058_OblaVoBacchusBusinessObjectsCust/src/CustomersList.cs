@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using CSLA;
 using CSLA.Core;
 using CSLA.Data;
-using CSLA.Validation;
 using GotDotNet.ApplicationBlocks.Data;
 using OblaVo.Bacchus.BusinessObjects;
 using OblaVo.Bacchus.BusinessObjects.Common;

@@ -3,7 +3,6 @@ using OblaVo.Bacchus.BusinessObjects.Common;
 using OblaVo.QueryBuilder;
 using System.Data.SqlClient;
 using OblaVo.Filters.Conditions;
-using Bacchus.DataAccess;
 using OblaVo.CSLAUtils.Session;
 using CSLA.Data;
 using CSLA;
