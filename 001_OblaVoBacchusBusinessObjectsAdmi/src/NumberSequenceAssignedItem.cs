@@ -1,8 +1,6 @@
 using System;
 
-using Csla.Security;
 using Csla;
-using Csla.Serialization;
 
 using CSLA = Csla;
 
@@ -10,8 +8,6 @@ using OblaVo.Bacchus.BusinessObjects.CommonTypes;
 using OblaVo.Bacchus.BusinessObjects.Common;
 using OblaVo.Bacchus.BusinessObjects.Security;
 using OblaVo.Utilities;
-using OblaVo.Delegates;
-using OblaVo.Storage;
 
 namespace OblaVo.Bacchus.BusinessObjects.Administration
 {

@@ -1,15 +1,11 @@
 using System;
 using Csla;
-using Csla.Serialization;
 
 using CSLA = Csla;
 
 using OblaVo.Bacchus.BusinessObjects.CommonTypes;
 using OblaVo.Bacchus.BusinessObjects.Common;
 using OblaVo.Bacchus.BusinessObjects.Security;
-using OblaVo.Bacchus.BusinessObjects.QualityInstruments;
-using OblaVo.Storage;
-using OblaVo.Delegates;
 
 namespace OblaVo.Bacchus.BusinessObjects.Administration
 {

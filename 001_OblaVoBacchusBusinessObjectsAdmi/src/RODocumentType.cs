@@ -1,6 +1,5 @@
 using System;
 using CSLA;
-using OblaVo.Bacchus.Data;
 using CSLA.Data;
 using OblaVo.Bacchus.BusinessObjects.Common;
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using CSLA;
 using System.Data;
-using OblaVo.Bacchus.Data;
 using CSLA.Data;
 using OblaVo.Bacchus.BusinessObjects.Common;
 using OblaVo.CSLAUtils.Session;

@@ -81,6 +81,12 @@ namespace OblaVo.Bacchus.BusinessObjects.Administration
 
         #region Data Access - Fetch
 
+        /// <summary>
+        /// Commands never offered in the permission lists: None grants nothing.
+        /// </summary>
+        private static readonly System.Collections.Generic.List<SecurableCommandID> UIExcludedSecurableCommands =
+            new System.Collections.Generic.List<SecurableCommandID> { SecurableCommandID.None };
+
 
         /// <summary>
         /// Lists every SecurableCommandID except those in UIExcludedSecurableCommands, with no

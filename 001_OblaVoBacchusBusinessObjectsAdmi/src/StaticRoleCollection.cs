@@ -232,7 +232,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Administration
                 {
                     AdoHelper helper = AdoHelper.CreateHelper(this.Provider);
                     using (SafeDataReader reader = new SafeDataReader(
-                        helper.ExecuteReader(cn, "SelectStaticRoleByMemberPersonD",
+                        helper.ExecuteReader(cn, "SelectStaticRoleByMemberPersonID",
                         parent.ID)))
                     {
                         while (reader.Read())

@@ -6,7 +6,7 @@ using System.Collections;
 using System.Text.RegularExpressions;
 using System.Threading;
 using System.Security.Cryptography;
-using FilterConditions;
+using OblaVo.Filters.Conditions;
 using OblaVo.CSLAUtils.Session;
 using CSLA;
 using CSLA.Data;

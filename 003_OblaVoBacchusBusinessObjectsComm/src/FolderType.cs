@@ -13,6 +13,25 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
         /// Search (specified at runtime)
         /// </summary>
         Search = 2,
-        MyInformation = Virtual
+        MyInformation = Virtual,
+
+        // The names the modules give their own (non-search) folders.
+        Private = Virtual,
+        Personal = Virtual,
+        PersonalFolder = Virtual,
+        User = Virtual,
+        Static = Virtual,
+        RelatedObject = Virtual,
+        RelatedObjects = Virtual,
+        ReadOnly = Virtual,
+        Public = Virtual,
+        Normal = Virtual,
+        All = Virtual,
+        Equipment = Virtual,
+        DynamicFolder = Virtual,
+        DynamicSharedFolder = Virtual,
+        DocumentVirtualFolder = Virtual,
+        Distribution = Virtual,
+        Document = Virtual
     }
 }

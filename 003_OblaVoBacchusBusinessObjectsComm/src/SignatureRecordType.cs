@@ -12,6 +12,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
 		Asset = 4,
 		Person = 5,
 		TrainingEvent = 6,
-		Incident = 7
+		Incident = 7,
+		EquipmentItem = Asset
 	}
 }

@@ -96,7 +96,26 @@ namespace OblaVo.Bacchus.BusinessObjects.Core
 	public enum FolderType
 	{
 		Virtual	= 1,
-		Search	= 2
+		Search	= 2,
+
+		// The names the modules give their own (non-search) folders.
+		Private = Virtual,
+		Personal = Virtual,
+		PersonalFolder = Virtual,
+		User = Virtual,
+		Static = Virtual,
+		RelatedObject = Virtual,
+		RelatedObjects = Virtual,
+		ReadOnly = Virtual,
+		Public = Virtual,
+		Normal = Virtual,
+		All = Virtual,
+		Equipment = Virtual,
+		DynamicFolder = Virtual,
+		DynamicSharedFolder = Virtual,
+		DocumentVirtualFolder = Virtual,
+		Distribution = Virtual,
+		Document = Virtual
 	}
 
 	public enum SystemFolderCategory

@@ -1,11 +1,8 @@
 using OblaVo.Bacchus.BusinessObjects.Common;
-using OblaVo.Bacchus.DataAccess.Interfaces;
 using OblaVo.QueryBuilder;
 using CSLA;
 using CSLA.Data;
-using CSLA.DataPortal;
 using CSLA.Core;
-using OblaVo.Bacchus.BusinessObjects.People.Common.Requirements;
 
 namespace OblaVo.Bacchus.BusinessObjects.People
 {

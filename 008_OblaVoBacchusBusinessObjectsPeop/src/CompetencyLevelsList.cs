@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using OblaVo.Bacchus.BusinessObjects.Common;
-using OblaVo.Bacchus.DataAccess.Interfaces;
 using OblaVo.CSLAUtils.Session;
 using OblaVo.Filters.Conditions;
 using OblaVo.QueryBuilder;

@@ -4,6 +4,7 @@ using System.Data;
 using System.Drawing;
 
 using CSLA;
+using CSLA.Data;
 
 using GotDotNet.ApplicationBlocks.Data;
 

@@ -4,6 +4,7 @@ using System.Collections;
 using System.ComponentModel;
 
 using CSLA;
+using CSLA.Data;
 using CSLA.Core;
 using GotDotNet.ApplicationBlocks.Data;
 
@@ -11,7 +12,6 @@ using OblaVo.Bacchus.BusinessObjects.CommonTypes;
 using OblaVo.Bacchus.BusinessObjects.Common;
 using OblaVo.Bacchus.DataAccess;
 using OblaVo.Bacchus.Security.Common;
-using OblaVo.Bacchus.Utilities;
 using OblaVo.CSLAUtils.Session;
 using OblaVo.QueryBuilder;
 using OblaVo.Filters.Conditions;

@@ -3,13 +3,13 @@ using System.Data;
 using System.Collections;
 
 using CSLA;
+using CSLA.Data;
 
 using GotDotNet.ApplicationBlocks.Data;
 using OblaVo.CSLAUtils.Session;
 using OblaVo.Bacchus.BusinessObjects.Common;
 using OblaVo.Bacchus.BusinessObjects.CommonTypes;
 using OblaVo.Bacchus.DataAccess;
-using OblaVo.Bacchus.Utilities;
 using OblaVo.Bacchus.Security.Common;
 
 namespace OblaVo.Bacchus.BusinessObjects.People
@@ -198,6 +198,11 @@ namespace OblaVo.Bacchus.BusinessObjects.People
     protected override bool AlwaysCopyTo(BacchusBusinessBase dbObj)
     {
       return this.LevelID != (dbObj as CompetencyTemplateLevel).LevelID;
+    }
+
+    // A child level: nothing is reloaded after an update.
+    protected override void ReFetch()
+    {
     }
     #endregion
   }

@@ -1,6 +1,7 @@
 using System;
 
 using CSLA;
+using CSLA.Data;
 using GotDotNet.ApplicationBlocks.Data;
 
 using OblaVo.Bacchus.BusinessObjects.Common;

@@ -3,13 +3,13 @@ using System.Data;
 using System.Collections;
 
 using CSLA;
+using CSLA.Data;
 using GotDotNet.ApplicationBlocks.Data;
 
 using OblaVo.Bacchus.BusinessObjects.Common;
 using OblaVo.Bacchus.BusinessObjects.CommonTypes;
 using OblaVo.Bacchus.BusinessObjects.TrainingCommon;
 using OblaVo.Bacchus.DataAccess;
-using OblaVo.Bacchus.Utilities;
 using OblaVo.CSLAUtils.Session;
 using OblaVo.Filters.Conditions;
 using OblaVo.QueryBuilder;

@@ -12,7 +12,7 @@ using OblaVo.CSLAUtils.Session;
 using OblaVo.QueryBuilder;
 using OblaVo.Filters.Conditions;
 using OblaVo.Bacchus.BusinessObjects.CommonTypes;
-using OblaVo.Observer;
+using Observer;
 
 namespace OblaVo.Bacchus.BusinessObjects.People
 {

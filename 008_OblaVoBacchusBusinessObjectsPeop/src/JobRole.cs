@@ -11,8 +11,6 @@ using OblaVo.Bacchus.BusinessObjects;
 using OblaVo.Bacchus.BusinessObjects.Common;
 using OblaVo.Bacchus.BusinessObjects.CommonTypes;
 using OblaVo.Bacchus.BusinessObjects.Attributes;
-using OblaVo.Bacchus.BusinessObjects.Common.Mementos;
-using OblaVo.Bacchus.BusinessObjects.BaseObjects;
 using OblaVo.Bacchus.Security.Common;
 using OblaVo.CSLAUtils.Session;
 using OblaVo.Filters.Conditions;
@@ -116,9 +114,9 @@ namespace OblaVo.Bacchus.BusinessObjects.People
         {
             // Counts other rows with the same title, excluding this ID so saving an existing role
             // does not clash with itself.
-            RecordsCount count = RecordsCount.GetRecordsCount(Condition.NewConjunction()
-                .AddCondition(new SimpleCondition("JobRole.Title", Operator.EqualTo, mTitle))
-                .AddCondition(new SimpleCondition("JobRole.ID", Operator.NotEqualTo, ID)),
+            RecordsCount count = RecordsCount.GetRecordsCount(new Conjunction(
+                new SimpleCondition("JobRole.Title", Operator.EqualTo, mTitle),
+                new SimpleCondition("JobRole.ID", Operator.NotEqualTo, ID)),
                 "JobRole");
 
             return count.Count > 0;

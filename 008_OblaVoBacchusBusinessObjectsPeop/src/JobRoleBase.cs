@@ -14,7 +14,6 @@ using OblaVo.Bacchus.BusinessObjects.Attributes;
 using OblaVo.Bacchus.DataAccess;
 using OblaVo.QueryBuilder;
 using OblaVo.Bacchus.Traceability;
-using OblaVo.Bacchus.BusinessObjects.BaseObjects;
 
 namespace OblaVo.Bacchus.BusinessObjects.People
 {

@@ -88,12 +88,12 @@ namespace OblaVo.Bacchus.BusinessObjects.People
         #region Override methods
 
         // Gets the items this folder is published to.
-        protected override Garnoro.BusinessObjects.Common.FolderPublishedToItemsCollection FetchPublishedToItems()
+        protected override OblaVo.Bacchus.BusinessObjects.Common.FolderPublishedToItemsCollection FetchPublishedToItems()
         {
             return PeopleFolderPublishedToItemsCollection.GetPeopleFolderPublishedToItemsCollection(this);
         }
 
-        protected override Garnoro.BusinessObjects.Common.FolderRelatedObjectsCollection FetchRelatedObjects()
+        protected override OblaVo.Bacchus.BusinessObjects.Common.FolderRelatedObjectsCollection FetchRelatedObjects()
         {
             // People folders have no related objects collection; callers get null.
             return null;

@@ -11,7 +11,6 @@ using OblaVo.Bacchus.DataProvider;
 using OblaVo.Bacchus.Security.Common;
 using GotDotNet.ApplicationBlocks.Data;
 using OblaVo.Bacchus.Traceability;
-using Strings = OblaVo.Bacchus.BusinessObjects.CommonTypes.Strings;
 
 namespace OblaVo.Bacchus.BusinessObjects.People
 {
@@ -114,6 +113,11 @@ namespace OblaVo.Bacchus.BusinessObjects.People
             base.ApplySecurity();
 
 			mCanView = true;
+        }
+
+        // A child link: nothing is reloaded after an update.
+        protected override void ReFetch()
+        {
         }
     }
 }

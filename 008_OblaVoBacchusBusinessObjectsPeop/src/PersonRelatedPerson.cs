@@ -8,7 +8,6 @@ using GotDotNet.ApplicationBlocks.Data;
 using OblaVo.Utilities;
 using OblaVo.Bacchus.BusinessObjects.CommonTypes;
 using OblaVo.Bacchus.BusinessObjects.Common;
-using OblaVo.Bacchus.BusinessObjects.Main;
 using OblaVo.Bacchus.DataAccess;
 using OblaVo.Bacchus.DataProvider;
 using OblaVo.Bacchus.ServiceClient;

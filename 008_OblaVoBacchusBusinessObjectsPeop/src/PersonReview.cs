@@ -6,6 +6,7 @@ using System.Security.Principal;
 using System.Threading;
 
 using CSLA;
+using CSLA.Data;
 
 using OblaVo.CSLAUtils.Session;
 using OblaVo.Bacchus.DataAccess;
@@ -13,8 +14,6 @@ using OblaVo.Bacchus.Security.Common;
 using OblaVo.Bacchus.ServiceClient;
 using OblaVo.Bacchus.BusinessObjects.CommonTypes;
 using OblaVo.Bacchus.BusinessObjects.Common;
-using OblaVo.Bacchus.BusinessObjects.Common.Managers.Interfaces;
-using OblaVo.Bacchus.BusinessObjects.CoreCommon.Managers;
 using OblaVo.Bacchus.BusinessObjects.Attributes;
 
 using Observer;
@@ -82,7 +81,7 @@ namespace OblaVo.Bacchus.BusinessObjects.People
 
 			if (simpEvent.Name.Equals("EndUpdate"))
 				if ((simpEvent.Source is SingleAttachment)
-					&& ((simpEvent.Source as SingleAttachment) as ITrackStatus).IsDirty)
+					&& (simpEvent.Source as SingleAttachment).IsDirty)
 				{
 					// The name-changed event is raised before MarkDirty, so listeners see the new
 					// name while the review is still clean.
@@ -218,7 +217,7 @@ namespace OblaVo.Bacchus.BusinessObjects.People
 		public override bool IsThisDirty
 		{
 			// Changes to the attachment alone also count as changes to the review.
-			get { return base.IsThisDirty || ((ITrackStatus)mAttachment).IsThisDirty; }
+			get { return base.IsThisDirty || mAttachment.IsThisDirty; }
 		}
 
 		#region IAuditLogFriendlyName Members

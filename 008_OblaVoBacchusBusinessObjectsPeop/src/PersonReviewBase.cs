@@ -4,6 +4,7 @@ using System.Collections;
 using System.Security.Principal;
 
 using CSLA;
+using CSLA.Data;
 
 using OblaVo.CSLAUtils.Session;
 using OblaVo.Filters.Conditions;
@@ -13,14 +14,11 @@ using OblaVo.Bacchus.DataAccess;
 using OblaVo.Bacchus.ServiceClient;
 using OblaVo.Bacchus.BusinessObjects.CommonTypes;
 using OblaVo.Bacchus.BusinessObjects.Common;
-using OblaVo.Bacchus.BusinessObjects.Common.Managers.Interfaces;
-using OblaVo.Bacchus.BusinessObjects.CoreCommon.Managers;
 using OblaVo.Bacchus.BusinessObjects.Attributes;
 using OblaVo.Bacchus.Security.Common;
 
 using Observer;
 
-using OblaVo.Bacchus.BusinessObjects.Common.DataPortalInterfaces;
 
 namespace OblaVo.Bacchus.BusinessObjects.People
 {

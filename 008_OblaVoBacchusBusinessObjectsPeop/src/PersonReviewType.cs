@@ -2,16 +2,15 @@ using System;
 using System.Reflection;
 
 using CSLA;
+using CSLA.Data;
 
 using OblaVo.CSLAUtils.Session;
 using OblaVo.Bacchus.BusinessObjects.CommonTypes;
 using OblaVo.Bacchus.BusinessObjects.Common;
-using OblaVo.Bacchus.BusinessObjects.Common.ItemMetadata;
 using OblaVo.QueryBuilder;
 
 using OblaVo.Bacchus.Security.Common;
 
-using OblaVo.Bacchus.BusinessObjects.Common.DataPortalInterfaces;
 
 namespace OblaVo.Bacchus.BusinessObjects.People
 {

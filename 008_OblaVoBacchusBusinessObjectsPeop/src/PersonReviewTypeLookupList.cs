@@ -1,6 +1,7 @@
 using System;
 
 using CSLA;
+using CSLA.Data;
 
 using OblaVo.CSLAUtils.Session;
 using OblaVo.Filters.Conditions;

@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 
 using CSLA;
+using CSLA.Data;
 
 using OblaVo.QueryBuilder;
 using OblaVo.CSLAUtils.Session;

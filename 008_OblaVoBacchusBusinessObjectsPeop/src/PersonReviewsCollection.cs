@@ -2,16 +2,13 @@ using System;
 using System.Collections;
 
 using CSLA;
-using CSLA.Validation;
+using CSLA.Data;
 
 using OblaVo.CSLAUtils.Session;
 using OblaVo.Bacchus;
 using OblaVo.Bacchus.DataAccess;
 using OblaVo.Bacchus.BusinessObjects.CommonTypes;
 using OblaVo.Bacchus.BusinessObjects.Common;
-using OblaVo.Bacchus.BusinessObjects.Common.Managers;
-using OblaVo.Bacchus.BusinessObjects.Common.Managers.Interfaces;
-using OblaVo.Bacchus.BusinessObjects.CoreCommon.Managers;
 using OblaVo.Bacchus.Traceability;
 
 using OblaVo.Bacchus.BusinessObjects.Attributes;

@@ -6,7 +6,6 @@ using System.Collections.Specialized;
 using System.Linq;
 using System.Reflection;
 using OblaVo.Bacchus.BusinessObjects.Common;
-using OblaVo.Bacchus.DataAccess.Interfaces;
 using OblaVo.Bacchus.Security.Common;
 using CBB = OblaVo.Bacchus.BusinessObjects.Common.BacchusBusinessBase;
 

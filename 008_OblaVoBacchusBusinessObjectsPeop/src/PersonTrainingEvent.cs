@@ -448,7 +448,7 @@ namespace OblaVo.Bacchus.BusinessObjects.People {
         {
             if (mDurationMeasureLabels == null)
                 mDurationMeasureLabels = EnumUtils.GetLabels(
-                  Resources, typeof(TrainingEventDurationMeasure), TrainingEventDurationMeasure.Unknown, "S{0}");
+                  Resources, typeof(TrainingEventDurationMeasure), TrainingEventDurationMeasure.Undefined, "S{0}");
             return mDurationMeasureLabels;
         }
 
@@ -478,7 +478,7 @@ namespace OblaVo.Bacchus.BusinessObjects.People {
 		{
 			if (mRenewMeasureLabels == null)
 				mRenewMeasureLabels = EnumUtils.GetLabels(
-                  Strings.rm, typeof(TrainingEventRenewMeasure), TrainingEventRenewMeasure.Unknown, "S{0}");
+                  Strings.rm, typeof(TrainingEventRenewMeasure), TrainingEventRenewMeasure.Undefined, "S{0}");
 			return mRenewMeasureLabels;
 		}
 

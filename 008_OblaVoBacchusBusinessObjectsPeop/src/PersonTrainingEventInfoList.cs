@@ -117,9 +117,9 @@ namespace OblaVo.Bacchus.BusinessObjects.People
       ConditionUtils.ReplacePersonIsEmployeeCondition(condition);
     }
 
-    protected override void OnChannelNotification(Observer.EventBase evt)
+    protected override void OnChannelNotification(global::Observer.EventBase evt)
     {
-      Observer.ChannelEvent channelEvent = evt as Observer.ChannelEvent;
+      global::Observer.ChannelEvent channelEvent = evt as global::Observer.ChannelEvent;
       if (channelEvent.Channel.Equals("Person"))
       {
         Person person = evt.Source as Person;

@@ -7,7 +7,6 @@ using GotDotNet.ApplicationBlocks.Data;
 using OblaVo.Bacchus.BusinessObjects.Common;
 using OblaVo.Bacchus.BusinessObjects.TrainingCommon;
 using OblaVo.Bacchus.DataAccess;
-using OblaVo.Bacchus.Utilities;
 using OblaVo.CSLAUtils.Session;
 
 namespace OblaVo.Bacchus.BusinessObjects.People

@@ -4,7 +4,6 @@ using CSLA;
 using CSLA.Data;
 using OblaVo.Bacchus.BusinessObjects.Common;
 using OblaVo.Bacchus.DataAccess;
-using OblaVo.Bacchus.Utilities;
 using OblaVo.CSLAUtils.Session;
 using OblaVo.Filters.Conditions;
 using OblaVo.QueryBuilder;

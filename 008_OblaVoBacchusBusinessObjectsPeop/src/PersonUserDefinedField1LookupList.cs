@@ -2,7 +2,6 @@ using System;
 using CSLA.Data;
 using OblaVo.Bacchus.BusinessObjects.Common;
 using OblaVo.Bacchus.DataAccess;
-using OblaVo.Bacchus.Utilities;
 using OblaVo.CSLAUtils.Session;
 using OblaVo.Filters.Conditions;
 using OblaVo.QueryBuilder;

@@ -4,7 +4,6 @@ using OblaVo.Bacchus.BusinessObjects.Common;
 using OblaVo.Bacchus.BusinessObjects.CommonTypes;
 using OblaVo.Bacchus.DataAccess;
 using OblaVo.Bacchus.Security.Common;
-using OblaVo.Bacchus.Utilities;
 using OblaVo.CSLAUtils.Session;
 using OblaVo.QueryBuilder;
 

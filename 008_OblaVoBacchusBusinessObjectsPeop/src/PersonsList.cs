@@ -1,6 +1,7 @@
 using System;
 
 using CSLA;
+using CSLA.Data;
 
 using OblaVo.Filters.Conditions;
 using OblaVo.QueryBuilder;
@@ -9,9 +10,7 @@ using OblaVo.Utilities;
 
 using OblaVo.Bacchus.BusinessObjects.CommonTypes;
 using OblaVo.Bacchus.BusinessObjects.Common;
-using OblaVo.Bacchus.BusinessObjects.Common.PostOffice;
-using OblaVo.Bacchus.BusinessObjects.Common.Managers.Interfaces;
-using OblaVo.Bacchus.BusinessObjects.CoreCommon.Managers;
+using OblaVo.Bacchus.Security.Common;
 
 using OblaVo.Bacchus.BusinessObjects.Attributes;
 

@@ -5,6 +5,7 @@ using CSLA.Data;
 using OblaVo.Bacchus.BusinessObjects.Attributes;
 using OblaVo.Bacchus.BusinessObjects.Common;
 using OblaVo.Bacchus.DataAccess;
+using OblaVo.Bacchus.DataProvider;
 using OblaVo.Bacchus.Traceability;
 using OblaVo.QueryBuilder;
 
@@ -137,12 +138,12 @@ namespace OblaVo.Bacchus.BusinessObjects.People
 
             if (updateType == BusinessBaseUpdateType.Update)
             {
-                paramsList.Add(ConnectionFactory.GetParameter("@ID", this.ID, NullValues.Int, GlobalContext.GlobalFlavour));
+                paramsList.Add(ConnectionFactory.GetParameter("@ID", this.ID, -1, DataProviders.Sql));
             }
-            // NullValues.Int means a matching value is sent as a database null.
-            paramsList.Add( ConnectionFactory.GetParameter("@EventTemplateID", this.mEventTemplateID, NullValues.Int, GlobalContext.GlobalFlavour));
+            // -1 means a matching value is sent as a database null.
+            paramsList.Add( ConnectionFactory.GetParameter("@EventTemplateID", this.mEventTemplateID, -1, DataProviders.Sql));
             // An empty title is sent as a database null.
-            paramsList.Add( ConnectionFactory.GetParameter("@Title", this.mTitle, string.Empty, GlobalContext.GlobalFlavour));
+            paramsList.Add( ConnectionFactory.GetParameter("@Title", this.mTitle, string.Empty, DataProviders.Sql));
             return (IDataParameter[])paramsList.ToArray(typeof(IDataParameter));
         }
 

@@ -12,7 +12,6 @@ using CSLA;
 using CSLA.Data;
 using OblaVo.QueryBuilder;
 using OblaVo.Bacchus.BusinessObjects;
-using OblaVo.Bacchus.BusinessObjects.Exceptions;
 
 namespace OblaVo.Bacchus.BusinessObjects.People
 {

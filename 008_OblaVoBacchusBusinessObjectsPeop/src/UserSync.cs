@@ -15,7 +15,6 @@ using OblaVo.CSLAUtils.Session;
 using OblaVo.Filters.Conditions;
 using OblaVo.QueryBuilder;
 using OblaVo.Bacchus.Security.Common;
-using OblaVo.Utilities.ENUMS;
 using System.Threading;
 using GotDotNet.ApplicationBlocks.Data;
 
@@ -30,7 +29,7 @@ namespace OblaVo.Bacchus.BusinessObjects.People
         #region " Factory Methods "
         public static UserSync GetUserSync(int ID)
         {
-            Session session = Session2.Instance();
+            Session2 session = Session2.Instance();
             return session.GetObject(new DefaultCriteria(ID, typeof(UserSync))) as UserSync;
         }
 
@@ -145,7 +144,7 @@ namespace OblaVo.Bacchus.BusinessObjects.People
             // Only updates add @ID. Any update type other than Insert or Update still gets the two
             // sync parameters.
             if (updateType == BusinessBaseUpdateType.Update)
-                parameters.Add(ConnectionFactory.GetParameter("@ID", mID, -1));
+                parameters.Add(ConnectionFactory.GetParameter("@ID", ID, -1));
 
             parameters.Add(ConnectionFactory.GetParameter("@AcademyID", mAcademyID, -1));
             // The date is sent through DBValue so that an empty date reaches the database as its

@@ -52,7 +52,7 @@ namespace OblaVo.Bacchus.BusinessObjects.People
 
 		public static UserSyncList GetUserSyncList(Condition condition)
         {
-            Session ses = Session2.Instance();
+            Session2 ses = Session2.Instance();
             DefaultCriteria criteria = new DefaultCriteria(condition, typeof(UserSyncList));
             // A null from the session fails at the next line.
             UserSyncList list = ses.GetList(criteria) as UserSyncList;

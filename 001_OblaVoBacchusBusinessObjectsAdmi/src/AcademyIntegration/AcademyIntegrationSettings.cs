@@ -5,7 +5,6 @@ using System.Data;
 
 using CSLA;
 using CSLA.Data;
-using Utilities;
 
 using OblaVo.CSLAUtils.Session;
 

@@ -313,7 +313,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Administration.Routing
             get { return this.mRouteTargets.HasUnsubscribedStakeHolders; }
         }
 
-		protected override void OnNotification(Observer.EventBase evt)
+		protected override void OnNotification(global::Observer.EventBase evt)
 		{
 			base.OnNotification(evt);
 
@@ -322,7 +322,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Administration.Routing
 			Targets.ClearCachedValues();
 		}
 
-		protected override void OnChannelNotification(Observer.EventBase evt)
+		protected override void OnChannelNotification(global::Observer.EventBase evt)
 		{
 			base.OnChannelNotification(evt);
 

@@ -10,7 +10,6 @@ using System.Collections;
 using OblaVo.Bacchus.BusinessObjects.Common;
 using OblaVo.Bacchus.BusinessObjects.Security;
 using OblaVo.Bacchus.DataAccess;
-using Utilities;
 
 
 namespace OblaVo.Bacchus.BusinessObjects.Administration.Routing
@@ -298,11 +297,11 @@ namespace OblaVo.Bacchus.BusinessObjects.Administration.Routing
             // session and culture, so "{Occurrences}" shows in that user's wording.
             settings.Add(420, Regex.Replace("New Mandatory {Occurrences}", "{(?<token>[^}]*)}",
                 match => customisationServerInstance.GetLabel(IdentityUtils.GetCurrentUserSessionID(),
-                                                 match.Result("${token}"), IdentityUtils.GetCurrentuserCulture())));
+                                                 match.Result("${token}"), IdentityUtils.GetCurrentuserCulture(), false)));
 
             settings.Add(421, Regex.Replace("New Non-Mandatory {Occurrences}", "{(?<token>[^}]*)}",
                 match => customisationServerInstance.GetLabel(IdentityUtils.GetCurrentUserSessionID(),
-                                                 match.Result("${token}"), IdentityUtils.GetCurrentuserCulture())));
+                                                 match.Result("${token}"), IdentityUtils.GetCurrentuserCulture(), false)));
         }
         private static void AddEscalationSettings(RouteTargetEscalationSettingsCollection settings)
         {

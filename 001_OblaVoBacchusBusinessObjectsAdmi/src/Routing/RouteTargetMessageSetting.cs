@@ -8,7 +8,6 @@ using CSLA.Data;
 using GotDotNet.ApplicationBlocks.Data;
 using OblaVo.Bacchus.BusinessObjects.Common;
 using OblaVo.Bacchus.DataAccess;
-using Utilities;
 using System.Collections;
 using OblaVo.Bacchus.BusinessObjects.Administration;
 using OblaVo.Bacchus.BusinessObjects.Security;
@@ -137,7 +136,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Administration.Routing
             // Replaces each {token} in the stored name with the label for the current user's
             // session and culture.
             mDisplayText = Regex.Replace(mDisplayText, "{(?<token>[^}]*)}", match => customisationServerInstance.GetLabel(IdentityUtils.GetCurrentUserSessionID(),
-                                                 match.Result("${token}"), IdentityUtils.GetCurrentuserCulture()));
+                                                 match.Result("${token}"), IdentityUtils.GetCurrentuserCulture(), false));
             mMandatory = (RouteMandatoryOption)reader.GetInt32("Mandatory");
 
             // Marked old after loading, so a setting read from the database is not treated as new

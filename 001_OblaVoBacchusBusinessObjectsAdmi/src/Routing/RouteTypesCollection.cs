@@ -4,7 +4,7 @@ using System.Data;
 using System.Data.SqlClient;
 using GotDotNet.ApplicationBlocks.Data;
 using CSLA.Data;
-using Utilities;
+using OblaVo.Bacchus.BusinessObjects.Common;
 
 namespace OblaVo.Bacchus.BusinessObjects.Administration.Routing
 {

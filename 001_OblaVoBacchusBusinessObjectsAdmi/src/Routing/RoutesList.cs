@@ -4,7 +4,6 @@ using GotDotNet.ApplicationBlocks.Data;
 using CSLA;
 using CSLA.Data;
 using OblaVo.Bacchus.BusinessObjects.Common;
-using Utilities;
 using OblaVo.QueryBuilder;
 using Observer;
 using OblaVo.CSLAUtils.Session;

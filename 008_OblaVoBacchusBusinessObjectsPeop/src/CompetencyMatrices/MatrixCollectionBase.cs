@@ -130,7 +130,7 @@ namespace OblaVo.Bacchus.BusinessObjects.People.CompetencyMatrices
 
         protected override bool CanViewList()
         {
-            return HasStaticPermission(Security.Common.SecurableCommandID.Bacchus_BusinessObjects_People_PersonCompetencyRequirementMatrices_AccessViewPersonCompetencyRequirement);
+            return HasStaticPermission(Bacchus.Security.Common.SecurableCommandID.Bacchus_BusinessObjects_People_PersonCompetencyRequirementMatrices_AccessViewPersonCompetencyRequirement);
         }
     }
 }

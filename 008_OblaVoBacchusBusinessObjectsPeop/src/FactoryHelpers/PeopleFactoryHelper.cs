@@ -5,9 +5,6 @@ using OblaVo.CSLAUtils.TypeFactory;
 using OblaVo.Bacchus.BusinessObjects.Security;
 using OblaVo.Bacchus.Security.Common;
 using OblaVo.Bacchus.BusinessObjects.CommonTypes;
-using OblaVo.Utilities.ENUMS;
-using OblaVo.Bacchus.BusinessObjects.Security.SecurityManagement;
-using OblaVo.Bacchus.BusinessObjects.People.CoreLookups;
 
 namespace OblaVo.Bacchus.BusinessObjects.People.FactoryHelpers
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using CSLA;
 using OblaVo.CSLAUtils.Session;
-using OblaVo.Bacchus.BusinessObjects.Common.Types;
 
 namespace OblaVo.Bacchus.BusinessObjects.People.CompetencyMatrices.PersonCompetencyRequirementMatrices
 {
@@ -19,7 +18,7 @@ namespace OblaVo.Bacchus.BusinessObjects.People.CompetencyMatrices.PersonCompete
         { /* require use of factory method */
             AllowSort = true;
             AllowFind = true;
-            RegisterToChannel(ObjectType.Person.ToString());
+            RegisterToChannel(Bacchus.Security.Common.SecurableObjectType.Person.ToString());
         }
 
 		/// <summary>
