@@ -11,5 +11,6 @@ namespace OblaVo.Bacchus.Messaging.Common
 		None = 0, 
 		WindowsClient = 0x01,
 		WebApp = 0x02,
+		NewOnly = WebApp,
 	}
 }

@@ -16,5 +16,6 @@ namespace OblaVo.Bacchus.Messaging.Common
 		/// </summary>
 		Messaging = 0x8,
 		Escalation = 0x10,
+		Live = Messaging,
 	}
 }

@@ -14,6 +14,7 @@ using OblaVo.Bacchus.ServiceClient;
 using OblaVo.Bacchus.BusinessObjects.Common;
 using OblaVo.Bacchus.Messaging.ServerInterface;
 using OblaVo.Filters.Conditions;
+using ConnectionInfo = OblaVo.Bacchus.Messaging.ServerInterface.ConnectionInfo;
 
 namespace OblaVo.Bacchus.Messaging.Common
 {

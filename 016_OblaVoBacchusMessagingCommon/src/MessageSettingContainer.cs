@@ -89,7 +89,7 @@ namespace OblaVo.Bacchus.Messaging.Common
 			}
 		}
 		
-		public OblaVo.Filters.Conditions.GotoInclude GotoInclude
+		public GotoInclude GotoInclude
 		{
 			get {return this.mGotoInclude;}
 		}

@@ -84,6 +84,15 @@ namespace OblaVo.Bacchus.Messaging.Common
 			}
 		}
 
+		/// <summary>
+		/// Drops the prepared data; Data throws again until the next PrepareData.
+		/// </summary>
+		public void DiscardData()
+		{
+			mData = null;
+			mDataPrepared = false;
+		}
+
 		public MessageID		ID				{ get { return mMessageID; } }
 		
 		public Condition		GotoCondition	{ get {return DoGetGotoCondition();} }

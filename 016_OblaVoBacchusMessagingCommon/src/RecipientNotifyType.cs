@@ -10,5 +10,10 @@ namespace OblaVo.Bacchus.Messaging.Common
 		Recipient = 1,
 		CCRecipient = 2,
 		BCCRecipient = 3,
+
+		Undefined = Null,
+		To = Recipient,
+		CC = CCRecipient,
+		BCC = BCCRecipient,
 	}
 }

@@ -8,6 +8,7 @@ using OblaVo.Bacchus.BusinessObjects.Core;
 using OblaVo.Bacchus.BusinessObjects.Common;
 using System.Collections.Generic;
 using OblaVo.Bacchus.Messaging.ServerInterface;
+using ConnectionInfo = OblaVo.Bacchus.Messaging.ServerInterface.ConnectionInfo;
 
 namespace OblaVo.Bacchus.Messaging.Common
 {

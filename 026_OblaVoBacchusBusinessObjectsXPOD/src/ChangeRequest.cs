@@ -3,7 +3,6 @@ using DevExpress.Xpo;
 using OblaVo.Bacchus.BusinessObjects.Common;
 using OblaVo.Bacchus.BusinessObjects.Security;
 using OblaVo.Bacchus.BusinessObjects.XPO.Common;
-using OblaVo.Bacchus.BusinessObjects.XPO.Security;
 using OblaVo.Bacchus.Xpo.Common;
 using System;
 using System.ComponentModel;

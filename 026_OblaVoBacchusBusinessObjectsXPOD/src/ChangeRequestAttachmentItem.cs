@@ -112,5 +112,7 @@ namespace OblaVo.Bacchus.BusinessObjects.XPO.Documents
             set { SetPropertyValue("IsEmbedded", ref fIsEmbedded, value); }
         }
 
+        public ChangeRequestAttachmentItem(Session session) : base(session) { }
+
     }
 }

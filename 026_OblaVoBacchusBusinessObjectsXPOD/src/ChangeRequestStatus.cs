@@ -17,6 +17,9 @@ namespace OblaVo.Bacchus.BusinessObjects.XPO.Documents
     {
         public ChangeRequestStatus(Session session) : base(session) { }
 
+        // Fixed row IDs of zChangeRequestStatus that Revision's change request filter names.
+        public const int Rejected = 1, Implemented = 2, Reviewed = 3;
+
         private string fName;
         [Size(200)]
         public string Name

@@ -5,17 +5,15 @@ using System.Linq;
 using DevExpress.Xpo;
 using DevExpress.Data.Filtering;
 using DevExpress.Xpo.DB;
-using DevExpress.Xpo.DB.Exceptions;
 using DevExpress.Xpo.Metadata;
 
 using OblaVo.Bacchus.Security;
 using OblaVo.Bacchus.Security.Common;
 using OblaVo.Bacchus.BusinessObjects.XPO;
-using OblaVo.Bacchus.BusinessObjects.XPO.Security;
 using OblaVo.Bacchus.BusinessObjects.XPO.Common;
 using OblaVo.Bacchus.Common;
 using OblaVo.Bacchus.Xpo.Common;
-using FilterConditions;
+using OblaVo.Filters.Conditions;
 
 namespace OblaVo.Bacchus.BusinessObjects.XPO.Documents
 {

@@ -1,6 +1,7 @@
 using System.Linq;
 using DevExpress.Xpo;
 using OblaVo.Bacchus.BusinessObjects.XPO.Common;
+using OblaVo.Bacchus.BusinessObjects.XPO.Common.Entities;
 
 namespace OblaVo.Bacchus.BusinessObjects.XPO.Documents
 {

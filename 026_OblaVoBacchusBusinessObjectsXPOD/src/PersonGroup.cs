@@ -1,5 +1,6 @@
 using DevExpress.Xpo;
 using OblaVo.Bacchus.BusinessObjects.XPO.Common;
+using OblaVo.Bacchus.BusinessObjects.XPO.Common.Entities;
 
 namespace OblaVo.Bacchus.BusinessObjects.XPO.Documents
 {

@@ -5,7 +5,6 @@ using DevExpress.Xpo;
 using DevExpress.Xpo.Metadata;
 using OblaVo.Bacchus.BusinessObjects.Common;
 using OblaVo.Bacchus.BusinessObjects.XPO.Common;
-using OblaVo.Bacchus.BusinessObjects.XPO.Security;
 using OblaVo.Bacchus.Xpo.Common;
 
 namespace OblaVo.Bacchus.BusinessObjects.XPO.Documents
