@@ -4,10 +4,8 @@ using System.ComponentModel;
 using System.Linq;
 using DevExpress.Xpo;
 using DevExpress.Data.Filtering;
-using DevExpress.Xpo.DB.Helpers;
 using OblaVo.Bacchus.BusinessObjects.XPO.Common;
 using OblaVo.Bacchus.Xpo.Common;
-using OblaVo.Bacchus.BusinessObjects.XPO.Common.Properties;
 using System.Linq.Expressions;
 
 namespace OblaVo.Bacchus.BusinessObjects.XPO.Incidents

@@ -1,8 +1,6 @@
 using DevExpress.Xpo;
 
-using OblaVo.Bacchus.BusinessObjects.Security.UserChange;
 using OblaVo.Bacchus.BusinessObjects.XPO.Common;
-using OblaVo.Bacchus.BusinessObjects.XPO.Common.Security;
 using OblaVo.Bacchus.Xpo.Common.Security;
 using OblaVo.Bacchus.BusinessObjects.Common;
 

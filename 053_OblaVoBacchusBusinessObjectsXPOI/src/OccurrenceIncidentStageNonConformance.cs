@@ -1,7 +1,5 @@
 using DevExpress.Xpo;
-using OblaVo.Bacchus.BusinessObjects.Security.UserChange;
 using OblaVo.Bacchus.BusinessObjects.XPO.Common;
-using OblaVo.Bacchus.BusinessObjects.XPO.Common.Security;
 
 namespace OblaVo.Bacchus.BusinessObjects.XPO.Incidents
 {

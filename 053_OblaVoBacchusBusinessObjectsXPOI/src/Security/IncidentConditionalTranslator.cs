@@ -3,9 +3,8 @@ using System.Linq;
 using DevExpress.Data.Filtering;
 
 using OblaVo.Bacchus.BusinessObjects.Common;
-using OblaVo.Bacchus.BusinessObjects.Security.DynamicStateDefinition;
+using OblaVo.Bacchus.BusinessObjects.Security;
 using OblaVo.Bacchus.Xpo.Common;
-using OblaVo.Bacchus.BusinessObjects.Security.UserChange;
 using Garnoro.BusinessObjects.XPO.Security;
 
 namespace OblaVo.Bacchus.BusinessObjects.XPO.Incidents.Security

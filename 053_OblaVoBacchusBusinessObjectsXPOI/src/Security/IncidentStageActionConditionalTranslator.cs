@@ -5,7 +5,7 @@ using DevExpress.Data.Filtering;
 using Garnoro.BusinessObjects.XPO.Security;
 
 using OblaVo.Bacchus.BusinessObjects.Common;
-using OblaVo.Bacchus.BusinessObjects.Security.DynamicStateDefinition;
+using OblaVo.Bacchus.BusinessObjects.Security;
 using OblaVo.Bacchus.Xpo.Common;
 
 

@@ -1,7 +1,7 @@
 using System.Linq;
 using DevExpress.Data.Filtering;
 using OblaVo.Bacchus.BusinessObjects.Common;
-using OblaVo.Bacchus.BusinessObjects.Security.DynamicStateDefinition;
+using OblaVo.Bacchus.BusinessObjects.Security;
 using Garnoro.BusinessObjects.XPO.Security;
 using OblaVo.Bacchus.Xpo.Common;
 

@@ -30,7 +30,7 @@ namespace OblaVo.Bacchus.BusinessObjects.XPO.Incidents.Security
         private sealed class OwnerDynamicRole : XpoDynamicDeputyRoleBase<IncidentStage, IncidentStageConditionalTranslator>
         {
             public OwnerDynamicRole()
-                : base(DynamicRoleEnum.Owner, SecurableCommandID.DeputyIncident)
+                : base(DynamicRoleEnum.OwnerRole, SecurableCommandID.DeputyIncident)
             {
             }
 
@@ -45,7 +45,7 @@ namespace OblaVo.Bacchus.BusinessObjects.XPO.Incidents.Security
         private sealed class CreatorDynamicRole : XpoDynamicRoleBase<IncidentStage, IncidentStageConditionalTranslator>
         {
             public CreatorDynamicRole()
-                : base(DynamicRoleEnum.Creator)
+                : base(DynamicRoleEnum.CreatorRole)
             {
             }
 
