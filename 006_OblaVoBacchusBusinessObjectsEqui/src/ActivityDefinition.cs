@@ -576,7 +576,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Equipment
             if (UtilisationMeasure == UtilisationMeasure.Hours)
             {
                 // Any zero FrequencyOfUsage must be kept out of this division.
-                return Utilisation / FrequencyOfUsage;
+                return (double) Utilisation / FrequencyOfUsage;
             }
             else if (UtilisationMeasure == UtilisationMeasure.Uses)
             {
@@ -586,7 +586,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Equipment
                         return (double) Utilisation / (double) FrequencyOfUsage;
 					case FrequencyOfUseMeasure.PerHour:
                         // Hourly frequency is converted to days by dividing by 24.
-                        return Utilisation / FrequencyOfUsage / (double) 24;
+                        return (double) Utilisation / FrequencyOfUsage / (double) 24;
                 }
             }
             Trace.Assert(false);

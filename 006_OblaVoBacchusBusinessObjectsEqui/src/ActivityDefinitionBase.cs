@@ -4,11 +4,8 @@ using CSLA;
 using CSLA.Data;
 using OblaVo.CSLAUtils.Session;
 using GotDotNet.ApplicationBlocks.Data;
-using CSLAValidationRules = CSLA.Validation.CommonRules;
 using System.Collections;
-using OblaVo.BacchusUtilities;
 using OblaVo.Bacchus.BusinessObjects.Common;
-using OblaVo.Bacchus.BusinessObjects.Common.Exceptions;
 using OblaVo.Bacchus.DataAccess;
 
 namespace OblaVo.Bacchus.BusinessObjects.Equipment

@@ -5,7 +5,6 @@ using OblaVo.CSLAUtils.Session;
 using GotDotNet.ApplicationBlocks.Data;
 using OblaVo.QueryBuilder;
 using OblaVo.Bacchus.DataAccess;
-using CSLAValidationRules = CSLA.Validation.CommonRules;
 using OblaVo.Bacchus.BusinessObjects.Common;
 using OblaVo.Bacchus.BusinessObjects.CommonTypes;
 

@@ -3,8 +3,6 @@ using CSLA;
 using CSLA.Data;
 using OblaVo.CSLAUtils.Session;
 using GotDotNet.ApplicationBlocks.Data;
-using CSLAValidationRules = CSLA.Validation.CommonRules;
-using OblaVo.BacchusUtilities;
 
 namespace OblaVo.Bacchus.BusinessObjects.Equipment
 {

@@ -115,9 +115,9 @@ namespace OblaVo.Bacchus.BusinessObjects.Equipment
 			return HasStaticPermission(OblaVo.Bacchus.Security.Common.SecurableCommandID.HandleActivityItem);
 		}
 
-        protected override void OnChannelNotification(Observer.EventBase evt)
+        protected override void OnChannelNotification(global::Observer.EventBase evt)
         {
-            Observer.ChannelEvent chEvt = evt as Observer.ChannelEvent;
+            global::Observer.ChannelEvent chEvt = evt as global::Observer.ChannelEvent;
             // When an equipment item is deleted, every activity item belonging to it is removed
             // from the list.
             if (chEvt.Name.Equals("Deleted"))

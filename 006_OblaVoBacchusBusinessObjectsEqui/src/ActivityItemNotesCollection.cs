@@ -8,8 +8,6 @@ using OblaVo.Bacchus.BusinessObjects.Common;
 using OblaVo.Bacchus.DataAccess;
 using OblaVo.CSLAUtils.Session;
 using OblaVo.Bacchus.BusinessObjects.Attributes;
-using OblaVo.Bacchus.BusinessObjects.Validation.Validators;
-using OblaVo.Bacchus.BusinessObjects.Validation;
 
 namespace OblaVo.Bacchus.BusinessObjects.Equipment
 {

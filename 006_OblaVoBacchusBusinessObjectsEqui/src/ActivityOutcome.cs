@@ -93,7 +93,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Equipment
 			get {return SecurableObjectType.ActivityOutcome;}
 		}
 
-		protected override Garnoro.BusinessObjects.CommonTypes.ModuleKey Module
+		protected override OblaVo.Bacchus.BusinessObjects.CommonTypes.ModuleKey Module
 		{
 			get { return ModuleKey.BacchusEquipment; }
 		}

@@ -105,7 +105,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Equipment
 			get {return SecurableObjectType.ActivityType;}
 		}
 
-		protected override Garnoro.BusinessObjects.CommonTypes.ModuleKey Module
+		protected override OblaVo.Bacchus.BusinessObjects.CommonTypes.ModuleKey Module
 		{
 			get { return ModuleKey.BacchusEquipment; }
 		}

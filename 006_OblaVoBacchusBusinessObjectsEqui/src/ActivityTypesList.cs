@@ -8,7 +8,6 @@ using CSLA.Data;
 using OblaVo.Bacchus.BusinessObjects.CommonTypes;
 using OblaVo.QueryBuilder;
 using OblaVo.Filters.Conditions;
-using Strings = OblaVo.Bacchus.BusinessObjects.Common.Strings;
 
 
 namespace OblaVo.Bacchus.BusinessObjects.Equipment

@@ -9,15 +9,12 @@ using GotDotNet.ApplicationBlocks.Data;
 using Observer;
 using CSLA;
 using CSLA.Data;
-using CSLA.Validation;
 using OblaVo.Bacchus.ServiceClient;
 using OblaVo.Bacchus.Security.Common;
 using OblaVo.Bacchus.BusinessObjects.Common;
 using OblaVo.Bacchus.BusinessObjects.Attributes;
 using OblaVo.Bacchus.BusinessObjects.CommonTypes;
 using OblaVo.CSLAUtils.Session;
-using G = OblaVo.Bacchus.BusinessObjects.Common.IValidationSummaryCollection;
-using OblaVo.Bacchus.BusinessObjects.Equipment.PublicData;
 using OblaVo.Filters.Conditions;
 
 namespace OblaVo.Bacchus.BusinessObjects.Equipment

@@ -4,7 +4,6 @@ using System.Collections;
 
 using CSLA;
 using CSLA.Data;
-using Utilities;
 using OblaVo.QueryBuilder;
 using OblaVo.Bacchus.DataAccess;
 

@@ -1,12 +1,8 @@
 using System;
 using OblaVo.Bacchus.BusinessObjects.CommonTypes;
 using System.Data.SqlClient;
-using OblaVo.DataAccess;
 using OblaVo.Bacchus.BusinessObjects.Common;
 using OblaVo.CSLAUtils.Session;
-using OblaVo.Bacchus.BusinessObjects.Equipment.IDAL;
-using OblaVo.Bacchus.BusinessObjects.Equipment.DALFactory;
-using Utilities;
 
 namespace OblaVo.Bacchus.BusinessObjects.Equipment
 {

@@ -4,12 +4,8 @@ using CSLA;
 using OblaVo.Bacchus.BusinessObjects.CommonTypes;
 using OblaVo.Bacchus.BusinessObjects.Common;
 using CSLA.Data;
-using OblaVo.DataAccess;
 using OblaVo.CSLAUtils.Session;
-using OblaVo.Bacchus.BusinessObjects.Equipment.IDAL;
-using OblaVo.Bacchus.BusinessObjects.Equipment.DALFactory;
 using OblaVo.Filters.Conditions;
-using Utilities;
 
 namespace OblaVo.Bacchus.BusinessObjects.Equipment
 {

@@ -4,9 +4,7 @@ using CSLA;
 using OblaVo.Bacchus.BusinessObjects.CommonTypes;
 using OblaVo.Bacchus.BusinessObjects.Common;
 using CSLA.Data;
-using OblaVo.DataAccess;
 using OblaVo.CSLAUtils.Session;
-using Utilities;
 
 namespace OblaVo.Bacchus.BusinessObjects.Equipment
 {

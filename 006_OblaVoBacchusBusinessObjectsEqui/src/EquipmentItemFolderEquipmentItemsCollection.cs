@@ -4,11 +4,7 @@ using CSLA;
 using OblaVo.Bacchus.BusinessObjects.CommonTypes;
 using OblaVo.Bacchus.BusinessObjects.Common;
 using CSLA.Data;
-using OblaVo.DataAccess;
 using OblaVo.CSLAUtils.Session;
-using OblaVo.Bacchus.BusinessObjects.Equipment.IDAL;
-using OblaVo.Bacchus.BusinessObjects.Equipment.DALFactory;
-using Utilities;
 
 namespace OblaVo.Bacchus.BusinessObjects.Equipment
 {

@@ -3,7 +3,6 @@ using System.Data.SqlClient;
 using CSLA;
 using OblaVo.Bacchus.BusinessObjects.CommonTypes;
 using CSLA.Data;
-using OblaVo.DataAccess;
 using OblaVo.CSLAUtils.Session;
 using OblaVo.Bacchus.BusinessObjects.Common;
 

@@ -4,11 +4,9 @@ using OblaVo.Bacchus.BusinessObjects.CommonTypes;
 using OblaVo.Bacchus.BusinessObjects.Common;
 using System.Data.SqlClient;
 using CSLA.Data;
-using OblaVo.DataAccess;
 using OblaVo.CSLAUtils.Session;
 using OblaVo.Filters.Conditions;
 using OblaVo.QueryBuilder;
-using Utilities;
 
 
 namespace OblaVo.Bacchus.BusinessObjects.Equipment

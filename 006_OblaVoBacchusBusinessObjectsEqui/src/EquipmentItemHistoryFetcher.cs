@@ -4,11 +4,8 @@ using System.Collections;
 using System.Data.SqlClient;
 using OblaVo.Bacchus.BusinessObjects.CommonTypes;
 using CSLA.Data;
-using OblaVo.DataAccess;
 using OblaVo.Bacchus.BusinessObjects.Common;
 using OblaVo.CSLAUtils.Session;
-using OblaVo.QueryBuilder.SQL;
-using Utilities;
 
 namespace OblaVo.Bacchus.BusinessObjects.Equipment
 {
@@ -56,6 +53,8 @@ namespace OblaVo.Bacchus.BusinessObjects.Equipment
 		}
 
         protected override string FetchSProcName { get { return "SelectActivityItemsByEquipmentItemID"; } }
+
+        protected override void ReFetch() { }
 
         #endregion
 

@@ -4,13 +4,9 @@ using System.Data.SqlClient;
 using CSLA;
 using OblaVo.Bacchus.BusinessObjects.Common;
 using CSLA.Data;
-using OblaVo.DataAccess;
 using OblaVo.CSLAUtils.Session;
 using OblaVo.Bacchus.BusinessObjects.CommonTypes;
-using OblaVo.Bacchus.BusinessObjects.Equipment.IDAL;
-using OblaVo.Bacchus.BusinessObjects.Equipment.DALFactory;
 using Observer;
-using Utilities;
 
 namespace OblaVo.Bacchus.BusinessObjects.Equipment
 {
@@ -87,7 +83,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Equipment
                 int count = 0;
                 foreach (IIncidentSummary summary in List)
                 {
-                    if (summary.StatusID != (int)IncidentStatus.Closed)
+                    if (summary.StatusID != (int)SystemIncidentStatus.Closed)
                     {
                         count++;
                     }
@@ -108,7 +104,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Equipment
                 int count = 0;
                 foreach (IIncidentSummary summary in List)
                 {
-                    if (summary.StatusID != (int)IncidentStatus.Closed && summary.IsOverdue)
+                    if (summary.StatusID != (int)SystemIncidentStatus.Closed && summary.IsOverdue)
                     {
                         count++;
                     }

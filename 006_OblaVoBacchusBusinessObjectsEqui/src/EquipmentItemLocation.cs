@@ -4,11 +4,9 @@ using CSLA;
 using OblaVo.Bacchus.BusinessObjects.Common;
 using OblaVo.Bacchus.BusinessObjects.CommonTypes;
 using CSLA.Data;
-using OblaVo.DataAccess;
 using OblaVo.CSLAUtils.Session;
 using OblaVo.QueryBuilder;
 using OblaVo.Bacchus.Security.Common;
-using Utilities;
 
 namespace OblaVo.Bacchus.BusinessObjects.Equipment
 {

@@ -4,9 +4,7 @@ using OblaVo.Bacchus.BusinessObjects.Common;
 using OblaVo.Bacchus.BusinessObjects.CommonTypes;
 using CSLA;
 using CSLA.Data;
-using OblaVo.DataAccess;
 using OblaVo.CSLAUtils.Session;
-using Utilities;
 
 
 namespace OblaVo.Bacchus.BusinessObjects.Equipment

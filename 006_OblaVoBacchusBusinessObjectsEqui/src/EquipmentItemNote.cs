@@ -3,7 +3,6 @@ using CSLA;
 using CSLA.Data;
 using OblaVo.Bacchus.BusinessObjects.Common;
 using OblaVo.Bacchus.ServiceClient;
-using OblaVo.Bacchus.ServiceDefinition;
 using OblaVo.Bacchus.Security.Common;
 using OblaVo.CSLAUtils.Session;
 using System.Threading;

@@ -4,7 +4,6 @@ using CSLA;
 using CSLA.Data;
 using OblaVo.Bacchus.BusinessObjects.Common;
 using OblaVo.Bacchus.ServiceClient;
-using OblaVo.Bacchus.ServiceDefinition;
 using OblaVo.CSLAUtils.Session;
 using OblaVo.Filters.Conditions;
 

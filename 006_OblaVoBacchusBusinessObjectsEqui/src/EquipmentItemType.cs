@@ -7,7 +7,6 @@ using OblaVo.CSLAUtils.Session;
 using OblaVo.QueryBuilder;
 using OblaVo.Bacchus.BusinessObjects.CommonTypes;
 using OblaVo.Bacchus.ServiceClient;
-using OblaVo.Bacchus.ServiceDefinition;
 
 namespace OblaVo.Bacchus.BusinessObjects.Equipment
 {

@@ -4,11 +4,8 @@ using CSLA;
 using CSLA.Data;
 using OblaVo.Bacchus.BusinessObjects.Attributes;
 using OblaVo.Bacchus.BusinessObjects.Common;
-using OblaVo.Bacchus.Business.Common;
-using OblaVo.Bacchus.BusinessObjects.Threading;
 using OblaVo.Bacchus.Security.Common;
 using OblaVo.Bacchus.ServiceClient;
-using OblaVo.Bacchus.ServiceDefinition;
 using OblaVo.CSLAUtils.Session;
 using OblaVo.Filters.Conditions;
 using OblaVo.QueryBuilder;
@@ -158,7 +155,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Equipment
 
         protected override bool CanViewList()
         {
-            return BacchusRootCollectionBase.HasStaticPermission(SecurableCommandID.ViewEquipmentItems);
+            return HasStaticPermission(SecurableCommandID.ViewEquipmentItems);
         }
 
         /// <summary>

@@ -4,7 +4,6 @@ using CSLA;
 using CSLA.Data;
 using OblaVo.Bacchus.BusinessObjects.Common;
 using OblaVo.CSLAUtils.Session;
-using OblaVo.Utilities.Assembly;
 using System.Collections;
 using System.Collections.Generic;
 using System.Xml;

@@ -1,7 +1,6 @@
 using System.Collections.Specialized;
 using OblaVo.Bacchus.Security.Common;
 using OblaVo.Bacchus.BusinessObjects.Attributes;
-using Utilities;
 using OblaVo.Bacchus.BusinessObjects.Common;
 
 namespace OblaVo.Bacchus.BusinessObjects.Equipment

@@ -9,7 +9,6 @@ using OblaVo.QueryBuilder;
 using OblaVo.Bacchus.BusinessObjects.Common;
 
 
-using CSLA.Core.BindableBase;
 using OblaVo.Filters.Conditions;
 
 namespace OblaVo.Bacchus.BusinessObjects.Equipment

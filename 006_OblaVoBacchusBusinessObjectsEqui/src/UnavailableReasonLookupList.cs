@@ -8,7 +8,6 @@ using OblaVo.QueryBuilder;
 
 using OblaVo.Bacchus.BusinessObjects.Common;
 
-using CSLA.Core.BindableBase;
 using OblaVo.Filters.Conditions;
 
 

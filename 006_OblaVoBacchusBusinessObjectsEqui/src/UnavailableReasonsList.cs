@@ -10,7 +10,6 @@ using OblaVo.QueryBuilder;
 using OblaVo.Bacchus.BusinessObjects.Common;
 
 using OblaVo.Bacchus.Security.Common;
-using CSLA.Core.BindableBase;
 using OblaVo.Filters.Conditions;
 
 namespace OblaVo.Bacchus.BusinessObjects.Equipment

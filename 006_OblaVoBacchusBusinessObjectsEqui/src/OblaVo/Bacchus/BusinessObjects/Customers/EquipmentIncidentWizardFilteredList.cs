@@ -1,6 +1,5 @@
 using System;
 using CSLA;
-using OblaVo.Bacchus.BusinessObjects.Common;
 using OblaVo.Bacchus.BusinessObjects.Common.Wizards;
 
 namespace OblaVo.Bacchus.BusinessObjects.Customers
@@ -21,7 +20,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Customers
 		{
 			// Matches on a bit in the WizardModule flags, so a template shared by several modules
 			// is still included.
-			Filters.Add(new BitwiseInComparer("WizardModule", (int)WizardModules.EquipmentIncidentWizard));
+			Filters.Add(new BitwiseInComparer("WizardModule", (int)Common.IncidentWizardTemplateModule.Equipment));
 		}
 
 		public WizardTemplate ObjectByIndex(int index)
