@@ -26,9 +26,9 @@ namespace OblaVo.Bacchus.Messaging.Resources
         {
             get
             {
-                // The trailing backslash lets callers append a file name directly.
-                return Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData)
-                       + @"\OblaVo\Q-Pulse5 Server\Messaging\";
+                // The trailing separator lets callers append a file name directly.
+                return (Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData)
+                       + @"\OblaVo\Q-Pulse5 Server\Messaging\").Replace('\\', Path.DirectorySeparatorChar);
             }
         }
 

@@ -6,7 +6,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
-using OblaVo.Bacchus.Messaging.Common;
 using OblaVo.Bacchus.Messaging.ServerInterface;
 
 namespace OblaVo.Bacchus.Messaging.Dispatch
@@ -106,7 +105,9 @@ namespace OblaVo.Bacchus.Messaging.Dispatch
 			// using the HTML body, and also add any Linked Resources within that view as attachments
 			else if(message.Format == MessageFormat.MultiPart)
 			{
-				var plaintTextView = AlternateView.CreateAlternateViewFromString(message.Body.PlainTextBody);
+				// The plain text is the Body, which SmtpClient sends as the first alternative (Mono nests
+				// the alternatives within a message with attachments only when a Body is set).
+				mailMessage.Body = message.Body.PlainTextBody;
 				
 				var imageAttachments = from MessageAttachment p 
 									  in message.Attachments
@@ -148,8 +149,7 @@ namespace OblaVo.Bacchus.Messaging.Dispatch
 					htmlView.LinkedResources.Add(linkedResource);	
 				}
 				
-				//Add the alternate views instead of using MailMessage.Body.
-				mailMessage.AlternateViews.Add(plaintTextView);
+				//Add the HTML view after the plain text Body.
 				mailMessage.AlternateViews.Add(htmlView);
 			}
 			// Otherwise, create the message body from the Plain Text Body
