@@ -197,31 +197,31 @@ namespace OblaVo.Bacchus.BusinessObjects.Messaging
                         // deputies, so the list can hold the same command more than once if
                         // implications overlap.
                         assocSecCmds.Add(SecurableCommandID.SubmitDocumentForApproval);
-                        assocSecCmds.AddRange(AssignableDeputyPermissions.GetImpliedPermissions(SecurableCommandID.SubmitDocumentForApproval));
+                        assocSecCmds.AddRange(ImpliedPermissions.GetImpliedPermissions(SecurableCommandID.SubmitDocumentForApproval));
                         break;
                     case 33:
                     case 38:
                     case 43:
                         assocSecCmds.Add(SecurableCommandID.EditDocument);//edit from security command
-                        assocSecCmds.AddRange(AssignableDeputyPermissions.GetImpliedPermissions(SecurableCommandID.EditDocument));
+                        assocSecCmds.AddRange(ImpliedPermissions.GetImpliedPermissions(SecurableCommandID.EditDocument));
                         break;
                     case 34:
                     case 39:
                     case 44:
                         assocSecCmds.Add(SecurableCommandID.View);//view from security command
-                        assocSecCmds.AddRange(AssignableDeputyPermissions.GetImpliedPermissions(SecurableCommandID.View));
+                        assocSecCmds.AddRange(ImpliedPermissions.GetImpliedPermissions(SecurableCommandID.View));
                         break;
                     case 50:
                     case 51:
                     case 52:
                     case 55:
                         assocSecCmds.Add(SecurableCommandID.MarkDocumentForReview);//mark for review from security command
-                        assocSecCmds.AddRange(AssignableDeputyPermissions.GetImpliedPermissions(SecurableCommandID.MarkDocumentForReview));
+                        assocSecCmds.AddRange(ImpliedPermissions.GetImpliedPermissions(SecurableCommandID.MarkDocumentForReview));
                         break;
                     case 62:
                     case 63:
                         assocSecCmds.Add(SecurableCommandID.RejectIncidentReport);
-                        assocSecCmds.AddRange(AssignableDeputyPermissions.GetImpliedPermissions(SecurableCommandID.RejectIncidentReport));                        
+                        assocSecCmds.AddRange(ImpliedPermissions.GetImpliedPermissions(SecurableCommandID.RejectIncidentReport));                        
                         break;
 
                 }
@@ -317,7 +317,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Messaging
 
         #region Active
 
-		[Garnoro.BusinessObjects.Attributes.Visibility(Garnoro.BusinessObjects.Attributes.VisibilityTargets.XmlSerialization)]
+		[OblaVo.Bacchus.BusinessObjects.Attributes.Visibility(OblaVo.Bacchus.BusinessObjects.Attributes.VisibilityTargets.XmlSerialization)]
 		public virtual bool Active
 		{
 			get
@@ -351,8 +351,8 @@ namespace OblaVo.Bacchus.BusinessObjects.Messaging
         #endregion
         #region BaseCondition
 
-		[Garnoro.BusinessObjects.Attributes.Visibility(Garnoro.BusinessObjects.Attributes.VisibilityTargets.XmlSerialization)]
-        [Garnoro.BusinessObjects.Attributes.AuditLogCustomComparison(typeof(OblaVo.Bacchus.BusinessObjects.CommonTypes.ConditionComparer))]
+		[OblaVo.Bacchus.BusinessObjects.Attributes.Visibility(OblaVo.Bacchus.BusinessObjects.Attributes.VisibilityTargets.XmlSerialization)]
+        [OblaVo.Bacchus.BusinessObjects.Attributes.AuditLogCustomComparison(typeof(OblaVo.Bacchus.BusinessObjects.CommonTypes.ConditionComparer))]
 		public virtual Filters.Conditions.Condition BaseCondition
 		{
 			get
@@ -375,7 +375,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Messaging
 
         #region Title
 
-		[Garnoro.BusinessObjects.Attributes.Visibility(Garnoro.BusinessObjects.Attributes.VisibilityTargets.XmlSerialization)]
+		[OblaVo.Bacchus.BusinessObjects.Attributes.Visibility(OblaVo.Bacchus.BusinessObjects.Attributes.VisibilityTargets.XmlSerialization)]
 		public virtual string Title
 		{
 			get
@@ -396,7 +396,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Messaging
 
         #region Description
 
-		[Garnoro.BusinessObjects.Attributes.Visibility(Garnoro.BusinessObjects.Attributes.VisibilityTargets.XmlSerialization)]
+		[OblaVo.Bacchus.BusinessObjects.Attributes.Visibility(OblaVo.Bacchus.BusinessObjects.Attributes.VisibilityTargets.XmlSerialization)]
 		public virtual string Description
 		{
 			get
@@ -442,7 +442,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Messaging
 		/// <summary>
 		/// Hidden as an int; Escalation exposes it as the ModuleKey enum through a new property.
 		/// </summary>
-		[Garnoro.BusinessObjects.Attributes.Visibility(Garnoro.BusinessObjects.Attributes.VisibilityTargets.XmlSerialization)]
+		[OblaVo.Bacchus.BusinessObjects.Attributes.Visibility(OblaVo.Bacchus.BusinessObjects.Attributes.VisibilityTargets.XmlSerialization)]
 		protected virtual int ModuleKey
 		{
 			get
@@ -506,7 +506,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Messaging
 
         #region Points
 
-		[Garnoro.BusinessObjects.Attributes.Visibility(Garnoro.BusinessObjects.Attributes.VisibilityTargets.XmlSerialization)]
+		[OblaVo.Bacchus.BusinessObjects.Attributes.Visibility(OblaVo.Bacchus.BusinessObjects.Attributes.VisibilityTargets.XmlSerialization)]
 		public virtual EscalationPointsCollection Points
 		{
 			get

@@ -55,7 +55,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Messaging
         
         #region Message
 
-		[Garnoro.BusinessObjects.Attributes.Visibility(Garnoro.BusinessObjects.Attributes.VisibilityTargets.XmlSerialization)]
+		[OblaVo.Bacchus.BusinessObjects.Attributes.Visibility(OblaVo.Bacchus.BusinessObjects.Attributes.VisibilityTargets.XmlSerialization)]
 		public virtual EscalationPointMessage Message
 		{
 			get
@@ -208,6 +208,9 @@ namespace OblaVo.Bacchus.BusinessObjects.Messaging
                 return Message.AssocModule;
             }
         }
+
+        protected override SecurableObjectType ObjectType { get { return SecurableObjectType.MessageSetting; } }
+        protected override ModuleKey Module { get { return ModuleKey.Admin; } }
         #endregion
     }  //  end of EscalationPoint
 }

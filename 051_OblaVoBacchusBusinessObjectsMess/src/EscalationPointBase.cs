@@ -36,8 +36,8 @@ namespace OblaVo.Bacchus.BusinessObjects.Messaging
 
         #region Condition
 
-		[Garnoro.BusinessObjects.Attributes.Visibility(Garnoro.BusinessObjects.Attributes.VisibilityTargets.XmlSerialization)]
-        [Garnoro.BusinessObjects.Attributes.AuditLogCustomComparison(typeof(OblaVo.Bacchus.BusinessObjects.CommonTypes.ConditionComparer))]
+		[OblaVo.Bacchus.BusinessObjects.Attributes.Visibility(OblaVo.Bacchus.BusinessObjects.Attributes.VisibilityTargets.XmlSerialization)]
+        [OblaVo.Bacchus.BusinessObjects.Attributes.AuditLogCustomComparison(typeof(OblaVo.Bacchus.BusinessObjects.CommonTypes.ConditionComparer))]
 		public virtual OblaVo.Filters.Conditions.Condition Condition
 		{
 			get
@@ -80,7 +80,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Messaging
 
         #region LifeTimeActive
 
-		[Garnoro.BusinessObjects.Attributes.Visibility(Garnoro.BusinessObjects.Attributes.VisibilityTargets.XmlSerialization)]
+		[OblaVo.Bacchus.BusinessObjects.Attributes.Visibility(OblaVo.Bacchus.BusinessObjects.Attributes.VisibilityTargets.XmlSerialization)]
 		public virtual bool LifeTimeActive
 		{
 			get

@@ -1,7 +1,4 @@
 using System;
-using OblaVo.Bacchus.BusinessObjects.Administration.Sites;
-using OblaVo.Bacchus.BusinessObjects.Administration.Sets;
-using OblaVo.Bacchus.BusinessObjects.Administration.People;
 
 namespace OblaVo.Bacchus.BusinessObjects.Messaging
 {

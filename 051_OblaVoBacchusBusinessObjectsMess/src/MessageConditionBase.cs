@@ -104,7 +104,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Messaging
         [VisibilityAttribute(VisibilityTargets.All), Traverse]
         public Conjunction RootCondition { get { return mMessageCondition.RootCondition; } }
 
-        [Garnoro.BusinessObjects.Attributes.VisibilityAttribute(Garnoro.BusinessObjects.Attributes.VisibilityTargets.All)]
+        [OblaVo.Bacchus.BusinessObjects.Attributes.VisibilityAttribute(OblaVo.Bacchus.BusinessObjects.Attributes.VisibilityTargets.All)]
         public RecipientBOList Recipients
         {
             get { return GetRecipientList(); }

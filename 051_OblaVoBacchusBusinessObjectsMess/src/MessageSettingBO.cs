@@ -12,14 +12,11 @@ using OblaVo.Bacchus.BusinessObjects.CommonTypes;
 using OblaVo.CSLAUtils.Session;
 using OblaVo.Filters.Conditions;
 using OblaVo.QueryBuilder;
-using OblaVo.QueryBuilder.SqlServer;
 
 
 using OblaVo.Bacchus.BusinessObjects.Administration;
 using OblaVo.Bacchus.BusinessObjects.Common;
-using OblaVo.Bacchus.BusinessObjects.Interfaces;
 
-using OblaVo.Bacchus.BusinessObjects.Reporting;
 using OblaVo.Bacchus.BusinessObjects;
 using OblaVo.Bacchus.BusinessObjects.Attributes;
 

@@ -10,11 +10,9 @@ using OblaVo.Filters.Conditions;
 using OblaVo.Bacchus.BusinessObjects.Security;
 using OblaVo.Bacchus.BusinessObjects.CommonTypes;
 using OblaVo.QueryBuilder;
-using OblaVo.QueryBuilder.SqlServer;
 using OblaVo.CSLAUtils.Session;
 
 using OblaVo.Bacchus.BusinessObjects.Administration;
-using OblaVo.Bacchus.BusinessObjects.Users;
 
 using OblaVo.Bacchus.BusinessObjects.Common;
 
@@ -107,6 +105,11 @@ namespace OblaVo.Bacchus.BusinessObjects.Messaging
 				}
 			}
 			return false;
+		}
+
+		public int IndexOf(MessageSettingBO item)
+		{
+			return List.IndexOf(item);
 		}
 
 	

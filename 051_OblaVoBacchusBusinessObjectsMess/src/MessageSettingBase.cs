@@ -9,20 +9,16 @@ using System.Data;
 using OblaVo.CSLAUtils.Session;
 using OblaVo.Filters.Conditions;
 using OblaVo.Bacchus.BusinessObjects.Security;
-using OblaVo.QueryBuilder.SqlServer;
 
 using OblaVo.Bacchus.BusinessObjects.Common;
-using OblaVo.Bacchus.BusinessObjects.Types;
 using OblaVo.Bacchus.BusinessObjects.CommonTypes;
 using OblaVo.Bacchus.Messaging.Common;
 using OblaVo.Bacchus.DataAccess;
 
 
 using OblaVo.Bacchus.BusinessObjects;
-using OblaVo.Bacchus.BusinessObjects.Interfaces;
 using OblaVo.Bacchus.BusinessObjects.Attributes;
 
-using OblaVo.Resources;
 using System.IO;
 
 namespace OblaVo.Bacchus.BusinessObjects.Messaging

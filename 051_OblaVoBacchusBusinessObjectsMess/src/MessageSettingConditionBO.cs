@@ -5,7 +5,6 @@ using System.Data;
 using System.Collections;
 
 
-using OblaVo.Bacchus.BusinessObjects.Interfaces;
 
 using OblaVo.Bacchus.BusinessObjects.Common;
 using OblaVo.Bacchus.BusinessObjects.CommonTypes;

@@ -14,8 +14,6 @@ using OblaVo.CSLAUtils.Session;
 using OblaVo.Bacchus.BusinessObjects.Common;
 using OblaVo.Bacchus.BusinessObjects.Security;
 using OblaVo.Bacchus.BusinessObjects.Administration;
-using OblaVo.Bacchus.BusinessObjects.Administration.Sets;
-using OblaVo.Bacchus.BusinessObjects.Administration.People;
 using OblaVo.Bacchus.DataAccess;
 using OblaVo.Bacchus.Messaging.Common;
 
@@ -70,7 +68,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Messaging
       private static MessageRecipientBO ToReceipt( IRecipientBO r )
       {
           MessageRecipientBO rec = MessageRecipientBO.NewClientSideBO();
-          rec.SetPrivateFieldValue<int>( "mID", r.ID );
+          ReflectionHelper.SetPrivateFieldValue( rec, "mID", r.ID );
           rec.GroupID = r.GroupID;
           rec.PersonID = r.PersonID;
           rec.StaticRoleID = r.StaticRoleID;

@@ -6,7 +6,6 @@ using CSLA;
 using CSLA.Data;
 using OblaVo.Bacchus.DataAccess;
 using OblaVo.Bacchus.BusinessObjects.Common;
-using OblaVo.Bacchus.BusinessObjects.Administration.Sites;
 
 using OblaVo.Bacchus.Messaging.Common;
 
@@ -211,9 +210,9 @@ namespace OblaVo.Bacchus.BusinessObjects.Messaging
       /// </summary>
       protected override void Fetch( SafeDataReader reader, bool textBased ) 
       {
-         mRecipient.Populate( reader );
+         mRecipient.Populate( reader, textBased );
          base.SetID( reader.GetInt32( "ID" ));
-         mResolvedRecipient.Populate( reader );
+         mResolvedRecipient.Populate( reader, textBased );
       }
 
       /// <summary>

@@ -8,6 +8,7 @@ using System.Xml.Serialization;
 using OblaVo.Bacchus.Messaging.Common;
 using OblaVo.Bacchus.Messaging.Resources;
 using System.Text.RegularExpressions;
+using DurationTypes = OblaVo.Bacchus.BusinessObjects.Common.DurationUnit;
 
 namespace OblaVo.Bacchus.Messaging.Generation {
     /// <summary>

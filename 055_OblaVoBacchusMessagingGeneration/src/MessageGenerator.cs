@@ -42,7 +42,7 @@ namespace OblaVo.Bacchus.Messaging.Generation
         {
             // Returns null unless the settings ask for the Win link and a connection ID is known,
             // so callers can leave the link out.
-            if ((settings.GotoInclude & EvioLinks.Win) != EvioLinks.Win || ConnectionInfo == null || string.IsNullOrEmpty(ConnectionInfo.ConnectionID))
+            if ((settings.GotoInclude & GotoInclude.WindowsClient) != GotoInclude.WindowsClient || ConnectionInfo == null || string.IsNullOrEmpty(ConnectionInfo.ConnectionID))
                 return null;
 
             // Example: connection "QA" and condition 42 give "qpulselocate:88/db=QA;id=42".
@@ -53,7 +53,7 @@ namespace OblaVo.Bacchus.Messaging.Generation
         {
             // Returns null when no web location is configured, the Web flag is off or there is no
             // connection ID.
-            if (String.IsNullOrEmpty(BacchusWebLocation) || (settings.GotoInclude & EvioLinks.Web) != EvioLinks.Web || ConnectionInfo == null ||
+            if (String.IsNullOrEmpty(BacchusWebLocation) || (settings.GotoInclude & GotoInclude.WebApp) != GotoInclude.WebApp || ConnectionInfo == null ||
                 string.IsNullOrEmpty(ConnectionInfo.ConnectionID))
                 return null;
 
@@ -62,7 +62,7 @@ namespace OblaVo.Bacchus.Messaging.Generation
 
         public string GetNewWebGoToLink(MessageSettingContainer settings, IMessageTriggerResult mtr, int gotoConditionID)
         {
-            if (String.IsNullOrEmpty(BacchusNewWebLocation) || (settings.GotoInclude & EvioLinks.Web) != EvioLinks.Web || ConnectionInfo == null || string.IsNullOrEmpty(ConnectionInfo.ConnectionID))
+            if (String.IsNullOrEmpty(BacchusNewWebLocation) || (settings.GotoInclude & GotoInclude.WebApp) != GotoInclude.WebApp || ConnectionInfo == null || string.IsNullOrEmpty(ConnectionInfo.ConnectionID))
                 return null;
 
             return GetNewWebGotoLink(mtr, gotoConditionID, ConnectionInfo.ConnectionID);
@@ -196,7 +196,7 @@ namespace OblaVo.Bacchus.Messaging.Generation
                 message.Body.HTMLBody = message.Body.PlainTextBody = ((ITriggerResultBody)messageData).GetBody(settings);
             else if (bodyRequired)
             {
-                if ((settings.GotoInclude & EvioLinks.Web) == EvioLinks.Web)
+                if ((settings.GotoInclude & GotoInclude.WebApp) == GotoInclude.WebApp)
                 {
                     // These links use the connectionInfo argument, while the report and Win
                     // attachment use the ConnectionInfo property.
@@ -221,7 +221,7 @@ namespace OblaVo.Bacchus.Messaging.Generation
             }
 
             GotoAttachment gotoAttachment = null;
-            if ((settings.GotoInclude & EvioLinks.Win) == EvioLinks.Win)
+            if ((settings.GotoInclude & GotoInclude.WindowsClient) == GotoInclude.WindowsClient)
             {
                 gotoAttachment = new GotoAttachment(gotoID, ConnectionInfo.ConnectionID);
                 message.Attachments.Add(gotoAttachment);
