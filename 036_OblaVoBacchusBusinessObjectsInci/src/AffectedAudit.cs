@@ -34,7 +34,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Incidents
         /// </summary>
         bool mCompleteFindings = false;
 
-        private AuditStatus mStatus = AuditStatus.Pending;
+        private AuditStatus mStatus = AuditStatus.Performed;
 
         private SmartDate mReportCompleteDate = new SmartDate(true);
         private SmartDate mFindingsCompleteDate = new SmartDate(true);
@@ -181,7 +181,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Incidents
                 }
                 else
                 {
-                    this.mStatus = mReportCompleteDate.IsEmpty ? AuditStatus.Pending : AuditStatus.ReportComplete;
+                    this.mStatus = mReportCompleteDate.IsEmpty ? AuditStatus.Performed : AuditStatus.ReportComplete;
                     // An empty text makes the date empty, so DBValue sends a database null.
                     this.mFindingsCompleteDate.Text = "";
                 }

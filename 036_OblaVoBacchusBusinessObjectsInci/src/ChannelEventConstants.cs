@@ -1,11 +1,8 @@
 using OblaVo.Bacchus.BusinessObjects.Security;
 using OblaVo.Bacchus.BusinessObjects.CommonTypes;
 using OblaVo.Bacchus.BusinessObjects;
-using CSLA.Security;
-using OblaVo.CSLAUtils.ServiceClient;
 using OblaVo.Bacchus.BusinessObjects.Common;
 using OblaVo.Bacchus.BusinessObjects.Attributes;
-using OblaVo.Bacchus.BusinessObjects.BacchusPrincipal;
 using OblaVo.Bacchus.BusinessObjects.Core;
 
 namespace OblaVo.Bacchus.BusinessObjects.Incidents

@@ -8,7 +8,6 @@ using CSLA;
 using CSLA.Data;
 using OblaVo.QueryBuilder;
 using OblaVo.CSLAUtils.Session;
-using OblaVo.Bacchus.Administration.BusinessObjects;
 using OblaVo.Bacchus.BusinessObjects.Administration;
 using OblaVo.Bacchus.BusinessObjects.Common;
 using OblaVo.Bacchus.BusinessObjects.CommonTypes;

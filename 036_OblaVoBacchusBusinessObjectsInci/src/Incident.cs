@@ -9,12 +9,12 @@ namespace OblaVo.Bacchus.BusinessObjects.Incidents
     using System.Reflection;
     using System.Linq;
 
-    using Csla;
-    using Csla.Data;
+    using CSLA;
+    using CSLA.Data;
 
     using GotDotNet.ApplicationBlocks.Data;
 
-    using Observer;
+    using global::Observer;
 
     using Filters.Conditions;
 
@@ -149,6 +149,10 @@ namespace OblaVo.Bacchus.BusinessObjects.Incidents
         const string OwnerFieldName = "OwnerPersonID";
         private const string TargetDateFieldName = "TargetDate";
         const string Source = "IncidentSourceTypeID";
+        // The channel and event names this incident publishes on save and delete (see Update, PublishDeletedEvent).
+        public const string EventChannelName = "Incident";
+        public const string DeletedEventName = "Deleted";
+        public const string UpdatedEventName = "Updated";
 
         private bool mCanCloseIncident;
         private bool mCanCloseIsValid;
@@ -193,9 +197,9 @@ namespace OblaVo.Bacchus.BusinessObjects.Incidents
             mRaisedAgainstProductServiceID = -1;
             mRaisedAgainstProductServiceDescription = string.Empty;
             mNumber = string.Empty;
-            mRaisedDate = new Csla.SmartDate(true);
-            mTargetDate = new Csla.SmartDate(true);
-            mClosedDate = new Csla.SmartDate(true);
+            mRaisedDate = new CSLA.SmartDate(true);
+            mTargetDate = new CSLA.SmartDate(true);
+            mClosedDate = new CSLA.SmartDate(true);
             mClosedByPersonID = -1;
             mClosedByPersonName = string.Empty;
             mDetails = string.Empty;
@@ -225,8 +229,8 @@ namespace OblaVo.Bacchus.BusinessObjects.Incidents
             mUserDefinedField1Path = string.Empty;
             mUserDefinedField2ID = -1;
             mUserDefinedField2Path = string.Empty;
-            mUserDefinedField3 = new Csla.SmartDate(true);
-            mUserDefinedField4 = new Csla.SmartDate(true);
+            mUserDefinedField3 = new CSLA.SmartDate(true);
+            mUserDefinedField4 = new CSLA.SmartDate(true);
             mUserDefinedField5PersonID = -1;
             mUserDefinedField5PersonName = string.Empty;
             mUserDefinedField6PersonID = -1;
@@ -2052,7 +2056,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Incidents
         /// </summary>
         public bool Closed
         {
-            get { return !mClosedDate.IsEmpty && mClosedByPersonID != -1 && mStatusID == (int) IncidentStatus.Closed; }
+            get { return !mClosedDate.IsEmpty && mClosedByPersonID != -1 && mStatusID == (int) SystemIncidentStatus.Closed; }
         }
 
         public bool CanClose
@@ -2682,7 +2686,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Incidents
                 // open incident keeps its current status.
                 if (additionalInfo.Contains("IncidentStatus"))
                 {
-                    if (mStatusID == -1 || mStatusID == (int)IncidentStatus.Closed)
+                    if (mStatusID == -1 || mStatusID == (int) SystemIncidentStatus.Closed)
                     {
                         mStatusID = Convert.ToInt32(additionalInfo["IncidentStatus"]);
                     }
@@ -2737,7 +2741,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Incidents
             this.mRaisedAgainstSupplierPath = incident.RaisedAgainstSupplierPath;
             this.mRaisedAgainstProcessID = incident.RaisedAgainstProcessID;
             this.mRaisedAgainstProcessDescription = incident.RaisedAgainstProcessDescription;
-            this.mStatusID = (int)IncidentStatus.Open;
+            this.mStatusID = (int) SystemIncidentStatus.Open;
 
             foreach (IncidentStage stage in incident.IncidentStagesCollection)
             {
@@ -2818,7 +2822,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Incidents
 
         public Incident NewIncident(IEquipmentItemSummary equipmentItem)
         {
-            var incident = Session2.Instance().NewObject(new CriteriaBase(typeof (Incident)));
+            var incident = Session2.Instance().NewObject(new Criteria(Session2.NewID));
             return incident as Incident;
         }
 
@@ -3531,7 +3535,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Incidents
                 // Open findings are counted inside the same transaction after this row's update,
                 // so a result of 0 means this incident was the last open one. For example, 3
                 // findings with 2 already closed gives 0 after this one closes.
-                if (mStatusID == (int) IncidentStatus.Closed && incidentOldValues.StatusID != (int) IncidentStatus.Closed)
+                if (mStatusID == (int) SystemIncidentStatus.Closed && incidentOldValues.StatusID != (int) SystemIncidentStatus.Closed)
                 {
                     //Check If this is the last incident in the Audit to close.
                     int openIncidents = (int)helper.ExecuteScalar(args.Transaction, "SelectAuditOpenFindingsCount", mAuditID);
@@ -3541,7 +3545,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Incidents
                         shouldAddAuditIncident = false;
                     }
                 }
-                else if (mStatusID == (int) IncidentStatus.Open && incidentOldValues.StatusID == (int) IncidentStatus.Closed)
+                else if (mStatusID == (int) SystemIncidentStatus.Open && incidentOldValues.StatusID == (int) SystemIncidentStatus.Closed)
                 {
                     //Re-opening a closed incident.
                     int openIncidents = (int)helper.ExecuteScalar(args.Transaction, "SelectAuditOpenFindingsCount", mAuditID);
@@ -3575,9 +3579,9 @@ namespace OblaVo.Bacchus.BusinessObjects.Incidents
             this.mAffectedAudit = AffectedAudit.GetAffectedAudit(this.mAuditID, args.Transaction);
             if (mAffectedAudit.ID > 0)
             {
-                mAffectedAudit.CompleteFindings = mStatusID == (int) IncidentStatus.Closed;
+                mAffectedAudit.CompleteFindings = mStatusID == (int) SystemIncidentStatus.Closed;
                 mAffectedAudit.Update(this, args);
-                this.mLastFindingClosed = mStatusID == (int) IncidentStatus.Closed;
+                this.mLastFindingClosed = mStatusID == (int) SystemIncidentStatus.Closed;
 
                 UpdatedObject up = new UpdatedObject();
                 up.ID = this.mAuditID;
@@ -3800,7 +3804,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Incidents
             // closed.
             bool closedDateExists = !this.mClosedDate.IsEmpty;
             bool closedByExists = (this.mClosedByPersonID != -1);
-            bool statusClosed = (this.StatusID == (int) IncidentStatus.Closed);
+            bool statusClosed = (this.StatusID == (int) SystemIncidentStatus.Closed);
 
             BrokenRules.Assert("SourceNull", "You must select a source for the Non-Conformance", Source, mIncidentSourceTypeID == -1);
             // Only asserted once both closed date and closer are filled in, so an incident that is
@@ -3910,7 +3914,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Incidents
         {
             if (mDurationUnitID == -1)
             {
-                mDurationUnitID = (int) DurationUnits.Days;
+                mDurationUnitID = (int) DurationUnit.Days;
             }
             if (mRaisedDate.IsEmpty)
             {
@@ -3983,7 +3987,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Incidents
 
         #region IAttachLinkables Members
 
-        public Garnoro.BusinessObjects.Common.AttachmentsCollection GetAttachmentsCollection()
+        public OblaVo.Bacchus.BusinessObjects.Common.AttachmentsCollection GetAttachmentsCollection()
         {
             return this.IncidentAttachmentsCollection;
         }

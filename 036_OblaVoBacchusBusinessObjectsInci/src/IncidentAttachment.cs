@@ -4,7 +4,6 @@ using System.Collections;
 
 using CSLA;
 using CSLA.Data;
-using CSLA.Validation;
 
 using GotDotNet.ApplicationBlocks.Data;
 

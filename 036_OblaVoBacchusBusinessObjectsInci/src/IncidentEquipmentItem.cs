@@ -6,7 +6,6 @@ using GotDotNet.ApplicationBlocks.Data;
 using CSLA;
 using CSLA.Data;
 using OblaVo.QueryBuilder;
-using LibGlobalCached;
 using OblaVo.Bacchus.BusinessObjects.Common;
 using OblaVo.Bacchus.BusinessObjects.Administration;
 using OblaVo.Bacchus.DataAccess;
@@ -198,7 +197,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Incidents
         {
             // Finds the same link on the server-side copy of the parent incident, matched by
             // equipment ID.
-            return (parentServerObject == null) ? null : (parentServerObject as Incident).EquipmentItems.ItemByID(ID);
+            return (parentServerObject == null) ? null : (BacchusBusinessBase)(parentServerObject as Incident).EquipmentItems.ItemByID(ID);
         }
 
         protected override void DoInsertUpdate(AdoHelper helper, UpdateEventArgs args)

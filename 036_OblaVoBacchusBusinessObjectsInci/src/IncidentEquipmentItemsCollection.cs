@@ -6,7 +6,6 @@ using CSLA;
 using CSLA.Data;
 using OblaVo.Bacchus.BusinessObjects.Common;
 using OblaVo.Bacchus.BusinessObjects.Administration;
-using OblaVo.Bacchus.Enumerations;
 using OblaVo.Bacchus.DataAccess;
 using OblaVo.CSLAUtils;
 using OblaVo.CSLAUtils.Session;
@@ -68,7 +67,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Incidents
         public bool ContainsDeleted(IEquipmentItemSummary item)
         {
             // Searches the items already removed and waiting to be deleted on the next save.
-            foreach (IEquipmentItemSummary incidentEquipmentItem in (CollectionBase)deletedList)
+            foreach (IEquipmentItemSummary incidentEquipmentItem in deletedList)
             {
                 if (incidentEquipmentItem.Equals(item))
                 {

@@ -1,7 +1,6 @@
 using CSLA;
 using System.ComponentModel;
 using OblaVo.Bacchus.BusinessObjects.Common;
-using CSLA.Properties;
 
 namespace OblaVo.Bacchus.BusinessObjects.Incidents
 {

@@ -5,8 +5,6 @@ using CSLA;
 using CSLA.Data;
 using OblaVo.Bacchus.BusinessObjects.Common;
 using OblaVo.Bacchus.BusinessObjects.Administration;
-using OblaVo.Bacchus.BusinessObjects.Operations;
-using OblaVo.Bacchus.Enumerations;
 using OblaVo.Filters.Conditions;
 using OblaVo.Bacchus.DataAccess;
 

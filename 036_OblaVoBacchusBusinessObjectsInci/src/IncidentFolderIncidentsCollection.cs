@@ -5,7 +5,6 @@ using CSLA;
 using CSLA.Data;
 using OblaVo.Bacchus.BusinessObjects.Common;
 using OblaVo.Bacchus.BusinessObjects.Administration;
-using OblaVo.Bacchus.Enumerations;
 
 namespace OblaVo.Bacchus.BusinessObjects.Incidents
 {

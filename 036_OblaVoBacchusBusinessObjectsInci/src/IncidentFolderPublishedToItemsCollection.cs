@@ -5,7 +5,6 @@ using CSLA;
 using CSLA.Data;
 using OblaVo.Bacchus.BusinessObjects.Common;
 using OblaVo.Bacchus.BusinessObjects.CoreCommon;
-using OblaVo.Bacchus.Enumerations;
 using OblaVo.Bacchus.BusinessObjects.Administration;
 
 namespace OblaVo.Bacchus.BusinessObjects.Incidents

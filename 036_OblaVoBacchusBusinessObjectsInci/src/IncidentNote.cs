@@ -10,11 +10,8 @@ using OblaVo.Bacchus.BusinessObjects.Administration;
 using OblaVo.Bacchus.BusinessObjects.Common;
 using OblaVo.Bacchus.BusinessObjects.Security;
 using OblaVo.Bacchus.DataAccess;
-using OblaVo.Bacchus.Enumerations;
 
-using LibGlobalCached;
 using OblaVo.Bacchus.BusinessObjects.CoreCommon;
-using Utilities;
 using OblaVo.CSLAUtils.Session;
 
 namespace OblaVo.Bacchus.BusinessObjects.Incidents

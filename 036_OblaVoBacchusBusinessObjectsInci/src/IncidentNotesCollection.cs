@@ -2,7 +2,6 @@ using System;
 using System.Data;
 using CSLA;
 using CSLA.Data;
-using CSLA.Validation;
 
 using GotDotNet.ApplicationBlocks.Data;
 using System.Data.SqlClient;

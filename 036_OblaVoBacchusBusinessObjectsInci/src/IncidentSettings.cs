@@ -3,7 +3,6 @@ using System.Xml;
 using System.Collections;
 using System.Collections.Generic;
 using CSLA;
-using CSLA.Validation;
 using GotDotNet.ApplicationBlocks.Data;
 using System.Data.SqlClient;
 using OblaVo.Bacchus.BusinessObjects.Administration;

@@ -796,7 +796,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Incidents
 
             // CanStartDate is stamped only once, the first time the stage is saved while startable
             // or complete. A reopen does not overwrite it.
-            if (mCanStartDate.IsEmpty && WorkflowStatus >= WorkflowStatus.CanStart)
+            if (mCanStartDate.IsEmpty && WorkflowStatus != WorkflowStatus.OnHold)
             {
                 mCanStartDate.Date = DateTime.Now;
             }

@@ -286,7 +286,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Incidents {
                 if (actions != null) {
                     IncidentStage stage = actions.Parent as IncidentStage;
                     if (stage != null) {
-                        return stage.WorkflowStatus == CommonTypes.WorkflowStatus.InProcess;
+                        return stage.WorkflowStatus == CommonTypes.WorkflowStatus.CanStart;
                     }
                 }
                 return false;

@@ -474,7 +474,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Incidents
             var client = ServiceClient.SecurityClient.GetInstance();
             base.ExtendedSecurityInfo = client.GetInstanceSpecificPermissions(
 												BusinessObjects.Common.IdentityUtils.GetCurrentUserSessionID(),
-                                                Security.Common.SecurableObjectType.Incident,
+                                                OblaVo.Bacchus.Security.Common.SecurableObjectType.Incident,
                                                 BusinessObjects.Common.IdentityUtils.GetCurrentUserID(),
                                                 this.ID,
                                                 BusinessObjects.Common.IdentityUtils.GetCurrentUserConnectionID() );

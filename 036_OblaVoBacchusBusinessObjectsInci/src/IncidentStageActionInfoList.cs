@@ -116,7 +116,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Incidents
 
         protected override bool CanViewList()
         {
-            return HasStaticPermission(Security.Common.SecurableCommandID.ViewIncident);
+            return HasStaticPermission(OblaVo.Bacchus.Security.Common.SecurableCommandID.ViewIncident);
         }
 
 

@@ -4,7 +4,6 @@ using System.Linq;
 using CSLA;
 using CSLA.Core;
 using OblaVo.Bacchus.BusinessObjects.Common;
-using CSLA.Rules;
 using OblaVo.CSLAUtils.TypeFactory;
 using GotDotNet.ApplicationBlocks.Data;
 using CSLA.Data;

@@ -7,10 +7,8 @@ using OblaVo.Bacchus.BusinessObjects.CommonTypes;
 using CSLA;
 using CSLA.Data;
 using OblaVo.CSLAUtils.TypeFactory;
-using OblaVo.CSLAUtils.BusinessProperties;
 using OblaVo.CSLAUtils.Session;
 using GotDotNet.ApplicationBlocks.Data;
-using CSLA.Reflection;
 using OblaVo.Bacchus.BusinessObjects.Common;
 
 namespace OblaVo.Bacchus.BusinessObjects.Incidents

@@ -2,11 +2,8 @@ using System;
 using CSLA;
 using OblaVo.Bacchus.BusinessObjects.CommonTypes;
 using OblaVo.Bacchus.BusinessObjects.Security;
-using CSLA.Rules.CommonRules;
 using OblaVo.Bacchus.BusinessObjects.Common;
 using OblaVo.Bacchus.BusinessObjects.Administration;
-using CSLA.Rules;
-using OblaVo.Bacchus.BusinessObjects.CommonStructures;
 using CSLA.Data;
 using OblaVo.Filters.Conditions;
 using OblaVo.CSLAUtils.Session;
@@ -21,7 +18,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Incidents
     /// This class is an immediate child of <see cref="Folder"/>.<br/>
     /// </remarks>
     [Serializable()]
-    public class IncidentStageFolder : Garnoro.BusinessObjects.Common.Folder
+    public class IncidentStageFolder : OblaVo.Bacchus.BusinessObjects.Common.Folder
     {
     //>
 

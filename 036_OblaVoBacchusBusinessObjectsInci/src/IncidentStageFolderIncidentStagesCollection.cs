@@ -2,7 +2,6 @@ using System;
 using CSLA;
 using OblaVo.CSLAUtils.TypeFactory;
 using OblaVo.Bacchus.BusinessObjects.Common;
-using CSLA.Rules;
 using CSLA.Data;
 
 namespace OblaVo.Bacchus.BusinessObjects.Incidents
@@ -62,7 +61,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Incidents
         //>
         #endregion
 
-        protected override Garnoro.BusinessObjects.Common.BacchusBusinessBase2 PopulateChildObject(SafeDataReader reader)
+        protected override OblaVo.Bacchus.BusinessObjects.Common.BacchusBusinessBase2 PopulateChildObject(SafeDataReader reader)
         {
             return IncidentStageFolderIncidentStage.GetIncidentStageFolderIncidentStage(reader);
         }

@@ -1,6 +1,7 @@
 using System;
 using CSLA;
 using CSLA.Core;
+using CSLA.Data;
 using OblaVo.CSLAUtils.TypeFactory;
 using OblaVo.CSLAUtils.Session;
 using OblaVo.Bacchus.BusinessObjects.Administration;

@@ -1,7 +1,6 @@
 using System;
 using CSLA;
 using OblaVo.Bacchus.BusinessObjects.Common;
-using OblaVo.CSLAUtils.BusinessProperties;
 using OblaVo.CSLAUtils.TypeFactory;
 using OblaVo.CSLAUtils.Session;
 using OblaVo.Bacchus.BusinessObjects.Administration;
@@ -56,7 +55,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Incidents
         #endregion
 
         //< doc:Methods/PopulateChildObject
-        protected override Garnoro.BusinessObjects.Common.BacchusBusinessBase2 PopulateChildObject(SafeDataReader reader)
+        protected override OblaVo.Bacchus.BusinessObjects.Common.BacchusBusinessBase2 PopulateChildObject(SafeDataReader reader)
         {
             return IncidentStageFolderPublishedToItem.GetIncidentStageFolderPublishedToItem(reader);
         }

@@ -570,9 +570,9 @@ namespace OblaVo.Bacchus.BusinessObjects.Incidents
 						if (istge!=null)
 						{
 							mCanCloseStage=istge.CanClose;
-							// Reopening is offered whenever the updated stage is in the Closed
+							// Reopening is offered whenever the updated stage is in the Complete
 							// status; the stored procedure check is not run again here.
-							this.CanReOpenStage=istge.WorkflowStatus==OblaVo.Bacchus.BusinessObjects.CommonTypes.WorkflowStatus.Closed;
+							this.CanReOpenStage=istge.WorkflowStatus==OblaVo.Bacchus.BusinessObjects.CommonTypes.WorkflowStatus.Complete;
 							
 							CopyValuesFromIncident(parentIncident);
 

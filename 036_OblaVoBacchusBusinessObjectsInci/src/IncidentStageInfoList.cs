@@ -4,7 +4,6 @@ using CSLA;
 using CSLA.Data;
 using System.Data.SqlClient;
 using GotDotNet.ApplicationBlocks.Data;
-using Utilities;
 using OblaVo.Bacchus.BusinessObjects.Security;
 using OblaVo.Bacchus.BusinessObjects.Common;
 using OblaVo.Bacchus.BusinessObjects.CommonTypes;

@@ -5,14 +5,10 @@ using OblaVo.Bacchus.BusinessObjects.CoreCommon;
 using System.Security.Principal;
 using OblaVo.Bacchus.BusinessObjects.CommonTypes;
 using CSLA;
-using OblaVo.Bacchus.Security.TypesAndUtilities;
 using OblaVo.Bacchus.DataAccess;
 using OblaVo.CSLAUtils.Session;
-using OblaVo.ClientServerClasses;
 using OblaVo.Filters.Conditions;
-using OblaVo.ClientServerClasses.Data;
 using CSLA.Data;
-using OblaVo.QueryBuilder.Security;
 using OblaVo.QueryBuilder;
 
 namespace OblaVo.Bacchus.BusinessObjects.Incidents
@@ -56,7 +52,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Incidents
             // Uses the parameterless constructor because Fetch fills the ID and fields from the
             // reader.
             IncidentStageType stageType = new IncidentStageType();
-            stageType.Fetch(reader);
+            stageType.Fetch(reader, false);
             return stageType;
         }
 

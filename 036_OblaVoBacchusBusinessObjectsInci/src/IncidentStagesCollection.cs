@@ -5,7 +5,6 @@ using System.Linq;
 using CSLA;
 using OblaVo.Bacchus.BusinessObjects.Common;
 using OblaVo.CSLAUtils.Session;
-using OblaVo.QueryBuilder.Security;
 using CSLA.Data;
 using Observer;
 

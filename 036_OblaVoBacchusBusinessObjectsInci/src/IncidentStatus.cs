@@ -5,14 +5,10 @@ using OblaVo.Bacchus.BusinessObjects.CoreCommon;
 using System.Security.Principal;
 using OblaVo.Bacchus.BusinessObjects.CommonTypes;
 using CSLA;
-using OblaVo.Bacchus.Security.TypesAndUtilities;
 using OblaVo.Bacchus.DataAccess;
 using OblaVo.CSLAUtils.Session;
-using OblaVo.ClientServerClasses;
 using OblaVo.Filters.Conditions;
-using OblaVo.ClientServerClasses.Data;
 using CSLA.Data;
-using OblaVo.QueryBuilder.Security;
 using OblaVo.QueryBuilder;
 
 namespace OblaVo.Bacchus.BusinessObjects.Incidents
@@ -50,7 +46,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Incidents
         internal static IncidentStatus GetIncidentStatus(SafeDataReader reader)
         {
             IncidentStatus status = new IncidentStatus();
-            status.Fetch(reader);
+            status.Fetch(reader, false);
             return status;
         }
 

@@ -6,7 +6,6 @@ using OblaVo.Bacchus.BusinessObjects.Common;
 using OblaVo.CSLAUtils.Session;
 using OblaVo.Filters.Conditions;
 using System.ComponentModel;
-using CSLA.Properties;
 
 namespace OblaVo.Bacchus.BusinessObjects.Incidents
 {

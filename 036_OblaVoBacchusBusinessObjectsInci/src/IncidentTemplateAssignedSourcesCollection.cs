@@ -4,11 +4,9 @@ namespace OblaVo.Bacchus.BusinessObjects.Incidents
     using System.Data;
     using CSLA;
     using CSLA.Data;
-    using Garnoro.BusinessObjects.Security;
 
     using OblaVo.CSLAUtils.Session;
-    using Observer;
-    using OblaVo.Security.Common;
+    using global::Observer;
     using OblaVo.CommonInterfaces;
     using OblaVo.Bacchus.BusinessObjects.Common;
     using OblaVo.Bacchus.BusinessObjects.CommonTypes;
@@ -16,7 +14,6 @@ namespace OblaVo.Bacchus.BusinessObjects.Incidents
     using OblaVo.Bacchus.BusinessObjects.Administration;
     using OblaVo.QueryBuilder;
     using OblaVo.Filters.Conditions;
-    using IntervalMode = OblaVo.Bacchus.Common.IntervalMode;
 
 
     /// <summary>

@@ -4,7 +4,6 @@ namespace OblaVo.Bacchus.BusinessObjects.Incidents
     using CSLA;
     using System.Data.SqlClient;
     using CSLA.Data;
-    using Garnoro.BusinessObjects.Security;
     using OblaVo.QueryBuilder;
     using GotDotNet.ApplicationBlocks.Data;
 
@@ -14,7 +13,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Incidents
     using OblaVo.Bacchus.BusinessObjects.Administration;
     using OblaVo.Bacchus.BusinessObjects.CommonTypes;
     using OblaVo.Filters.Conditions;
-    using Observer;
+    using global::Observer;
     using OblaVo.Bacchus.Security.Common;
     using OblaVo.CommonInterfaces;
 

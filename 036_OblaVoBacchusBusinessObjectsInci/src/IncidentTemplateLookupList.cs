@@ -4,7 +4,6 @@ namespace OblaVo.Bacchus.BusinessObjects.Incidents
     using CSLA;
     using System.Data.SqlClient;
     using CSLA.Data;
-    using Garnoro.BusinessObjects.Security;
 	using OblaVo.QueryBuilder;
 
     using OblaVo.CSLAUtils.Session;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using System.ComponentModel;
-using CSLA.Security;
 using OblaVo.Bacchus.BusinessObjects.Common;
 using Observer;
 

@@ -6,13 +6,10 @@ using OblaVo.Bacchus.Security.Common;
 using OblaVo.Bacchus.BusinessObjects.Common;
 using OblaVo.Bacchus.BusinessObjects.CommonTypes;
 using OblaVo.Bacchus.BusinessObjects.Administration;
-using OblaVo.Bacchus.BusinessObjects.Setup;
 using OblaVo.QueryBuilder;
 using OblaVo.Bacchus.Common;
-using OblaVo.Data.SqlStatements;
 using OblaVo.CSLAUtils.Session;
 using OblaVo.CommonInterfaces;
-using OblaVo.Security.Common;
 using Observer;
 
 
@@ -47,7 +44,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Incidents
 
         public static IncidentUserDefinedField1 GetIncidentUserDefinedField1(int id)
         {
-            Criteria crit = new Criteria(id, typeof(IncidentUserDefinedField1));
+            DefaultCriteria crit = new DefaultCriteria(id, typeof(IncidentUserDefinedField1));
 
             IncidentUserDefinedField1 newObj = (IncidentUserDefinedField1)Session2.Instance().GetObject(crit);
 

@@ -6,13 +6,10 @@ using OblaVo.Bacchus.Security.Common;
 using OblaVo.Bacchus.BusinessObjects.Common;
 using OblaVo.Bacchus.BusinessObjects.CommonTypes;
 using OblaVo.Bacchus.BusinessObjects.Administration;
-using OblaVo.Bacchus.BusinessObjects.Setup;
 using OblaVo.QueryBuilder;
 using OblaVo.Bacchus.Common;
-using OblaVo.Data.SqlStatements;
 using OblaVo.CSLAUtils.Session;
 using OblaVo.CommonInterfaces;
-using OblaVo.Security.Common;
 using Observer;
 
 namespace OblaVo.Bacchus.BusinessObjects.Incidents
@@ -45,7 +42,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Incidents
 
         public static IncidentUserDefinedField2 GetIncidentUserDefinedField2(int id)
         {
-            Criteria crit = new Criteria(id, typeof(IncidentUserDefinedField2));
+            DefaultCriteria crit = new DefaultCriteria(id, typeof(IncidentUserDefinedField2));
 
             IncidentUserDefinedField2 newObj = (IncidentUserDefinedField2)Session2.Instance().GetObject(crit);
 

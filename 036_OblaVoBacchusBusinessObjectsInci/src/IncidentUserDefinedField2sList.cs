@@ -9,18 +9,13 @@ using OblaVo.Bacchus.BusinessObjects.Common;
 using OblaVo.Bacchus.BusinessObjects.Security;
 using OblaVo.Bacchus.BusinessObjects.Administration;
 using OblaVo.Bacchus.Security.Common;
-using OblaVo.Bacchus.BusinessObjects.CoreCommon.Factories;
-using OblaVo.Bacchus.BusinessObjects.CoreCommon.Statistics;
 
 
 using OblaVo.CSLAUtils.Session;
-using OblaVo.CSLAUtils.CSLAExposureUtils;
 
-using OblaVo.Filters.FilterComparers;
 using OblaVo.Filters.Conditions;
 using OblaVo.Filters;
 
-using OblaVo.StringUtilities;
 using OblaVo.QueryBuilder;
 
 namespace OblaVo.Bacchus.BusinessObjects.Incidents
@@ -119,16 +114,16 @@ namespace OblaVo.Bacchus.BusinessObjects.Incidents
 
         protected override IList DoFetchChildren(IReferenceItem parentItem)
         {
-            Condition filter = new SimpleCondition(GetParentIDPath(), ComparisonOperators.Equals, parentItem.ID);
+            Condition filter = new SimpleCondition(GetParentIDPath(), Operator.EqualTo, parentItem.ID);
             return GetIncidentUserDefinedField2sList(filter);
         }
 
         protected override ManagedListBase DoFetchChildren(int parentID)
         {
             if (parentID == -1)
-                return GetIncidentUserDefinedField2sList(new SimpleCondition(GetParentIDPath(), LogicalOperators.Everything));
+                return GetIncidentUserDefinedField2sList(new SimpleCondition(GetParentIDPath(), Operator.IsNull));
             else
-                return GetIncidentUserDefinedField2sList(new SimpleCondition(GetParentIDPath(), ComparisonOperators.Equals, parentID));
+                return GetIncidentUserDefinedField2sList(new SimpleCondition(GetParentIDPath(), Operator.EqualTo, parentID));
         }
         #endregion Overriden abstract methods
     }

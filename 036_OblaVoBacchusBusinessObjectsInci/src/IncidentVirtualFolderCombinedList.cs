@@ -5,11 +5,9 @@ using CSLA.Data;
 using System.Data;
 using GotDotNet.ApplicationBlocks.Data;
 
-using OblaVo.Filters.FilterComparers;
 using OblaVo.Filters.Conditions;
 using OblaVo.Filters;
 
-using OblaVo.StringUtilities;
 using OblaVo.QueryBuilder;
 
 using OblaVo.Bacchus.BusinessObjects.Common;

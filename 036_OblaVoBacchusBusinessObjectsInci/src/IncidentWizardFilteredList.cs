@@ -2,11 +2,9 @@ using System.Collections.Generic;
 using CSLA;
 
 using OblaVo.Bacchus.BusinessObjects.CommonTypes;
-using OblaVo.Bacchus.BusinessObjects.Common;
 using OblaVo.Bacchus.BusinessObjects.Common.Wizards;
 using OblaVo.Bacchus.BusinessObjects.Security;
 using OblaVo.CSLAUtils.Session;
-using OblaVo.CSLAUtils.CSLAExposureUtils;
 
 namespace OblaVo.Bacchus.BusinessObjects.Incidents
 {

@@ -453,7 +453,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Incidents
 
 		public bool CanViewAll()
 		{
-			return HasStaticPermission(SecurableCommandID.INCVIEW_PRIORITY);
+			return SecurityUtils.HasStaticPermission(SecurableCommandID.INCVIEW_PRIORITY);
 		}
 
 		/// <summary>

@@ -10,7 +10,6 @@ using GotDotNet.ApplicationBlocks.Data;
 using OblaVo.Bacchus.BusinessObjects.Common;
 using OblaVo.Bacchus.DataAccess;
 
-using OblaVo.CSLAUtils.CSLAExposureUtils;
 using OblaVo.CSLAUtils.Session;
 
 namespace OblaVo.Bacchus.BusinessObjects.Incidents

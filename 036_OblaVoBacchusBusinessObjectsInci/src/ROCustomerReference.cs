@@ -2,8 +2,6 @@ using System;
 using CSLA;
 using CSLA.Data;
 
-using OblaVo.StringUtilities;
-using OblaVo.Filters.FilterComparers;
 using OblaVo.Filters.Conditions;
 using OblaVo.Filters;
 using OblaVo.QueryBuilder;
@@ -13,7 +11,6 @@ using OblaVo.Bacchus.BusinessObjects.Common;
 using OblaVo.Bacchus.DataAccess;
 
 using OblaVo.CSLAUtils.Session;
-using OblaVo.CSLAUtils.CSLAExposureUtils;
 
 namespace OblaVo.Bacchus.BusinessObjects.Incidents
 {

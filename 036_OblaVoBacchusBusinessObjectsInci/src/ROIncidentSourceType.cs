@@ -3,8 +3,6 @@ using CSLA;
 using CSLA.Data;
 using System.Data;
 
-using OblaVo.StringUtilities;
-using OblaVo.Filters.FilterComparers;
 using OblaVo.Filters.Conditions;
 using OblaVo.Filters;
 using OblaVo.QueryBuilder;
@@ -14,7 +12,6 @@ using OblaVo.Bacchus.BusinessObjects.Common;
 using OblaVo.Bacchus.DataAccess;
 
 using OblaVo.CSLAUtils.Session;
-using OblaVo.CSLAUtils.CSLAExposureUtils;
 
 namespace OblaVo.Bacchus.BusinessObjects.Incidents
 {

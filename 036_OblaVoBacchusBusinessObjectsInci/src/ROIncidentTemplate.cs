@@ -3,7 +3,6 @@ using System.Text;
 using OblaVo.Bacchus.BusinessObjects.Common;
 using OblaVo.Bacchus.BusinessObjects.CommonTypes;
 using OblaVo.CSLAUtils;
-using OblaVo.CSLAUtils.Security;
 using OblaVo.CSLAUtils.TypeFactory;
 using OblaVo.QueryBuilder;
 

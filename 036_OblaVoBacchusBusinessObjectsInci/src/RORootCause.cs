@@ -2,7 +2,6 @@ using System;
 using OblaVo.Bacchus.BusinessObjects.Common;
 using OblaVo.Bacchus.BusinessObjects.CommonTypes;
 using OblaVo.CSLAUtils;
-using OblaVo.CSLAUtils.Security;
 using OblaVo.CSLAUtils.TypeFactory;
 using OblaVo.QueryBuilder;
 

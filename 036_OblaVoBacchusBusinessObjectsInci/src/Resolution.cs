@@ -9,12 +9,9 @@ using OblaVo.Bacchus.BusinessObjects.Administration;
 using OblaVo.Bacchus.BusinessObjects.Security;
 using OblaVo.Bacchus.Security.Common;
 using OblaVo.Bacchus.BusinessObjects.CoreCommon;
-using OblaVo.Bacchus.BusinessObjects.CoreCommon.Statistics;
 
-using OblaVo.CSLAUtils.CSLAExposureUtils;
 using OblaVo.CSLAUtils.Session;
 
-using OblaVo.StringUtilities;
 using OblaVo.Filters.Conditions;
 using OblaVo.QueryBuilder;
 namespace OblaVo.Bacchus.BusinessObjects.Incidents

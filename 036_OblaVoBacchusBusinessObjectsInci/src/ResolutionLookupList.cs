@@ -7,14 +7,11 @@ using System.Diagnostics;
 using OblaVo.Bacchus.BusinessObjects.CommonTypes;
 using OblaVo.Bacchus.BusinessObjects.Common;
 
-using OblaVo.CSLAUtils.CSLAExposureUtils;
 using OblaVo.CSLAUtils.Session;
 
-using OblaVo.Filters.FilterComparers;
 using OblaVo.Filters.Conditions;
 using OblaVo.Filters;
 
-using OblaVo.StringUtilities;
 using OblaVo.QueryBuilder;
 
 namespace OblaVo.Bacchus.BusinessObjects.Incidents

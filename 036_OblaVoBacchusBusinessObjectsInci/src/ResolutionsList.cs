@@ -8,7 +8,6 @@ using OblaVo.Bacchus.BusinessObjects.CommonTypes;
 
 using OblaVo.CSLAUtils.Session;
 
-using OblaVo.Filters.FilterComparers;
 using OblaVo.Filters.Conditions;
 
 using OblaVo.QueryBuilder;
@@ -104,20 +103,20 @@ namespace OblaVo.Bacchus.BusinessObjects.Incidents
 
         protected override IList DoFetchChildren(IReferenceItem parentItem)
         {
-            Condition filter = new SimpleCondition(GetParentIDPath(), ComparisonOperators.Equals, parentItem.ID);
+            Condition filter = new SimpleCondition(GetParentIDPath(), Operator.EqualTo, parentItem.ID);
             return GetResolutionsList(filter);
         }
 
         /// <summary>
-        /// A parentID of -1 means no parent filter, so every resolution is returned. Any other
+        /// A parentID of -1 gives the top-level resolutions (no parent). Any other
         /// value matches that exact parent.
         /// </summary>
         protected override ManagedListBase DoFetchChildren(int parentID)
         {
             if (parentID == -1)
-                return GetResolutionsList(new SimpleCondition(GetParentIDPath(), LogicalOperators.Everything));
+                return GetResolutionsList(new SimpleCondition(GetParentIDPath(), Operator.IsNull));
             else
-                return GetResolutionsList(new SimpleCondition(GetParentIDPath(), ComparisonOperators.Equals, parentID));
+                return GetResolutionsList(new SimpleCondition(GetParentIDPath(), Operator.EqualTo, parentID));
         }
 
         #endregion

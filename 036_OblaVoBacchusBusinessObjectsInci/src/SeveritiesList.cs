@@ -4,11 +4,9 @@ using OblaVo.Bacchus.BusinessObjects.Common;
 using OblaVo.Bacchus.BusinessObjects.CommonTypes;
 using OblaVo.CSLAUtils;
 using OblaVo.CSLAUtils.TypeFactory;
-using OblaVo.CSLAUtils.Server;
 using OblaVo.QueryBuilder;
 using OblaVo.CSLAUtils.Session;
 using OblaVo.Filters.Conditions;
-using OblaVo.CSLAUtils.Security;
 using OblaVo.Bacchus.BusinessObjects.Incidents;
 
 namespace OblaVo.Bacchus.BusinessObjects.Incidents

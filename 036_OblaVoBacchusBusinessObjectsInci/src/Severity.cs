@@ -6,12 +6,7 @@ using OblaVo.CSLAUtils.Session;
 using OblaVo.CSLAUtils.TypeFactory;
 using OblaVo.QueryBuilder;
 using OblaVo.Bacchus.Security.Common;
-using OblaVo.CSLAUtils.Security;
-using CtorAccessUtils;
 using System.Reflection;
-using OblaVo.Bacchus.BusinessObjects.SecurityModule;
-using OblaVo.Bacchus.BusinessObjects.SessionModule;
-using OblaVo.Bacchus.BusinessObjects.WorkLifeCycleModule;
 
 namespace OblaVo.Bacchus.BusinessObjects.Incidents
 {

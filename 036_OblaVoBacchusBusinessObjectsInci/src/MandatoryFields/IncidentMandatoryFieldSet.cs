@@ -112,7 +112,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Incidents.MandatoryFields
                                 // object with ID -1.
                                 if (reader.Read())
                                 {
-                                    this.Fetch(reader);
+                                    this.Fetch(reader, true);
                                     return;
                                 }
                                 else
@@ -307,7 +307,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Incidents.MandatoryFields
 		{
             // Starts as a new object and fills it from the reader's current row.
             IncidentMandatoryFieldSet incidentMandatoryFieldSet = NewIncidentMandatoryFieldSet();
-			incidentMandatoryFieldSet.Fetch(reader);
+			incidentMandatoryFieldSet.Fetch(reader, false);
 			return incidentMandatoryFieldSet;
 		}
 

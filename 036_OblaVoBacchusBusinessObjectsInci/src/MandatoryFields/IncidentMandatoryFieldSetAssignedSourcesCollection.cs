@@ -5,7 +5,6 @@ using System.Linq;
 using OblaVo.Bacchus.BusinessObjects.Common;
 using OblaVo.QueryBuilder;
 using OblaVo.CSLAUtils.TypeFactory;
-using OblaVo.Security.Common;
 using CSLA;
 using CSLA.Data;
 using GotDotNet.ApplicationBlocks.Data;
