@@ -46,32 +46,24 @@ namespace OblaVo.Bacchus.BusinessObjects.CoreCommon.Tests
         /// <summary>What 068's Global does at start (FieldDescriptorsRegistrar.Register), run once; stops the work manager at exit.</summary>
         public class Startup : IDisposable
         {
-            public readonly Exception Ended;
             public Startup()
             {
                 // The cache opens async operations on the current context, which xunit's context waits for.
                 var t = new Thread(() => GC.KeepAlive(LookupListFactory.Instance));
                 t.Start();
                 t.Join();
-                try { FieldDescriptorsRegistrar.Register(); }
-                catch (Exception e) { Ended = e; }
-                // The module registrars after IncidentFieldsRegistrar, in Register's order (036 is not built yet).
-                foreach (var name in new[] { "Customer", "People", "Supplier", "Document", "Audit", "Admin", "Analysis", "Equipment", "Training" })
-                    typeof(FieldDescriptorsRegistrar).Assembly
-                        .GetType("OblaVo.Bacchus.Core.FieldDescriptorsRegistrars." + name + "FieldsRegistrar")
-                        .GetMethod("Register").Invoke(null, null);
+                FieldDescriptorsRegistrar.Register();
             }
             public void Dispose() { WorkManager.Instance.Dispose(); }
         }
 
-        private readonly Startup mStartup;
-        public JobTests(Startup startup) { mStartup = startup; }
+        public JobTests(Startup startup) { }
 
         [Fact]
-        public void StartupRegistration_EndsAtTheIncidentsAssembly_LookedForBesideThisOne()
+        public void StartupRegistration_LoadsTheIncidentsAssemblyBesideThisOne()
         {
-            var missing = Assert.IsType<FileNotFoundException>(mStartup.Ended);
-            Assert.Equal(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "OblaVo.Bacchus.BusinessObjects.Incidents.dll"), missing.FileName);
+            Assert.Equal(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "OblaVo.Bacchus.BusinessObjects.Incidents.dll"),
+                new Uri(ObjectTypeFactory.Instance.GetType("Incident").Assembly.CodeBase).LocalPath);
         }
 
         [Fact]
