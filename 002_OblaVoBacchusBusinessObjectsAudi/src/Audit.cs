@@ -12,7 +12,6 @@ using System.Linq;
 using Aspose.iCalendar;
 
 using OblaVo.Bacchus.BusinessObjects.Common;
-using OblaVo.Bacchus.BusinessObjects.Common.Exceptions;
 using OblaVo.Bacchus.BusinessObjects.Attributes;
 using OblaVo.Bacchus.BusinessObjects.CommonTypes;
 using OblaVo.Bacchus.ServiceClient;
@@ -264,7 +263,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Audits
 	/// Get the ScheduledStartDate as DateTime
 	/// </summary>
 	[VisibilityAttribute(VisibilityTargets.SearchCriteria)]
-	[Traceability.ActionSubType( ActionSubType.Start)]
+	[Traceability.ActionSubType((int)AuditActionSubTypes.ScheduledStartDateChanged)]
 	public DateTime ScheduledStart
 	{
 		get { return mScheduledStartDate.Date ; }
@@ -281,7 +280,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Audits
 	/// Get the ScheduledEndDate as DateTime
 	/// </summary>
     [VisibilityAttribute(VisibilityTargets.SearchCriteria)]
-    [Traceability.ActionSubType(ActionSubType.Finish)]
+    [Traceability.ActionSubType((int)AuditActionSubTypes.ScheduledEndDateChanged)]
 	public DateTime ScheduledEnd
 	{
 		// All-day end dates are stored one day past the last audit day, so a midnight end is shown
@@ -692,7 +691,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Audits
 	  }
   }
 	[VisibilityAttribute(VisibilityTargets.SearchCriteria)]
-	[Traceability.ActionSubType( ActionSubType.ActualStart)]
+	[Traceability.ActionSubType((int)AuditActionSubTypes.ActualStartDateChanged)]
 	public DateTime ActualStartDateTime { get { return mActualStartDate.Date; } }
 
   public string ActualEndDate
@@ -712,7 +711,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Audits
 	  }
   }
 	[VisibilityAttribute(VisibilityTargets.SearchCriteria)]
-	[Traceability.ActionSubType( ActionSubType.ActualFinish)]
+	[Traceability.ActionSubType((int)AuditActionSubTypes.ActualEndDateChanged)]
 	public DateTime ActualEndDateTime {get { return mActualEndDate.Date; }}
   [VisibilityAttribute(VisibilityTargets.SearchCriteria)]
   public int ActualDuration
@@ -1642,7 +1641,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Audits
 	      {
 	        case AuditFindingType.Incident:
 	            mNumberOfIncidents++;
-	            if (((AuditIncidentFinding)finding).StatusID != IncidentStatus.Closed)
+	            if (((AuditIncidentFinding)finding).StatusID != (int)SystemIncidentStatus.Closed)
 	            {
 	                mNumberOfOutstandingIncidents++;
 	            }
@@ -1651,7 +1650,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Audits
 	            mNumberOfIncidents++;
                 // Also capture specific count for Occurrence Incidents
                 mNumberOfOccurrenceIncidents++;
-                if (((AuditOccurrenceIncidentFinding)finding).StatusID != IncidentStatus.Closed)
+                if (((AuditOccurrenceIncidentFinding)finding).StatusID != (int)SystemIncidentStatus.Closed)
 	            {
 	                mNumberOfOutstandingIncidents++;
 	            }
@@ -2069,7 +2068,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Audits
 		{
 			if(mScheduledStartDate.IsEmpty == false && ScheduledStart.Month == month && ScheduledStart.Year == year)
 			{
-				retval = ScheduleConfirmed ? (int)AuditStatus.Scheduled : (int)AuditStatus.NotScheduled ;
+				retval = ScheduleConfirmed ? (int)AuditStatus.ScheduledConfirmed : (int)AuditStatus.NotScheduled ;
 			}
 		}
 
@@ -2257,7 +2256,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Audits
 
 		if(_status == AuditStatus.NotScheduled && ScheduleConfirmed)
 		{
-			_status = AuditStatus.Scheduled ;
+			_status = AuditStatus.ScheduledConfirmed ;
 		}
 
 		// The audit is marked dirty only when the status actually changes, so a recalculation
@@ -3487,7 +3486,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Audits
 		get
 		{
 			// Audits past Scheduled and unsplit series are never overdue.
-			if(mStatusID > AuditStatus.Scheduled || (IsRecurring && !SplitFromSeries))
+			if(mStatusID > AuditStatus.ScheduledConfirmed || (IsRecurring && !SplitFromSeries))
 			{
 				return false ;
 			}
@@ -3773,11 +3772,11 @@ namespace OblaVo.Bacchus.BusinessObjects.Audits
 			// A save that closes the audit, or any save while it stays closed, is tagged Closed.
 			if (StatusID != AuditStatus.Closed && ((Audit)args.ServerObject).StatusID == AuditStatus.Closed)
             {
-            	logEntry.ActionSubTypes |= (int)ActionSubType.Closed;
+            	logEntry.ActionSubTypes |= (int)AuditActionSubTypes.Closed;
             }
 			else if (StatusID == AuditStatus.Closed && ((Audit)args.ServerObject).StatusID == AuditStatus.Closed)
             {
-            	logEntry.ActionSubTypes |= (int)ActionSubType.Closed;
+            	logEntry.ActionSubTypes |= (int)AuditActionSubTypes.Closed;
             }
         }
 

@@ -15,5 +15,6 @@ namespace OblaVo.Bacchus.BusinessObjects.Audits
 		AuditReopen				= 16,
 		ClosedSignature			= 32,
 		ReportClosedSignature	= 64,
+		Closed					= 128,
 	}
 }

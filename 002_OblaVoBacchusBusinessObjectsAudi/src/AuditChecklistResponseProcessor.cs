@@ -151,7 +151,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Audits
             AuditIncidentUtils.AddStandards(question, initValues);
             AuditIncidentUtils.PrepareDefaultDataParams(audit, initValues);
 
-            var incident = CSLAUtils.TypeFactory.ObjectTypeFactory.Instance.CreateObject("Incident", initValues);
+            var incident = CSLAUtils.TypeFactory.ObjectTypeFactory.Instance.CreateObject("Incident", new object[] { initValues });
             incident = incident.Save();
             if (incident.BrokenRulesCollection.Count <= 0)
             {

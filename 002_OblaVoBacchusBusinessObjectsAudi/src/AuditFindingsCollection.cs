@@ -4,7 +4,6 @@ using System.Linq;
 using CSLA;
 using OblaVo.CSLAUtils.Session;
 using GotDotNet.ApplicationBlocks.Data;
-using CSLA.Security;
 using System.Collections.Generic;
 using CSLA.Data;
 using OblaVo.Bacchus.BusinessObjects.Common;

@@ -4,10 +4,7 @@ using System.ComponentModel;
 using CSLA;
 using GotDotNet.ApplicationBlocks.Data;
 using CSLA.Data;
-using CSLA.Security;
 using OblaVo.CSLAUtils.Session;
-using CommonTypes;
-using Garnoro.BusinessObjects.Common;
 using OblaVo.Bacchus.BusinessObjects.Common;
 
 namespace OblaVo.Bacchus.BusinessObjects.Audits

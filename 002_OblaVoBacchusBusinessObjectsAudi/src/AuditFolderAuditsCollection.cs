@@ -3,12 +3,9 @@ using System.Data.SqlClient;
 using CSLA;
 using GotDotNet.ApplicationBlocks.Data;
 using CSLA.Data;
-using CSLA.Security;
 using OblaVo.CSLAUtils.Session;
-using CommonTypes;
-using Garnoro.BusinessObjects.Common;
 using OblaVo.Bacchus.BusinessObjects.Common;
-using Bacchus.DataAccess;
+using OblaVo.Bacchus.DataAccess;
 
 namespace OblaVo.Bacchus.BusinessObjects.Audits
 {

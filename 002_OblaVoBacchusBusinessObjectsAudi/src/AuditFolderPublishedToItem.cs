@@ -3,9 +3,8 @@ using CSLA;
 using CSLA.Data;
 using OblaVo.CSLAUtils.Session;
 using GotDotNet.ApplicationBlocks.Data;
-using CommonTypes;
 using OblaVo.Bacchus.BusinessObjects.Common;
-using Garnoro.BusinessObjects.Security;
+using OblaVo.Bacchus.BusinessObjects.Security;
 
 namespace OblaVo.Bacchus.BusinessObjects.Audits
 {

@@ -1,12 +1,9 @@
 using System;
 using System.ComponentModel;
-using Bacchus.DataAccess;
-using Garnoro.BusinessObjects.Common;
+using OblaVo.Bacchus.DataAccess;
 using CSLA;
 using CSLA.Data;
-using CSLA.Security;
 using OblaVo.CSLAUtils.Session;
-using CommonTypes;
 using OblaVo.Bacchus.BusinessObjects.Common;
 using OblaVo.QueryBuilder;
 using OblaVo.Filters.Conditions;

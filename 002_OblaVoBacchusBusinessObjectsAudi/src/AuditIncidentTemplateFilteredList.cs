@@ -30,7 +30,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Audits
             this.Filters.Add(
                 new CSLA.BitwiseInComparer(
                     "TemplateModule",
-                    (int)OblaVo.Bacchus.Security.Common.SecuredModule.Audit));
+                    (int)Common.IncidentWizardTemplateModule.Audit));
 
         }
 

@@ -24,7 +24,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Audits
             // Keeps only wizards whose WizardModule bit flags include the Audit module.
             this.Filters.Add(
                 new CSLA.BitwiseInComparer("WizardModule",
-                    (int)OblaVo.Bacchus.Security.Common.SecuredModule.Audit));
+                    (int)Common.IncidentWizardTemplateModule.Audit));
 
         }
 

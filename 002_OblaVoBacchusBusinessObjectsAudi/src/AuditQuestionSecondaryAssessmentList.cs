@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using CSLA;
+using CSLA.Data;
 using GotDotNet.ApplicationBlocks.Data;
 using OblaVo.Bacchus.DataAccess;
 using OblaVo.Bacchus.BusinessObjects.Common;

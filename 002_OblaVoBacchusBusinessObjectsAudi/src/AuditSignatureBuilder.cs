@@ -1,4 +1,3 @@
-using CommonStructures;
 using System.Collections.Specialized;
 using OblaVo.Bacchus.Audits;
 using OblaVo.Bacchus.BusinessObjects.Common;
@@ -48,13 +47,13 @@ namespace OblaVo.Bacchus.BusinessObjects.Audits
                 if (serverAudit == null || serverAudit.StatusID < AuditStatus.Closed
                     || serverAudit.StatusID == AuditStatus.Closed && (saveAudit.ClosedByPersonID != serverAudit.ClosedByPersonID || saveAudit.ClosedDate != serverAudit.ClosedDate))
                 {
-                    saveAudit.SignatureData.AddNewSignature(saveAudit.ID, CAuditClosedSignatureName, Attributes.FriendlyNameHelper.GetFriendlyName(saveAudit), saveAudit.FriendlyName, auditClose.Meaning, ElectronicSignature3.SignatureLevel.AdministratorPassword);
+                    saveAudit.SignatureData.AddNewSignature(saveAudit.ID, CAuditClosedSignatureName, Attributes.FriendlyNameHelper.GetFriendlyName(saveAudit), saveAudit.FriendlyName, auditClose.Meaning, (int)AuditActionSubTypes.ClosedSignature);
                 }
             }
 
             // Requires the audit to be past Scheduled and not deleted. The status comparisons rely
             // on the numeric order of AuditStatus values.
-            if (reportAccepted.IsActive && saveAudit.StatusID > AuditStatus.Scheduled && !saveAudit.IsDeleted)
+            if (reportAccepted.IsActive && saveAudit.StatusID > AuditStatus.ScheduledConfirmed && !saveAudit.IsDeleted)
             {                
                 // Report Accepted is different, because its not a change in this object's status, but rather a by-product of a 
                 // child object's status.  Also, a lot more significant events need to have happened for this signature to be 
@@ -63,7 +62,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Audits
                     (serverAudit.AgreedByPersonID != saveAudit.AgreedByPersonID || serverAudit.AgreedOnDate != saveAudit.AgreedOnDate ||
                      saveAudit.AuditFindingsCollection.IsDirty))
                 {
-                    saveAudit.SignatureData.AddNewSignature(saveAudit.ID, CAuditReportAcceptedSignatureName, Attributes.FriendlyNameHelper.GetFriendlyName(saveAudit), saveAudit.FriendlyName, reportAccepted.Meaning, ElectronicSignature3.SignatureLevel.ElectronicSignature2);
+                    saveAudit.SignatureData.AddNewSignature(saveAudit.ID, CAuditReportAcceptedSignatureName, Attributes.FriendlyNameHelper.GetFriendlyName(saveAudit), saveAudit.FriendlyName, reportAccepted.Meaning, (int)AuditActionSubTypes.ReportClosedSignature);
                 }
             }
         }

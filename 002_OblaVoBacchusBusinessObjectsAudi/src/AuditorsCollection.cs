@@ -365,7 +365,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Audits
 		{
 			// Only the IsLeadAuditor property feeds the checksum; note changes by others are not
 			// detected here.
-			mChecksum = ConcurrencyUtils.GenerateMD5Checksum(this, new string[]{"IsLeadAuditor"});
+			mChecksum = ConcurrencyUtils.GenerateMD5Checksum(this, "IsLeadAuditor");
 		}
 
 		#region Containment Methods

@@ -600,7 +600,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Audits
 
         public bool CanViewAll()
         {
-            return HasStaticPermission(SecurableCommandID.Audit_View);
+            return SecurityUtils.HasStaticPermission(SecurableCommandID.Audit_View);
         }
 
         /// <summary>

@@ -8,14 +8,10 @@ using CSLA.Data;
 
 using OblaVo.Bacchus.BusinessObjects.Common;
 using OblaVo.Bacchus.BusinessObjects.Attributes;
-using OblaVo.Bacchus.BusinessObjects.Exceptions;
 using OblaVo.Bacchus.BusinessObjects.CommonTypes;
-using OblaVo.Bacchus.BusinessObjects.AuditTemplates;
-using OblaVo.Bacchus.BusinessObjects.RiskAssessments;
 using OblaVo.Bacchus.Common;
 using OblaVo.Bacchus.Security.Common;
 using OblaVo.Bacchus.DataAccess;
-using OblaVo.Bacchus.Utilities;
 using OblaVo.CSLAUtils.Session;
 
 using GotDotNet.ApplicationBlocks.Data;

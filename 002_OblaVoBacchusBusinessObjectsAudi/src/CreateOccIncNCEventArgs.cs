@@ -1,5 +1,4 @@
 using System;
-using CommonInterfaces;
 
 namespace OblaVo.Bacchus.BusinessObjects.Audits
 {

@@ -8,7 +8,6 @@ using System.Security.Permissions;
 using GotDotNet.ApplicationBlocks.Data;
 using CSLA;
 using CSLA.Core;
-using CSLA.Core.FieldManager;
 using CSLA.Data;
 
 using OblaVo.Bacchus.BusinessObjects.Attributes;
@@ -16,7 +15,6 @@ using OblaVo.Bacchus.BusinessObjects.Common;
 using OblaVo.Bacchus.BusinessObjects.Security;
 using OblaVo.Bacchus.DataAccess;
 using OblaVo.CommonStructures;
-using OblaVo.Resources;
 
 namespace OblaVo.Bacchus.BusinessObjects.Audits
 {

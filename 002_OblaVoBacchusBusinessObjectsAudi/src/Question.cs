@@ -8,7 +8,6 @@ using System.ComponentModel;
 
 using CSLA;
 using CSLA.Data;
-using CSLA.Validation;
 using OblaVo.Bacchus.BusinessObjects.Common;
 using OblaVo.Bacchus.BusinessObjects.Attributes;
 using OblaVo.Bacchus.DataAccess;

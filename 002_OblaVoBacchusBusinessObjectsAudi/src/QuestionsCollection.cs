@@ -6,7 +6,6 @@ using CSLA;
 using CSLA.Data;
 using System.Linq;
 using Observer;
-using OblaVo.Bacchus.DataAccess.Audit;
 
 namespace OblaVo.Bacchus.BusinessObjects.Audits
 {

@@ -14,5 +14,12 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
 		ReportComplete = 4,
 		FindingsComplete = 5,
 		Closed = 6,
+		// The names the audits part uses: an audit not yet confirmed is NotScheduled (Scheduled),
+		// and the list bounds NotInitiated and Cancelled lie outside the six statuses.
+		NotInitiated = 0,
+		NotScheduled = 1,
+		ReportAccepted = 4,
+		FindingsCompleted = 5,
+		Cancelled = 7,
 	}
 }

@@ -13,6 +13,7 @@ namespace OblaVo.Bacchus.Common.Customisation
     using OblaVo.Filters.Conditions;
     using OblaVo.Metadata;
     using OblaVo.Utilities;
+    using Velnozo.SQL;
 
     /// <summary>
     /// Serves captions, lookup lists, data types and calendar periods for metadata paths such as
@@ -481,8 +482,8 @@ namespace OblaVo.Bacchus.Common.Customisation
             FieldMetadata metaData = new FieldMetadata {
                 DataKind = fieldDesc.DataKind,
                 DataType = DataTypeUtils.GetDataTypeFromFieldDataType(fieldDesc.DataType, fieldDesc.DataSubType),
-                FieldDataType = fieldDesc.DataType,
-                FieldDataSubType = fieldDesc.DataSubType
+                FieldDataType = (OblaVo.Metadata.FieldDataType)fieldDesc.DataType,
+                FieldDataSubType = (OblaVo.Metadata.FieldDataSubType)fieldDesc.DataSubType
             };
             
             return metaData;

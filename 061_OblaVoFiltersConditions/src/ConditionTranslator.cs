@@ -1980,18 +1980,25 @@ namespace OblaVo.Filters.Conditions
 			switch (dataType)
 			{
 				case DataType.YesNo:
+				case DataType.Boolean:
 				case DataType.NotApplicable:
 					result = source.ToLogicalCriteria();
 					break;
 
 				case DataType.Number:
+				case DataType.Integer:
 				case DataType.Decimal:
+				case DataType.Float:
 				case DataType.Money:
+				case DataType.Currency:
+				case DataType.FixedPoint:
 					result = source.ToNumericCriteria();
 					break;
 
 				case DataType.Text:
+				case DataType.String:
 				case DataType.MemoText:
+				case DataType.Memo:
 					result = source.ToStringCriteria();
 					break;
 
@@ -2000,15 +2007,18 @@ namespace OblaVo.Filters.Conditions
 					break;
 
 				case DataType.ReferenceText:
+				case DataType.WritableReference:
 				case DataType.ReferenceDate:
 					result = source.ToFlatLookupCriteria();
 					break;
 
 				case DataType.MultipleReferenceOption:
+				case DataType.WritableHierarchyReference:
 					result = source.ToHierLookupCriteria();
 					break;
 					
                 // An unresolvable type is sent to the CustomSql function with the raw field name.
+                // (The data types that the metadata gives fields share the cases above.)
                 default:
                      result = new FunctionOperator(
 						FunctionOperatorType.CustomNonDeterministic,

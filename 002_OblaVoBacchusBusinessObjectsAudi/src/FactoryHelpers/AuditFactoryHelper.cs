@@ -44,9 +44,9 @@ namespace OblaVo.Bacchus.BusinessObjects.Audits.FactoryHelpers
 
             // register incident types
             // get dynamically to avoid referencing incidents module
-            string physicalPath = Assembly.GetCallingAssembly().CodeBase.Substring(8);
+            string physicalPath = new Uri(Assembly.GetCallingAssembly().CodeBase).LocalPath;
             string directory = Path.GetDirectoryName(physicalPath);
-            string assemblyPath = Path.Combine(directory, "Bacchus.BusinessObjects.Incidents.dll");
+            string assemblyPath = Path.Combine(directory, "OblaVo.Bacchus.BusinessObjects.Incidents.dll");
             // The incidents assembly is expected beside the calling assembly and is loaded by
             // path, so there is no compile-time reference to it.
             Assembly assembly = Assembly.LoadFile(assemblyPath);

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.Linq;
 using Aspose.iCalendar;
-using EnumerableUtilities;
 using OblaVo.Bacchus.BusinessObjects.Common;
 using OblaVo.Filters.Conditions;
 using Disjunction = OblaVo.Filters.Conditions.Disjunction;

@@ -1,0 +1,163 @@
+using System;
+using System.Data.SqlClient;
+using System.IO;
+using System.Linq;
+using System.Security.Principal;
+using System.Threading;
+using CSLA;
+using OblaVo.Bacchus.BusinessObjects.Audits.FactoryHelpers;
+using OblaVo.Bacchus.BusinessObjects.Audits.Utils;
+using OblaVo.Bacchus.BusinessObjects.Common;
+using OblaVo.Bacchus.BusinessObjects.CoreCommon;
+using Velnozo.Threading;
+using Xunit;
+
+namespace OblaVo.Bacchus.BusinessObjects.Audits.Tests
+{
+	/// <summary>
+	/// The audit's jobs, run on the server side against the application server double; whatever
+	/// reaches the database ends at the connection to SQL Server on localhost.
+	/// </summary>
+	public class AuditTests : IClassFixture<AuditTests.Startup>
+	{
+		/// <summary>Starts the lookup-list factory's cache off xunit's context (it waits on async work there); stops the work manager at the end.</summary>
+		public class Startup : IDisposable
+		{
+			public Startup()
+			{
+				var t = new Thread(() => GC.KeepAlive(LookupListFactory.Instance));
+				t.Start();
+				t.Join();
+			}
+			public void Dispose() { WorkManager.Instance.Dispose(); }
+		}
+
+		public AuditTests(Startup startup)
+		{
+			ServerDouble.Start();
+			Thread.CurrentPrincipal = new GenericPrincipal(new GenericIdentity(ServerDouble.UserName), new string[0]);
+		}
+
+		private static string Day(int month, int day) => new DateTime(2030, month, day).ToString("d");
+
+		/// <summary>A new audit with a title and a schedule; choosing its calendar reads the calendar from the database.</summary>
+		private static Audit ScheduledAudit()
+		{
+			var audit = Audit.NewAudit();
+			audit.Title = "Supplier audit";
+			audit.ScheduledStartDate = Day(3, 4);
+			var e = Assert.Throws<DataPortalException>(() => audit.AuditCategoryID = 3);
+			Assert.Contains("AuditCategory.GetAuditCategory", e.StackTrace);
+			return audit;
+		}
+
+		[Fact]
+		public void Audit_EditedValidatedAndSaved_EndsAtTheDatabaseConnection()
+		{
+			var audit = Audit.NewAudit();
+			Assert.False(audit.CheckAllRules());
+			Assert.Contains("You must specify a Title for the Audit", audit.BrokenRulesString);
+			Assert.Contains("You must select a Calendar for the Audit", audit.BrokenRulesString);
+			Assert.Same(audit, audit.Save());
+
+			ServerLog.Published.Clear();
+			audit = ScheduledAudit();
+			Assert.Equal(3, audit.AuditCategoryID);
+			Assert.IsType<SqlException>(ServerLog.Published.Single().GetBaseException());
+			audit.ActualStartDate = Day(3, 5);
+			audit.ActualEndDate = Day(3, 4);
+			Assert.False(audit.CheckAllRules());
+			Assert.Contains("<ActualStartDate> must be before the <ActualEndDate>", audit.BrokenRulesString);
+			audit.ActualEndDate = Day(3, 6);
+			Assert.True(audit.CheckAllRules(), audit.BrokenRulesString);
+			ServerLog.Published.Clear();
+
+			var e = Assert.Throws<DataPortalException>(() => audit.Save());
+
+			Assert.Contains("DataPortal.Update", e.Message);
+			var sql = ServerLog.Published.Select(x => x.GetBaseException()).OfType<SqlException>().Single();
+			Assert.Contains("Audit.DataPortal_Fetch", sql.StackTrace);
+		}
+
+		[Fact]
+		public void Closing_NeedsTheAuditPerformedItsReportAcceptedAndACloser()
+		{
+			var audit = ScheduledAudit();
+			Assert.False(audit.CanAccept);
+			audit.ClosedDate = Day(3, 9);
+			Assert.False(audit.CheckAllRules());
+			Assert.Contains("You must specify a closing person to close the Audit", audit.BrokenRulesString);
+			Assert.Contains("You must specify the actual start date and end date in order to close the audit", audit.BrokenRulesString);
+
+			audit.ClosedDate = "";
+			audit.ActualStartDate = Day(3, 5);
+			audit.ActualEndDate = Day(3, 6);
+			audit.AgreedByPersonID = 7;
+			Assert.True(audit.CanAccept);
+			Assert.False(audit.CanClose);
+			audit.ClosedDate = Day(3, 9);
+			audit.ClosedByPersonID = 7;
+			Assert.False(audit.CheckAllRules());
+			Assert.Contains("You must accept the audit report in order to close the audit", audit.BrokenRulesString);
+
+			audit.ClosedDate = "";
+			audit.AgreedOnDate = Day(3, 8);
+			Assert.True(audit.CanClose);
+			audit.ClosedDate = Day(3, 9);
+			Assert.True(audit.CheckAllRules(), audit.BrokenRulesString);
+		}
+
+		[Fact]
+		public void StatusInEachMonth_FollowsScheduledPerformedAcceptedAndClosed()
+		{
+			var audit = ScheduledAudit();
+			var window = new DateTime(2030, 1, 1);
+			Assert.Equal(0, audit.GetAuditStatusInMonth(window, 3));
+			audit.ScheduleConfirmed = true;
+			Assert.Equal(1, audit.GetAuditStatusInMonth(window, 3));
+
+			audit.ActualStartDate = Day(4, 2);
+			audit.ActualEndDate = Day(4, 3);
+			audit.AgreedByPersonID = 7;
+			audit.AgreedOnDate = Day(5, 6);
+			audit.ClosedByPersonID = 7;
+			audit.ClosedDate = Day(7, 1);
+
+			Assert.Equal(new[] { -1, -1, 1, 2, 3, -1, 5, -1 }, Enumerable.Range(1, 8).Select(m => audit.GetAuditStatusInMonth(window, m)));
+			Assert.Equal(-1, audit.GetAuditStatusInMonth(window, 14));
+		}
+
+		[Fact]
+		public void ChecklistTemplateQuestions_AreNumberedByTheirLevels()
+		{
+			var questions = AuditChecklistTemplate.NewAuditChecklistTemplate().AuditChecklistTemplateQuestionsCollection;
+			var first = questions.AddNewQuestion();
+			var child = questions.AddNewQuestion();
+			var grandchild = questions.AddNewQuestion();
+			var second = questions.AddNewQuestion();
+
+			questions.Demote(child);
+			questions.Demote(grandchild);
+			questions.Demote(grandchild);
+
+			Assert.Equal(new[] { "1", "1.1", "1.1.1", "2" }, new[] { first, child, grandchild, second }.Select(q => q.Number));
+		}
+
+		[Fact]
+		public void RecurringAuditDates_AreRefusedWithoutTheICalendarLicence()
+		{
+			var e = Assert.Throws<TypeInitializationException>(() =>
+				RecurringAuditsHelper.GenerateOccurrenceDates("DTSTART:20300304\r\nRRULE:FREQ=WEEKLY;COUNT=3", SeriesBehaviour.DateRange));
+
+			Assert.Contains("licence", e.InnerException.Message);
+		}
+
+		[Fact]
+		public void Registering_LoadsTheIncidentsAssemblyBesideTheCaller()
+		{
+			var e = Assert.Throws<FileNotFoundException>(() => AuditFactoryHelper.Register());
+
+			Assert.Equal(Path.Combine(Path.GetDirectoryName(new Uri(typeof(AuditTests).Assembly.CodeBase).LocalPath), "OblaVo.Bacchus.BusinessObjects.Incidents.dll"), e.FileName);
+		}
+	}
+}
