@@ -5,7 +5,6 @@ using System.Data.SqlTypes;
 using System.Linq;
 using CSLA;
 using CSLA.Data;
-using CSLA.Validation;
 using Observer;
 using OblaVo.CommonInterfaces;
 using OblaVo.CSLAUtils.Session;
@@ -661,7 +660,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents
 			{
 				// The server-side counterpart is found by ID in the parent document's cycles. The
 				// result is null when the parent is not a Document or the ID is not found.
-				ApprovalCycle objSvr = (parentServerObject as Document).ApprovalCyclesCollection.ItemByID(ID);
+				ApprovalCycle objSvr = (parentServerObject as Document).ApprovalCyclesCollection.ItemByID(ID) as ApprovalCycle;
 				return objSvr;
 			}
 			return null;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Data;
-using CSLA.Validation;
 using CSLA;
 using CSLA.Data;
 using OblaVo.CommonInterfaces;
@@ -93,7 +92,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents
 		{
 			if (parentServerObject != null)
 			{
-				ApprovalCycleNote objSvr = (parentServerObject as ApprovalCycle).ApprovalCycleNotesCollection.ItemByID(ID);
+				ApprovalCycleNote objSvr = (parentServerObject as ApprovalCycle).ApprovalCycleNotesCollection.ItemByID(ID) as ApprovalCycleNote;
 				return objSvr;
 			}
 			return null;

@@ -34,7 +34,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents
         /// Duplicates are ignored silently: Contains compares with Equals, so adding an item
         /// already in the list leaves the count unchanged.
         /// </summary>
-        public void Add(Garnoro.BusinessObjects.Documents.ApprovalCycleNote item)
+        public void Add(OblaVo.Bacchus.BusinessObjects.Documents.ApprovalCycleNote item)
         {
             if (!Contains(item))
             {
@@ -83,7 +83,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents
         }
 
 
-        public void Remove(Garnoro.BusinessObjects.Documents.ApprovalCycleNote item)
+        public void Remove(OblaVo.Bacchus.BusinessObjects.Documents.ApprovalCycleNote item)
         {
             if (this.Contains(item))
             {
@@ -96,7 +96,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents
         /// </summary>
         public void Remove(int ID)
         {
-            foreach (Garnoro.BusinessObjects.Documents.ApprovalCycleNote existing in List)
+            foreach (OblaVo.Bacchus.BusinessObjects.Documents.ApprovalCycleNote existing in List)
             {
                 if (existing.ID.Equals(ID))
                 {
@@ -111,9 +111,9 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents
 
         #region Contains
 
-        public bool Contains(Garnoro.BusinessObjects.Documents.ApprovalCycleNote item)
+        public bool Contains(OblaVo.Bacchus.BusinessObjects.Documents.ApprovalCycleNote item)
         {
-            foreach (Garnoro.BusinessObjects.Documents.ApprovalCycleNote existing in List)
+            foreach (OblaVo.Bacchus.BusinessObjects.Documents.ApprovalCycleNote existing in List)
             {
                 if (existing.Equals(item))
                 {
@@ -125,7 +125,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents
 
         public bool Contains(int ID)
         {
-            foreach (Garnoro.BusinessObjects.Documents.ApprovalCycleNote existing in List)
+            foreach (OblaVo.Bacchus.BusinessObjects.Documents.ApprovalCycleNote existing in List)
             {
                 if (existing.ID.Equals(ID))
                 {
@@ -143,9 +143,9 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents
         /// These checks search the notes already removed from the list and held for deletion, not
         /// the live list.
         /// </summary>
-        public bool ContainsDeleted(Garnoro.BusinessObjects.Documents.ApprovalCycleNote item)
+        public bool ContainsDeleted(OblaVo.Bacchus.BusinessObjects.Documents.ApprovalCycleNote item)
         {
-            foreach (Garnoro.BusinessObjects.Documents.ApprovalCycleNote existing in deletedList)
+            foreach (OblaVo.Bacchus.BusinessObjects.Documents.ApprovalCycleNote existing in deletedList)
             {
                 if (existing.Equals(item))
                 {
@@ -157,7 +157,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents
 
         public bool ContainsDeleted(int ID)
         {
-            foreach (Garnoro.BusinessObjects.Documents.ApprovalCycleNote existing in deletedList)
+            foreach (OblaVo.Bacchus.BusinessObjects.Documents.ApprovalCycleNote existing in deletedList)
             {
                 if (existing.ID.Equals(ID))
                 {

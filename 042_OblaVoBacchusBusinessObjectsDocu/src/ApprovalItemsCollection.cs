@@ -7,14 +7,12 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents
 	using CSLA.Data;
 	using OblaVo.Bacchus.BusinessObjects.Common;
 	using OblaVo.Bacchus.BusinessObjects.CommonTypes; 
-	using OblaVo.Bacchus.BusinessObjects.CommonInterfaces; 
 	using OblaVo.Filters.Conditions;
 	using GotDotNet.ApplicationBlocks.Data;
 	using Observer;
 	using OblaVo.Bacchus.DataAccess;
 	using System.Collections.Generic;
 	using System.Reflection;	using OblaVo.Bacchus.Security.Common;
-	using Utilities;	
 	using OblaVo.CSLAUtils.Session;
 	
 	
@@ -298,7 +296,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents
                             // If the APLevel we are now setting is the last level, so we have to change the approval.
                             cycle.StatusID = (int)WorkflowStatus.Stopped;
                         }
-                        else if (approvalItem.ResponseID == (int)ResponseOptions.AwaitingResponse)
+                        else if (approvalItem.ResponseID == (int)ApprovalResponse.AwaitingResponse)
                         {
                             // An item still awaiting a manual response pulls the current level to
                             // that item's order and parks the cycle in Waiting.
@@ -311,7 +309,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents
                         {
                             cycle.CurrentApprovalLevel++;
                         }
-                        else if (approvalItem.ResponseID != (int)ResponseOptions.NotWaitingFor &&
+                        else if (approvalItem.ResponseID != (int)ApprovalResponse.NotWaitingFor &&
                             approvalItem.WorkflowOrder == cycle.CurrentApprovalLevel && CanAutoContinueWorkflow(approvalItem.WorkflowOrder))
                         {
                             cycle.StatusID = (int)WorkflowStatus.InProgress;
@@ -371,7 +369,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents
             foreach (ApprovalItem item in List)
             {
                 if (item.WorkflowOrder == workflowOrder)
-                    if (item.ResponseID == (int)ResponseOptions.AwaitingResponse)
+                    if (item.ResponseID == (int)ApprovalResponse.AwaitingResponse)
                         return false;
             }
             
@@ -387,7 +385,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents
             foreach (ApprovalItem item in List)
             {
                 if (item.WorkflowOrder == workflowOrder)
-                    if (item.ResponseID == (int)ResponseOptions.NotWaitingFor)
+                    if (item.ResponseID == (int)ApprovalResponse.NotWaitingFor)
                         return false;
             }
             return true;

@@ -7,6 +7,10 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents
         /// neither Accepted nor Rejected.
         /// </summary>
         Accepted = 1,
-        Rejected = 2
+        Rejected = 2,
+        // Responses the approval workflow reads: one that still needs a manual response holds the
+        // cycle in Waiting; one not waited for keeps its level from counting as finished.
+        AwaitingResponse = 3,
+        NotWaitingFor = 4
     }
 }

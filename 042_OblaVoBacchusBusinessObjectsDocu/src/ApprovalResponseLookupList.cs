@@ -8,13 +8,11 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents
 	using OblaVo.Bacchus.BusinessObjects.CommonTypes; 
 	using OblaVo.Bacchus.BusinessObjects.Administration;
 	using OblaVo.Bacchus.BusinessObjects.CoreCommon;
-	using OblaVo.Bacchus.BusinessObjects.CommonInterfaces; 
 	using OblaVo.Filters.Conditions;
 	using OblaVo.QueryBuilder;
 	using GotDotNet.ApplicationBlocks.Data;
 	using System.Collections.Generic;
 	using System.Reflection;	using OblaVo.Bacchus.Security.Common;
-	using Utilities;	
 	using OblaVo.CSLAUtils.Session;
 	
 	
@@ -89,7 +87,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents
         /// The textBased flag is passed through so the item reads columns by name or by position to
         /// match the query that produced the reader.
         /// </summary>
-        protected override ReadOnlyBase PopulateROObject(SafeDataReader reader, bool textBased)
+        protected override BacchusReadOnlyBase PopulateROObject(SafeDataReader reader, bool textBased)
         {
             return ROApprovalResponse.GetROApprovalResponse(reader, textBased);
         }

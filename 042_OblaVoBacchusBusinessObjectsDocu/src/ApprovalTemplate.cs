@@ -9,13 +9,11 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents
 	using OblaVo.Bacchus.BusinessObjects.Common;
 	using OblaVo.Bacchus.BusinessObjects.CommonTypes; 
 	using OblaVo.Bacchus.BusinessObjects.Attributes; 
-	using OblaVo.Bacchus.BusinessObjects.CommonInterfaces; 
 	using OblaVo.Filters.Conditions;
 	using GotDotNet.ApplicationBlocks.Data;
 	using Observer;
 	using OblaVo.Bacchus.DataAccess;
 	using System.Reflection;	using OblaVo.Bacchus.Security.Common;
-	using Utilities;	
 	using OblaVo.CSLAUtils.Session;
 	
 	

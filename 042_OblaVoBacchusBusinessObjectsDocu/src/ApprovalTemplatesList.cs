@@ -135,10 +135,10 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents
             }
         }
 
-        protected override void OnChannelNotification(Observer.EventBase evt)
+        protected override void OnChannelNotification(global::Observer.EventBase evt)
         {
             // Events of other kinds or values give null here, and the Name check then throws.
-            Observer.ChannelEvent channelEvent = evt as Observer.ChannelEvent;
+            global::Observer.ChannelEvent channelEvent = evt as global::Observer.ChannelEvent;
             ApprovalTemplate approvalTemplate = channelEvent.Value as ApprovalTemplate;
             // Only "Added" and "Deleted" are acted on; every other event name is ignored.
             if (channelEvent.Name.Equals("Added"))

@@ -198,7 +198,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents
 		/// </summary>
 		internal static ApproverTemplatesCollection GetApproverTemplatesCollection(ApprovalTemplate parent, bool expandGroups)
 		{
-			return Session.Session2.Instance().GetList(new Criteria(parent.ID, expandGroups)) as ApproverTemplatesCollection;
+			return OblaVo.CSLAUtils.Session.Session2.Instance().GetList(new Criteria(parent.ID, expandGroups)) as ApproverTemplatesCollection;
 		}
 
 		#endregion

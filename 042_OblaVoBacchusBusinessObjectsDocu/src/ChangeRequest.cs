@@ -133,7 +133,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents
                     {
                         // Writes the field directly, not through StatusID, so the clearing logic
                         // in the StatusID setter does not run here.
-                        mStatusID = (int) DocumentTypes.ChangeRequestStatusType.Closed;
+                        mStatusID = (int) SystemChangeRequestStatus.Closed;
                     }
                     MarkDirtyNotify("ImplementedInRevisionID", mImplementedInRevisionID);
                 }
@@ -220,7 +220,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents
                     // Leaving Closed clears the implementing revision, so a reopened request does
                     // not keep a stale link. Only the ID and reference are cleared.
                     // ImplementedInStatus is left as it is.
-                    if (mStatusID == (int) DocumentTypes.ChangeRequestStatusType.Closed)
+                    if (mStatusID == (int) SystemChangeRequestStatus.Closed)
                     {
                         // info no longer relevant
                         mImplementedInRevisionID = -1;
@@ -440,7 +440,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents
             // Only Implemented requests use their own version check. Fetching the server copy
             // through GetConcurrencyChangeRequest leaves this object's fields as they are. Every
             // other status uses the base check against the parent's server state.
-            if (StatusID != (int)DocumentTypes.ChangeRequestStatusType.Implemented)
+            if (StatusID != (int)SystemChangeRequestStatus.Implemented)
             {
                 base.CheckConcurrency(parent, serverState);
             }
@@ -651,14 +651,14 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents
             // as Closed, in the parent's revision. So Implemented never reaches the database as a
             // status. The parent must get the request before the status changes, because it is
             // given the request while its status is still Implemented.
-            if (mStatusID == (int)DocumentTypes.ChangeRequestStatusType.Implemented)
+            if (mStatusID == (int)SystemChangeRequestStatus.Implemented)
             {
                 Document parentDoc = GetParentDocument();
                 if (parentDoc != null)
                 {
                     parentDoc.AddImplementedChangeRequest(this);
                 }
-                mStatusID = (int)DocumentTypes.ChangeRequestStatusType.Closed;
+                mStatusID = (int)SystemChangeRequestStatus.Closed;
                 mImplementedInRevisionID = (args.Parent as Document).ID;
             }
             base.DoModifyUpdate(helper, args);
@@ -815,8 +815,8 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents
             // The response date is stamped only when the status really changes to something other
             // than WorkingDraft or Implemented. For example, going from WorkingDraft to Rejected
             // stamps it, but saving Rejected again leaves it unchanged.
-            if (mStatusID != (int) DocumentTypes.ChangeRequestStatusType.WorkingDraft &&
-                mStatusID != (int)DocumentTypes.ChangeRequestStatusType.Implemented && 
+            if (mStatusID != (int) SystemChangeRequestStatus.WorkingDraft &&
+                mStatusID != (int)SystemChangeRequestStatus.Implemented && 
                 mStatusID != mOldStatusID)
             {
                 mResponseDate.Date = DateTime.Now;
@@ -834,7 +834,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents
             }
             if (mStatusID == -1)
             {
-                mStatusID = (int)DocumentTypes.ChangeRequestStatusType.WorkingDraft;
+                mStatusID = (int)SystemChangeRequestStatus.WorkingDraft;
             }
             if (mSeverityID == -1)
             {

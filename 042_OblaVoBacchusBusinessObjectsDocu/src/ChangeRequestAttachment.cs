@@ -9,16 +9,13 @@ using OblaVo.Bacchus.BusinessObjects.CommonTypes;
 using OblaVo.Bacchus.DataAccess;
 using OblaVo.Bacchus.Security.Common;
 using OblaVo.QueryBuilder;
-using OblaVo.Utilities.BrokenRules;
 
 using GotDotNet.ApplicationBlocks.Data;
 
 using CSLA;
 using CSLA.Data;
-using CSLA.Security;
 using OblaVo.CSLAUtils.Session;
 using OblaVo.CSLAUtils.TypeFactory;
-using OblaVo.Utilities.Parameters;
 
 namespace OblaVo.Bacchus.BusinessObjects.Documents
 {

@@ -30,23 +30,23 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents
             Filters.Add(outerFilter);
 
             // show all new change requests
-            outerFilter.Filters.Add("IsNewStatus", new LongInRangeComparer("StatusID", (long)ChangeRequest.Status.New, (long)ChangeRequest.Status.New));
+            outerFilter.Filters.Add("IsNewStatus", new LongInRangeComparer("StatusID", (long)SystemChangeRequestStatus.New, (long)SystemChangeRequestStatus.New));
 
             // show all accepted change requests implemented and raised in this revision
             AndComparer acceptedAnd1 = new AndComparer();
             outerFilter.Filters.Add("AcceptedAnd", acceptedAnd1);
-            acceptedAnd1.Filters.Add("IsAcceptedStatus", new LongInRangeComparer("StatusID", (long)ChangeRequest.Status.Accepted, (long)ChangeRequest.Status.Accepted));
+            acceptedAnd1.Filters.Add("IsAcceptedStatus", new LongInRangeComparer("StatusID", (long)SystemChangeRequestStatus.Accepted, (long)SystemChangeRequestStatus.Accepted));
             OrComparer implementedOr = new OrComparer();
             acceptedAnd1.Filters.Add(implementedOr);
             // -1 in the range bounds means not implemented in any revision.
             implementedOr.Filters.Add("NotImplemented", new LongInRangeComparer("ImplementedInRevisionID", -1, -1));
             implementedOr.Filters.Add("ImplementedInThisRevision", new LongInRangeComparer("ImplementedInRevisionID", ID, ID));
-            implementedOr.Filters.Add("ImplementedInDraftRevision", new LongInRangeComparer("ImplementedInStatusID", (int)Document.Status.Draft, (int)Document.Status.Draft));
+            implementedOr.Filters.Add("ImplementedInDraftRevision", new LongInRangeComparer("ImplementedInStatusID", (int)DocumentStatus.Draft, (int)DocumentStatus.Draft));
 
             // show all rejected change requests raised in this revision
             AndComparer rejectedAnd = new AndComparer();
             outerFilter.Filters.Add("RejectedAnd", rejectedAnd);
-            rejectedAnd.Filters.Add("IsRejectedStatus", new LongInRangeComparer("StatusID", (long)ChangeRequest.Status.Rejected, (long)ChangeRequest.Status.Rejected));
+            rejectedAnd.Filters.Add("IsRejectedStatus", new LongInRangeComparer("StatusID", (long)SystemChangeRequestStatus.Rejected, (long)SystemChangeRequestStatus.Rejected));
             rejectedAnd.Filters.Add("RaisedInThisRevision", new LongInRangeComparer("RaisedAgainstRevisionID", ID, ID));
         }
 

@@ -2,7 +2,6 @@ using System;
 using System.Data.SqlClient;
 
 using CSLA;
-using CSLA.Security;
 using CSLA.Data;
 
 using OblaVo.Bacchus.BusinessObjects.Common;
@@ -11,13 +10,11 @@ using OblaVo.Bacchus.Security.Common;
 using OblaVo.CSLAUtils.Session;
 
 using GotDotNet.ApplicationBlocks.Data;
-using OblaVo.Utilities.BrokenRules;
 using OblaVo.Bacchus.DataAccess;
 
 using OblaVo.Filters.Conditions;
 
 using OblaVo.QueryBuilder;
-using OblaVo.Utilities.Parameters;
 
 namespace OblaVo.Bacchus.BusinessObjects.Documents
 {

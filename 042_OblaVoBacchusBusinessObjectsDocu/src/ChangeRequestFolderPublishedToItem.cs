@@ -1,7 +1,6 @@
 using System;
 
 using CSLA;
-using CSLA.Security;
 using CSLA.Data;
 
 using OblaVo.Bacchus.Security.Common;
@@ -12,9 +11,7 @@ using OblaVo.Bacchus.BusinessObjects.CommonTypes;
 using OblaVo.CSLAUtils.Session;
 
 using GotDotNet.ApplicationBlocks.Data;
-using OblaVo.Utilities.BrokenRules;
 using OblaVo.CSLAUtils.TypeFactory;
-using OblaVo.Utilities.Parameters;
 
 namespace OblaVo.Bacchus.BusinessObjects.Documents
 {

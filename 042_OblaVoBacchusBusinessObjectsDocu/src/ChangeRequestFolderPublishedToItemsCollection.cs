@@ -1,5 +1,6 @@
 using System;
 using CSLA;
+using CSLA.Data;
 using OblaVo.Bacchus.BusinessObjects.Common;
 using OblaVo.Bacchus.BusinessObjects.Administration;
 

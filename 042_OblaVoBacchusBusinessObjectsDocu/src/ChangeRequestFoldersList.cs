@@ -5,7 +5,6 @@ using CSLA.Data;
 using OblaVo.Bacchus.BusinessObjects.Common;
 using OblaVo.QueryBuilder;
 using OblaVo.Filters.Conditions;
-using OblaVo.Bacchus.BusinessObjects.SecurityCommon;
 using OblaVo.CSLAUtils.Session;
 
 namespace OblaVo.Bacchus.BusinessObjects.Documents

@@ -6,7 +6,6 @@ using OblaVo.Bacchus.BusinessObjects.CommonTypes;
 using OblaVo.QueryBuilder;
 using CSLA;
 using CSLA.Data;
-using OblaVo.Bacchus.BusinessObjects.SecurityCommon;
 using OblaVo.Bacchus.ServiceClient;
 using Observer;
 
@@ -535,7 +534,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents
                 try
                 {
                     // Get the Provider object to use ADO helper
-                    Provider provider = Provider;
+                    string provider = Provider;
                     GotDotNet.ApplicationBlocks.Data.AdoHelper helper = GotDotNet.ApplicationBlocks.Data.AdoHelper.CreateHelper(provider);
                     // The stored procedure is expected to return an int. Any other type makes this
                     // cast throw.
@@ -561,10 +560,10 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents
         {
             SecurityClient permissionCheck = SecurityClient.GetInstance();
             ExtendedSecurityInfo = permissionCheck.GetInstanceSpecificPermissions(IdentityUtils.GetCurrentUserSessionID(),
-                                                                                  Security.Common.SecurableObjectType.ChangeRequest,
+                                                                                  OblaVo.Bacchus.Security.Common.SecurableObjectType.ChangeRequest,
                                                                                   IdentityUtils.GetCurrentUserID(),
                                                                                   this.ID,IdentityUtils.GetCurrentUserConnectionID() );
-            mCanView = permissionCheck.CanView(IdentityUtils.GetCurrentUserSessionID(),this, Security.Common.SecurableCommandID.ChangeRequest_View);
+            mCanView = permissionCheck.CanView(IdentityUtils.GetCurrentUserSessionID(),this, OblaVo.Bacchus.Security.Common.SecurableCommandID.ChangeRequest_View);
         }
 
         #endregion

@@ -6,9 +6,7 @@ using OblaVo.Bacchus.BusinessObjects.CommonTypes;
 using OblaVo.QueryBuilder;
 using OblaVo.Filters.Conditions;
 using OblaVo.Bacchus.ServiceClient;
-using OblaVo.Bacchus.BusinessObjects.SecurityCommon;
 using System.Data.SqlClient;
-using Utilities.Exceptions;
 using OblaVo.CSLAUtils.Session;
 using OblaVo.Bacchus.Security.Common;
 
@@ -34,9 +32,9 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents
         /// <summary>
         /// Items are removed with Locked cleared just for the removal and then set again.
         /// </summary>
-        protected override void OnChannelNotification(Observer.EventBase evt)
+        protected override void OnChannelNotification(global::Observer.EventBase evt)
         {
-            Observer.ChannelEvent ce = evt as Observer.ChannelEvent;
+            global::Observer.ChannelEvent ce = evt as global::Observer.ChannelEvent;
             if (ce.Name.Equals("Deleted"))
             {
                 Document doc = evt.Source as Document;

@@ -1,16 +1,13 @@
 using System;
 using CSLA;
 using CSLA.Data;
-using CSLA.Validation;
 using OblaVo.QueryBuilder;
 using OblaVo.Bacchus.BusinessObjects;
 using OblaVo.Bacchus.BusinessObjects.Common;
 using OblaVo.Bacchus.BusinessObjects.CommonTypes;
 using OblaVo.Bacchus.BusinessObjects.Administration;
-using OblaVo.Bacchus.BusinessObjects.Audit;
 using OblaVo.Bacchus.Security.Common;
 using OblaVo.CSLAUtils.Session;
-using OblaVo.Filters.Common;
 using OblaVo.Filters.Conditions;
 
 namespace OblaVo.Bacchus.BusinessObjects.Documents

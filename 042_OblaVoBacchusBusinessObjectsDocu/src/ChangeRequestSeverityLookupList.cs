@@ -9,14 +9,12 @@ using OblaVo.Bacchus.BusinessObjects;
 using OblaVo.Bacchus.BusinessObjects.Common;
 using OblaVo.Bacchus.BusinessObjects.CommonTypes;
 using OblaVo.Bacchus.BusinessObjects.Administration;
-using OblaVo.Bacchus.BusinessObjects.Audit;
 using OblaVo.Bacchus.BusinessObjects.Documents;
 using OblaVo.Bacchus.Security.Common;
 
 using OblaVo.QueryBuilder;
 using OblaVo.CSLAUtils.Session;
 
-using OblaVo.Filters.Common;
 using OblaVo.Filters.Conditions;
 
 #endregion

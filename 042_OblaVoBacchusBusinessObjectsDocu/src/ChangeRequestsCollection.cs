@@ -5,12 +5,10 @@ using System.Collections.Generic;
 using System.Collections;
 using CSLA;
 using CSLA.Data;
-using CSLA.Validation;
 using System.Data;
 using GotDotNet.ApplicationBlocks.Data;
 using OblaVo.Bacchus.BusinessObjects;
 using OblaVo.Bacchus.BusinessObjects.Administration;
-using OblaVo.Bacchus.BusinessObjects.Audit;
 using OblaVo.Bacchus.BusinessObjects.Common;
 using OblaVo.Bacchus.BusinessObjects.CommonTypes;
 using OblaVo.Bacchus.BusinessObjects.Documents;
@@ -18,9 +16,7 @@ using OblaVo.Bacchus.Security.Common;
 
 using OblaVo.CSLAUtils.Session;
 using OblaVo.CSLAUtils.TypeFactory;
-using OblaVo.CSLAUtils.TypeFactory.StandardAttributeParameters;
 using OblaVo.QueryBuilder;
-using OblaVo.Filters.Common;
 using OblaVo.Filters.Conditions;       
 
 #endregion
@@ -159,14 +155,15 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents
             }
         }
         /// <summary>
-        /// New requests always count; InProgress counts only while unimplemented, implemented in
-        /// itself, or implemented in a Draft revision; Closed counts only when raised against its
-        /// own ID.
+        /// The requests ChangeRequestFilteredList shows for the parent revision: New requests always
+        /// count; InProgress counts only while unimplemented, implemented in this revision, or
+        /// implemented in a Draft revision; Closed counts only when raised against this revision.
         /// </summary>
         internal int FilteredCount
         {
             get
             {
+                int revisionID = Parent != null ? Parent.ID : -1;
                 int count = 0;
                 foreach (ChangeRequest item in List)
                 {
@@ -176,13 +173,13 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents
                             count++;
                             break;
                         case (int)SystemChangeRequestStatus.InProgress:
-                            if (item.ImplementedInRevisionID == -1 || item.ImplementedInRevisionID == item.ID || item.ImplementedInStatusID == (int)SystemRevisionStatus.Draft)
+                            if (item.ImplementedInRevisionID == -1 || item.ImplementedInRevisionID == revisionID || item.ImplementedInStatusID == (int)DocumentStatus.Draft)
                             {
                                 count++;
                             }
                             break;
                         case (int)SystemChangeRequestStatus.Closed:
-                            if (item.RaisedAgainstRevisionID == item.ID)
+                            if (item.RaisedAgainstRevisionID == revisionID)
                             {
                                 count++;
                             }

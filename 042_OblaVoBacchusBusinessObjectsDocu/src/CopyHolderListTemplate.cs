@@ -8,7 +8,6 @@ using CSLA.Data;
 using GotDotNet.ApplicationBlocks.Data;
 using Observer;
 
-using OblaVo.Bacchus.BusinessObjects.Accounts;
 using OblaVo.Bacchus.BusinessObjects.Attributes;
 using OblaVo.Bacchus.BusinessObjects.CommonTypes;
 using OblaVo.Bacchus.BusinessObjects.Common;
@@ -385,7 +384,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents
         
         protected override SecurableObjectType ObjectType
         {
-            get{ return BacchusSecurity.CopyHolderListTemplate;}
+            get{ return SecurableObjectType.CopyHolderListTemplate;}
         }
         
         protected override ModuleKey Module

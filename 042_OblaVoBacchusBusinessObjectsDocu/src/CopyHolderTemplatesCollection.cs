@@ -5,7 +5,6 @@ using GotDotNet.ApplicationBlocks.Data;
 
 using CSLA;
 using CSLA.Data;
-using CSLA.Validation;
 using OblaVo.CSLAUtils.Session;
 
 using OblaVo.Bacchus.DataAccess;

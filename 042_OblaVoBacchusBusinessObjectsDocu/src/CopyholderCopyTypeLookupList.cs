@@ -3,7 +3,6 @@ using CSLA;
 using CSLA.Data;
 using OblaVo.Bacchus.BusinessObjects.Common;
 using OblaVo.CSLAUtils.Session;
-using OblaVo.QBF;
 using OblaVo.Filters.Conditions;
 
 namespace OblaVo.Bacchus.BusinessObjects.Documents

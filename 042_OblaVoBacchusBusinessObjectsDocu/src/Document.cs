@@ -540,7 +540,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents
         /// <summary>
         /// Gets and sets the Target Review Date of this Document as a DateTime value
         /// </summary>
-        [ActionSubType((int)TraceabilitySubType.ReviewDate)]
+        [ActionSubType((int)DocumentActionSubTypes.ReviewDateChanged)]
         [Visibility( VisibilityTargets.All )]
         public DateTime ReviewDateTime
         {
@@ -591,7 +591,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents
         /// <summary>
         /// Gets and sets the Target Active Date of this Document as a DateTime value
         /// </summary>
-        [ActionSubType((int)TraceabilitySubType.EffectiveDate)]
+        [ActionSubType((int)DocumentActionSubTypes.ActiveDateChanged)]
         [Visibility( VisibilityTargets.All )]
         public DateTime ActiveDateTime
         {
@@ -1810,13 +1810,13 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents
             {
                 switch (documentType.AttachmentStorageType)
                 {
-                    case FileStorageType.SQLServer:
-                        DocumentAttachment.StorageType = FileStorageType.SQLServer;
-                        DocumentAttachment.StorageOptionsDefinition = StorageOptionsDefinition.HardCoded;
+                    case FileStorageType.SystemManagedEmbed:
+                        DocumentAttachment.StorageType = FileStorageType.SystemManagedEmbed;
+                        DocumentAttachment.StorageOptionsDefinition = StorageOptionsDefinition.AdminSpecified;
                         break;
-                    case FileStorageType.LargeAttachmentStorage:
-                        DocumentAttachment.StorageType = FileStorageType.LargeAttachmentStorage;
-                        DocumentAttachment.StorageOptionsDefinition = StorageOptionsDefinition.HardCoded;
+                    case FileStorageType.SystemManagedLinked:
+                        DocumentAttachment.StorageType = FileStorageType.SystemManagedLinked;
+                        DocumentAttachment.StorageOptionsDefinition = StorageOptionsDefinition.AdminSpecified;
                         switch (documentStatus)
                         {
                             case DocumentStatus.Draft:
@@ -2422,6 +2422,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents
 
         int IDocument.ParentID
         {
+            get { return base.ParentID; }
             set { base.ParentID = value; }
         }
 
@@ -4291,7 +4292,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents
             base.PopulateAuditLogEntry(args, logEntry);
             if (DoCheckIn)
             {
-                logEntry.ActionSubTypes |= ApplicationActionSubType.CheckIn;
+                logEntry.ActionSubTypes |= (int)DocumentActionSubTypes.DocumentCheckIn;
             }
             // A full delete is noted in the audit details because this revision's entry stands for
             // all deleted revisions.

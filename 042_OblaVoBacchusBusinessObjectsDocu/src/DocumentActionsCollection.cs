@@ -275,7 +275,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents
 
 		internal static DocumentActionsCollection GetDocumentActionsCollection(Document parent)
 		{
-			return Session.Session2.Instance().GetList(new Criteria(parent.ID)) as DocumentActionsCollection;
+			return OblaVo.CSLAUtils.Session.Session2.Instance().GetList(new Criteria(parent.ID)) as DocumentActionsCollection;
 		}
 
 		#endregion

@@ -110,7 +110,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents
         public void ApplyAttachment(DocumentAttachment selectedAttachment)
         {
             mName = selectedAttachment.Name;
-            if (mStorageType != FileStorageType.Embedded)
+            if (mStorageType != FileStorageType.SystemManagedEmbed)
             {
                 mStorageType = selectedAttachment.StorageType;
                 mStorageOptionsDefinition = selectedAttachment.StorageOptionsDefinition;

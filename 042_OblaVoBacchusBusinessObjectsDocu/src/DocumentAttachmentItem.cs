@@ -160,7 +160,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents
             FileStorageType type)
         {
             DocumentAttachmentItem child = null;
-            if (type == FileStorageType.Embedded)
+            if (type == FileStorageType.SystemManagedEmbed)
             {
                 if (attachmentItem.IsEmbedded)
                 {
@@ -186,7 +186,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents
                 child = new DocumentAttachmentItem(Session2.NewID);
                 child.mIsEmbedded = false;
 
-                if (type == FileStorageType.Local)
+                if (type == FileStorageType.Linked)
                 {
                     child.AbsolutePath = attachmentItem.AbsolutePath;
                 }

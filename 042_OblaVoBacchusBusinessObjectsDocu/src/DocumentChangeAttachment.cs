@@ -168,17 +168,17 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents
         /// <summary>
         /// The Module type of this BO
         /// </summary>
-        public override Attachment.Module Module
+        public override CommonTypes.Attachment.Module Module
         {
-            get { return Attachment.Module.QDocumentation; }
+            get { return CommonTypes.Attachment.Module.QDocumentation; }
         }
 
         /// <summary>
         /// The Object type of this BO
         /// </summary>
-        public override Attachment.ObjectType ObjectType
+        public override CommonTypes.Attachment.ObjectType ObjectType
         {
-            get { return Attachment.ObjectType.DocumentChange; }
+            get { return CommonTypes.Attachment.ObjectType.DocumentChange; }
         }
 
         #endregion Properties
@@ -187,7 +187,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents
 
         /// <summary>
         /// Whatever the base read from the row, a change attachment's storage definition is always
-        /// set to Disk.
+        /// set to UserSpecified (its files are not placed by the document type defaults).
         /// </summary>
         protected override void Fetch(SafeDataReader reader,
                                       bool textBased,
@@ -195,7 +195,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents
         {
             base.Fetch(reader, textBased, document);
             // This has to follow base.Fetch, or the base would overwrite it.
-            this.mStorageOptionsDefinition = StorageOptionsDefinition.Disk;
+            this.mStorageOptionsDefinition = StorageOptionsDefinition.UserSpecified;
         }
         #endregion Protected Overrides
 
@@ -232,7 +232,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents
         /// </summary>
         protected override CommonTypes.Attachment.ObjectType AttachmentItemObjectType
         {
-            get { return Attachment.ObjectType.DocumentChange; }
+            get { return CommonTypes.Attachment.ObjectType.DocumentChange; }
         }
 
         /// <summary>
@@ -240,7 +240,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents
         /// </summary>
         protected override CommonTypes.Attachment.Module AttachmentItemModule
         {
-            get { return Attachment.Module.QDocumentation; }
+            get { return CommonTypes.Attachment.Module.QDocumentation; }
         }
         #endregion Public Overrides
 

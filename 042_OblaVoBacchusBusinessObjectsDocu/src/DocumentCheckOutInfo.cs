@@ -5,14 +5,11 @@ using System.IO;
 
 using CSLA;
 using CSLA.Data;
-using CSLA.Validation;
 
 using OblaVo.Bacchus.BusinessObjects.Administration;
 using OblaVo.Bacchus.DataAccess;
 using OblaVo.Bacchus.BusinessObjects.CommonTypes;
 using OblaVo.Bacchus.BusinessObjects.Common;
-using Bacchus.Security.Common;
-using OblaVo.Security.BusinessObjects;
 using OblaVo.CSLAUtils.Session;
 
 using GotDotNet.ApplicationBlocks.Data;

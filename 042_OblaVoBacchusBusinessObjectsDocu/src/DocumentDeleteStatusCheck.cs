@@ -4,7 +4,6 @@ using System.Data;
 using System.Data.SqlClient;
 using System.Text;
 
-using Bacchus.Security.Common;
 
 using CSLA;
 using CSLA.Data;

@@ -2,10 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using CSLA;
-using CSLA.Serialization;
 using DataAccess = GotDotNet.ApplicationBlocks.Data;
 using GQ = OblaVo.Bacchus.BusinessObjects.Common;
-using OBProviders = OblaVo.Bacchus.DataAccess.ObjectModificationProviders;
 
 namespace OblaVo.Bacchus.BusinessObjects.Documents {
     /// <summary>

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Text;
 using GQ = OblaVo.Bacchus.BusinessObjects.Common;
 using DataAccess = GotDotNet.ApplicationBlocks.Data;
-using CL = CSLA.Validation;
 using System.Data;
 using OblaVo.Bacchus.BusinessObjects.Common;
 using OblaVo.Bacchus.Security.Common;

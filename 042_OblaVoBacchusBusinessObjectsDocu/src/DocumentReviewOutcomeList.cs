@@ -4,8 +4,6 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents {
 
     using CSLA;
     using CSLA.Data;
-    using CSLA.Security;
-    using CSLA.Validation;
 
     using OblaVo.Filters.Conditions;
     using OblaVo.QueryBuilder;

@@ -4,7 +4,6 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents {
 
     using CSLA;
     using CSLA.Data;
-    using CSLA.Validation;
 
     using GotDotNet.ApplicationBlocks.Data;
 

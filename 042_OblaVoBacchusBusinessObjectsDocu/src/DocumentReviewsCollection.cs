@@ -6,7 +6,6 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents {
 
     using CSLA;
     using CSLA.Data;
-    using CSLA.Validation;
     using GotDotNet.ApplicationBlocks.Data;
 
     using OblaVo.Bacchus.BusinessObjects.Common;

@@ -5,14 +5,12 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents {
 
     using CSLA;
     using CSLA.Data;
-    using CSLA.Validation;
     using System.Data;
     using GotDotNet.ApplicationBlocks.Data;
 
     using OblaVo.Bacchus.BusinessObjects.Common;
     using OblaVo.Bacchus.BusinessObjects.Administration;
     using OblaVo.Bacchus.BusinessObjects.CommonTypes;
-    using OblaVo.Utils;
     using OblaVo.Bacchus.DataAccess;
     using OblaVo.CSLAUtils;
     using OblaVo.CSLAUtils.Session;

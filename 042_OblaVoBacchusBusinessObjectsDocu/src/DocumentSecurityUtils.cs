@@ -32,13 +32,13 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents
             }
             Disjunction disjunction = new Disjunction();
 
-            int[] activeDeputorIds = SecurityClient.GetInstance().GetActiveDeputorIDs(IdentityUtils.GetCurrentUserSessionID(), SecurableCommandIDLookup.View, IdentityUtils.GetCurrentUserID());
+            int[] activeDeputorIds = SecurityClient.GetInstance().GetActiveDeputorIDs(IdentityUtils.GetCurrentUserSessionID(), SecurableCommandID.Document_View, IdentityUtils.GetCurrentUserID());
             List<int> deputorList = new List<int>(activeDeputorIds);
             // The static rules are added to the same disjunction, so matching one of them alone
             // grants view access.
             CheckStaticViewWithRules(ref disjunction);
 
-            int[] dynamicRoles = SecurityClient.GetInstance().GetDynamicRolesWithPermission(IdentityUtils.GetCurrentUserSessionID(), SecurableCommandIDLookup.View);
+            int[] dynamicRoles = SecurityClient.GetInstance().GetDynamicRolesWithPermission(IdentityUtils.GetCurrentUserSessionID(), SecurableCommandID.Document_View);
             List<int> dynamicRolesList = new List<int>(dynamicRoles);
 
             // The given userID is matched together with every active deputor, so a user sees what
@@ -111,7 +111,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents
         }
         private static void CheckStaticViewWithRules(ref Disjunction condition)
         {
-            List<List<SecurityClient.ViewCondition>> viewConditions = SecurityClient.GetInstance().GetViewConditions(IdentityUtils.GetCurrentUserSessionID(), SecurableCommandIDLookup.View);
+            List<List<SecurityClient.ViewCondition>> viewConditions = SecurityClient.GetInstance().GetViewConditions(IdentityUtils.GetCurrentUserSessionID(), SecurableCommandID.Document_View);
 
             foreach (List<SecurityClient.ViewCondition> conditionList in viewConditions)
             {

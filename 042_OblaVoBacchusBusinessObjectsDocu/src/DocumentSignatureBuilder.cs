@@ -89,7 +89,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents
                                     FriendlyNameHelper.GetFriendlyName(document),
                                     string.Format("{0} - {1}", approvalItem.FriendlyName, GetDocumentLabel(document)),
                                     spiApprovalResponse.Meaning,
-                                    (short)SignatureFlags.ApprovalSetResponse
+                                    (short)DocumentActionSubTypes.RespondedSignature
                                 );
                             }
                         }
@@ -119,7 +119,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents
                                 FriendlyNameHelper.GetFriendlyName(document),
                                 string.Format("{0} - {1}", copyHolder.FriendlyName, GetDocumentLabel(document)),
                                 spiAcknowledgeReceipt.Meaning,
-                                (short)SignatureFlags.AcknowledgeReceipt
+                                (short)DocumentActionSubTypes.AcknowledgedSignature
                             );
                         }
                     }
@@ -162,7 +162,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents
                               actionFriendlyName,
                               actionFriendlyName,
                               spiActionCompleted.Meaning,
-                              (short)SignatureFlags.DocumentActionCompleted
+                              (short)DocumentActionSubTypes.ActionCompletedSignature
                           );
                     }
                 }
@@ -209,7 +209,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents
                               documentReviewFriendlyName,
                               documentReviewFriendlyName,
                               spiReviewCompleted.Meaning,
-                              (short)SignatureFlags.ReviewCompleted
+                              (short)DocumentActionSubTypes.ReviewCompletedSignature
                           );
                     }
                 }
@@ -271,7 +271,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents
                                       documentReviewFriendlyName,
                                       documentReviewFriendlyName,
                                       spiReviewActionCompleted.Meaning,
-                                      (short)SignatureFlags.ReviewActionCompleted
+                                      (short)DocumentActionSubTypes.ReviewActionCompletedSignature
                                   );
                             }
                         }

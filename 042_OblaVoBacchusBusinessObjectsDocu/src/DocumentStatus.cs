@@ -10,6 +10,10 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents
 		Active = 2,
 		Inactive = 3,
 		Obsolete = 4,
-		DraftApproved = 5
+		DraftApproved = 5,
+		// No status: a documents list not limited to one status.
+		NONE = 0,
+		InRevision = 6,
+		InReview = 7
 	}
 }

@@ -6,7 +6,6 @@ using System.Collections;
 using CSLA;
 using CSLA.Core;
 using CSLA.Data;
-using CSLA.Validation;
 
 using OblaVo.QueryBuilder;
 using OblaVo.Filters.Conditions;
@@ -56,7 +55,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents
           }
         }
 
-        private FileStorageType mAttachmentStorageType = FileStorageType.FileSystem;
+        private FileStorageType mAttachmentStorageType = FileStorageType.Linked;
         [VisibilityAttribute(VisibilityTargets.All)]
         public FileStorageType AttachmentStorageType
         {

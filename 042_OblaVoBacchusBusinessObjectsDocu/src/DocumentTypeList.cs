@@ -5,17 +5,13 @@ using Observer;
 using CSLA;
 using CSLA.Core;
 using CSLA.Data;
-using CSLA.Validation;
 
 using OblaVo.QueryBuilder;
 using OblaVo.Filters.Conditions;
 using OblaVo.CSLAUtils.Session;
 using OblaVo.Bacchus.BusinessObjects.Common;
-using OblaVo.Bacchus.ServiceClient.BacchusServices;
 using System.Collections;
 using OblaVo.Bacchus.Security.Common;
-using OblaVo.Bacchus.Utilities;
-using OblaVo.Bacchus.Utilities.Security;
 using OblaVo.Bacchus.BusinessObjects.CommonTypes;
 
 namespace OblaVo.Bacchus.BusinessObjects.Documents

@@ -5,7 +5,6 @@ using Observer;
 using CSLA;
 using CSLA.Core;
 using CSLA.Data;
-using CSLA.Validation;
 
 using OblaVo.QueryBuilder;
 using OblaVo.Filters.Conditions;

@@ -72,7 +72,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents
 		/// FileSystem stays the default when storage options are not fetched, or when
 		/// SelectDocumentTypeByPK returns no row.
 		/// </summary>
-		private FileStorageType mStorageType = FileStorageType.FileSystem;
+		private FileStorageType mStorageType = FileStorageType.Linked;
 
 		private string mDefaultDraftPath = string.Empty;
 		private bool mDraftUseUniqueFolder = false;
@@ -343,7 +343,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents
 
 			// Database storage has no folders, so the path columns are read only for the other
 			// storage types and otherwise stay empty and false.
-			if (mStorageType != FileStorageType.Database)
+			if (mStorageType != FileStorageType.SystemManagedEmbed)
 			{
 				mDefaultDraftPath = reader.GetString("DraftDefaultPath");
 				mDraftUseUniqueFolder = reader.GetBoolean("DraftUseUniqueFolder");

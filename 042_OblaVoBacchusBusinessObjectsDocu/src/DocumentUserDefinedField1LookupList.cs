@@ -2,7 +2,6 @@ using System;
 
 using CSLA;
 
-using OblaVo.Bacchus.Security.Common.Exceptions;
 using OblaVo.Bacchus.Security.Common;
 
 using OblaVo.Bacchus.BusinessObjects.Common;

@@ -3,10 +3,8 @@ using System;
 using CSLA;
 
 using OblaVo.Bacchus.Security.Common;
-using OblaVo.Bacchus.Security.Common.Exceptions;
 
 using OblaVo.Bacchus.BusinessObjects.Common;
-using OblaVo.Bacchus.DataAccess.ModularCreation;
 using OblaVo.Bacchus.BusinessObjects.CommonTypes;
 
 namespace OblaVo.Bacchus.BusinessObjects.Documents

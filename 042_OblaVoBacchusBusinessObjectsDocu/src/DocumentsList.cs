@@ -520,7 +520,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents
 
         public bool CanViewAll()
         {
-            return HasStaticPermission(SecurableCommandID.DocumentsCanViewAll);
+            return SecurityUtils.HasStaticPermission(SecurableCommandID.DocumentsCanViewAll);
         }
 
         public Condition ReplaceConditionViewDynamicRoles(Condition fetchCondition, int userID)

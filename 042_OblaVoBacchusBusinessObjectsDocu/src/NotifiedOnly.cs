@@ -8,7 +8,6 @@ using OblaVo.CSLAUtils.Session;
 using GotDotNet.ApplicationBlocks.Data;
 
 using Attributes = OblaVo.Bacchus.BusinessObjects.Attributes;
-using Utilities;
 using CSLA;
 using CSLA.Data;
 using OblaVo.Bacchus.BusinessObjects.Common;

@@ -9,7 +9,6 @@ using OblaVo.CSLAUtils.Session;
 using CSLA;
 using CSLA.Data;
 using GotDotNet.ApplicationBlocks.Data;
-using Utilities;
 using Business = OblaVo.Bacchus.BusinessObjects;
 
 using OblaVo.Bacchus.Security.Common;
@@ -244,9 +243,9 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents
             return Session2.Instance().GetList(new Criteria(parent.ID)) as NotifiedOnlyCollection;
         }
 
-        protected override void OnNotification(Observer.EventBase evt)
+        protected override void OnNotification(global::Observer.EventBase evt)
         {
-            Observer.SimpleEvent eventObject = evt as Observer.SimpleEvent;
+            global::Observer.SimpleEvent eventObject = evt as global::Observer.SimpleEvent;
             // Only EndUpdate is handled; any other simple event is ignored.
             if (eventObject.Name.Equals("EndUpdate"))
             {

@@ -31,8 +31,8 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents
 
         public static FieldCollection GetSelectProperties()
 		{
-            // Field names come from the editable ChangeRequestStatus type.
-            return GetSelectProperties(typeof(ChangeRequestStatus).Name, false);  
+            // Field names come from the ChangeRequestStatus context that the lookup list fetches.
+            return GetSelectProperties("ChangeRequestStatus", false);  
 		}
 		#endregion
 

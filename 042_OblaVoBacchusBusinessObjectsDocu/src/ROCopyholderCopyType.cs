@@ -32,8 +32,8 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents
 
         public static FieldCollection GetSelectProperties()
 		{
-            // Field names come from the CopyholderCopyType type, not from this read-only class.
-            return GetSelectProperties(typeof(CopyholderCopyType).Name, false);  
+            // Field names come from the CopyholderCopyType context that the lookup list fetches.
+            return GetSelectProperties("CopyholderCopyType", false);  
 		}
 		#endregion
 

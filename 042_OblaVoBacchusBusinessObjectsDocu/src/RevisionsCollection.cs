@@ -138,9 +138,8 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents
             AllowSort = true; //Explicitly allow the collection to perform internal sorting.
             AllowFind = true;//Explicitly allow the collection to perform internal finding based on a property.
 
-            // Must run after the Allow flags are set; a null context clears the default sort by
-            // name.
-            OnPropertyChanged(null); //As we are not sorting the context is required to be set to null explicitly, the default is to sort by name.
+            // Must run after the Allow flags are set; clears the sort context.
+            RemoveSortCore(); //As we are not sorting the context is required to be set to null explicitly, the default is to sort by name.
 		}
 		#endregion
 
