@@ -73,7 +73,16 @@ namespace OblaVo.Bacchus.BusinessObjects.Core
 		Modify,
 		Remove = Delete,
 		None = Delete,
-		Fetch = Delete
+		Fetch = Delete,
+		NA = Delete,
+		System = Delete,
+		Retrieve = Delete,
+		Add = Insert,
+		Create = Insert,
+		InsertChild = Insert,
+		Update = Modify,
+		Edit = Modify,
+		SelfUpdate = Modify
 	}
 
 	public enum ConcurrencyManagement

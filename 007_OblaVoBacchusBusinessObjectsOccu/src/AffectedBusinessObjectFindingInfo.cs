@@ -6,8 +6,6 @@ using OblaVo.Bacchus.BusinessObjects.Common;
 using OblaVo.Bacchus.BusinessObjects.CoreCommon;
 using OblaVo.Bacchus.BusinessObjects.Administration;
 using OblaVo.Bacchus.BusinessObjects.Core;
-using OblaVo.Bacchus.BusinessObjects.WorkItems;
-using OblaVo.Components;
 using OblaVo.Bacchus.BusinessObjects.Security;
 using OblaVo.CommonStructures;
 

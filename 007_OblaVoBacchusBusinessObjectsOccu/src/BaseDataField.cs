@@ -8,10 +8,10 @@ using Csla.Core;
 using Csla.Validation;
 using Csla.Data;
 
-using Bacchus.Core.Components;
+using OblaVo.Bacchus.Core.Components;
 using OblaVo.ActiveObjects;
 using OblaVo.Bacchus.BusinessObjects.Core;
-using OblaVo.Bacchus.BusinessObjects.OccurrencesCommon;
+using Garnoro.BusinessObjects.OccurrencesCommon;
 
 namespace OblaVo.Bacchus.BusinessObjects.Occurrences
 {

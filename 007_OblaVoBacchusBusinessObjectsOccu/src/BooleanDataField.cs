@@ -7,7 +7,6 @@ using Csla;
 using OblaVo.Bacchus.BusinessObjects.Core;
 using OblaVo.Bacchus.BusinessObjects.Security;
 using OblaVo.Bacchus.Core.Components;
-using OblaVo.Bacchus.DataAccess.Occurrences;
 using OblaVo.Bacchus.BusinessObjects.CommonTypes;
 using OblaVo.Bacchus.Security.Common;
 

@@ -11,21 +11,20 @@ using Csla.Data;
 using System.Text;
 using Csla.Validation;
 using OblaVo.Bacchus.BusinessObjects.Common;
+using RecordsCount = OblaVo.Bacchus.BusinessObjects.Core.RecordsCount;
+using BusinessBaseUpdateType = OblaVo.Bacchus.BusinessObjects.Core.BusinessBaseUpdateType;
+using UpdateEventArgs = OblaVo.Bacchus.BusinessObjects.Core.UpdateEventArgs;
 using OblaVo.Bacchus.BusinessObjects.CommonTypes;
 using OblaVo.Bacchus.BusinessObjects.Core;
-using OblaVo.BusinessObjects.Core.ListItems;
 using OblaVo.Bacchus.Core.Components;
 using OblaVo.Bacchus.DataAccess;
 using OblaVo.Bacchus.BusinessObjects.Core.ReferenceLists;
 using OblaVo.Bacchus.ServiceClient;
-using OblaVo.Bacchus.Core.Components.SQL;
 using OblaVo.Bacchus.BusinessObjects.Security;
 using OblaVo.Filters.Conditions;
 using Velnozo.SQL.Metadata;
 using Velnozo.SQL.Bacchus;
 using OblaVo.Bacchus.Security.Common;
-using OblaVo.Bacchus.Tools;
-using OblaVo.Bacchus.BusinessObjects.Core.Administration.Services;
 using Garnoro.BusinessObjects.OccurrencesCommon;
 
 

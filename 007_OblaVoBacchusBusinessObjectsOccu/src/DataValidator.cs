@@ -8,9 +8,8 @@ using Csla.Data;
 using OblaVo.Bacchus.BusinessObjects.Core;
 using OblaVo.Bacchus.BusinessObjects.Core.ReferenceLists;
 using OblaVo.Bacchus.BusinessObjects.Common;
-using OblaVo.Bacchus.Data;
+using BusinessBaseUpdateType = OblaVo.Bacchus.BusinessObjects.Core.BusinessBaseUpdateType;
 using OblaVo.Bacchus.DataAccess;
-using OblaVo.Bacchus.BusinessObjects.Core.DataValidation;
 
 namespace OblaVo.Bacchus.BusinessObjects.Occurrences
 {

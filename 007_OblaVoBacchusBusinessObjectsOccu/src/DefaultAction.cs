@@ -5,8 +5,6 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
     using OblaVo.Bacchus.BusinessObjects.Core;
     using Csla;
     using Csla.Data;
-    using Csla.Serialization;
-    using OblaVo.Bacchus.DataAccess.Occurrences;
     using OblaVo.Bacchus.Core.Components;
     using OblaVo.Bacchus.Security.Common;
 	using OblaVo.ActiveObjects;

@@ -11,6 +11,7 @@ using OblaVo.Bacchus.BusinessObjects.Core;
 using OblaVo.Bacchus.BusinessObjects.Attributes;
 using OblaVo.Bacchus.BusinessObjects.CommonTypes;
 using OblaVo.Bacchus.BusinessObjects.Common;
+using IReferenceItem = OblaVo.Bacchus.BusinessObjects.Core.IReferenceItem;
 using OblaVo.Utilities;
 using OblaVo.ActiveObjects;
 using OblaVo.QueryBuilder;

@@ -1,4 +1,3 @@
-using OblaVo.Bacchus.BusinessObjects.Occurrences.ExternalIncidents;
 using OblaVo.Bacchus.BusinessObjects.Occurrences.Folders;
 using System.Collections;
 

@@ -9,6 +9,7 @@ using OblaVo.Bacchus.Core.Components;
 using OblaVo.Bacchus.DataAccess;
 using OblaVo.Bacchus.BusinessObjects.Core;
 using OblaVo.Bacchus.BusinessObjects.Common;
+using IReferenceItem = OblaVo.Bacchus.BusinessObjects.Core.IReferenceItem;
 using OblaVo.Bacchus.BusinessObjects.Attributes;
 using OblaVo.Bacchus.BusinessObjects.CommonTypes;
 

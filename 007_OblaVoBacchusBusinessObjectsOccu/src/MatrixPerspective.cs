@@ -6,9 +6,6 @@ using Csla;
 using Csla.Data;
 using Csla.Validation;
 using OblaVo.Bacchus.BusinessObjects.Attributes;
-using Garnoro.BusinessObjects.Common;
-using CommonStructures.Security;
-using Bacchus.Security.Common;
 
 namespace OblaVo.Bacchus.BusinessObjects.Occurrences
 {

@@ -5,9 +5,6 @@ using OblaVo.Bacchus.BusinessObjects.CommonTypes;
 using Csla;
 using Csla.Data;
 using OblaVo.Bacchus.BusinessObjects.Attributes;
-using Garnoro.BusinessObjects.Common;
-using CommonStructures.Security;
-using Bacchus.Security.Common;
 
 namespace OblaVo.Bacchus.BusinessObjects.Occurrences
 {

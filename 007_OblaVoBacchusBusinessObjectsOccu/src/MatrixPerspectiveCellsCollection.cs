@@ -7,12 +7,8 @@ using OblaVo.Bacchus.BusinessObjects.CommonTypes;
 using Csla;
 using Csla.Data;
 
-using OblaVo.Bacchus.BusinessObjects.Security.SecurityRules;
-using CommonStructures.Security;
 using OblaVo.Bacchus.Security.Common;
 
-using Garnoro.BusinessObjects.Common;
-using Bacchus.Security.Common;
 
 namespace OblaVo.Bacchus.BusinessObjects.Occurrences
 {

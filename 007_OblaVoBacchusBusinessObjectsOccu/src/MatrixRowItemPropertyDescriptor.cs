@@ -37,7 +37,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
             MatrixCell c = bmr.GetCell(xID);
             // In Value mode the cell's result ID is parsed from the text, so non-numeric input
             // throws; in other modes the text is stored as the display value.
-            if(this.BindingMode == MatrixBindingMode.Value)
+            if(this.BindingMode == MatrixBindingMode.Banding)
                 c.MatrixResultID = int.Parse(value.ToString());
             else
                 c.DisplayValue = value.ToString();
@@ -51,7 +51,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
             if (c == null)
                 return 0;
 
-            if (BindingMode == MatrixBindingMode.Value)
+            if (BindingMode == MatrixBindingMode.Banding)
                 return c.MatrixResultID;
             else
                 return c.DisplayValue;

@@ -6,6 +6,14 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
 	using OblaVo.Bacchus.BusinessObjects.Attributes;
 	using OblaVo.Bacchus.BusinessObjects.Core;
 	using OblaVo.Bacchus.BusinessObjects.Common;
+	using BacchusConcurrencyException = OblaVo.Bacchus.Core.Exceptions.BacchusConcurrencyException;
+	using Attachment = OblaVo.Bacchus.BusinessObjects.Core.Attachment;
+	using AttachmentItem = OblaVo.Bacchus.BusinessObjects.Core.AttachmentItem;
+	using RecordsCount = OblaVo.Bacchus.BusinessObjects.Core.RecordsCount;
+	using AttachmentsCollection = OblaVo.Bacchus.BusinessObjects.Core.AttachmentsCollection;
+	using BusinessBaseUpdateType = OblaVo.Bacchus.BusinessObjects.Core.BusinessBaseUpdateType;
+	using ISupportAttachment = OblaVo.Bacchus.BusinessObjects.Core.ISupportAttachment;
+	using UpdateEventArgs = OblaVo.Bacchus.BusinessObjects.Core.UpdateEventArgs;
 	using OblaVo.Bacchus.Core.Components;
 	using Csla;
 	using System.Diagnostics;
@@ -1345,7 +1353,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
                     if (IsChild)
                     {
                         OccurrenceIncident parentObj = (OccurrenceIncident)ParentCollection.Parent;
-                        return parentObj.StatusID == (int)IncidentStatus.Closed;
+                        return parentObj.StatusID == (int)SystemOccurrenceIncidentStatus.Closed;
                     }
                     return false;
                 case "ReportType":

@@ -6,7 +6,6 @@ using OblaVo.ActiveObjects;
 using Csla;
 using Csla.Data;
 using System.Collections.ObjectModel;
-using Csla.Serialization;
 using OblaVo.Bacchus.BusinessObjects.Core;
 using OblaVo.Bacchus.BusinessObjects.Security;
 using OblaVo.QueryBuilder;
@@ -15,7 +14,7 @@ using OblaVo.Bacchus.DataAccess;
 using OblaVo.Bacchus.BusinessObjects.Attributes;
 using OblaVo.Bacchus.BusinessObjects.CoreCommon;
 using Csla.Validation;
-using OblaVo.Bacchus.BusinessObjects.OccurrencesCommon;
+using Garnoro.BusinessObjects.OccurrencesCommon;
 
 namespace OblaVo.Bacchus.BusinessObjects.Occurrences
 {

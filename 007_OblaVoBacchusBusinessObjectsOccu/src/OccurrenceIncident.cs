@@ -10,14 +10,21 @@ using System.Runtime.Remoting.Messaging;
 
 using Csla;
 using Csla.Data;
-using Csla.Serialization;
-using Csla.Serialization.Mobile;
 using Csla.Core;
 using Csla.Server;
 using Csla.Validation;
 using System.Transactions;
 
 using OblaVo.Bacchus.BusinessObjects.Common;
+using BacchusConcurrencyException = OblaVo.Bacchus.Core.Exceptions.BacchusConcurrencyException;
+using ConnectionInfo = OblaVo.Bacchus.Messaging.ServerInterface.ConnectionInfo;
+using Attachment = OblaVo.Bacchus.BusinessObjects.Core.Attachment;
+using RecordsCount = OblaVo.Bacchus.BusinessObjects.Core.RecordsCount;
+using AttachmentsCollection = OblaVo.Bacchus.BusinessObjects.Core.AttachmentsCollection;
+using BusinessObjectAuditLogger = OblaVo.Bacchus.BusinessObjects.Core.BusinessObjectAuditLogger;
+using IModuleSignatureBuilder = OblaVo.Bacchus.BusinessObjects.Core.IModuleSignatureBuilder;
+using ISupportAttachment = OblaVo.Bacchus.BusinessObjects.Core.ISupportAttachment;
+using UpdateEventArgs = OblaVo.Bacchus.BusinessObjects.Core.UpdateEventArgs;
 using OblaVo.Bacchus.BusinessObjects.CommonTypes;
 using OblaVo.Bacchus.BusinessObjects.Attributes;
 using OblaVo.Bacchus.BusinessObjects.CoreCommon;
@@ -49,6 +56,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
     [OblaVo.ActiveObjects.Register("___ALL_EVENTS___")]
     public class OccurrenceIncident : OccurrenceIncidentBase<OccurrenceIncident>, ISupportAttachment, ISupportDeleteStatusCheck, IDocumentRevisionReferencer
 	{
+        public const string ClassName = "OccurrenceIncident";
         public const int CurrentUserOwnerID = int.MinValue;
         public const string AcceptedOccurrencyConcurrency = "AccepetedOccurrenceConcurrency";
         const string WorkflowSortProperty = "WorkflowSortOrder";
@@ -1383,12 +1391,12 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
             {
                 if (newState.Status == Strings.SOccurrenceStatusAccepted)
                 {
-                    logEntry.ActionSubTypes |= ActionSubTypes.OccurrenceAccepted;
+                    logEntry.ActionSubTypes |= (int)OccurrenceActionSubTypes.OccurrenceAccepted;
                 }
 
                 if (newState.Status == Strings.SOccurrenceStatusRejected)
                 {
-                    logEntry.ActionSubTypes |= ActionSubTypes.OccurrenceRejected;
+                    logEntry.ActionSubTypes |= (int)OccurrenceActionSubTypes.OccurrenceRejected;
                 }
             }
         }
@@ -1620,23 +1628,23 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
                 // Add action sub types for incident closing and re-opening
                 if (this.Closed && oldObj.Closed)
                 {
-                    logEntry.ActionSubTypes |= ActionSubTypes.IncidentClosedSupplier;
-                    logEntry.ActionSubTypes |= ActionSubTypes.RelatedToClosedIncident;
+                    logEntry.ActionSubTypes |= (int)OccurrenceActionSubTypes.OccurrenceIncidentReOpened;
+                    logEntry.ActionSubTypes |= (int)OccurrenceActionSubTypes.OccurrenceIncidentClosed;
                 }
                 else if (!this.Closed && oldObj.Closed)
                 {
-                    logEntry.ActionSubTypes |= ActionSubTypes.IncidentClosedSupplier;
+                    logEntry.ActionSubTypes |= (int)OccurrenceActionSubTypes.OccurrenceIncidentReOpened;
                 }
                 else if (this.Closed && !oldObj.Closed)
                 {
-                    logEntry.ActionSubTypes |= ActionSubTypes.RelatedToClosedIncident;
+                    logEntry.ActionSubTypes |= (int)OccurrenceActionSubTypes.OccurrenceIncidentClosed;
                 }
             }
         }
 		#endregion
     
         #region ExposedProperties
-        [ActionSubType(ActionSubTypes.IncidentStatusChanged)]
+        [ActionSubType((int)OccurrenceActionSubTypes.OccurrenceIncidentStatusChanged)]
         [SystemKeyField("StatusID")]
         [Visibility(VisibilityTargets.List)]
         public override string StatusName
@@ -1674,7 +1682,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
             }
         }
 
-        [ActionSubType(ActionSubTypes.ModifiedDueToMORChange)]
+        [ActionSubType((int)OccurrenceActionSubTypes.OccurrenceIncidentIsMORChanged)]
         [Visibility(VisibilityTargets.List)]
         [DataType(FieldDataType.Boolean)]
         public override bool IsMOR
@@ -1719,7 +1727,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
         /// <summary>
         /// Get the date and time the occurrence occurred
         /// </summary>
-        [ActionSubType(ActionSubTypes.OccurrenceDateModified)]
+        [ActionSubType((int)OccurrenceActionSubTypes.OccurrenceEventDateChanged)]
         [Visibility(VisibilityTargets.List)]
         public override DateTime EventDateTime
         {

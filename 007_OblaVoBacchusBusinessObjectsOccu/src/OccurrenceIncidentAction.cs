@@ -14,7 +14,6 @@ using OblaVo.Bacchus.BusinessObjects.Core;
 using OblaVo.Bacchus.BusinessObjects.Common;
 using OblaVo.Bacchus.BusinessObjects.Attributes;
 using OblaVo.Bacchus.BusinessObjects.CommonTypes;
-using OblaVo.Bacchus.BusinessObjects.Administration.Access;
 
 namespace OblaVo.Bacchus.BusinessObjects.Occurrences
 {
@@ -25,6 +24,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
     [ChildOf("OccurrenceIncidentStage")]
     public class OccurrenceIncidentAction : OccurrenceIncidentActionBase<OccurrenceIncidentAction>
     {
+        public const string ClassName = "OccurrenceIncidentAction";
         /// <summary>
         /// A positive value means a temporary number is in use until save; -1 means none was given,
         /// and 0 means it has been replaced by a permanent number.
@@ -263,7 +263,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
 
         #region IBacchusActionable Members
 
-        [ActionSubType(EventType.OccurrenceIncidentActionCompleted)]
+        [ActionSubType((int)OccurrenceActionSubTypes.OccurrenceIncidentStageActionClosed)]
         [Visibility(VisibilityTargets.Status)]
         public override DateTime ClosedDateTime
         {

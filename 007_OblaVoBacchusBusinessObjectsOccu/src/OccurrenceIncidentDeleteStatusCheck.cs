@@ -1,12 +1,9 @@
 using System;
 using OblaVo.Bacchus.BusinessObjects.Core;
 using OblaVo.Bacchus.BusinessObjects.CommonTypes;
-using Garnoro.BusinessObjects.Occurrences.OccurrencesCommon;
+using Garnoro.BusinessObjects.OccurrencesCommon;
 using Csla.Data;
 using OblaVo.Bacchus.DataAccess;
-using Garnoro.BusinessObjects.Common;
-using CommonStructures.Security;
-using Bacchus.Security.Common;
 
 namespace OblaVo.Bacchus.BusinessObjects.Occurrences
 {

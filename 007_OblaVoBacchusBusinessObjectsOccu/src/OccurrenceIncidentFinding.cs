@@ -8,8 +8,7 @@ using OblaVo.Bacchus.BusinessObjects.Core;
 using OblaVo.Bacchus.BusinessObjects.CommonTypes;
 using OblaVo.Bacchus.BusinessObjects.Attributes;
 
-using Garnoro.BusinessObjects.Occurrences.OccurrencesCommon;
-using Garnoro.BusinessObjects.Common;
+using Garnoro.BusinessObjects.OccurrencesCommon;
 
 using OblaVo.Bacchus.Core.Components;
 

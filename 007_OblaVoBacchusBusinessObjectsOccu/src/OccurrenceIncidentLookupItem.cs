@@ -55,7 +55,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
       get { throw new NotSupportedException(); }
     }
 
-    protected override Garnoro.BusinessObjects.CommonTypes.ModuleKey Module
+    protected override OblaVo.Bacchus.BusinessObjects.CommonTypes.ModuleKey Module
     {
       // As with ObjectType, the module is not available here and reading it throws.
       get { throw new NotSupportedException(); }

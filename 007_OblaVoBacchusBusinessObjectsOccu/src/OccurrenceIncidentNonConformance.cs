@@ -2,6 +2,9 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using OblaVo.Bacchus.BusinessObjects.Common;
+using BusinessObjectAuditLogger = OblaVo.Bacchus.BusinessObjects.Core.BusinessObjectAuditLogger;
+using ReferenceChecker = OblaVo.Bacchus.BusinessObjects.Core.ReferenceChecker;
+using UpdateEventArgs = OblaVo.Bacchus.BusinessObjects.Core.UpdateEventArgs;
 using OblaVo.Bacchus.BusinessObjects.Attributes;
 using OblaVo.Bacchus.DataAccess;
 using OblaVo.Bacchus.BusinessObjects.Core;
@@ -14,10 +17,8 @@ using Velnozo.SQL.Bacchus;
 using Csla;
 using Csla.Validation;
 using OblaVo.Bacchus.BusinessObjects.CoreCommon;
-using Garnoro.BusinessObjects.Occurrences.Properties;
 using System.Reflection;
 using Velnozo.SQL;
-using Garnoro.BusinessObjects.Administration.Administration;
 
 namespace OblaVo.Bacchus.BusinessObjects.Occurrences
 {
@@ -509,7 +510,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
 
                     if (auditLog.Installed)
                     {
-                        auditLog.PopulateLogEntry(IdentityUtils.GetCurrentUserSessionID(), -1, ModuleKey.NonConformance, FriendlyName, SecurableObjectType.NonConformance, this);
+                        auditLog.PopulateLogEntry(IdentityUtils.GetCurrentUserSessionID(), -1, ModuleKey.NonConformance, FriendlyName, SecurableObjectType.NonConformance, this, this, null);
                         auditLog.CommitTransaction();
                     }
                 }

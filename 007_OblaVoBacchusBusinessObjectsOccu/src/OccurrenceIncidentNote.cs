@@ -84,7 +84,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
             SecurityClient security = SecurityClient.GetInstance();
             BacchusIdentity principal = (BacchusIdentity)System.Threading.Thread.CurrentPrincipal.Identity;
 
-            ExtendedSecurityInfo = security.GetInstanceSpecificPermissions(principal.SessionID, this, Security.Common.SecurableObjectType.OccurrenceIncidentNote, principal.UserID, ID);
+            ExtendedSecurityInfo = security.GetInstanceSpecificPermissions(principal.SessionID, this, OblaVo.Bacchus.Security.Common.SecurableObjectType.OccurrenceIncidentNote, principal.UserID, ID);
             // Every note can be viewed; the instance permissions above govern the other actions.
             mCanView = true;
         }

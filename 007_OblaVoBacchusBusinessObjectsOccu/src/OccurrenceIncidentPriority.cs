@@ -1,10 +1,7 @@
 using OblaVo.Bacchus.BusinessObjects.Attributes;
 using OblaVo.Bacchus.BusinessObjects.CommonTypes;
 using OblaVo.Bacchus.BusinessObjects.Core;
-using OblaVo.Bacchus.BusinessObjects.Core.Rules;
-using OblaVo.Bacchus.BusinessObjects.Core.Validation;
 using OblaVo.Bacchus.BusinessObjects.CoreCommon;
-using OblaVo.Bacchus.BusinessObjects.Systems;
 using OblaVo.Bacchus.Core.Components;
 using OblaVo.Bacchus.Security.Common;
 using Csla;
@@ -39,13 +36,13 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
         public static OccurrenceIncidentPriority GetOccurrenceIncidentPriority(int id)
         {
             // The as cast gives null when the session returns an object of another type.
-            return Session.Instance().GetObject(new DefaultCriteria(id)) as OccurrenceIncidentPriority;
+            return Session.Instance().GetObject(new DefaultCriteria(id, typeof(OccurrenceIncidentPriority))) as OccurrenceIncidentPriority;
         }
 
         internal static OccurrenceIncidentPriority GetOccurrenceIncidentPriority(SafeDataReader reader)
         {
             OccurrenceIncidentPriority retValue = new OccurrenceIncidentPriority();
-            retValue.Fetch(reader);
+            retValue.Fetch(reader, false);
 
             return retValue;
         }

@@ -3,7 +3,6 @@ using OblaVo.Bacchus.BusinessObjects.Attributes;
 using OblaVo.Bacchus.BusinessObjects.CommonTypes;
 using OblaVo.Bacchus.BusinessObjects.Core;
 using OblaVo.Bacchus.BusinessObjects.Security;
-using OblaVo.Bacchus.BusinessObjects.Systems;
 using OblaVo.Bacchus.Security.Common;
 using Csla;
 using Csla.Data;

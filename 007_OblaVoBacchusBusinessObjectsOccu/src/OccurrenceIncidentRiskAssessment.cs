@@ -61,7 +61,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
       {
         // An eigen finding fills FindingID and any other type fills NCID. Only one of the two is
         // set, and RaisedFromFinding accepts either.
-        if (finding.FindingType == FindingType.EigenFinding)
+        if (finding.FindingType == FindingType.Observation)
           mFindingID = finding.ID;
         else
           mNCID = finding.ID;

@@ -9,13 +9,12 @@ using Csla.Data;
 using Csla.Validation;
 using OblaVo.Bacchus.BusinessObjects;
 using OblaVo.Bacchus.BusinessObjects.Core;
-using OblaVo.Bacchus.BusinessObjects.Data;
 using OblaVo.Bacchus.BusinessObjects.Common;
+using BusinessBaseUpdateType = OblaVo.Bacchus.BusinessObjects.Core.BusinessBaseUpdateType;
 using OblaVo.Bacchus.BusinessObjects.Attributes;
 using OblaVo.Bacchus.BusinessObjects.CoreCommon;
 using OblaVo.Bacchus.DataAccess;
 using OblaVo.Utilities;
-using OblaVo.Bacchus.Core.Properties;
 using OblaVo.Bacchus.Traceability;
 using OblaVo.Bacchus.Core.Components;
 

@@ -8,14 +8,11 @@ using Csla.Data;
 using Csla.Validation;
 using OblaVo.Bacchus.BusinessObjects;
 using OblaVo.Bacchus.BusinessObjects.Core;
-using OblaVo.Bacchus.BusinessObjects.Data;
 using OblaVo.Bacchus.BusinessObjects.Common;
 using OblaVo.Bacchus.BusinessObjects.Attributes;
 using OblaVo.Bacchus.BusinessObjects.CoreCommon;
 using OblaVo.Utilities;
-using OblaVo.Bacchus.Core.Properties;
 using OblaVo.Bacchus.Traceability;
-using OblaVo.Bacchus.Interfaces.Common;
 using OblaVo.Bacchus.Core.Components;
 
 namespace OblaVo.Bacchus.BusinessObjects.Occurrences

@@ -7,7 +7,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Csla;
 using Csla.Data;
-using Csla.Serialization;
 using System.Security;
 using System.Security.Permissions;
 using System.Xml.Linq;
@@ -17,9 +16,7 @@ using OblaVo.Bacchus.BusinessObjects;
 using OblaVo.Bacchus.BusinessObjects.Attributes;
 using OblaVo.Bacchus.BusinessObjects.CoreCommon;
 using OblaVo.Bacchus.BusinessObjects.Core;
-using OblaVo.Bacchus.BusinessObjects.Data;
 using OblaVo.Bacchus.BusinessObjects.Common;
-using OblaVo.Bacchus.Core.Properties;
 using OblaVo.Bacchus.Core.Components;
 
 namespace OblaVo.Bacchus.BusinessObjects.Occurrences

@@ -53,7 +53,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
 
                 if (add)
                 {
-                    saveDossier.SignatureData.AddNewSignature(saveDossier.ID, CIncidentClosedSignatureName, saveDossierDescription, saveDossierDescription, incidentClosedSignaturePoint.Meaning, (int)ServerFunction.OccurrenceIncidentClose);
+                    saveDossier.SignatureData.AddNewSignature(saveDossier.ID, CIncidentClosedSignatureName, saveDossierDescription, saveDossierDescription, incidentClosedSignaturePoint.Meaning, (int)OccurrenceActionSubTypes.OccurrenceIncidentClosedSignature);
                 }
             }
 
@@ -87,7 +87,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
 
                         if (add)
                         {
-                            saveDossier.SignatureData.AddNewSignature(saveStage.ID, CStageClosedSignatureName, $"{saveDossierDescription} - {saveStageDescription}", saveStageDescription, stageClosedSignaturePoint.Meaning, (int)ServerFunction.OccurrenceIncidentStageClose);
+                            saveDossier.SignatureData.AddNewSignature(saveStage.ID, CStageClosedSignatureName, $"{saveDossierDescription} - {saveStageDescription}", saveStageDescription, stageClosedSignaturePoint.Meaning, (int)OccurrenceActionSubTypes.OccurrenceIncidentStageClosedSignature);
                         }
                     }
 
@@ -119,7 +119,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
 
                             if (add)
                             {
-                                saveDossier.SignatureData.AddNewSignature(saveAction.ID, CActionClosedSignatureName, $"{saveDossierDescription} - {saveActionDescription}", saveActionDescription, actionClosedSignaturePoint.Meaning, (int)ServerFunction.OccurrenceIncidentActionClose);
+                                saveDossier.SignatureData.AddNewSignature(saveAction.ID, CActionClosedSignatureName, $"{saveDossierDescription} - {saveActionDescription}", saveActionDescription, actionClosedSignaturePoint.Meaning, (int)OccurrenceActionSubTypes.OccurrenceIncidentStageActionClosedSignature);
                             }
                         }
                     }

@@ -14,6 +14,10 @@ using OblaVo.Utilities;
 using OblaVo.Bacchus.BusinessObjects;
 using OblaVo.Bacchus.BusinessObjects.Core;
 using OblaVo.Bacchus.BusinessObjects.Common;
+using Attachment = OblaVo.Bacchus.BusinessObjects.Core.Attachment;
+using AttachmentsCollection = OblaVo.Bacchus.BusinessObjects.Core.AttachmentsCollection;
+using ISupportAttachment = OblaVo.Bacchus.BusinessObjects.Core.ISupportAttachment;
+using UpdateEventArgs = OblaVo.Bacchus.BusinessObjects.Core.UpdateEventArgs;
 using OblaVo.Bacchus.BusinessObjects.CommonTypes;
 using OblaVo.Bacchus.BusinessObjects.Security;
 using OblaVo.Bacchus.BusinessObjects.CoreCommon;
@@ -40,6 +44,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
 	public class OccurrenceIncidentStage : 
         OccurrenceIncidentStageBase<OccurrenceIncidentStage>, ISupportAttachment
     {
+        public const string ClassName = "OccurrenceIncidentStage";
         private int mTempNumber = -1;
 
 		#region Business Methods
@@ -303,7 +308,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
         public void RemoveFromCollection()
         {
             if (Parent != null)
-                Parent.RemoveChild(this);
+                ParentCollection.Remove(this);
         }
 
         public OccurrenceIncident GetParentIncident()
@@ -672,7 +677,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
             get { return string.Format("{0} - {1}", ShortNumber, StageTypeName); }
         }
 
-        [ActionSubTypeAttribute((int)SecureAction.Closing)]
+        [ActionSubTypeAttribute((int)OccurrenceActionSubTypes.OccurrenceIncidentStageClosed)]
         [Visibility(VisibilityTargets.CustomOnly)]
         public override DateTime ClosedDateTime
         {

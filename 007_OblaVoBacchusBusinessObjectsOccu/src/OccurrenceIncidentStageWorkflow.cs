@@ -8,7 +8,6 @@ using OblaVo.Bacchus.BusinessObjects.Attributes;
 using OblaVo.Bacchus.BusinessObjects.CommonTypes;
 using OblaVo.Bacchus.BusinessObjects.Core;
 using OblaVo.Bacchus.BusinessObjects.Core.Workflow;
-using OblaVo.Bacchus.BusinessObjects.QMS;
 using OblaVo.Bacchus.BusinessObjects.Security;
 using OblaVo.Bacchus.Security.Common;
 using OblaVo.Utilities;

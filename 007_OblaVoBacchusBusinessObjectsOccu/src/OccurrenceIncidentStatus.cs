@@ -10,8 +10,6 @@ using OblaVo.Bacchus.BusinessObjects.CommonTypes;
 using OblaVo.Bacchus.BusinessObjects.Security;
 using OblaVo.Bacchus.Core.Components;
 using OblaVo.QueryBuilder;
-using OblaVo.Common;
-using OblaVo.Bacchus.Common.Exceptions;
 
 
 namespace OblaVo.Bacchus.BusinessObjects.Occurrences

@@ -2,13 +2,13 @@ using System;
 using System.Collections.Generic;
 using OblaVo.Bacchus.BusinessObjects.Attributes;
 using OblaVo.Bacchus.BusinessObjects.Common;
+using IReferenceItem = OblaVo.Bacchus.BusinessObjects.Core.IReferenceItem;
 using OblaVo.Bacchus.BusinessObjects.CommonTypes;
 using OblaVo.Bacchus.BusinessObjects.Core;
 using OblaVo.Bacchus.BusinessObjects.Security;
 using OblaVo.Bacchus.Core.Components;
 using OblaVo.Bacchus.DataAccess;
 using OblaVo.Bacchus.Security.Common;
-using OblaVo.Common;
 using OblaVo.Filters.Conditions;
 using OblaVo.QueryBuilder;
 using Csla;
@@ -24,7 +24,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
   /// </summary>
   [Serializable()]
   [Subscribe("OccurrenceIncidentStatus")]
-  [Register(Observers.ALL_EVENTS)]
+  [Register(OblaVo.Observer.Constants.CAllEvents)]
   [List("Incident Status", typeof(OccurrenceIncidentStatus), ModuleKey.Occurrence, true)]
   public class OccurrenceIncidentStatusList :
     ManagedListBase<OccurrenceIncidentStatusList, OccurrenceIncidentStatus>

@@ -21,7 +21,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
   /// </summary>
   [Serializable]
   [Subscribe("OccurrenceIncidentStatus")]
-  [Register(Observers.ALL_EVENTS)]
+  [Register(OblaVo.Observer.Constants.CAllEvents)]
   [ReferenceList(typeof(OccurrenceIncidentStatus), SecurableCommandID.DocumentRelationshipTypeAdminVisibility, FieldDataSubType.ReferenceListForeign)]
   public class OccurrenceIncidentStatusLookupList : BacchusLookupListBase<OccurrenceIncidentStatusLookupList, ROOccurrenceIncidentStatus, OccurrenceIncidentStatus>
   {

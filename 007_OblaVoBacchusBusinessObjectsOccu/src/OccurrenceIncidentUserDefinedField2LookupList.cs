@@ -5,14 +5,11 @@ using Csla.Data;
 using OblaVo.Filters.Conditions;
 using OblaVo.QueryBuilder;
 using OblaVo.Bacchus.BusinessObjects.Core;
-using OblaVo.Bacchus.BusinessObjects.Core.Security;
 using OblaVo.Bacchus.Core.Components;
 using OblaVo.Bacchus.BusinessObjects.Administration;
 using OblaVo.Bacchus.BusinessObjects.CommonTypes;
 using OblaVo.Bacchus.Security.Common;
 using System.Data.SqlClient;
-using OblaVo.Bacchus.Interfaces;
-using OblaVo.Bacchus.BusinessObjects.Core.Events;
 using OblaVo.ActiveObjects;
 
 namespace OblaVo.Bacchus.BusinessObjects.Occurrences

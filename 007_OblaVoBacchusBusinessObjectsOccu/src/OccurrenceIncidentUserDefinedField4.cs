@@ -3,11 +3,10 @@ using System.Data.SqlClient;
 using OblaVo.Bacchus.BusinessObjects.Core;
 using Csla;
 using Csla.Data;
-using Csla.Serialization;
-using OblaVo.Bacchus.DataAccess.Occurrences;
 using OblaVo.Bacchus.BusinessObjects.CommonTypes;
 using OblaVo.Bacchus.Security.Common;
 using OblaVo.QueryBuilder;
+using OblaVo.Bacchus.Core.Components;
 
 namespace OblaVo.Bacchus.BusinessObjects.Occurrences
 {

@@ -5,10 +5,10 @@ using System.Collections.Generic;
 using OblaVo.Bacchus.BusinessObjects.Core;
 using Csla;
 using Csla.Data;
-using OblaVo.Bacchus.DataAccess.Occurrences;
 using OblaVo.QueryBuilder;
 
 using OblaVo.Filters.Conditions;
+using OblaVo.Bacchus.Core.Components;
 
 namespace OblaVo.Bacchus.BusinessObjects.Occurrences
 {

@@ -3,8 +3,8 @@ using System.Data.SqlClient;
 using Csla;
 using Csla.Data;
 using OblaVo.Bacchus.BusinessObjects.Core;
-using OblaVo.Bacchus.DataAccess.Occurrences;
 using OblaVo.QueryBuilder;
+using OblaVo.Bacchus.Core.Components;
 
 namespace OblaVo.Bacchus.BusinessObjects.Occurrences
 {

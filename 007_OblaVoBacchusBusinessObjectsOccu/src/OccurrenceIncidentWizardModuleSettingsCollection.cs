@@ -3,7 +3,6 @@ using System;
 using OblaVo.Bacchus.BusinessObjects.Core;
 using OblaVo.Bacchus.Core.Components;
 using OblaVo.Bacchus.BusinessObjects.Security;
-using OblaVo.Bacchus.BusinessObjects.Security.Authorization;
 
 namespace OblaVo.Bacchus.BusinessObjects.Occurrences
 {

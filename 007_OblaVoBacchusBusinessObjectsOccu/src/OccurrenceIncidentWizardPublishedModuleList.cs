@@ -9,7 +9,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
 	/// as added on a channel it subscribes to.
 	/// </summary>
 	[Serializable()]
-	public class OccurrenceIncidentWizardPublishedModuleList : Garnoro.BusinessObjects.Core.BacchusRootListBase<OccurrenceIncidentWizardPublishedModuleList, OccurrenceIncidentWizardPublishedModule>
+	public class OccurrenceIncidentWizardPublishedModuleList : OblaVo.Bacchus.BusinessObjects.Core.BacchusRootListBase<OccurrenceIncidentWizardPublishedModuleList, OccurrenceIncidentWizardPublishedModule>
 	{
 		private OccurrenceIncidentWizardPublishedModuleList()
 		{

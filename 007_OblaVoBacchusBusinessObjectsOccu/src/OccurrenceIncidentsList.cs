@@ -9,15 +9,14 @@ using OblaVo.Bacchus.BusinessObjects.CommonTypes;
 using OblaVo.Bacchus.BusinessObjects.Core;
 using OblaVo.Bacchus.BusinessObjects.CoreCommon;
 using OblaVo.Bacchus.BusinessObjects.Security;
-using OblaVo.Bacchus.Common.Exceptions;
 using OblaVo.Bacchus.Core.Components;
 using OblaVo.Bacchus.ServiceClient;
 using OblaVo.Bacchus.Security.Common;
-using OblaVo.Common.Exceptions;
 using OblaVo.Filters.Conditions;
 using OblaVo.QueryBuilder;
 using static OblaVo.Bacchus.BusinessObjects.Common.IdentityUtils;
 using Condition = OblaVo.Filters.Conditions.Condition;
+using DynamicRoleID = Garnoro.BusinessObjects.XPO.Security.DynamicRoleEnum;
 
 namespace OblaVo.Bacchus.BusinessObjects.Occurrences
 {
@@ -28,7 +27,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
   [Serializable()]
   [List("Occurrence Incident", typeof(OccurrenceIncident), ModuleKey.Occurrence, false)]
   [Subscribe("OccurrenceIncident")]
-  [Register(Observers.ALL_EVENTS)]
+  [Register(OblaVo.Observer.Constants.CAllEvents)]
   public class OccurrenceIncidentsList : BacchusRootListBase<OccurrenceIncidentsList, OccurrenceIncident>
   {
     #region Construction
@@ -109,13 +108,13 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
       Disjunction disj = new Disjunction();
       int[] activeDeputorIDs =
          SecurityClient.GetInstance().GetActiveDeputorIDs(GetCurrentUserSessionID(),
-                                                           ServerFunction.OccurrenceIncidentOpen,
+                                                           SecurableCommandID.OccurrenceIncident_Read,
                                                            GetCurrentUserID());
       // Copied into a list so the current user can be appended and treated the same way as the
       // deputors.
       var activeDeputorIDList = new List<int>(activeDeputorIDs);
 
-      var relatedRoleIDs = SecurityClient.GetInstance().GetDynamicRolesWithPermission(GetCurrentUserSessionID(), ServerFunction.OccurrenceIncidentOpen);
+      var relatedRoleIDs = SecurityClient.GetInstance().GetDynamicRolesWithPermission(GetCurrentUserSessionID(), SecurableCommandID.OccurrenceIncident_Read);
       var relatedRoleIDList = new List<int>(relatedRoleIDs);
 
       activeDeputorIDList.Add(userID);
@@ -123,31 +122,31 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
       // One match is added per person and role, so three people with two roles give six OR terms.
       for (int i = 0; i < activeDeputorIDList.Count; i++)
       {
-        if (relatedRoleIDList.Contains((int)DynamicRoleID.StageOwner))
+        if (relatedRoleIDList.Contains((int)DynamicRoleID.OccurrenceIncidentStageOwner))
           AddMatch(ref disj, activeDeputorIDList[i], "OccurrenceIncident.OccurrenceIncidentStage.OwnerPersonID");
 
-        if (relatedRoleIDList.Contains((int)DynamicRoleID.StageCreatedBy))
+        if (relatedRoleIDList.Contains((int)DynamicRoleID.OccurrenceIncidentStageCreator))
           AddMatch(ref disj, activeDeputorIDList[i], "OccurrenceIncident.OccurrenceIncidentStage.CreatedByPersonID");
 
-        if (relatedRoleIDList.Contains((int)DynamicRoleID.RiskAssessmentOwner))
+        if (relatedRoleIDList.Contains((int)DynamicRoleID.OccurrenceIncidentRiskAssessmentOwner))
           AddMatch(ref disj, activeDeputorIDList[i], "OccurrenceIncident.OccurrenceIncidentRiskAssessment.OwnerPersonID");
 
-        if (relatedRoleIDList.Contains((int)DynamicRoleID.RiskAssessmentCreatedBy))
+        if (relatedRoleIDList.Contains((int)DynamicRoleID.OccurrenceIncidentRiskAssessmentCreator))
           AddMatch(ref disj, activeDeputorIDList[i], "OccurrenceIncident.OccurrenceIncidentRiskAssessment.CreatedByPersonID");
 
-        if (relatedRoleIDList.Contains((int)DynamicRoleID.IncidentOwner))
+        if (relatedRoleIDList.Contains((int)DynamicRoleID.OccurrenceIncidentOwner))
           AddMatch(ref disj, activeDeputorIDList[i], "OccurrenceIncident.OwnerPersonID");
 
-        if (relatedRoleIDList.Contains((int)DynamicRoleID.NoteCreatedBy))
+        if (relatedRoleIDList.Contains((int)DynamicRoleID.OccurrenceIncidentNoteCreator))
           AddMatch(ref disj, activeDeputorIDList[i], "OccurrenceIncident.OccurrenceIncidentNote.CreatedByPersonID");
 
-        if (relatedRoleIDList.Contains((int)DynamicRoleID.IncidentCreatedBy))
+        if (relatedRoleIDList.Contains((int)DynamicRoleID.OccurrenceIncidentCreator))
           AddMatch(ref disj, activeDeputorIDList[i], "OccurrenceIncident.CreatedByPersonID");
 
-        if (relatedRoleIDList.Contains((int)DynamicRoleID.ActionOwner))
+        if (relatedRoleIDList.Contains((int)DynamicRoleID.OccurrenceIncidentActionOwner))
           AddMatch(ref disj, activeDeputorIDList[i], "OccurrenceIncident.OccurrenceIncidentStage.OccurrenceIncidentAction.OwnerPersonID");
 
-        if (relatedRoleIDList.Contains((int)DynamicRoleID.ActionCreatedBy))
+        if (relatedRoleIDList.Contains((int)DynamicRoleID.OccurrenceIncidentActionCreator))
           AddMatch(ref disj, activeDeputorIDList[i], "OccurrenceIncident.OccurrenceIncidentStage.OccurrenceIncidentAction.CreatedByPersonID");
       }
 

@@ -79,7 +79,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
       int index = standardPropertiesCount;
       foreach (BusinessObjectFieldDescriptor dynamicField in dynamicFields)
       {
-        persistedFields[index] = new OccurrencePropertyDescriptorWrapper(new OccurrenceProxyUIElementPropertyDescriptor(dynamicField.Name, dynamicField.DataKind, new Attribute[] { new Garnoro.BusinessObjects.Attributes.VisibilityAttribute(Garnoro.BusinessObjects.Attributes.VisibilityTargets.Grid) }));
+        persistedFields[index] = new OccurrencePropertyDescriptorWrapper(new OccurrenceProxyUIElementPropertyDescriptor(dynamicField.Name, dynamicField.DataKind, new Attribute[] { new OblaVo.Bacchus.BusinessObjects.Attributes.VisibilityAttribute(OblaVo.Bacchus.BusinessObjects.Attributes.VisibilityTargets.Grid) }));
         index++;
       }
 

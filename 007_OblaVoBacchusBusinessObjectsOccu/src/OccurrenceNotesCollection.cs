@@ -8,7 +8,7 @@ using OblaVo.ActiveObjects;
 namespace OblaVo.Bacchus.BusinessObjects.Occurrences
 {
   [Serializable]
-  [Register(Observers.ALL_EVENTS)]
+  [Register(OblaVo.Observer.Constants.CAllEvents)]
   public class OccurrenceNotesCollection : NotesCollection<OccurrenceNotesCollection, OccurrenceNote>
   {
     #region Factory Methods

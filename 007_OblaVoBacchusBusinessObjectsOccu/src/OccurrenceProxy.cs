@@ -1,8 +1,8 @@
 using OblaVo.ActiveObjects;
 using OblaVo.Bacchus.BusinessObjects.Attributes;
 using OblaVo.Bacchus.BusinessObjects.Common;
+using SignatureData = OblaVo.Bacchus.BusinessObjects.Core.SignatureData;
 using OblaVo.Bacchus.BusinessObjects.Core;
-using OblaVo.Observer.Common;
 using OblaVo.Utilities;
 using System;
 using System.Collections;

@@ -5,8 +5,6 @@ using System.Collections;
 using System.ComponentModel;
 using Csla.Data;
 
-using OblaVo.Bacchus.BusinessObjects.Common.Security;
-using OblaVo.Bacchus.BusinessObjects.Common.Reporting;
 using OblaVo.Bacchus.BusinessObjects.Core;
 using OblaVo.Observer;
 using OblaVo.Bacchus.BusinessObjects.CommonTypes;

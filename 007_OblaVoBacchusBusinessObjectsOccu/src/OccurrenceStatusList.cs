@@ -1,6 +1,5 @@
 using System;
 using Csla;
-using Garnoro.BusinessObjects.Enumerations;
 using OblaVo.Bacchus.BusinessObjects.Common;
 using OblaVo.Bacchus.BusinessObjects.CommonTypes;
 
@@ -27,9 +26,9 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
             this.IsReadOnly = false;
 
             this.Add(new NameValuePair("Any", -1));
-            this.Add(new NameValuePair("Rejected", (int)OccurrenceStatus.osRejected));
-            this.Add(new NameValuePair("Accepted", (int)OccurrenceStatus.osAccepted));
-            this.Add(new NameValuePair("New", (int)OccurrenceStatus.osNew));
+            this.Add(new NameValuePair("Rejected", (int)OccurrenceStatus.Rejected));
+            this.Add(new NameValuePair("Accepted", (int)OccurrenceStatus.Accepted));
+            this.Add(new NameValuePair("New", (int)OccurrenceStatus.New));
 
             this.IsReadOnly = true;
             this.RaiseListChangedEvents = true;

@@ -4,11 +4,8 @@ using Csla;
 using Csla.Data;
 
 using OblaVo.Bacchus.BusinessObjects.Core;
-using OblaVo.Bacchus.BusinessObjects.Core.Core2;
-using OblaVo.Bacchus.BusinessObjects.Common.Reporting;
 using OblaVo.Bacchus.BusinessObjects.CommonTypes;
 using OblaVo.Bacchus.BusinessObjects.Common;
-using OblaVo.Bacchus.BusinessObjects.Core.ClientHits;
 using OblaVo.Bacchus.BusinessObjects.Core.ReferenceLists;
 using OblaVo.Bacchus.BusinessObjects.Administration;
 using OblaVo.Bacchus.Core.Exceptions;

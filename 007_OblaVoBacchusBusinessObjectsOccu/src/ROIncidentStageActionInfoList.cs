@@ -78,7 +78,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
 		/// </summary>
 		protected override bool CanViewList()
 		{
-			return HasStaticPermission((SecurableCommandID) CommandID.AdministrationIncidentsIncidentStagesStageView);
+			return HasStaticPermission(SecurableCommandID.ViewOccurrenceIncidentStage);
 		}
 		#endregion
 

@@ -1,14 +1,13 @@
 using System.Collections.ObjectModel;
 using Csla;
 using Csla.Data;
-using Csla.Serialization;
 using OblaVo.Filters.Conditions;
 using OblaVo.ActiveObjects;
 using OblaVo.Bacchus.BusinessObjects.Attributes;
 using OblaVo.Bacchus.BusinessObjects.Common;
+using RecordsCount = OblaVo.Bacchus.BusinessObjects.Core.RecordsCount;
 using OblaVo.Bacchus.BusinessObjects.CommonTypes;
 using OblaVo.Bacchus.BusinessObjects.Core;
-using OblaVo.Bacchus.BusinessObjects.Core.Resources;
 using OblaVo.Bacchus.BusinessObjects.CoreCommon;
 using OblaVo.Bacchus.DataAccess;
 using OblaVo.Bacchus.ServiceClient;
@@ -643,7 +642,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
                 {
                     CopyValuesFromIncident(iIncident);
                     // EndUpdate tells listeners that the copied values have changed.
-                    Notify(MessageType.EndUpdate.ToString(), this);
+                    Notify(SimpleEventNames.EndUpdate, this);
                 }
 			}
 
@@ -744,7 +743,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
 			ExtendedSecurityInfo = client.GetInstanceSpecificPermissions(IdentityUtils.GetCurrentUserSessionID(),
 				SecurableObjectType.OccurrenceIncident3DProcessesIncidentStage, IdentityUtils.GetCurrentUserID(), ID, ConnectionID);
 
-			mCanView = client.CanView(IdentityUtils.GetCurrentUserSessionID(), this, (SecurableCommandID)CommandID.AdministrationIncidentsIncidentStagesStageView);
+			mCanView = client.CanView(IdentityUtils.GetCurrentUserSessionID(), this, SecurableCommandID.ViewOccurrenceIncidentStage);
 		}
 
 		#endregion

@@ -84,7 +84,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
 		#region Permissions
 		protected override bool CanViewList()
 		{
-			return HasStaticPermission((SecurableCommandID)CommandID.AdministrationIncidentsIncidentStagesStageView);
+			return HasStaticPermission(SecurableCommandID.ViewOccurrenceIncidentStage);
 		}
 		#endregion
 
@@ -93,7 +93,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
 		protected override void OnChannelNotification(IPublisher sender, string channelName, ObserverEventArgs e)
 		{
 			string eventName = e.Name;
-			if (eventName.Equals(MessageType.Updated.ToString()))
+			if (eventName.Equals(ChannelEventTypes.Updated))
 			{
 				var iIncident = e.Value as OccurrenceIncident;
 				if (iIncident != null)
@@ -119,7 +119,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
 
 			// On delete, stages of that incident are removed only when the incident's stage
 			// collection lacks them.
-			if (eventName.Equals(MessageType.Deleted.ToString()))
+			if (eventName.Equals(ChannelEventTypes.Deleted))
 			{
 				var iIncident = e.Value as OccurrenceIncident;
 				if (iIncident != null)

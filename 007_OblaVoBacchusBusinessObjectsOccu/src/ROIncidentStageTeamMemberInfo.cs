@@ -114,8 +114,8 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
         /// <value><c>true</c> if [incident closed]; otherwise, <c>false</c>.</value>
         public bool IncidentClosed
         {
-            // The incident counts as closed only when its status ID equals Converted.
-            get { return mIncidentStatus == (int)WorkflowStatusID.Converted; }
+            // The incident counts as closed when its status ID is the closed system status.
+            get { return mIncidentStatus == (int)SystemOccurrenceIncidentStatus.Closed; }
         }
 
         /// <summary>
@@ -160,7 +160,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
             DepartmentOrganisation = member.DepartmentOrganisation;
             Note = member.Note;
             // EndUpdate tells listeners that this view's values have changed.
-            Notify(MessageType.EndUpdate.ToString(), this);
+            Notify(SimpleEventNames.EndUpdate, this);
         }
 
 		#region Permissions

@@ -7,7 +7,6 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
     using Csla;
     using Csla.Core;
     using Csla.Data;
-    using Csla.Serialization;
 
     using OblaVo.Filters.Conditions;
     using OblaVo.Bacchus.Core.Components;

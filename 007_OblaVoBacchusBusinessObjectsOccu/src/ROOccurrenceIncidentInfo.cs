@@ -6,8 +6,6 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
     using System.Data.SqlClient;
     using Csla;
     using Csla.Data;
-    using Velnozo.SQL.BSP;
-    using BSP = Velnozo.SQL.BSP;
     using OblaVo.Bacchus.BusinessObjects.Core;
     using OblaVo.QueryBuilder;
 

@@ -6,15 +6,12 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
     using System.Data.SqlClient;
     using Csla;
     using Csla.Data;
-    using Velnozo.SQL.BSP;
-    using BSP = Velnozo.SQL.BSP;
 
     using OblaVo.Filters.Conditions;
     using OblaVo.Bacchus.BusinessObjects.Core;
     using OblaVo.QueryBuilder;
 
     using OblaVo.Bacchus.BusinessObjects.Common;
-    using Velnozo.SQL.Bacchus.SPs;
 
     #endregion
 

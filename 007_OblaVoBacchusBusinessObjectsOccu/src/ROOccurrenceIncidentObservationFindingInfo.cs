@@ -5,12 +5,9 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
     
     using Csla;
     using Csla.Data;
-    using Velnozo.SQL.BSP;
-    using BSP = Velnozo.SQL.BSP;
 
     using OblaVo.QueryBuilder;
     using OblaVo.Bacchus.BusinessObjects.Common;
-    using Velnozo.SQL.Bacchus.SPs;
     #endregion
 
     /// <summary>

@@ -5,8 +5,6 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
     using System.Data.SqlClient;
     using Csla;
     using Csla.Data;
-    using Velnozo.SQL.BSP;
-    using BSP = Velnozo.SQL.BSP;
 
     using OblaVo.Filters.Conditions;
 
@@ -14,7 +12,6 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
 
     using OblaVo.QueryBuilder;
     using OblaVo.Bacchus.BusinessObjects.Common;
-    using Velnozo.SQL.Bacchus.SPs;
 
     #endregion
 

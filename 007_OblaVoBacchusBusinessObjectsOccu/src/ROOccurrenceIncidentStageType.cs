@@ -6,17 +6,15 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
     using System.Data.SqlClient;
     using Csla;
     using Csla.Data;
-    using Velnozo.SQL.BSP;
-    using BSP = Velnozo.SQL.BSP;
 
     using OblaVo.Filters.Conditions;
 
     using OblaVo.Bacchus.BusinessObjects.Core;
 
     using OblaVo.QueryBuilder;
-
     using OblaVo.Bacchus.BusinessObjects.Common;
-    using Velnozo.SQL.Bacchus.SPs;
+    using IReferenceItem = OblaVo.Bacchus.BusinessObjects.Core.IReferenceItem;
+
 
     #endregion
 

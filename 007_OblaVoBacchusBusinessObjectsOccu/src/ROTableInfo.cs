@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Csla.Data;
 using OblaVo.Bacchus.BusinessObjects.Core;
-using OblaVo.Bacchus.BusinessObjects.Serializable;
 using OblaVo.Bacchus.Core.Components;
 
 namespace OblaVo.Bacchus.BusinessObjects.Occurrences

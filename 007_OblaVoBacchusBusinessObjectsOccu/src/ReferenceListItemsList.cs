@@ -6,9 +6,7 @@ using Csla.Data;
 
 using OblaVo.Bacchus.BusinessObjects.CoreCommon;
 using OblaVo.Bacchus.BusinessObjects.Core;
-using OblaVo.Bacchus.BusinessObjects.Common.Reporting;
 using OblaVo.Bacchus.BusinessObjects.CommonTypes;
-using OblaVo.Bacchus.BusinessObjects.Core.ClientHits;
 using OblaVo.Bacchus.BusinessObjects.Core.ReferenceLists;
 using OblaVo.Bacchus.BusinessObjects.Administration;
 using OblaVo.Bacchus.Core.Exceptions;

@@ -4,15 +4,15 @@ using System.Collections.ObjectModel;
 using System.Text;
 using OblaVo.Filters.Conditions;
 using OblaVo.Bacchus.BusinessObjects.Common;
+using RecordsCount = OblaVo.Bacchus.BusinessObjects.Core.RecordsCount;
+using UpdateEventArgs = OblaVo.Bacchus.BusinessObjects.Core.UpdateEventArgs;
 using OblaVo.Bacchus.BusinessObjects.CommonTypes;
 using OblaVo.Bacchus.DataAccess;
 using OblaVo.Bacchus.Security.Common;
 using OblaVo.Bacchus.Core.Components;
-using CSLA.Security;
 using System.IO;
 using System.Xml.Serialization;
 using System.Xml;
-using TypeExtensions=OblaVo.Bacchus.BusinessObjects.Common.TypeExtensions;
 using Session=OblaVo.Bacchus.Core.Components.Session;
 
 using System.Runtime.CompilerServices;

@@ -9,10 +9,8 @@ using Csla.Data;
 using OblaVo.Bacchus.BusinessObjects.CoreCommon;
 using OblaVo.Bacchus.BusinessObjects.Core;
 using OblaVo.Bacchus.BusinessObjects.Core.Assignment;
-using OblaVo.Bacchus.BusinessObjects.Common.Search;
 using OblaVo.Bacchus.DataAccess;
 using Microsoft.Win32;
-using OblaVo.Bacchus.BusinessObjects.Core.ComplexConditionViews;
 
 namespace OblaVo.Bacchus.BusinessObjects.Occurrences
 {
@@ -127,7 +125,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
                 args.AddEvent("ReportType", "AssociatedToForm", this);
             }
             else
-                throw new Core.Exceptions.BacchusConcurrencyException();
+                throw new OblaVo.Bacchus.Core.Exceptions.BacchusConcurrencyException();
 		}
 
 

@@ -4,18 +4,15 @@ using System.Collections.ObjectModel;
 using System.Data;
 
 using Csla;
-using Csla.DataPortalClient;
 using Csla.Data;
 
 using OblaVo.ActiveObjects;
-using OblaVo.CSV;
-using OblaVo.LazyLoad;
 using OblaVo.Filters.Conditions;
 using OblaVo.Bacchus.BusinessObjects.Core;
 using OblaVo.Bacchus.BusinessObjects.Core.Assignment;
 using OblaVo.Bacchus.BusinessObjects.CoreCommon;
 using OblaVo.Bacchus.BusinessObjects.Attributes;
-using OblaVo.Bacchus.BusinessObjects.OccurrencesCommon;
+using Garnoro.BusinessObjects.OccurrencesCommon;
 using OblaVo.Bacchus.DataAccess;
 using OblaVo.QueryBuilder;
 

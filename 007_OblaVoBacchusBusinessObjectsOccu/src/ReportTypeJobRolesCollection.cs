@@ -2,12 +2,9 @@ using System;
 using System.Collections.Generic;
 
 using Csla;
-using Csla.DataPortalClient;
 using Csla.Data;
-using Csla.Security;
 
 using OblaVo.ActiveObjects;
-using OblaVo.LazyLoad;
 using OblaVo.Filters.Conditions;
 using OblaVo.Bacchus.BusinessObjects.Core;
 using OblaVo.Bacchus.BusinessObjects.Core.Assignment;
@@ -84,7 +81,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
 		/// <returns>
 		/// A reference to a populated <see cref="ReportTypeJobRolesCollection"/> collection.
 		/// </returns>
-		internal static ReportTypeJobRolesCollection GetReportTypeJobRolesCollection(Garnoro.BusinessObjects.Core.IBacchusGenericBusinessBase parent)
+		internal static ReportTypeJobRolesCollection GetReportTypeJobRolesCollection(OblaVo.Bacchus.BusinessObjects.Core.IBacchusGenericBusinessBase parent)
 		{
       // Goes through the session with the parent's ID as criteria, so the parent must already have
       // an ID.

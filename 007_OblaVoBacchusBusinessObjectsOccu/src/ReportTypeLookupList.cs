@@ -20,7 +20,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
 	[Serializable]
 	[ReferenceList(typeof(ReportType), Bacchus.Security.Common.SecurableCommandID.ReportSetUp, FieldDataSubType.Typed)]
 	[Subscribe(typeof(ReportType))]
-	[Register(Observer.Common.ALL_EVENTS)]
+	[Register(Observer.Constants.CAllEvents)]
 	public class ReportTypeLookupList : BacchusLookupListBase<ReportTypeLookupList, ROReportType, ReportType>
 	{
 		#region Factory Methods
@@ -80,8 +80,8 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
         {
             switch (e.Name)
             {
-                case EventName.AssociatedToForm:
-                case EventName.DisassociateFromForm:
+                case ChannelEventConstants.AssociatedToForm:
+                case ChannelEventConstants.DisassociatedFromForm:
                     ROReportType item = null;
                     int id = -1;
                     int parentID = -1;
@@ -117,13 +117,13 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
                         // On association the item takes the form from the event; on disassociation
                         // it is cleared to -1 while the active and archived flags still come from
                         // the event value.
-                        item.UpdateForm(e.Name == EventName.AssociatedToForm ? parentID : -1, isActive, isArchived);
+                        item.UpdateForm(e.Name == ChannelEventConstants.AssociatedToForm ? parentID : -1, isActive, isArchived);
                     }
 
                     break;
 
-                case EventName.AssociatedToOccNoSequence:
-                case EventName.DisassociateFromOccNoSequence:
+                case ChannelEventConstants.AssociatedToOccNoSequence:
+                case ChannelEventConstants.DisassociatedFromOccNoSequence:
                     // This cast assumes both sequence events always carry an
                     // OccurrenceNumberSequenceReportType; any other value throws here.
                     OccurrenceNumberSequenceReportType type2 = (OccurrenceNumberSequenceReportType)e.Value;
@@ -133,13 +133,13 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
                     {
                         // Disassociation clears the occurrence number sequence to -1; association
                         // takes ParentID from the event value.
-                        item2.UpdateOccurrenceNumberSequence(e.Name == EventName.AssociatedToOccNoSequence ? type2.ParentID : -1);
+                        item2.UpdateOccurrenceNumberSequence(e.Name == ChannelEventConstants.AssociatedToOccNoSequence ? type2.ParentID : -1);
                     }
 
                     break;
 
-                case EventName.AssociatedToIncNoSequence:
-                case EventName.DisassociateFromIncNoSequence:
+                case ChannelEventConstants.AssociatedToIncNoSequence:
+                case ChannelEventConstants.DisassociatedFromIncNoSequence:
                     // Both incident sequence events are expected to carry an
                     // OccurrenceIncidentNumberSequenceReportType; the cast throws otherwise.
                     OccurrenceIncidentNumberSequenceReportType type4 = (OccurrenceIncidentNumberSequenceReportType)e.Value;
@@ -147,13 +147,13 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
 
                     if (item4 != null)
                     {
-                        item4.UpdateIncidentNumberSequence(e.Name == EventName.AssociatedToIncNoSequence ? type4.ParentID : -1);
+                        item4.UpdateIncidentNumberSequence(e.Name == ChannelEventConstants.AssociatedToIncNoSequence ? type4.ParentID : -1);
                     }
 
                     break;
 
-				case EventName.AssociatedToTemplate:
-				case EventName.DisassociateFromTemplate:
+				case ChannelEventConstants.AssociatedToTemplate:
+				case ChannelEventConstants.DisassociatedFromTemplate:
 					ROReportType item5 = null;
 					int id2 = -1;
 					int templateID = -1;
@@ -179,12 +179,12 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
                     {
 						// Disassociation clears the incident template to -1 whatever template the
 						// event named.
-						item5.UpdateIncidentTemplate(e.Name == EventName.AssociatedToTemplate ? templateID : -1);
+						item5.UpdateIncidentTemplate(e.Name == ChannelEventConstants.AssociatedToTemplate ? templateID : -1);
                     }
 
 					break;
 
-                case EventName.ArchiveFormChanged:
+                case ChannelEventConstants.ArchiveFormChanged:
                     // Every cached entry that points at the sender form gets the form's new
                     // archived flag; its form ID and active flag are passed back unchanged.
                     foreach (ROReportType reportType in this)

@@ -12,9 +12,9 @@ using OblaVo.Filters.Conditions; // Condition, SimpleCondition
 namespace OblaVo.Bacchus.BusinessObjects.Occurrences
 {
     [Serializable]
-    [List("Occurrence Type", typeof(ReportType), ModuleKey.ReportTypes, selectionManaged: true)]
+    [List("Occurrence Type", typeof(ReportType), ModuleKey.ReportTypes, true)]
     [Subscribe(typeof(ReportType))]
-    [Register(Observer.Common.ALL_EVENTS)]
+    [Register(Observer.Constants.CAllEvents)]
     public class ReportTypesList : ManagedListBase<ReportTypesList, ReportType>
     {
         #region Factory Methods

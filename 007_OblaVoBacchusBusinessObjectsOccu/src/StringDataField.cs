@@ -3,10 +3,8 @@ using Csla.Core;
 using Csla.Validation;
 using Csla;
 using OblaVo.Bacchus.BusinessObjects.CommonTypes;
-using OblaVo.Bacchus.BusinessObjects.References;
 using OblaVo.Bacchus.DataAccess;
 using OblaVo.Bacchus.BusinessObjects.Core;
-using OblaVo.Bacchus.BusinessObjects.Serializable;
 
 namespace OblaVo.Bacchus.BusinessObjects.Occurrences
 {

@@ -7,7 +7,6 @@ using System.Linq;
 using OblaVo.Bacchus.BusinessObjects.Attributes;
 using OblaVo.Bacchus.BusinessObjects.CommonTypes;
 using OblaVo.Bacchus.BusinessObjects.Core;
-using OblaVo.Bacchus.BusinessObjects.Filters;
 using OblaVo.Bacchus.BusinessObjects.Security;
 using OblaVo.Bacchus.Core.Components;
 using OblaVo.Filters.Conditions;

@@ -5,10 +5,8 @@ using Csla.Data;
 using OblaVo.Bacchus.BusinessObjects.Common;
 using OblaVo.Bacchus.BusinessObjects.Core;
 using OblaVo.Bacchus.Core.Components;
-using OblaVo.Bacchus.Data;
 using OblaVo.Bacchus.DataAccess;
 using Csla.Validation;
-using OblaVo.Bacchus.Administration.Properties;
 using OblaVo.Bacchus.BusinessObjects.Security;
 
 namespace OblaVo.Bacchus.BusinessObjects.Occurrences

@@ -24,6 +24,8 @@ namespace OblaVo.ActiveObjects
         /// Set once the list has been attached to its parent after a deferred load.
         /// </summary>
         protected bool mLazyLoaded;
+        /// <summary>Set by a list that joins no channels of its own (DataFieldList).</summary>
+        protected bool mDisableAutoSubscribe;
 
         #region IObservable
 

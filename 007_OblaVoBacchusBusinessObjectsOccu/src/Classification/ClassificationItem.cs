@@ -18,7 +18,7 @@ using Csla.Data;
 using OblaVo.Bacchus.Core.Components;
 using OblaVo.QueryBuilder;
 using OblaVo.ActiveObjects;
-using OblaVo.Bacchus.BusinessObjects.Administration.Lists;
+using OblaVo.Bacchus.BusinessObjects.Core.Assignment;
 
 namespace OblaVo.Bacchus.BusinessObjects.Occurrences.Classification
 {
@@ -343,7 +343,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences.Classification
             ClassificationItem item = (ClassificationItem)target;
             // Name must be unique among siblings under the same parent within the same list type,
             // excluding this item itself; Name must not be null because it is trimmed.
-            CompoundCondition cond = (CompoundCondition)Garnoro.BusinessObjects.CommonTypes.ConditionUtils.GetUniqueNameAtLevelCondition(item.GetType().Name, item.Name.Trim(), item.ID, item.ParentID);
+            CompoundCondition cond = (CompoundCondition)OblaVo.Bacchus.BusinessObjects.CommonTypes.ConditionUtils.GetUniqueNameAtLevelCondition(item.GetType().Name, item.Name.Trim(), item.ID, item.ParentID);
             cond.Add(new SimpleCondition(typeof(ClassificationItem).Name + ".ListTypeID", Operator.Equal, item.ListTypeID));
 
             RecordsCount count = RecordsCount.GetRecordsCount(cond, item.GetType().Name);
@@ -662,11 +662,11 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences.Classification
         /// <summary>
         /// Returns the type of the object for use in security checks.
         /// </summary>
-        protected override Security.Common.SecurableObjectType ObjectType
+        protected override OblaVo.Bacchus.Security.Common.SecurableObjectType ObjectType
         {
             get
             {
-                return Security.Common.SecurableObjectType.ClassificationItem;
+                return OblaVo.Bacchus.Security.Common.SecurableObjectType.ClassificationItem;
             }
         }
     }

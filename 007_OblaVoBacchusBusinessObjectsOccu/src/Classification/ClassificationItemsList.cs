@@ -5,7 +5,6 @@ using System.Data;
 using Csla;
 using Csla.Data;
 using OblaVo.ActiveObjects;
-using OblaVo.BacchusQL;
 using OblaVo.QueryBuilder;
 using OblaVo.Bacchus.BusinessObjects;
 using OblaVo.Bacchus.BusinessObjects.Attributes;

@@ -1,5 +1,4 @@
 using System;
-using OblaVo.BacchusQL;
 using Csla;
 using Csla.Data;
 using Csla.Validation;
@@ -31,9 +30,9 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences.Classification
 		private ClassificationListType() : base()
 		{
 			this.SetID(NewID);
-			// New list types start Categorized; the base default of -1 is replaced before the
+			// New list types start sorted by classification; the base default of -1 is replaced before the
 			// object is used.
-			mBaseSortType = ClassificationListSortType.Categorized.ToInt();
+			mBaseSortType = (int)ClassificationListSortType.Classification;
 		}
 
 		#endregion
@@ -45,7 +44,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences.Classification
 			// Casts the stored integer with no range check, so a stored value outside the enum
 			// comes back as an undefined member.
 			get { return (ClassificationListSortType)(this.BaseSortType); }
-			set { this.BaseSortType = value.ToInt(); }
+			set { this.BaseSortType = (int)value; }
 		}
 		#endregion
 
@@ -81,9 +80,9 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences.Classification
             get { return ModuleKey.Occurrence; }
         }
 
-        protected override Security.SecurableObjectType ObjectType
+        protected override OblaVo.Bacchus.Security.Common.SecurableObjectType ObjectType
         {
-            get { return Security.SecurableObjectType.OccurrenceClassificationObject; }
+            get { return OblaVo.Bacchus.Security.Common.SecurableObjectType.OccurrenceClassificationObject; }
         }
 
         protected override void AssignServerDefaults()

@@ -4,7 +4,7 @@ using System.Data;
 using Csla;
 using Csla.Data;
 using Csla.Validation;
-using Csla.Validation.CommonRules;
+using static Csla.Validation.CommonRules;
 using OblaVo.QueryBuilder;
 using OblaVo.Bacchus.BusinessObjects.CommonTypes;
 using OblaVo.Bacchus.BusinessObjects.Core;

@@ -5,7 +5,6 @@ using System.Data;
 using System.Linq;
 using Csla.Data;
 using OblaVo.ActiveObjects;
-using OblaVo.BacchusQL;
 using OblaVo.QueryBuilder;
 using OblaVo.Bacchus.BusinessObjects.Attributes;
 using OblaVo.Bacchus.BusinessObjects.CommonTypes;

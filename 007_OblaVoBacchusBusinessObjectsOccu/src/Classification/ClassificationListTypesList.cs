@@ -4,7 +4,6 @@ using Csla.Data;
 using Csla.Core;
 using Csla.Validation;
 using OblaVo.ActiveObjects;
-using OblaVo.BacchusQL;
 using OblaVo.QueryBuilder;
 using OblaVo.Bacchus.BusinessObjects;
 using OblaVo.Bacchus.BusinessObjects.Core;

@@ -5,6 +5,7 @@ using OblaVo.Bacchus.BusinessObjects.Core.Folders;
 using OblaVo.Bacchus.Core.Components;
 using OblaVo.Filters.Conditions;
 using OblaVo.QueryBuilder;
+using OblaVo.Bacchus.BusinessObjects.Core;
 
 namespace OblaVo.Bacchus.BusinessObjects.Occurrences.Folders
 {

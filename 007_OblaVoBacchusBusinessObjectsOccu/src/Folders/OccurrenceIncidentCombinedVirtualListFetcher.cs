@@ -7,6 +7,7 @@ using OblaVo.Bacchus.BusinessObjects.Core;
 using OblaVo.Bacchus.BusinessObjects.Core.Folders;
 using OblaVo.Filters.Conditions;
 using OblaVo.QueryBuilder;
+using OblaVo.Bacchus.Core.Components;
 
 namespace OblaVo.Bacchus.BusinessObjects.Occurrences.Folders
 {

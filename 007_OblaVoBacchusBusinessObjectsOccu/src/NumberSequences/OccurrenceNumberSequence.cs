@@ -136,7 +136,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences.NumberSequences
 
                 foreach (OccurrenceNumberSequenceReportType item in mReportTypes)
                 {
-                    item.ParentID = (int)DBNullValue.NullNumericValue;
+                    item.ParentID = -1;
                     args.AddEvent("ReportType", "DisassociateFromOccNoSequence", item);
                 }
             }

@@ -7,7 +7,6 @@ using Csla.Data;
 using OblaVo.ActiveObjects;
 using OblaVo.Bacchus.BusinessObjects.Core;
 using OblaVo.Bacchus.BusinessObjects.Core.Assignment;
-using OblaVo.Bacchus.BusinessObjects.Core.Assignment.ReportTypes;
 using OblaVo.Bacchus.BusinessObjects.Core.NumberSequences;
 using OblaVo.Bacchus.BusinessObjects.CoreCommon;
 using OblaVo.Bacchus.Core.Components;
@@ -377,6 +376,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences.NumberSequences
     }
 
     #endregion
+#if false // A repeat of OccurrenceNumberSequence in OccurrenceNumberSequence.cs, the fuller copy (report types saved and released on delete), which builds.
     #region OccurrenceNumberSequence
 
     /// <summary>
@@ -538,6 +538,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences.NumberSequences
     }
 
     #endregion
+#endif
     #region OccurrenceNumberSequencesList
 
     /// <summary>

@@ -7,7 +7,6 @@ using Csla.Data;
 using OblaVo.ActiveObjects;
 using OblaVo.Bacchus.BusinessObjects.Core;
 using OblaVo.Bacchus.BusinessObjects.Core.Assignment;
-using OblaVo.Bacchus.BusinessObjects.Core.Assignment.ReportTypes;
 using OblaVo.Bacchus.BusinessObjects.Core.NumberSequences;
 using OblaVo.Bacchus.BusinessObjects.CoreCommon;
 using OblaVo.Bacchus.Core.Components;
@@ -200,7 +199,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences.NumberSequences
 					// A ParentID of -1 detaches the report type from this sequence before the
 					// disassociation event is raised.
 					reportType.ParentID = -1;
-					args.AddEvent(Constants.ReportType, Constants.DisassociateFromIncNoSequenceEvent, reportType);
+					args.AddEvent("ReportType", ChannelEventConstants.DisassociatedFromIncNoSequence, reportType);
 				}
 			}
 			// Runs after the events are queued, so they are part of the same update as the delete.

@@ -9,6 +9,7 @@ using Csla.Data;
 using OblaVo.ActiveObjects;
 using OblaVo.Bacchus.BusinessObjects.Attributes;
 using OblaVo.Bacchus.BusinessObjects.Common;
+using UpdateEventArgs = OblaVo.Bacchus.BusinessObjects.Core.UpdateEventArgs;
 using OblaVo.Bacchus.BusinessObjects.Core;
 using OblaVo.Bacchus.BusinessObjects.Occurrences.Classification;
 using OblaVo.Bacchus.Core;

@@ -7,6 +7,7 @@ using Velnozo.SQL.Bacchus;
 using OblaVo.ActiveObjects;
 using OblaVo.Bacchus.DataAccess;
 using OblaVo.Bacchus.BusinessObjects.Common;
+using BusinessBaseUpdateType = OblaVo.Bacchus.BusinessObjects.Core.BusinessBaseUpdateType;
 using OblaVo.Bacchus.BusinessObjects.Core;
 using OblaVo.Bacchus.BusinessObjects.Occurrences.Classification;
 using OblaVo.QueryBuilder;

@@ -3,7 +3,6 @@ using System.Data;
 using Csla;
 using Csla.Validation;
 using Csla.Data;
-using CommonEnums = OblaVo.CommonInterfaces.CommonEnums;
 using IDataParameter = System.Data.IDataParameter;
 
 using Velnozo.SQL.Bacchus;
@@ -11,8 +10,8 @@ using OblaVo.ActiveObjects;
 using OblaVo.Bacchus.DataAccess;
 using OblaVo.Bacchus.Security.Common;
 using OblaVo.Bacchus.BusinessObjects.Common;
+using UpdateEventArgs = OblaVo.Bacchus.BusinessObjects.Core.UpdateEventArgs;
 using OblaVo.Bacchus.BusinessObjects.Core;
-using OblaVo.Bacchus.BusinessObjects.CommonRuleSets;
 
 namespace OblaVo.Bacchus.BusinessObjects.Occurrences.StandardEvents
 {

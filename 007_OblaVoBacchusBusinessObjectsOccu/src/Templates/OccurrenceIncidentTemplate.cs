@@ -8,26 +8,27 @@ using OblaVo.ActiveObjects;
 using OblaVo.Bacchus.BusinessObjects.Core;
 using OblaVo.Bacchus.BusinessObjects.Core.Assignment;
 using OblaVo.Bacchus.BusinessObjects.Occurrences.Classification;
-using OblaVo.Bacchus.BusinessObjects.Occurrences.Templates.Aliases;
 using OblaVo.Bacchus.BusinessObjects.Occurrences.Templates.Ownership;
-using OblaVo.Bacchus.BusinessObjects.RiskAssessments;
 using OblaVo.Bacchus.BusinessObjects.CommonTypes;
 using OblaVo.Bacchus.BusinessObjects.Common;
+using RecordsCount = OblaVo.Bacchus.BusinessObjects.Core.RecordsCount;
+using BusinessBaseUpdateType = OblaVo.Bacchus.BusinessObjects.Core.BusinessBaseUpdateType;
+using UpdateEventArgs = OblaVo.Bacchus.BusinessObjects.Core.UpdateEventArgs;
 using OblaVo.Bacchus.Core.Components;
 using OblaVo.Bacchus.Security.Common;
 using OblaVo.Filters.Conditions;
 using OblaVo.Observer;
-using OblaVo.Bacchus.BusinessObjects.MasterData;
 using Csla;
 using Csla.Validation;
 using Csla.Data;
 using System.IO;
 using System.Runtime.Serialization.Formatters.Binary;
+using OblaVo.Bacchus.DataAccess;
 
 namespace OblaVo.Bacchus.BusinessObjects.Occurrences.Templates
 {
     [Serializable()]
-    [Register(ActiveObjects.Registration.CNTAll)]
+    [Register(OblaVo.Observer.Constants.CAllEvents)]
     public class OccurrenceIncidentTemplate : OccurrenceIncidentTemplateBase<OccurrenceIncidentTemplate>, IContainsAssignedReferenceItems 
     {
           #region Domain Methods
@@ -47,19 +48,19 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences.Templates
         private int mAssignedTypesCount;
         private bool mAssignedTypesCountIsValid;
 
-        [Register(ActiveObjects.Registration.CNTAll)]
+        [Register(OblaVo.Observer.Constants.CAllEvents)]
         private OccurrenceIncidentTemplateStagesCollection mStages = OccurrenceIncidentTemplateStagesCollection.NewOccurrenceIncidentTemplateStagesCollection();
 
-        [Register(ActiveObjects.Registration.CNTAll)]
+        [Register(OblaVo.Observer.Constants.CAllEvents)]
         private OccurrenceIncidentTemplateStageWorkflowsCollection mStageWorkflows = OccurrenceIncidentTemplateStageWorkflowsCollection.NewOccurrenceIncidentTemplateStageWorkflowsCollection();
 
-        [Register(ActiveObjects.Registration.CNTAll)]
+        [Register(OblaVo.Observer.Constants.CAllEvents)]
         private OccurrenceIncidentTemplateClassificationsCollection mClassifications = OccurrenceIncidentTemplateClassificationsCollection.NewOccurrenceIncidentTemplateClassificationsCollection();
 
-        [Register(ActiveObjects.Registration.CNTAll)]
+        [Register(OblaVo.Observer.Constants.CAllEvents)]
         private OccurrenceIncidentTemplateRiskAssessmentsCollection mRiskAssessments = OccurrenceIncidentTemplateRiskAssessmentsCollection.NewOccurrenceIncidentTemplateRiskAssessmentsCollection();
 
-        [Register(ActiveObjects.Registration.CNTAll)]
+        [Register(OblaVo.Observer.Constants.CAllEvents)]
         private OccurrenceIncidentTemplateOwnershipsCollection mOwnerships = OccurrenceIncidentTemplateOwnershipsCollection.NewOccurrenceIncidentTemplateOwnershipsCollection();
 
         private bool mIsRelationalTemplate;

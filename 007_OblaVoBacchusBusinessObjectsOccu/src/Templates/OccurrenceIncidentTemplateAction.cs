@@ -6,17 +6,12 @@ using System.Runtime.Serialization;
 
 using Csla;
 using Csla.Data;
-using Csla.Security;
 using Csla.Validation;
 using OblaVo.ActiveObjects;
 using OblaVo.Bacchus;
 using OblaVo.Bacchus.BusinessObjects.Core;
-using OblaVo.Bacchus.BusinessObjects.Core.Users;
 using OblaVo.Bacchus.BusinessObjects.Security;
 using OblaVo.Bacchus.DataAccess;
-using Velnozo.SQL.BacchusDAL;
-using Velnozo.SQL.DAL;
-using OblaVo.Bacchus.BusinessObjects.Query;
 using OblaVo.Bacchus.BusinessObjects.Administration;
 
 namespace OblaVo.Bacchus.BusinessObjects.Occurrences.Templates

@@ -1,12 +1,10 @@
 using System;
 using Csla;
 using Csla.Data;
-using ActiveObjects;
+using OblaVo.ActiveObjects;
 using OblaVo.Bacchus.Core.Components;
 using OblaVo.Bacchus.BusinessObjects.Core;
 using OblaVo.Bacchus.BusinessObjects.Core.Assignment;
-using OblaVo.Bacchus.BusinessObjects.ReferenceList;
-using OblaVo.Bacchus.BusinessObjects.ReferenceList.Episode;
 
 namespace OblaVo.Bacchus.BusinessObjects.Occurrences.Templates
 {
@@ -14,7 +12,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences.Templates
     /// Report types assigned to one template, fetched by the template's ID.
     /// </summary>
     [Serializable]
-    [Register(BaseEvent.All_Events)]
+    [Register(OblaVo.Observer.Constants.CAllEvents)]
     public class OccurrenceIncidentTemplateAssignedTypesCollection : BacchusBusinessListBase<OccurrenceIncidentTemplateAssignedTypesCollection, OccurrenceIncidentTemplateAssignedType>, IAssignedReferenceItemsCollection
     {
         #region Constructors

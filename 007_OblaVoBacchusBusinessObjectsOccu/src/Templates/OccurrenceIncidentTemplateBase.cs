@@ -8,23 +8,19 @@ using Csla.Core;
 using Csla.Validation;
 
 using OblaVo.ActiveObjects;
-using OblaVo.Utilities.BasicTypes;
-using OblaVo.Velnozo.SQL.SchemaHelper;
-using OblaVo.Velnozo.SQL.SchemaHelper.Bacchus;
 using OblaVo.QueryBuilder;
 
 using OblaVo.Bacchus.BusinessObjects.Core;
 using OblaVo.Bacchus.BusinessObjects.CoreCommon;
 using OblaVo.Bacchus.BusinessObjects.Common;
+using BusinessBaseUpdateType = OblaVo.Bacchus.BusinessObjects.Core.BusinessBaseUpdateType;
+using UpdateEventArgs = OblaVo.Bacchus.BusinessObjects.Core.UpdateEventArgs;
 using OblaVo.Bacchus.BusinessObjects.Attributes;
 using OblaVo.Bacchus.DataAccess;
-using OblaVo.Bacchus.BusinessObjects.Common.Search;
 using OblaVo.Bacchus.BusinessObjects.Security;
-using OblaVo.Bacchus.ExceptionManagement;
 
 // Add new using statements here
 using System.Transactions;
-using OblaVo.Bacchus.BusinessObjects.Occurrences.Common.Classification;
 using OblaVo.Bacchus.BusinessObjects.Occurrences.Classification;
 
 namespace OblaVo.Bacchus.BusinessObjects.Occurrences.Templates

@@ -17,7 +17,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences.Templates
     [RegisterNotify("___ALL_EVENTS___")]
     public class OccurrenceIncidentTemplateClassificationsCollection
         : BacchusBusinessListBase<OccurrenceIncidentTemplateClassificationsCollection, OccurrenceIncidentTemplateClassification>,
-        ISerializable
+        System.Runtime.Serialization.ISerializable
     {
         /// <summary>
         /// Reported through RunDeserialization; set only once a classifications list has been read

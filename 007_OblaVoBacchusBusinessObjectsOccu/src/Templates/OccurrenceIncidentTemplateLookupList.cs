@@ -3,7 +3,7 @@ using System.Collections;
 using OblaVo.Bacchus.BusinessObjects.Core;
 using OblaVo.Bacchus.Core.Components;
 using OblaVo.Bacchus.BusinessObjects.Attributes;
-using ActiveObjects;
+using OblaVo.ActiveObjects;
 using OblaVo.Observer;
 using OblaVo.CommonInterfaces;
 using Csla.Data;
@@ -16,7 +16,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences.Templates
     /// </summary>
     [Serializable]
     [Subscribe("OccurrenceIncidentTemplate")]
-    [Register(BaseEvent.All_Events)]
+    [Register(OblaVo.Observer.Constants.CAllEvents)]
     [ReferenceList]
     public class OccurrenceIncidentTemplateLookupList : BacchusReadOnlyListBase<OccurrenceIncidentTemplateLookupList, ROOccurrenceIncidentTemplate>, ISearchableLookup
     {

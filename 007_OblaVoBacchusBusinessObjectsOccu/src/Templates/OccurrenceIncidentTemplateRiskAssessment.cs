@@ -7,13 +7,11 @@ using Csla;
 using Csla.Data;
 
 using OblaVo.Bacchus.BusinessObjects.Common;
+using BusinessBaseUpdateType = OblaVo.Bacchus.BusinessObjects.Core.BusinessBaseUpdateType;
 using OblaVo.Bacchus.BusinessObjects.Core;
 using OblaVo.Bacchus.DataAccess;
-using OblaVo.Specifications;
 using OblaVo.Bacchus.BusinessObjects.Administration;
-using OblaVo.Bacchus.BusinessObjects.Administration.RiskAssessments;
 
-using OblaVo.Bacchus.DataInterfaces.Administration;
 
 
 namespace OblaVo.Bacchus.BusinessObjects.Occurrences.Templates

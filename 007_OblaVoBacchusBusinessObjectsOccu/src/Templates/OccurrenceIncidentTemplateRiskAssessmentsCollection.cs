@@ -3,11 +3,9 @@ using System.Linq;
 using OblaVo.Bacchus.BusinessObjects.Core;
 using OblaVo.ActiveObjects;
 using OblaVo.Bacchus.BusinessObjects.Occurrences.Templates.Ownership;
-using OblaVo.Bacchus.BusinessObjects.Occurrences.Incidents;
 using System.Runtime.Serialization;
 using Csla.Core;
 using Csla.Data;
-using Csla.Serialization.Mobile;
 using Csla.Validation;
 
 namespace OblaVo.Bacchus.BusinessObjects.Occurrences.Templates

@@ -5,9 +5,6 @@ using System.Collections.ObjectModel;
 using Csla.Validation;
 using Csla;
 using Csla.Data;
-using Bacchus = OblaVo.Bacchus.BusinessObjects.Core.BusinessObjects;
-using Validation = OblaVo.Bacchus.BusinessObjects.Core.BusinessObjects.Validation;
-using Library = OblaVo.Bacchus.BusinessObjects.Core.BusinessObjects.Utilities;
 using OblaVo.Bacchus.Security.Common;
 using OblaVo.Bacchus.BusinessObjects.Core;
 using OblaVo.Bacchus.BusinessObjects.Core.Workflow;
@@ -15,10 +12,8 @@ using OblaVo.QueryBuilder;
 using OblaVo.Bacchus.BusinessObjects.Attributes;
 using OblaVo.ActiveObjects;
 using OblaVo.Bacchus.Core.Components;
-using OblaVo.Bacchus.BusinessObjects.Memento;
 using OblaVo.Bacchus.BusinessObjects.CommonTypes;
 using OblaVo.Bacchus.DataAccess;
-using OblaVo.Utilities.Common;
 using Base = OblaVo.Bacchus.BusinessObjects.Core;
 
 #endregion

@@ -1,7 +1,6 @@
 using System;
 using OblaVo.Bacchus.BusinessObjects.Occurrences;
 using OblaVo.Bacchus.DataAccess;
-using OblaVo.Bacchus.BusinessObjects.Administration.Workflows;
 using System.Data.SqlClient;
 using System.Data;
 using System.Linq;

@@ -6,9 +6,6 @@ using System.Xml.Serialization;
 using Csla;
 using Csla.Validation;
 using Csla.Data;
-using OblaVo.Bacchus.BusinessObjects.Core.BusinessObjects;
-using OblaVo.Bacchus.BusinessObjects.Core.BusinessObjects.Validation;
-using OblaVo.Bacchus.BusinessObjects.Core.BusinessObjects.Utilities;
 using OblaVo.Bacchus.BusinessObjects.Attributes;
 using OblaVo.Bacchus.BusinessObjects.Core;
 using OblaVo.QueryBuilder;
@@ -16,7 +13,6 @@ using OblaVo.ActiveObjects;
 using OblaVo.Bacchus.BusinessObjects.CommonTypes;
 using OblaVo.Bacchus.DataAccess;
 using OblaVo.Bacchus.BusinessObjects.Core.Workflow;
-using OblaVo.Utilities.Common;
 
 #endregion
 

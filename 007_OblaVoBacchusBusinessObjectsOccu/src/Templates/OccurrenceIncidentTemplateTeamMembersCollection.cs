@@ -3,14 +3,9 @@
 using System;
 using Csla;
 using Csla.Data;
-using Csla.Serialization;
-using Bacchus = OblaVo.Bacchus.BusinessObjects.Core.BusinessObjects;
-using Validation = OblaVo.Bacchus.BusinessObjects.Core.BusinessObjects.Validation;
-using Library = OblaVo.Bacchus.BusinessObjects.Core.BusinessObjects.Utilities;
 using OblaVo.Bacchus.BusinessObjects.Core;
 using OblaVo.Bacchus.Core.Components;
 using ActiveObjects = OblaVo.ActiveObjects;
-using OblaVo.Utilities.Common;
 
 #endregion
 

@@ -1,6 +1,6 @@
 using System;
 using System.Linq;
-using ActiveObjects;
+using OblaVo.ActiveObjects;
 using Csla.Data;
 using Csla;
 using OblaVo.Bacchus.BusinessObjects.Core;
@@ -14,7 +14,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences.Templates
     /// </summary>
     [Serializable]
     [Subscribe("OccurrenceIncidentTemplate")]
-    [Register(BaseEvent.All_Events)]
+    [Register(OblaVo.Observer.Constants.CAllEvents)]
     public class OccurrenceIncidentTemplatesList : BacchusRootListBase<OccurrenceIncidentTemplatesList, OccurrenceIncidentTemplate>
     {
         #region constructors

@@ -3,12 +3,10 @@
 using System;
 using Csla;
 using Csla.Data;
-using Csla.Serialization;
 using OblaVo.Bacchus.BusinessObjects.Attributes;
 using OblaVo.Bacchus.BusinessObjects.CoreCommon;
 using OblaVo.QueryBuilder;
 using OblaVo.Bacchus.BusinessObjects.Core;
-using OblaVo.Utilities.Common;
 
 #endregion
 

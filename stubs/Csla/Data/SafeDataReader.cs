@@ -91,6 +91,7 @@ namespace Csla.Data
         public int GetOrdinal(string name) { return mDataReader.GetOrdinal(name); }
         public string GetName(int i) { return mDataReader.GetName(i); }
         public string GetDataTypeName(int i) { return mDataReader.GetDataTypeName(i); }
+        public string GetDataTypeName(string name) { return GetDataTypeName(GetOrdinal(name)); }
         public Type GetFieldType(int i) { return mDataReader.GetFieldType(i); }
         public IDataReader GetData(int i) { return mDataReader.GetData(i); }
         public DataTable GetSchemaTable() { return mDataReader.GetSchemaTable(); }

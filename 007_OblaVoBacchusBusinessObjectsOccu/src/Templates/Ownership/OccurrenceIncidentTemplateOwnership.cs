@@ -5,13 +5,11 @@ using System.Collections.ObjectModel;
 using System.Data;
 using Csla;
 using Csla.Data;
-using Csla.Serialization;
 using OblaVo.Bacchus.BusinessObjects.CommonTypes;
 using OblaVo.Bacchus.BusinessObjects.Core;
 using OblaVo.Bacchus.Core.Components;
 using OblaVo.Bacchus.DataAccess;
 using OblaVo.Bacchus.Security.Common;
-using OblaVo.Utilities.Common;
 
 #endregion
 

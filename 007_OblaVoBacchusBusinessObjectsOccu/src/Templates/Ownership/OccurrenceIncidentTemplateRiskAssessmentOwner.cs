@@ -9,13 +9,8 @@ using Csla.Data;
 using Csla.Validation;
 using OblaVo.Bacchus.Core.Components;
 using OblaVo.Bacchus.DataAccess;
-using Core = OblaVo.Bacchus.BusinessObjects.Core.BusinessObjects;
-using Validation = OblaVo.Bacchus.BusinessObjects.Core.BusinessObjects.Validation;
-using Library = OblaVo.Bacchus.BusinessObjects.Core.BusinessObjects.Utilities;
 using OblaVo.Bacchus.BusinessObjects.Core;
-using OblaVo.Bacchus.BusinessObjects.DataAccessLayerCommon;
 using OblaVo.ActiveObjects;
-using OblaVo.Utilities.Common;
 
 #endregion
 

@@ -4,7 +4,6 @@ using System.Data;
 
 using Csla;
 using Csla.Data;
-using Csla.Security;
 using System.ComponentModel;
 
 using OblaVo.Bacchus.BusinessObjects.Core;

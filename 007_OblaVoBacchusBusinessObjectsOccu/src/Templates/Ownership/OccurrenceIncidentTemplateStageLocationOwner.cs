@@ -4,7 +4,6 @@ using System.Data;
 
 using Csla;
 using Csla.Data;
-using Csla.Security;
 
 using OblaVo.Bacchus.BusinessObjects.Core;
 using OblaVo.Bacchus.DataAccess;
