@@ -2,7 +2,6 @@ using System.Net;
 using Belikov.GenuineChannels;
 using OblaVo.Bacchus.BusinessObjects.Common;
 using OblaVo.Bacchus.CommonTypes;
-using WinFormsEx;
 using OblaVo.Bacchus.Security.Common;
 using OblaVo.CSLAUtils.SessionExceptions;
 

@@ -8,7 +8,7 @@ using CSLA;
 using Belikov.GenuineChannels;
 using OblaVo.Bacchus.BusinessObjects.Common;
 using OblaVo.Bacchus.CommonTypes;
-using WinFormsEx;
+using System.ComponentModel;
 using OblaVo.Bacchus.Security.Common;
 using OblaVo.CSLAUtils.SessionExceptions;
 

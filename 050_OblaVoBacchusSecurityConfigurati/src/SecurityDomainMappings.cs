@@ -1,5 +1,4 @@
 using AutoMapper;
-using OblaVo.Bacchus.Security.Poco;
 using OblaVo.Bacchus.Security.Domain;
 using System.Linq;
 
@@ -8,11 +7,14 @@ namespace OblaVo.Bacchus.Security.Configuration
     public class SecurityDomainMappings
     {
         /// <summary>
-        /// Registers on the static AutoMapper configuration, so it must run before any Mapper.Map
-        /// call. Every map here is application-wide.
+        /// The mapper built from the maps below. Map must run before any Mapper.Map call.
+        /// Every map here is application-wide.
         /// </summary>
+        public static IMapper Mapper { get; private set; }
+
         public static void Map()
         {
+            Mapper = new MapperConfiguration(Mapper => {
 			//Security
 			Mapper.CreateMap<Permission, Poco.Permission>();
 			// The Cast turns the source collection into Permission items so the Permission map
@@ -71,6 +73,7 @@ namespace OblaVo.Bacchus.Security.Configuration
 			Mapper.CreateMap<IncidentNote, Poco.IncidentNote>();
 			Mapper.CreateMap<IncidentStage, Poco.IncidentStage>();
 			Mapper.CreateMap<IncidentStageAction, Poco.IncidentStageAction>();
+            }).CreateMapper();
 		}
     }
 }

@@ -17,19 +17,23 @@ namespace OblaVo.Bacchus.Security.Configuration
     public class SecurityUnitOfWorkMappings
     {
         /// <summary>
-        /// Registers every source-to-DTO map with the static AutoMapper configuration, so it runs
-        /// once before any Mapper.Map call; calling it again re-registers the same type pairs.
+        /// The mapper built from every source-to-DTO map below. Map runs once before any
+        /// Mapper.Map call; calling it again builds the same type pairs anew.
         /// </summary>
+        public static IMapper Mapper { get; private set; }
+
         public static void Map()
         {
-            MapAdmin();
-            MapIncidents();
-            MapOccurrences();
-            MapDocuments();
-            MapNonConformances();
+            Mapper = new MapperConfiguration(Mapper => {
+            MapAdmin(Mapper);
+            MapIncidents(Mapper);
+            MapOccurrences(Mapper);
+            MapDocuments(Mapper);
+            MapNonConformances(Mapper);
+            }).CreateMapper();
          }
 
-        private static void MapAdmin()
+        private static void MapAdmin(IMapperConfigurationExpression Mapper)
         {
             Mapper.CreateMap<Permission, PermissionDTO>()
                 .ForMember
@@ -101,7 +105,7 @@ namespace OblaVo.Bacchus.Security.Configuration
         /// Despite the method name, these are the occurrence incident types; the Incident records
         /// themselves are mapped in MapNonConformances.
         /// </summary>
-        private static void MapIncidents()
+        private static void MapIncidents(IMapperConfigurationExpression Mapper)
         {
             // Maps by member name only; no collections are configured here, so any DTO members
             // without a matching source name stay at their defaults.
@@ -112,12 +116,12 @@ namespace OblaVo.Bacchus.Security.Configuration
             Mapper.CreateMap<OccurrenceIncidentAction, OccurrenceIncidentActionDTO>();
         }
 
-        private static void MapOccurrences()
+        private static void MapOccurrences(IMapperConfigurationExpression Mapper)
         {
             Mapper.CreateMap<Occurrence, OccurrenceDTO>();
         }
 
-        private static void MapDocuments()
+        private static void MapDocuments(IMapperConfigurationExpression Mapper)
         {
             // Each document collection is cast to its element type; the element maps below must
             // exist before the first Document is mapped, which is ensured because all maps are
@@ -180,7 +184,7 @@ namespace OblaVo.Bacchus.Security.Configuration
             Mapper.CreateMap<DocumentRelatedDepartment, DocumentDepartmentDTO>();
         }
 
-        private static void MapNonConformances()
+        private static void MapNonConformances(IMapperConfigurationExpression Mapper)
         {
             // Incident stages carry their own actions through the IncidentStage map below, so an
             // incident is copied with stages and their actions in one call.
