@@ -3,7 +3,6 @@ using OblaVo.Bacchus.BusinessObjects.Common;
 using OblaVo.Bacchus.BusinessObjects.CommonTypes;
 using OblaVo.Bacchus.Security.Common;
 using CSLA;
-using ExMessages = OblaVo.Bacchus.BusinessObjects.CommonTypes.ExceptionMessages;
 using CSLA.Data;
 using System.Collections.Generic;
 using OblaVo.Filters.Conditions;

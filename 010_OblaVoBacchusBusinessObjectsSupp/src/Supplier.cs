@@ -1849,7 +1849,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Suppliers
 		/// </summary>
 		protected override void OnNotification(EventBase evt)
 		{
-			SimpleEvent e = evt as Observer.SimpleEvent;
+			SimpleEvent e = evt as global::Observer.SimpleEvent;
 			string evtName = e.Name;
 			// Convert to 'switch' when more than one condition needs to be evaluated. 
 			if (evtName == "SuppliersIncidentSummaryCountInvalid")

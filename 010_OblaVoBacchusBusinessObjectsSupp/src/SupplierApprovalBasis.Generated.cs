@@ -6,21 +6,13 @@ using CSLA.Data;
 using GotDotNet.ApplicationBlocks.Data;
 using OblaVo.QueryBuilder;
 using OblaVo.ExceptionManagement;
-using OblaVo.Scripting;
 using OblaVo.Filters.Conditions;
 
-using OblaVo.CSLAUtils.BusinessBase;
-using OblaVo.CSLAUtils.BusinessCollectionBase;
-using OblaVo.CSLAUtils.ReadOnlyBase;
 using OblaVo.CSLAUtils.Session;
-using OblaVo.CSLAUtils.RootCollectionBase;
-using OblaVo.CSLAUtils.Saveable;
 using OblaVo.CSLAUtils.TypeFactory;
-using OblaVo.CSLAUtils.Argument;
 using OblaVo.Bacchus.DataAccess;
 using OblaVo.Bacchus.BusinessObjects.Common;
 using OblaVo.Bacchus.BusinessObjects.CommonTypes;
-using OblaVo.Bacchus.BusinessObjects.Exceptions;
 using OblaVo.Bacchus.BusinessObjects.Attributes;
 using OblaVo.Bacchus.BusinessObjects.Security;
 using OblaVo.Bacchus.BusinessObjects.Documents;
@@ -32,8 +24,6 @@ using BOC=OblaVo.Bacchus.BusinessObjects.Common;
 using BOCORE=OblaVo.Bacchus.BusinessObjects.CoreCommon;
 using BOS=OblaVo.Bacchus.BusinessObjects.Security;
 using BOD=OblaVo.Bacchus.BusinessObjects.Documents;
-using BOP=OblaVo.Bacchus.BusinessObjects.ProjectManagement;
-using BOF=OblaVo.Bacchus.BusinessObjects.Forms;
 
 
 namespace OblaVo.Bacchus.BusinessObjects.Suppliers

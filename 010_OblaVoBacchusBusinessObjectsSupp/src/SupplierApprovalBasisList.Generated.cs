@@ -4,18 +4,13 @@ using System.Collections;
 using CSLA.Data;
 using GotDotNet.ApplicationBlocks.Data;
 using OblaVo.QueryBuilder;
-using OblaVo.Scripting;
 using OblaVo.Filters.Conditions;
 
-using OblaVo.CSLAUtils.BusinessBase;
-using OblaVo.CSLAUtils.BusinessCollectionBase;
 using OblaVo.CSLAUtils.Session;
 using OblaVo.CSLAUtils.TypeFactory;
-using OblaVo.CSLAUtils.Argument;
 using OblaVo.Bacchus.BusinessObjects.Common;
 using OblaVo.Bacchus.BusinessObjects.Security;
 using OblaVo.Bacchus.BusinessObjects.CommonTypes;
-using OblaVo.Bacchus.BusinessObjects.Exceptions;
 using OblaVo.Bacchus.BusinessObjects.Documents;
 using OblaVo.Bacchus.Security.Common;
 

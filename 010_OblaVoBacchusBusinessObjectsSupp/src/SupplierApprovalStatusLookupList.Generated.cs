@@ -5,49 +5,28 @@ using CSLA;
 using CSLA.Data;
 
 using OblaVo.QueryBuilder;
+using OblaVo.Filters.Conditions;
 using GotDotNet.ApplicationBlocks.Data;
 
-using OblaVo.CSLAUtils.RootCollectionBase;
 using OblaVo.Bacchus.BusinessObjects.Common;
 using OblaVo.Bacchus.BusinessObjects.Security;
-using OblaVo.Bacchus.BusinessObjects.Building;
 using OblaVo.Bacchus.BusinessObjects.CommonTypes;
-using OblaVo.Bacchus.BusinessObjects.Exceptions;
 using OblaVo.Bacchus.BusinessObjects.Documents;
-using OblaVo.Bacchus.BusinessObjects.Projects;
-using OblaVo.Bacchus.BusinessObjects.Templates;
 using OblaVo.Bacchus.DataAccess;
 using OblaVo.Bacchus.Security.Common;
 
 
 using OblaVo.CSLAUtils.TypeFactory;
 using OblaVo.CSLAUtils.Session;
-using OblaVo.CSLAUtils.Argument;
-using OblaVo.CSLAUtils.BusinessBase;
-using OblaVo.CSLAUtils.BusinessCollectionBase;
-using OblaVo.CSLAUtils.ReadOnlyBase;
-using OblaVo.CSLAUtils.Saveable;
 using OblaVo.Bacchus.BusinessObjects.Suppliers;
 
 
 using DCT=OblaVo.Bacchus.BusinessObjects.CommonTypes;
 using BOC=OblaVo.Bacchus.BusinessObjects.Common;
-using BOCT=OblaVo.Bacchus.BusinessObjects.Catalogues;
-using BOCOM=OblaVo.Bacchus.BusinessObjects.Companies;
-using BOBU=OblaVo.Bacchus.BusinessObjects.Building;
 using BOS=OblaVo.Bacchus.BusinessObjects.Security;
 using BOD=OblaVo.Bacchus.BusinessObjects.Documents;
-using BOE=OblaVo.Bacchus.BusinessObjects.Emailing;
-using BOP=OblaVo.Bacchus.BusinessObjects.Projects;
-using BOU=OblaVo.Bacchus.BusinessObjects.UserAdministration;
-using BOT=OblaVo.Bacchus.BusinessObjects.Templates;
 using BOCORE=OblaVo.Bacchus.BusinessObjects.CoreCommon;
 using BOSUP=OblaVo.Bacchus.BusinessObjects.Suppliers;
-using BOF=OblaVo.Bacchus.BusinessObjects.Forms;
-using BOR=OblaVo.Bacchus.BusinessObjects.Reporting;
-using BOW=OblaVo.Bacchus.BusinessObjects.Workflow;
-using BON=OblaVo.Bacchus.BusinessObjects.Notification;
-using BOG=OblaVo.Bacchus.BusinessObjects.QualityControl;
 
 namespace OblaVo.Bacchus.BusinessObjects.Suppliers
 {

@@ -8,16 +8,10 @@ using GotDotNet.ApplicationBlocks.Data;
 
 using OblaVo.QueryBuilder;
 using OblaVo.ExceptionManagement;
-using OblaVo.CSLAUtils.Saveable;
-using OblaVo.CSLAUtils.BusinessBase;
-using OblaVo.CSLAUtils.ReadOnlyBase;
-using OblaVo.CSLAUtils.BusinessCollectionBase;
 using OblaVo.CSLAUtils.Session;
-using OblaVo.CSLAUtils.Argument;
 using OblaVo.Bacchus.DataAccess;
 using OblaVo.Bacchus.BusinessObjects.Common;
 using OblaVo.Bacchus.BusinessObjects.CommonTypes;
-using OblaVo.Bacchus.BusinessObjects.Exceptions;
 using OblaVo.Bacchus.Security.Common;
 using OblaVo.CSLAUtils.TypeFactory;
 

@@ -11,7 +11,6 @@ using OblaVo.Bacchus.Security.Common;
 using GotDotNet.ApplicationBlocks.Data;
 using CSLA;
 using CSLA.Data;
-using OblaVo.Bacchus.BusinessObjects.Common.Utilities;
 using System.Collections;
 
 namespace OblaVo.Bacchus.BusinessObjects.Suppliers

@@ -4,7 +4,6 @@ using OblaVo.Bacchus.BusinessObjects.Common;
 using OblaVo.Bacchus.BusinessObjects.CommonTypes;
 using OblaVo.CSLAUtils.Session;
 using OblaVo.Bacchus.DataAccess;
-using OblaVo.Bacchus.DataAccess.Config;
 using OblaVo.QueryBuilder;
 using OblaVo.Filters;
 using OblaVo.Filters.Conditions;

@@ -8,11 +8,9 @@ namespace OblaVo.Bacchus.BusinessObjects.Suppliers {
    using GotDotNet.ApplicationBlocks.Data;
    using System.Data;
    using OblaVo.Bacchus.Security.Common;
-   using OblaVo.Utilities.Types;
-   using Garnoro.BusinessObjects.CommonTypes;  
+   using OblaVo.Bacchus.BusinessObjects.CommonTypes;  
    using OblaVo.Bacchus.BusinessObjects.Common;
    using OblaVo.Bacchus.BusinessObjects.Attributes;
-   using OblaVo.Bacchus.BusinessObjects.PersonVehicles;
 
    /// <summary>
    /// A supplier's contact person, saved as a child of its supplier and checked for a unique name
@@ -323,7 +321,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Suppliers {
       }
 
       protected override SecurableObjectType ObjectType {
-         get { return Security.Common.SecurableObjectType.SupplierContact; }
+         get { return Bacchus.Security.Common.SecurableObjectType.SupplierContact; }
       }
 
       protected override void ReFetch() {

@@ -1,7 +1,6 @@
 namespace OblaVo.Bacchus.BusinessObjects.Suppliers {
    using System;
    using System.Collections;
-   using OblaVo.Bacchus.BusinessObjects.Addresses;
    using CSLA;
    using Bacchus.DataAccess;
    using CSLA.Data;

@@ -8,7 +8,6 @@ namespace OblaVo.Bacchus.BusinessObjects.Suppliers {
    using CSLA.Data;
    using OblaVo.Bacchus.BusinessObjects.Attributes;
    using OblaVo.CSLAUtils.Session;
-   using OblaVo.Bacchus.BusinessObjects.ProductDefinitions;
 
    /// <summary>
    /// Read-only result telling whether a supplier is still referenced and, if not, which attachment

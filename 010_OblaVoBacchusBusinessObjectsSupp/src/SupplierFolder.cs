@@ -10,14 +10,8 @@ namespace OblaVo.Bacchus.BusinessObjects.Suppliers {
 	using System.Windows.Forms;
 	using System.Data.SqlTypes;
 	using OblaVo.QueryBuilder;
-	using OblaVo.Bacchus.QueryTables;
-	using OblaVo.Utilities.Types;
 	using OblaVo.Bacchus.Security.Common;
-	using OblaVo.SharedBusinessObjects.Constants;
-	using Garnoro.BusinessObjects.CommonTypes;
-	using OblaVo.Utilities.Util;
-	using OblaVo.Bacchus.BusinessObjects.SupplierAssessments;
-	using SystemHintKeyType = OblaVo.Bacchus.BusinessObjects.Common.SystemHintKeyType;
+	using OblaVo.Bacchus.BusinessObjects.CommonTypes;
 
 	/// <summary>
 	/// Folder of suppliers; only static folders hold a fixed list of member suppliers.

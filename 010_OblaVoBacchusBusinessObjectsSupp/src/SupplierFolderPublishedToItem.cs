@@ -8,7 +8,6 @@ namespace OblaVo.Bacchus.BusinessObjects.Suppliers {
 	using GotDotNet.ApplicationBlocks.Data;
 	using OblaVo.Bacchus.Security.Common;
 	using OblaVo.QueryBuilder;
-	using OblaVo.Bacchus.QueryTables;
 
 	/// <summary>
 	/// Publishing entry of a supplier folder, saved as a child of that folder.

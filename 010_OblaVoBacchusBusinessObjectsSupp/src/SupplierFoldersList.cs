@@ -7,11 +7,9 @@ namespace OblaVo.Bacchus.BusinessObjects.Suppliers {
 	using OblaVo.CSLAUtils.Session;
 	using GotDotNet.ApplicationBlocks.Data;
 	using OblaVo.Filters.Conditions;
-	using OblaVo.Filters.Conditions.Common;
 	using OblaVo.ExceptionManagement;
-	using OblaVo.Bacchus.QueryTables;
 	using OblaVo.QueryBuilder;
-	using Garnoro.BusinessObjects.CommonTypes;
+	using OblaVo.Bacchus.BusinessObjects.CommonTypes;
 
 	/// <summary>
 	/// List of supplier folders of one folder type, kept on the "SupplierFolder" channel.

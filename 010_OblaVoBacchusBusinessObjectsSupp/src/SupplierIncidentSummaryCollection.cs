@@ -315,10 +315,10 @@ namespace OblaVo.Bacchus.BusinessObjects.Suppliers
         /// names, are ignored.
         /// </summary>
         protected override void OnChannelNotification(
-            Observer.EventBase evt)
+            global::Observer.EventBase evt)
         {
-            Observer.ChannelEvent chanEvt =
-                evt as Observer.ChannelEvent;
+            global::Observer.ChannelEvent chanEvt =
+                evt as global::Observer.ChannelEvent;
             BacchusBusinessBase incObj = 
                 chanEvt.Value as BacchusBusinessBase;
             if (incObj != null)

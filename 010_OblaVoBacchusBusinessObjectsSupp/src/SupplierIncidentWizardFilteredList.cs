@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.ComponentModel.Design;
 
 using CSLA;
-using OblaVo.Bacchus.BusinessObjects.Common;
 using OblaVo.Bacchus.BusinessObjects.Common.Wizards;
 
 // Filtered collection to filter the wizards and templates by modules

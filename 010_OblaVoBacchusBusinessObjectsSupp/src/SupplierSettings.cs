@@ -8,7 +8,6 @@ using System.Xml.Linq;
 using OblaVo.Bacchus.BusinessObjects.Common;
 using OblaVo.CSLAUtils.Session;
 
-using Utilities;
 using CSLA;
 
 namespace OblaVo.Bacchus.BusinessObjects.Suppliers

@@ -2,9 +2,7 @@ using System;
 
 using OblaVo.Bacchus.BusinessObjects.Attributes;
 using OblaVo.Bacchus.BusinessObjects.Common;
-using OblaVo.Bacchus.BusinessObjects.Models.Attributes;
 using OblaVo.Bacchus.DataAccess;
-using OblaVo.Bacchus.Framework;
 using OblaVo.CSLAUtils.Session;
 using CSLA;
 

@@ -3,10 +3,8 @@ using System.Collections.Generic;
 using CSLA;
 using CSLA.Data;
 using OblaVo.QueryBuilder;
-using OblaVo.Utils;
 using OblaVo.CSLAUtils.Session;
 using OblaVo.Bacchus.DataAccess;
-using OblaVo.Bacchus.DataAccess.BusinessObjects.Suppliers;
 using OblaVo.Bacchus.BusinessObjects.Common;
 using OblaVo.Bacchus.Security.Common;
 

@@ -4,7 +4,6 @@ using OblaVo.Bacchus.DataAccess;
 using CSLA;
 using CSLA.Data;
 using OblaVo.CSLAUtils.Session;
-using OblaVo.Bacchus.DataAccess.BusinessObjects.Suppliers;
 using OblaVo.Bacchus.BusinessObjects.Common;
 
 

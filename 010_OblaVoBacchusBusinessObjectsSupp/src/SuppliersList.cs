@@ -3,11 +3,11 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using CSLA;
 
 using OblaVo.Bacchus.BusinessObjects.Attributes;
 using OblaVo.Bacchus.BusinessObjects.Common;
 using OblaVo.Bacchus.Common;
-using OblaVo.Bacchus.DataAccess.Services.SecurityService;
 using OblaVo.Bacchus.ServiceClient;
 using OblaVo.Bacchus.Security.Common;
 using OblaVo.CSLAUtils.Session;
