@@ -28,6 +28,12 @@ namespace LorbeLiaRestService
 
             protected void Application_Error(object sender, EventArgs e)
             {
+                // The Error page shows what is left here.
+                Exception error = Server.GetLastError();
+                if (error != null && Context.Session != null)
+                {
+                    Session["Error"] = HttpUtility.HtmlEncode(error.GetBaseException().Message);
+                }
             }
 
             protected void Session_End(object sender, EventArgs e)
@@ -40,7 +46,7 @@ namespace LorbeLiaRestService
 
             public Global()
         {
-            AcquireRequestState += Global_AcquireRequestState;
+            PostAcquireRequestState += Global_AcquireRequestState;
         }
 
             void Global_AcquireRequestState(object sender, EventArgs e)

@@ -273,7 +273,7 @@ namespace LorbeLiaRestService.Documents
 
                     var formatter = new DocumentFeedFormatter();
 
-                    string output = formatter.GetFormattedFeedForDocuments( serverSession , title , string.Format( desc ) , new Uri( string.Format( "http://{0}/{1}" , serverSession.DocumentServicePath , searchUri ) ) , docs );
+                    string output = formatter.GetFormattedFeedForDocuments( serverSession , title , string.Format( desc ) , new Uri( string.Format( "{0}/{1}" , serverSession.DocumentServicePath , searchUri ) ) , docs );
 
                     return new MemoryStream( Encoding.Default.GetBytes( output ) );
                 }

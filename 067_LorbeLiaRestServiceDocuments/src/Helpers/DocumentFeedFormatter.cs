@@ -77,8 +77,6 @@ namespace LorbeLiaRestService.Documents.Helpers
         {
             string encodedUrl = uri;
 
-            // Replace the ampersand character with an encoded URl character so it can be parsed
-            encodedUrl = encodedUrl.Replace( "&" , "&amp;" );
             encodedUrl = encodedUrl.Replace( "{number}" , Encode( contract.DocumentNumber ) );
             encodedUrl = encodedUrl.Replace( "{documentID}" , Encode( contract.DocumentID.ToString() ) );
             encodedUrl = encodedUrl.Replace( "{documentStatus}" , Encode( contract.DocumentStatus ) );
@@ -131,20 +129,19 @@ namespace LorbeLiaRestService.Documents.Helpers
 
             rssItem.Title = title;
             rssItem.Description = string.Format( "Number: {0} \tStatus: {1} \t Revision: {2}" , document.DocumentNumber , document.DocumentStatus , document.RevisionNumber );
-            // GetDocumentLink does not replace {attID}, so that placeholder stays in the link as
-            // literal text.
-            rssItem.PermaLink = GetDocumentLink( serverSession , @"documents/active/attachment?number={number}&attID={attID}" , document );
+            string attachmentUri = @"documents/active/attachment?number={number}&attID=" + attachment.AttachmentID;
+            rssItem.PermaLink = GetDocumentLink( serverSession , attachmentUri , document );
             
             if ( attachment.IsEmbedded )
             {
-                rssItem.Link = GetDocumentLink( serverSession, @"documents/active/attachment?number={number}&attID={attID}", document );
+                rssItem.Link = GetDocumentLink( serverSession, attachmentUri, document );
             }
             else
             {
                 // A file-system attachment gets a Link only when it has both a display name and an
                 // extension; otherwise only the PermaLink is set.
                 if ( !string.IsNullOrEmpty( attachment.DisplayFileName ) && !string.IsNullOrEmpty( attachment.Extension ) )
-                    rssItem.Link = GetDocumentLink( serverSession , @"documents/active/attachment?number={number}&attID={attID}" , document );
+                    rssItem.Link = GetDocumentLink( serverSession , attachmentUri , document );
             }
 
             return rssItem;
@@ -199,19 +196,17 @@ namespace LorbeLiaRestService.Documents.Helpers
                 Summary = new TextSyndicationContent( string.Format("{0}" , string.IsNullOrEmpty(attachment.DisplayFileName) ? attachment.FullPath : attachment.DisplayFileName))
             };
 
-            syndItem.AddPermalink( GetAttachmentLink( serverSession , @"documents/active/attachment?number={number}&attID={attID}" , attachment ) );
-            syndItem.Links.Add( new SyndicationLink( GetAttachmentLink( serverSession, @"documents/active/attachment?number={number}&attID={attID}", attachment ) ) );
+            syndItem.AddPermalink( GetAttachmentLink( serverSession , @"documents/active/attachment?number={number}&attID={attID}" , documentNumber, attachment ) );
+            syndItem.Links.Add( new SyndicationLink( GetAttachmentLink( serverSession, @"documents/active/attachment?number={number}&attID={attID}", documentNumber, attachment ) ) );
 
             return syndItem;
         }
 
-        private static Uri GetAttachmentLink( IServiceSession serverSession, string uri, AttachmentContract contract )
+        private static Uri GetAttachmentLink( IServiceSession serverSession, string uri, string documentNumber, AttachmentContract contract )
         {
             string encodedUrl = uri;
 
-            // Replace the ampersand character with an encoded URl character so it can be parsed
-            encodedUrl = encodedUrl.Replace("&", "&amp;");
-            // Only {attID} is filled in here; {number} stays as literal text in the template.
+            encodedUrl = encodedUrl.Replace("{number}", Encode(documentNumber));
             encodedUrl = encodedUrl.Replace("{attID}", contract.AttachmentID.ToString());
             encodedUrl = encodedUrl.Insert(0, string.Format("{0}/", serverSession.DocumentServicePath));
 

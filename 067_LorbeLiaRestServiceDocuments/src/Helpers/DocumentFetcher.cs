@@ -148,12 +148,12 @@ namespace LorbeLiaRestService.Documents.Helpers
                 {
                     throw ServiceException.UnexpectedResult(string.Format("Document {0} has no default.", document.Number));
                 }
-                return GetAttachmentUri(session, attachment);
+                return GetAttachmentUri(session, attachment, document.Number);
             }
             else //only 1 attachment, difference for multiple attachment is: no need to check index usage
             {
                 AttachmentItem attachment = document.DocumentAttachment.AttachmentItems[0];
-                return GetAttachmentUri(session, attachment);
+                return GetAttachmentUri(session, attachment, document.Number);
             }
         }
 
@@ -184,12 +184,12 @@ namespace LorbeLiaRestService.Documents.Helpers
                 {
                     throw ServiceException.UnexpectedResult("Could not identify single attachment");
                 }
-                return GetAttachmentUri(session, attachment);
+                return GetAttachmentUri(session, attachment, document.Number);
             }
             else
             {
                 AttachmentItem attachment = document.DocumentAttachment.AttachmentItems[0];
-                return GetAttachmentUri(session, attachment);
+                return GetAttachmentUri(session, attachment, document.Number);
             }
         }
 
@@ -355,12 +355,12 @@ namespace LorbeLiaRestService.Documents.Helpers
                 {
                     throw ServiceException.UnexpectedResult(string.Format("Document {0} has no default.", document.Number));
                 }
-                return GetAttachmentUri(session, attachment);
+                return GetAttachmentUri(session, attachment, document.Number);
             }
             else //only 1 attachment difference is for multiple att, no need to check index usage
             {
                 AttachmentItem attachment = document.DocumentAttachment.AttachmentItems[0];
-                return GetAttachmentUri(session, attachment);
+                return GetAttachmentUri(session, attachment, document.Number);
             }
         }
 
@@ -372,9 +372,9 @@ namespace LorbeLiaRestService.Documents.Helpers
         /// <param name="session">Basic service instance reference</param>
         /// <param name="attachment">Bacchus attachment</param>
         /// <returns>.NET attachment dummy</returns>
-        private static Uri GetAttachmentUri(IServiceSession session, IBacchusBusinessBase attachment)
+        private static Uri GetAttachmentUri(IServiceSession session, IBacchusBusinessBase attachment, string number)
         {
-            return GetEmbeddedAttachmentUri(session, attachment.ID);
+            return GetEmbeddedAttachmentUri(session, attachment.ID, number);
         }
 
 
@@ -384,10 +384,10 @@ namespace LorbeLiaRestService.Documents.Helpers
         /// <param name="session">Basic service instance reference</param>
         /// <param name="id">Bacchus attachment id</param>
         /// <returns>Absolute uri to embedded attachment rest service</returns>
-        private static Uri GetEmbeddedAttachmentUri(IServiceSession session, int id)
+        private static Uri GetEmbeddedAttachmentUri(IServiceSession session, int id, string number)
         {
             string absoluteUri = session.DocumentServicePath;
-            absoluteUri = string.Format("{0}/{1}", absoluteUri, "documents/active/attachment?number={number}&attID={attID}".Replace("{attachmentID}", id.ToString()));
+            absoluteUri = string.Format("{0}/{1}", absoluteUri, "documents/active/attachment?number={number}&attID={attID}".Replace("{number}", System.Web.HttpUtility.UrlEncode(number)).Replace("{attID}", id.ToString()));
 
             Uri uri = new Uri(absoluteUri);
             return uri;
@@ -417,16 +417,16 @@ namespace LorbeLiaRestService.Documents.Helpers
         {
             switch (folder.RegisterViewType)
             {
-                case (int)Document.DocumentStatus.Active: //1
-                    return new Conjunction(folder.SearchCondition, new SimpleCondition("Document.Revision.StatusID", Operator.Equal, (int)Document.DocumentStatus.Active));
-                case (int)Document.DocumentStatus.Draft:  //2
-                    return new Conjunction(folder.SearchCondition, new SimpleCondition("Document.Revision.StatusID", Operator.Equal, (int)Document.DocumentStatus.Draft));
-                case (int)Document.DocumentStatus.DraftApproved: //3
-                    return new Conjunction(folder.SearchCondition, new SimpleCondition("Document.Revision.StatusID", Operator.Equal, (int)Document.DocumentStatus.DraftApproved));
-                case (int)Document.DocumentStatus.InRevision: //4
-                    return new Conjunction(folder.SearchCondition, new SimpleCondition("Document.Revision.StatusID", Operator.Equal, (int)Document.DocumentStatus.InRevision));
-                case (int)Document.DocumentStatus.InReview:  //5
-                    return new Conjunction(folder.SearchCondition, new SimpleCondition("Document.Revision.StatusID", Operator.Equal, (int)Document.DocumentStatus.InReview));
+                case (int)OblaVo.Bacchus.BusinessObjects.Documents.DocumentStatus.Active: //1
+                    return new Conjunction(folder.SearchCondition, new SimpleCondition("Document.Revision.StatusID", Operator.Equal, (int)OblaVo.Bacchus.BusinessObjects.Documents.DocumentStatus.Active));
+                case (int)OblaVo.Bacchus.BusinessObjects.Documents.DocumentStatus.Draft:  //2
+                    return new Conjunction(folder.SearchCondition, new SimpleCondition("Document.Revision.StatusID", Operator.Equal, (int)OblaVo.Bacchus.BusinessObjects.Documents.DocumentStatus.Draft));
+                case (int)OblaVo.Bacchus.BusinessObjects.Documents.DocumentStatus.DraftApproved: //3
+                    return new Conjunction(folder.SearchCondition, new SimpleCondition("Document.Revision.StatusID", Operator.Equal, (int)OblaVo.Bacchus.BusinessObjects.Documents.DocumentStatus.DraftApproved));
+                case (int)OblaVo.Bacchus.BusinessObjects.Documents.DocumentStatus.InRevision: //4
+                    return new Conjunction(folder.SearchCondition, new SimpleCondition("Document.Revision.StatusID", Operator.Equal, (int)OblaVo.Bacchus.BusinessObjects.Documents.DocumentStatus.InRevision));
+                case (int)OblaVo.Bacchus.BusinessObjects.Documents.DocumentStatus.InReview:  //5
+                    return new Conjunction(folder.SearchCondition, new SimpleCondition("Document.Revision.StatusID", Operator.Equal, (int)OblaVo.Bacchus.BusinessObjects.Documents.DocumentStatus.InReview));
                 default:
                     return folder.SearchCondition;
             }

@@ -1,0 +1,6 @@
+<%@ Page Language="C#" Inherits="LorbeLiaRestService.Error" %>
+<!DOCTYPE html>
+<html>
+<head><title>Error</title></head>
+<body></body>
+</html>

@@ -1,0 +1,6 @@
+<%@ Page Language="C#" Inherits="LorbeLiaRestService.Results" %>
+<!DOCTYPE html>
+<html>
+<head><title>Documents</title></head>
+<body><asp:Literal ID="MainContentHtml" runat="server" /></body>
+</html>
