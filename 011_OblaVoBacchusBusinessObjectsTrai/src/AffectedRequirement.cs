@@ -8,7 +8,6 @@ using GotDotNet.ApplicationBlocks.Data;
 
 using CSLA;
 using CSLA.Data;
-using CSLA.Props;
 
 using OblaVo.Bacchus.Security.Common;
 using OblaVo.Bacchus.BusinessObjects.Attributes;

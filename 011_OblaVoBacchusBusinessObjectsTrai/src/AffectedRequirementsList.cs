@@ -5,7 +5,6 @@ using GotDotNet.ApplicationBlocks.Data;
 
 using CSLA;
 using CSLA.Data;
-using CSLA.Props;
 
 using OblaVo.Bacchus.BusinessObjects.Attributes;
 using OblaVo.Bacchus.BusinessObjects.Common;

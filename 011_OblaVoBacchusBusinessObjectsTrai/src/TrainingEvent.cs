@@ -78,9 +78,9 @@ namespace OblaVo.Bacchus.BusinessObjects.Training
       : base()
     {
       RegisterToObjects();
-      // New events default to the Normal category, with renewal measured in months.
-      mEventCategoryID = (int)BDT.TrainingEventCategory.Normal;
-      m_RenewMeasure = (int)BDT.TrainingEventRenewMeasure.Month;
+      // New events default to the Unclassified category, with renewal measured in months.
+      mEventCategoryID = (int)BDT.SystemTrainingEventCategory.Unclassified;
+      m_RenewMeasure = (int)BDT.TrainingEventRenewMeasure.Months;
     }
 
     private TrainingEvent(int ID)
@@ -413,7 +413,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Training
         if (mAttachments == null)
         {
           mAttachments = (BDCE.AttachmentsCollection2)BDCE.AttachmentsCollection2.GetAttachmentsCollection(this);
-          BDCE.LazyLoadManager.CompleteLazyLoad(this, mAttachments, EditLevel);
+          LazyLoadManager.CompleteLazyLoad(this, mAttachments, EditLevel);
         }
         return mAttachments;
       }
@@ -439,7 +439,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Training
           // Loading attendees invalidates both cached values, so they are recomputed from the real
           // collection instead of the values from the stored procedure.
           mAttendees = AttendeesCollection.GetAttendeesCollection(this);
-          BDCE.LazyLoadManager.CompleteLazyLoad(this, mAttendees, EditLevel);
+          LazyLoadManager.CompleteLazyLoad(this, mAttendees, EditLevel);
           mAttendeesCountIsValid = false;
           mCanCompleteMyEvaluationIsValid = false;
         }
@@ -489,7 +489,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Training
         if (mNotes == null)
         {
           mNotes = TrainingEventNotesCollection.GetTrainingEventNotesCollection(this);
-          BDCE.LazyLoadManager.CompleteLazyLoad(this, mNotes, EditLevel);
+          LazyLoadManager.CompleteLazyLoad(this, mNotes, EditLevel);
         }
         return mNotes;
       }
@@ -518,7 +518,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Training
     {
       if (mDurationMeasureLabels == null)
       {
-        mDurationMeasureLabels = BDCT.EnumUtils.GetLabels(Strings.rm, typeof(BDT.TrainingEventDurationMeasure), BDT.TrainingEventDurationMeasure.None, "S{0}");
+        mDurationMeasureLabels = BDCT.EnumUtils.GetLabels(Strings.rm, typeof(BDT.TrainingEventDurationMeasure), BDT.TrainingEventDurationMeasure.Undefined, "S{0}");
       }
       return mDurationMeasureLabels;
     }
@@ -543,7 +543,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Training
     {
       if (mRenewMeasureLabels == null)
       {
-        mRenewMeasureLabels = BDCT.EnumUtils.GetLabels(Strings.rm, typeof(BDT.TrainingEventRenewMeasure), BDT.TrainingEventRenewMeasure.None, "S{0}");
+        mRenewMeasureLabels = BDCT.EnumUtils.GetLabels(Strings.rm, typeof(BDT.TrainingEventRenewMeasure), BDT.TrainingEventRenewMeasure.Undefined, "S{0}");
       }
       return mRenewMeasureLabels;
     }
@@ -794,10 +794,10 @@ namespace OblaVo.Bacchus.BusinessObjects.Training
       BDCE.BacchusIdentity bi = (BDCE.BacchusIdentity)System.Threading.Thread.CurrentPrincipal.Identity;
 
       // Calculate extended security information
-      this.ExtendedSecurityInfo = ssC.GetInstanceSpecificPermissions(bi.SessionID, this, Security.Common.SecurableObjectType.TrainingEvent, bi.UserID, base.ID);
+      this.ExtendedSecurityInfo = ssC.GetInstanceSpecificPermissions(bi.SessionID, this, Bacchus.Security.Common.SecurableObjectType.TrainingEvent, bi.UserID, base.ID);
 
       // Interogate permissions for this instance
-      this.mCanView = ssC.CanView(bi.SessionID, this, Security.Common.SecurableCommandID.TrainingEvent_Can_View);
+      this.mCanView = ssC.CanView(bi.SessionID, this, Bacchus.Security.Common.SecurableCommandID.TrainingEvent_Can_View);
 
       // Apply local extensions, if required
       if (!this.mCanView)
@@ -810,11 +810,11 @@ namespace OblaVo.Bacchus.BusinessObjects.Training
           {
             this.ExtendedSecurityInfo = ssC.AddChildPermissions(this.ExtendedSecurityInfo, tn.ExtendedSecurityInfo);
           }
-          this.mCanView = ssC.CanView(bi.SessionID, this, Security.Common.SecurableCommandID.TrainingEvent_Can_View);
+          this.mCanView = ssC.CanView(bi.SessionID, this, Bacchus.Security.Common.SecurableCommandID.TrainingEvent_Can_View);
         }
       }
 
-      Security.Common.SecurableCommandID[] secChildI = new Security.Common.SecurableCommandID[0];
+      Bacchus.Security.Common.SecurableCommandID[] secChildI = new Bacchus.Security.Common.SecurableCommandID[0];
       bool attendeesLoaded = false;
       if (!this.mCanView)
       {
@@ -828,7 +828,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Training
             secChildI = ssC.AddChildPermissions(secChildI, a.ExtendedSecurityInfo);
             // A single attendee whose permissions allow viewing is enough to make the whole event
             // visible.
-            this.mCanView = this.mCanView || ssC.CanView(bi.SessionID, a, Security.Common.SecurableCommandID.TrainingEvent_Can_View);
+            this.mCanView = this.mCanView || ssC.CanView(bi.SessionID, a, Bacchus.Security.Common.SecurableCommandID.TrainingEvent_Can_View);
           }
         }
       }
@@ -848,7 +848,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Training
             }
           }
         }
-        bool can = ssC.CanView(BDCE.IdentityUtils.GetCurrentUserSessionID(), this, Security.Common.SecurableCommandID.CompleteMyEvaluationChild);
+        bool can = ssC.CanView(BDCE.IdentityUtils.GetCurrentUserSessionID(), this, Bacchus.Security.Common.SecurableCommandID.CompleteMyEvaluationChild);
         // Determine if the CompleteMyEvaluationChild command has also been added
         //
         // PERMISSION CONFLICT:
@@ -867,9 +867,9 @@ namespace OblaVo.Bacchus.BusinessObjects.Training
           // child command is not shown.
           for (int i = 0; i < secChildI.Length; i++)
           {
-            if (secChildI[i] == Security.Common.SecurableCommandID.CompleteMyEvaluationChild)
+            if (secChildI[i] == Bacchus.Security.Common.SecurableCommandID.CompleteMyEvaluationChild)
             {
-              secChildI[i] = Security.Common.SecurableCommandID.CompleteMyEvaluation;
+              secChildI[i] = Bacchus.Security.Common.SecurableCommandID.CompleteMyEvaluation;
             }
           }
         }
@@ -877,9 +877,9 @@ namespace OblaVo.Bacchus.BusinessObjects.Training
         {
           // The array is grown by one slot so CompleteMyEvaluation is appended to the event's own
           // permissions.
-          Security.Common.SecurableCommandID[] ee = new Security.Common.SecurableCommandID[this.ExtendedSecurityInfo.Length + 1];
+          Bacchus.Security.Common.SecurableCommandID[] ee = new Bacchus.Security.Common.SecurableCommandID[this.ExtendedSecurityInfo.Length + 1];
           this.ExtendedSecurityInfo.CopyTo(ee, 0);
-          ee.SetValue(Security.Common.SecurableCommandID.CompleteMyEvaluation, ee.Length - 1);
+          ee.SetValue(Bacchus.Security.Common.SecurableCommandID.CompleteMyEvaluation, ee.Length - 1);
           this.ExtendedSecurityInfo = ee;
         }
         // Attendees loaded only to gather permissions are dropped again, so the collection is
@@ -891,12 +891,12 @@ namespace OblaVo.Bacchus.BusinessObjects.Training
       ArrayList lccI = new ArrayList();
       // Only commands whose object type is TrainingEvent are merged from attendee permissions.
       // Other child commands are ignored.
-      foreach (Security.Common.SecurableCommandID s in secChildI)
+      foreach (Bacchus.Security.Common.SecurableCommandID s in secChildI)
       {
-        if (BDAD.SecurableCommandUIInfo.GetSecurableObjectType(s) == Security.Common.SecurableObjectType.TrainingEvent)
+        if (BDAD.SecurableCommandUIInfo.GetSecurableObjectType(s) == Bacchus.Security.Common.SecurableObjectType.TrainingEvent)
           lccI.Add(s);
       }
-      this.ExtendedSecurityInfo = ssC.AddChildPermissions(this.ExtendedSecurityInfo, (Security.Common.SecurableCommandID[])lccI.ToArray(typeof(Security.Common.SecurableCommandID)));
+      this.ExtendedSecurityInfo = ssC.AddChildPermissions(this.ExtendedSecurityInfo, (Bacchus.Security.Common.SecurableCommandID[])lccI.ToArray(typeof(Bacchus.Security.Common.SecurableCommandID)));
 
     }
     #region "Data Access - Update - Children"
@@ -931,16 +931,16 @@ namespace OblaVo.Bacchus.BusinessObjects.Training
             DateTime toRenewBy = this.mCompletedDate.Date;
             switch (this.RenewMeasure)
             {
-              case BDT.TrainingEventRenewMeasure.Day:
+              case BDT.TrainingEventRenewMeasure.Days:
                 toRenewBy = toRenewBy.AddDays(this.RenewValue);
                 break;
-              case BDT.TrainingEventRenewMeasure.Week:
+              case BDT.TrainingEventRenewMeasure.Weeks:
                 toRenewBy = toRenewBy.AddDays(7 * this.RenewValue);
                 break;
-              case BDT.TrainingEventRenewMeasure.Month:
+              case BDT.TrainingEventRenewMeasure.Months:
                 toRenewBy = toRenewBy.AddMonths(this.RenewValue);
                 break;
-              case BDT.TrainingEventRenewMeasure.Year:
+              case BDT.TrainingEventRenewMeasure.Years:
                 toRenewBy = toRenewBy.AddYears(this.RenewValue);
                 break;
             }
@@ -1246,7 +1246,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Training
 
     protected override Bacchus.Security.Common.SecurableObjectType ObjectType
     {
-      get { return Security.Common.SecurableObjectType.TrainingEvent; }
+      get { return Bacchus.Security.Common.SecurableObjectType.TrainingEvent; }
     }
 
     protected override BDCT.ModuleKey Module
@@ -1265,9 +1265,9 @@ namespace OblaVo.Bacchus.BusinessObjects.Training
         {
           switch (this.DurationMeasure)
           {
-            case BDT.TrainingEventDurationMeasure.Hour:
+            case BDT.TrainingEventDurationMeasure.Hours:
               return mScheduledDate.Date.AddHours(this.mDuration);
-            case BDT.TrainingEventDurationMeasure.Day:
+            case BDT.TrainingEventDurationMeasure.Days:
               // A start date with a time of day counts whole days after that moment. A start date
               // with no time counts the start day itself, so a 3-day event starting 1 Mar ends 3
               // Mar.
@@ -1276,9 +1276,9 @@ namespace OblaVo.Bacchus.BusinessObjects.Training
                 return mScheduledDate.Date.AddDays(this.mDuration);
               }
               return mScheduledDate.Date.AddDays(this.mDuration - 1);
-            case BDT.TrainingEventDurationMeasure.Week:
+            case BDT.TrainingEventDurationMeasure.Weeks:
               return mScheduledDate.Date.AddDays(this.mDuration * 7);
-            case BDT.TrainingEventDurationMeasure.Month:
+            case BDT.TrainingEventDurationMeasure.Months:
               return mScheduledDate.Date.AddMonths(this.mDuration);
           }
         }

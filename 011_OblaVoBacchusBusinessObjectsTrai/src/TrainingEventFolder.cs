@@ -8,9 +8,7 @@ using OblaVo.Filters.Conditions;
 using OblaVo.Bacchus.DataAccess;
 
 using CSLA;
-using CSLA.Client;
 using CSLA.Data;
-using CSLA.Serialization;
 
 using QueryBuilder = OblaVo.QueryBuilder;
 

@@ -7,9 +7,7 @@ using OblaVo.Bacchus.BusinessObjects.Common;
 using OblaVo.Bacchus.BusinessObjects.Administration;
 
 using CSLA;
-using CSLA.Client;
 using CSLA.Data;
-using CSLA.Serialization;
 
 namespace OblaVo.Bacchus.BusinessObjects.Training
 {

@@ -6,9 +6,7 @@ using OblaVo.Bacchus.DataAccess;
 using OblaVo.CSLAUtils.Session;
 
 using CSLA;
-using CSLA.Client;
 using CSLA.Data;
-using CSLA.Serialization;
 
 namespace OblaVo.Bacchus.BusinessObjects.Training
 {

@@ -6,9 +6,7 @@ using OblaVo.Bacchus.DataAccess;
 using OblaVo.Filters.Conditions;
 
 using CSLA;
-using CSLA.Client;
 using CSLA.Data;
-using CSLA.Serialization;
 
 using QueryBuilder = OblaVo.QueryBuilder;
 

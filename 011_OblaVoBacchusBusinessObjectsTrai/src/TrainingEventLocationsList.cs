@@ -11,9 +11,7 @@ using OblaVo.CSLAUtils.Session;
 using OblaVo.Filters.Conditions;
 
 using CSLA;
-using CSLA.Client;
 using CSLA.Data;
-using CSLA.Serialization;
 
 namespace OblaVo.Bacchus.BusinessObjects.Training
 {

@@ -31,10 +31,10 @@ namespace OblaVo.Bacchus.BusinessObjects.Training
 
             // A signature point missing from the dictionary gives null, and the check below then
             // skips that signature type.
-            Security.Common.SignaturePointInfo completedEvaluationSignaturePointInfo = signaturePoints[CompletedTrainingEvaluationSignatureName] as Security.Common.SignaturePointInfo;
+            Bacchus.Security.Common.SignaturePointInfo completedEvaluationSignaturePointInfo = signaturePoints[CompletedTrainingEvaluationSignatureName] as Bacchus.Security.Common.SignaturePointInfo;
             CheckForCompletedEvaluations(clientTrainingEvent, serverTrainingEvent, completedEvaluationSignaturePointInfo);
 
-            Security.Common.SignaturePointInfo completedTrainingEventsignaturePointInfo = signaturePoints[CompletedTrainingEventsSignatureName] as Security.Common.SignaturePointInfo;
+            Bacchus.Security.Common.SignaturePointInfo completedTrainingEventsignaturePointInfo = signaturePoints[CompletedTrainingEventsSignatureName] as Bacchus.Security.Common.SignaturePointInfo;
             CheckForCompletedTrainingEvents(clientTrainingEvent, serverTrainingEvent, completedTrainingEventsignaturePointInfo);
         }
         private void CheckForCompletedEvaluations(TrainingEvent clientTrainingEvent, TrainingEvent serverTrainingEvent,

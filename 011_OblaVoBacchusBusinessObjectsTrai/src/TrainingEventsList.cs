@@ -167,7 +167,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Training
         {
             // Requires the static RetrieveList permission before any row-level filtering is
             // applied.
-            return BacchusRootCollectionBase.HasStaticPermission(Security.Common.SecurableCommandID.TrainingEvent_RetrieveList);
+            return HasStaticPermission(Bacchus.Security.Common.SecurableCommandID.TrainingEvent_RetrieveList);
         }
 
         /// <summary>
@@ -187,9 +187,9 @@ namespace OblaVo.Bacchus.BusinessObjects.Training
             Disjunction disjunction = new Disjunction();
 
             // Deputors are included so that a deputy sees what the absent user would see.
-            int[] deputorIDs = SecurityClient.GetInstance().GetActiveDeputorIDs(IdentityUtils.GetCurrentUserSessionID(), Security.Common.SecurableCommandID.TrainingEvent_RetrieveList, IdentityUtils.GetCurrentUserID());
+            int[] deputorIDs = SecurityClient.GetInstance().GetActiveDeputorIDs(IdentityUtils.GetCurrentUserSessionID(), Bacchus.Security.Common.SecurableCommandID.TrainingEvent_RetrieveList, IdentityUtils.GetCurrentUserID());
 
-            var dynamicRolesWithPermission = SecurityClient.GetInstance().GetDynamicRolesWithPermission(IdentityUtils.GetCurrentUserSessionID(),Security.Common.SecurableCommandID.TrainingEvent_RetrieveList);
+            var dynamicRolesWithPermission = SecurityClient.GetInstance().GetDynamicRolesWithPermission(IdentityUtils.GetCurrentUserSessionID(),Bacchus.Security.Common.SecurableCommandID.TrainingEvent_RetrieveList);
             var dynamicRoles = new List<int>(dynamicRolesWithPermission);
            
             var users = new List<int>(deputorIDs);

@@ -15,10 +15,10 @@ namespace OblaVo.Bacchus.BusinessObjects.Training.FactoryHelpers{
 		{
 			// The lookup keys here must match the channel and fetch-context names used by the
 			// lists, each gated by its own administration command.
-			LookupListFactory.Instance.Register("TrainingUserDefinedField5", typeof(TrainingUserDefinedField5LookupList), Security.Common.SecurableCommandID.Administration_LookupFields_TrainingUserDefinedField5, FieldDataSubType.SingleValueList, typeof(TrainingUserDefinedField5));
-			LookupListFactory.Instance.Register("TrainingUserDefinedField6", typeof(TrainingUserDefinedField6LookupList), Security.Common.SecurableCommandID.Administration_LookupFields_TrainingUserDefinedField6, FieldDataSubType.SingleValueList, typeof(TrainingUserDefinedField6));
-			LookupListFactory.Instance.Register("TrainingEventCategory", typeof(TrainingEventCategoryLookupList), Security.Common.SecurableCommandID.Administration_LookupFields_TrainingEventCategory, FieldDataSubType.SingleValueList, typeof(TrainingEventCategory));
-			LookupListFactory.Instance.Register("TrainingEventLocation", typeof(TrainingEventLocationLookupList), Security.Common.SecurableCommandID.Administration_LookupFields_TrainingEventLocation, FieldDataSubType.SingleValueList, typeof(TrainingEventLocation));
+			LookupListFactory.Instance.Register("TrainingUserDefinedField5", typeof(TrainingUserDefinedField5LookupList), Bacchus.Security.Common.SecurableCommandID.Administration_LookupFields_TrainingUserDefinedField5, FieldDataSubType.SingleValueList, typeof(TrainingUserDefinedField5));
+			LookupListFactory.Instance.Register("TrainingUserDefinedField6", typeof(TrainingUserDefinedField6LookupList), Bacchus.Security.Common.SecurableCommandID.Administration_LookupFields_TrainingUserDefinedField6, FieldDataSubType.SingleValueList, typeof(TrainingUserDefinedField6));
+			LookupListFactory.Instance.Register("TrainingEventCategory", typeof(TrainingEventCategoryLookupList), Bacchus.Security.Common.SecurableCommandID.Administration_LookupFields_TrainingEventCategory, FieldDataSubType.SingleValueList, typeof(TrainingEventCategory));
+			LookupListFactory.Instance.Register("TrainingEventLocation", typeof(TrainingEventLocationLookupList), Bacchus.Security.Common.SecurableCommandID.Administration_LookupFields_TrainingEventLocation, FieldDataSubType.SingleValueList, typeof(TrainingEventLocation));
             // The display names registered here are independent of the lookup keys above.
             ListFactory.Instance.Register("Event Category", typeof(TrainingEventCategory), typeof(TrainingEventCategoriesList), ModuleKey.Training, true);
             ListFactory.Instance.Register("Event User Defined Field 5", typeof(TrainingUserDefinedField5), typeof(TrainingUserDefinedField5sList), ModuleKey.Training, true);
