@@ -164,6 +164,19 @@ namespace OblaVo.Bacchus.BusinessObjects.Core
             }
         }
 
+        public DateTime ModifiedDateTime
+        {
+            get { return mModifiedDate.Date; }
+        }
+
+        /// <summary>
+        /// True when the absolute path is a URL (a blank path never is).
+        /// </summary>
+        public bool IsURL
+        {
+            get { return mAbsolutePath.Trim().Length > 0 && OblaVo.Utilities.FileUtilities.IsURLValid(mAbsolutePath); }
+        }
+
         public string ModifiedDate
         {
             get { return mModifiedDate.Text; }

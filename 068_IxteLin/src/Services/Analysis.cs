@@ -2,16 +2,11 @@ namespace IxteLin.Services
 {
     using System.ServiceModel;
     using IxteLin.Contracts.Service;
-    using IxteLin.Core.Exceptions;
     using IxteLin.Core.ExceptionHandling;
 	using System.Data.SqlClient;
 	using Csla;
-	using IxteLin.Contracts.Data.v12.WcfEntities;
-	using IxteLin.Data;
 	using System.Web.Configuration;
     using System.ServiceModel.Activation;
-    using IxteLin.Core.Security;
-    using IxteLin.Core.Logging;
 
 	/// <summary>
 	/// Analysis Engine API Services

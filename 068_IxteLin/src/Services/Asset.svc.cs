@@ -10,6 +10,7 @@ using OblaVo.Filters.Conditions;
 using OblaVo.Bacchus.BusinessObjects.Common;
 using OblaVo.Bacchus.BusinessObjects.Documents;
 using OblaVo.Bacchus.BusinessObjects.Equipment;
+using EquipmentItem = OblaVo.Bacchus.BusinessObjects.Equipment.EquipmentItem;
 using OblaVo.Bacchus.Security.Common;
 
 using IxteLin.Contracts.Data;

@@ -13,6 +13,10 @@ using OblaVo.Bacchus.BusinessObjects.Audits;
 using OblaVo.Bacchus.BusinessObjects.Incidents;
 using System.IO;
 using OblaVo.Bacchus.BusinessObjects.Occurrences;
+using AuditBo = OblaVo.Bacchus.BusinessObjects.Audits.Audit;
+using DocumentBo = OblaVo.Bacchus.BusinessObjects.Documents.Document;
+using IncidentBo = OblaVo.Bacchus.BusinessObjects.Incidents.Incident;
+using OccurrenceBo = OblaVo.Bacchus.BusinessObjects.Occurrences.Occurrence;
 
 namespace IxteLin.Services
 {
@@ -43,8 +47,7 @@ namespace IxteLin.Services
             if (string.IsNullOrEmpty(objType))
                 Global.Throw("ObjectType not specified", HttpStatusCode.BadRequest, context);
             int objID;
-            int.TryParse(context.Request.Headers["ObjectID"], out objID);
-            if (objID == -1)
+            if (!int.TryParse(context.Request.Headers["ObjectID"], out objID))
                 Global.Throw("ObjectID not specified", HttpStatusCode.BadRequest, context);
             string attachmentFileName = context.Request.Headers["AttachmentFileName"];
 
@@ -112,8 +115,7 @@ namespace IxteLin.Services
                         using (counter = new PerformanceCounterHelper("Attachment.Download", EnumPerformanceCounterType.AttachmentProcess))
                         {
                             int attachmentID;
-                            int.TryParse(context.Request.Headers["AttachmentID"], out attachmentID);
-                            if (attachmentID == -1)
+                            if (!int.TryParse(context.Request.Headers["AttachmentID"], out attachmentID))
                             {
                                 if (objType != "Document" && objType != "ReportType")
                                     Global.Throw("AttachmentID not specified", HttpStatusCode.BadRequest, context);
@@ -184,7 +186,7 @@ namespace IxteLin.Services
         {
             if (objName == "Document")
             {
-                var document = (Document)busObj;
+                var document = (DocumentBo)busObj;
                 var docAttachment = document.DocumentAttachment;
 
                 //handle use case if doc att attachment items count is 1, will use it as normal.
@@ -256,7 +258,7 @@ namespace IxteLin.Services
         /// <param name="context"></param>
         /// <param name="ai"></param>
         private static void SendSingleAttachment(HttpContext context,
-            AttachmentItem ai, Document doc = null)
+            AttachmentItem ai, DocumentBo doc = null)
         {
             if (ai.IsURL)
             {
@@ -290,7 +292,7 @@ namespace IxteLin.Services
         /// <param name="objectID">The nonconformane's ID.</param>
         private void DownloadNonConformanceAttachment(HttpContext context, int objectID, int attID)
         {
-            var incident = Incident.GetIncident(objectID);
+            var incident = IncidentBo.GetIncident(objectID);
 
             if (incident.ID < 0)
             {
@@ -307,7 +309,7 @@ namespace IxteLin.Services
         /// <param name="objectID">The audit's ID.</param>
         private void DownloadAuditAttachment(HttpContext context, int objectID, int attID)
         {
-            var audit = Audit.GetAudit(objectID);
+            var audit = AuditBo.GetAudit(objectID);
 
             if (audit.ID < 0)
             {
@@ -324,7 +326,7 @@ namespace IxteLin.Services
         /// <param name="objectID">The document's ID.</param>
         private void DownloadDocumentAttachment(HttpContext context, int objectID, int attID, string attachmentFileName)
         {
-            var document = Document.GetDocument(objectID);
+            var document = DocumentBo.GetDocument(objectID);
 
             if (document.ID < 0)
             {
@@ -337,7 +339,7 @@ namespace IxteLin.Services
 
         private void DownloadReportTypeImage(HttpContext context, int reportTypeID)
         {
-            var reportType = ReportType.GetReportType(reportTypeID);
+            var reportType = OblaVo.Bacchus.BusinessObjects.Occurrences.ReportType.GetReportType(reportTypeID);
 
             if (reportType.ID < 0)
             {
@@ -369,7 +371,7 @@ namespace IxteLin.Services
         /// <param name="objectID">The occurrence's ID.</param>
         private void DownloadOccurrenceAttachment(HttpContext context, int objectID, int attID)
         {
-            var oci = Occurrence.GetOccurrence(objectID);
+            var oci = OccurrenceBo.GetOccurrence(objectID);
             if (oci.Attachments.Count == 0)
             {
                 Global.Throw("This occurrence has no Attachments", HttpStatusCode.NotFound, context, IxteLin.Contracts.Fault.ServiceFaultCode.ObjectNotFound);
@@ -462,7 +464,7 @@ namespace IxteLin.Services
         /// <param name="context">The context of the http request.</param>
         private static void AddDocumentAttachment(int id, HttpPostedFile file, HttpContext context)
         {
-            var document = Document.GetDocument(id);
+            var document = DocumentBo.GetDocument(id);
             if (document.ID < 0 || document.IsNew)
             {
                 Global.Throw("Document not found in database.", HttpStatusCode.NotFound, context, IxteLin.Contracts.Fault.ServiceFaultCode.ObjectNotFound);
@@ -479,7 +481,7 @@ namespace IxteLin.Services
         /// <param name="context">The context of the http request.</param>
         private static void AddNonConformanceAttachment(int id, HttpPostedFile file, HttpContext context)
         {
-            var incident = Incident.GetIncident(id);
+            var incident = IncidentBo.GetIncident(id);
             if (incident.ID < 0 || incident.IsNew)
             {
                 Global.Throw("Non conformance not found in database.", HttpStatusCode.NotFound, context, IxteLin.Contracts.Fault.ServiceFaultCode.ObjectNotFound);
@@ -496,7 +498,7 @@ namespace IxteLin.Services
         /// <param name="context">The context of the http request.</param>
         private static void AddAuditAttachment(int id, HttpPostedFile file, HttpContext context)
         {
-            var audit = Audit.GetAudit(id);
+            var audit = AuditBo.GetAudit(id);
             if (audit.ID < 0 || audit.IsNew)
             {
                 Global.Throw("Audit not found in database.", HttpStatusCode.NotFound, context, IxteLin.Contracts.Fault.ServiceFaultCode.ObjectNotFound);
@@ -527,7 +529,7 @@ namespace IxteLin.Services
                 attachment.BeginUpdate();
                 #region Metadata 
                 attachment.Name = sFilename;
-                attachment.StorageType = FileStorageType.Database;
+                attachment.StorageType = FileStorageType.SystemManagedEmbed;
                 
                 var tempAttachment = attachment.AttachmentItems.AddNewAttachmentItem();
                 tempAttachment.IsIndex = true;
@@ -566,14 +568,14 @@ namespace IxteLin.Services
                 int contentLength = file.ContentLength;
                 if (contentLength <= 0) return;
 
-                var occurrence = Occurrence.GetOccurrence(occID);
+                var occurrence = OccurrenceBo.GetOccurrence(occID);
                 if (occurrence.ID < 0 || occurrence.IsNew)
                 {
                     Global.Throw("Occurrence not found in database.", HttpStatusCode.NotFound, context, IxteLin.Contracts.Fault.ServiceFaultCode.ObjectNotFound);
                 }
                 var att = occurrence.Attachments.AddNewAttachment();
                 att.Name = sFilename;
-                att.StorageType = OblaVo.Bacchus.BusinessObjects.Core.FileStorageType.Database;
+                att.StorageType = OblaVo.Bacchus.BusinessObjects.Core.FileStorageType.SystemManagedEmbed;
 
                 OblaVo.Bacchus.BusinessObjects.Core.AttachmentItem it = att.AttachmentItems.AddNewAttachmentItem();
                 var tmpBuffer = file.InputStream.ToByteArray();
@@ -621,7 +623,7 @@ namespace IxteLin.Services
 
                 var att = incident.Attachments.AddNewAttachment();
                 att.Name = sFilename;
-                att.StorageType = OblaVo.Bacchus.BusinessObjects.Core.FileStorageType.Database;
+                att.StorageType = OblaVo.Bacchus.BusinessObjects.Core.FileStorageType.SystemManagedEmbed;
 
                 OblaVo.Bacchus.BusinessObjects.Core.AttachmentItem it = att.AttachmentItems.AddNewAttachmentItem();
                 var tmpBuffer = file.InputStream.ToByteArray();
@@ -655,7 +657,7 @@ namespace IxteLin.Services
         /// <param name="context">The context of the http request.</param> 
         private void UpdateAttachment(int revisionId, int attachmentItemId, HttpContext context)
         {
-            Document doc = Document.GetDocument(revisionId);
+            DocumentBo doc = DocumentBo.GetDocument(revisionId);
             if (doc.ID < 0 || doc.IsNew)
             {
                 Global.Throw("Requested object is not valid", HttpStatusCode.NotFound, context, IxteLin.Contracts.Fault.ServiceFaultCode.ObjectNotFound);

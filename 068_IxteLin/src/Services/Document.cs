@@ -25,12 +25,13 @@ using DocumentBo = OblaVo.Bacchus.BusinessObjects.Documents.Document;
 using Revision = OblaVo.Bacchus.BusinessObjects.XPO.Documents.Revision;
 using XpoDocuments = OblaVo.Bacchus.BusinessObjects.XPO.Documents;
 using XpoBo = OblaVo.Bacchus.BusinessObjects.XPOTranslators;
+using IDocument = IxteLin.Contracts.Service.IDocument;
 
 namespace IxteLin.Services
 {
 	[ServiceBehavior(Namespace = "http://webservices.example/IxteLin/v1.2/", IncludeExceptionDetailInFaults = true)]
     [AspNetCompatibilityRequirements(RequirementsMode = AspNetCompatibilityRequirementsMode.Allowed)]
-	[Core.ExceptionHandling.ErrorHandlerBehavior]
+	[IxteLin.Core.ExceptionHandling.ErrorHandlerBehavior]
 	public class Document : ServiceBase, IDocument
 	{
         #region New methods
@@ -44,14 +45,14 @@ namespace IxteLin.Services
 		/// <returns>The newly created document or the same that was passed in the parameters if error</returns>
 		public Contracts.Data.Document CreateNewDocument(string token, Contracts.Data.Document newDocument)
 		{
-            using (new Core.Utils.PerformanceCounterHelper("Document.RaiseNewDocument", 10))
+            using (new IxteLin.Core.Utils.PerformanceCounterHelper("Document.RaiseNewDocument", 10))
             {
-                Core.Utils.ParameterValidation.ValidateParams(new List<object> { token, newDocument }, new List<string> { "token", "newDocument" });
-                using (var session = new Core.Sessions.ServiceSession(token))
+                IxteLin.Core.Utils.ParameterValidation.ValidateParams(new List<object> { token, newDocument }, new List<string> { "token", "newDocument" });
+                using (var session = new IxteLin.Core.Sessions.ServiceSession(token))
                 {
                     var bo = DocumentBo.NewDocument();
                     session.VerifyPermission(SecurableCommandID.CreateDocument, bo.ExtendedSecurityInfo);
-                    Core.EntityTranslators.DocumentTranslator.UpdateObjectFromContract(ref bo, newDocument);
+                    IxteLin.Core.EntityTranslators.DocumentTranslator.UpdateObjectFromContract(ref bo, newDocument);
 
                     DocumentBo newDoc = null;
                     var brokenRules = new List<BrokenRule>();
@@ -69,7 +70,7 @@ namespace IxteLin.Services
                         });
         			}
 
-        			var result = newDoc != null ? Core.EntityTranslators.DocumentTranslator.ObjectToContract(newDoc) : new Contracts.Data.Document();
+        			var result = newDoc != null ? IxteLin.Core.EntityTranslators.DocumentTranslator.ObjectToContract(newDoc) : new Contracts.Data.Document();
 
                     if (brokenRules.Count > 0)
                     {
@@ -115,17 +116,17 @@ namespace IxteLin.Services
 		/// <param name="token">The token for a valid session with LorbeLia.</param>
 		public Contracts.Data.Document GetDocument(string token, int documentID)
 		{
-            using (new Core.Utils.PerformanceCounterHelper("Document.GetDocument", 8))
+            using (new IxteLin.Core.Utils.PerformanceCounterHelper("Document.GetDocument", 8))
             {
-                Core.Utils.ParameterValidation.ValidateParams(new List<object> { token, documentID }, new List<string> { "token", "documentID" });
-                using (var session = new Core.Sessions.ServiceSession(token))
+                IxteLin.Core.Utils.ParameterValidation.ValidateParams(new List<object> { token, documentID }, new List<string> { "token", "documentID" });
+                using (var session = new IxteLin.Core.Sessions.ServiceSession(token))
                 {
                     var doc = GetDocumentByID(documentID, Contracts.Data.DocumentStatusType.Active);
                     if (doc == null) return null;
 
                     session.VerifyPermission(SecurableCommandID.ReadDocument, doc.ExtendedSecurityInfo);
 
-                    return Core.EntityTranslators.DocumentTranslator.ObjectToContract(doc);
+                    return IxteLin.Core.EntityTranslators.DocumentTranslator.ObjectToContract(doc);
                 }
             }
 		}
@@ -136,17 +137,17 @@ namespace IxteLin.Services
 		/// <param name="token">The token for a valid session with LorbeLia.</param>
 		public Contracts.Data.FolderDocument GetDocumentAndFolders(string token, int documentID)
 		{
-			using (new Core.Utils.PerformanceCounterHelper("Document.GetDocument", 8))
+			using (new IxteLin.Core.Utils.PerformanceCounterHelper("Document.GetDocument", 8))
 			{
-				Core.Utils.ParameterValidation.ValidateParams(new List<object> { token, documentID }, new List<string> { "token", "documentID" });
-				using (var session = new Core.Sessions.ServiceSession(token))
+				IxteLin.Core.Utils.ParameterValidation.ValidateParams(new List<object> { token, documentID }, new List<string> { "token", "documentID" });
+				using (var session = new IxteLin.Core.Sessions.ServiceSession(token))
 				{
 					var doc = GetDocumentByID(documentID, Contracts.Data.DocumentStatusType.Active);
 					if (doc == null) return null;
 
 					session.VerifyPermission(SecurableCommandID.ReadDocument, doc.ExtendedSecurityInfo);
 
-					return Core.EntityTranslators.FolderDocumentTranslator.ObjectToContract(doc);
+					return IxteLin.Core.EntityTranslators.FolderDocumentTranslator.ObjectToContract(doc);
 				}
 			}
 		}
@@ -157,10 +158,10 @@ namespace IxteLin.Services
 		/// <param name="token">The token for a valid session with LorbeLia.</param>
 		public Contracts.Data.Document GetDocumentByNumber(string token, string documentNumber)
 		{
-            using (new Core.Utils.PerformanceCounterHelper("Document.GetDocumentByNumber", 8))
+            using (new IxteLin.Core.Utils.PerformanceCounterHelper("Document.GetDocumentByNumber", 8))
             {
-                Core.Utils.ParameterValidation.ValidateParams(new List<object> { token, documentNumber }, new List<string> { "token", "documentNumber" });
-                using (var session = new Core.Sessions.ServiceSession(token))
+                IxteLin.Core.Utils.ParameterValidation.ValidateParams(new List<object> { token, documentNumber }, new List<string> { "token", "documentNumber" });
+                using (var session = new IxteLin.Core.Sessions.ServiceSession(token))
                 {
                     var condition = new Conjunction();
                     condition.Add(new SimpleCondition("Document.Number", Operator.Equals, documentNumber.ToLowerInvariant()));
@@ -176,7 +177,7 @@ namespace IxteLin.Services
                     {
                         session.VerifyPermission(SecurableCommandID.ReadDocument, docList[0].ExtendedSecurityInfo);
 
-                        return Core.EntityTranslators.DocumentTranslator.ObjectToContract(docList[0]);
+                        return IxteLin.Core.EntityTranslators.DocumentTranslator.ObjectToContract(docList[0]);
                     }
 
                     return null;
@@ -191,10 +192,10 @@ namespace IxteLin.Services
 		/// <param name="token">The token for a valid session with LorbeLia.</param>
 		public Contracts.Data.Document GetDocumentByRevisionReference(string token, string documentNumber, string documentRevisionReference)
 		{
-            using (new Core.Utils.PerformanceCounterHelper("Document.GetDocumentByRevisionReference", 8))
+            using (new IxteLin.Core.Utils.PerformanceCounterHelper("Document.GetDocumentByRevisionReference", 8))
             {
-                Core.Utils.ParameterValidation.ValidateParams(new List<object> { token, documentNumber, documentRevisionReference }, new List<string> { "token", "documentNumber", "documentRevisionReference" });
-                using (var session = new Core.Sessions.ServiceSession(token))
+                IxteLin.Core.Utils.ParameterValidation.ValidateParams(new List<object> { token, documentNumber, documentRevisionReference }, new List<string> { "token", "documentNumber", "documentRevisionReference" });
+                using (var session = new IxteLin.Core.Sessions.ServiceSession(token))
                 {
                     var condition = new Conjunction();
                     condition.Add(new SimpleCondition("Document.Number", Operator.Equals, documentNumber.ToLowerInvariant()));
@@ -210,7 +211,7 @@ namespace IxteLin.Services
                     {
                         session.VerifyPermission(SecurableCommandID.ReadDocument, docList[0].ExtendedSecurityInfo);
 
-                        return Core.EntityTranslators.DocumentTranslator.ObjectToContract(docList[0]);
+                        return IxteLin.Core.EntityTranslators.DocumentTranslator.ObjectToContract(docList[0]);
                     }
   
                     return null;
@@ -246,17 +247,17 @@ namespace IxteLin.Services
 		/// <param name="token">The token for a valid session with LorbeLia.</param>
 		public Contracts.Data.Document GetDocumentByRevisionID(string token, int documentRevisionID)
 		{
-            using (new Core.Utils.PerformanceCounterHelper("Document.GetDocumentByRevisionID", 8))
+            using (new IxteLin.Core.Utils.PerformanceCounterHelper("Document.GetDocumentByRevisionID", 8))
             {
-                Core.Utils.ParameterValidation.ValidateParams(new List<object> { token, documentRevisionID }, new List<string> { "token", "documentRevisionID" });
-                using (var session = new Core.Sessions.ServiceSession(token))
+                IxteLin.Core.Utils.ParameterValidation.ValidateParams(new List<object> { token, documentRevisionID }, new List<string> { "token", "documentRevisionID" });
+                using (var session = new IxteLin.Core.Sessions.ServiceSession(token))
                 {
                     var doc = GetDocumentByRevisionID(documentRevisionID);
                     if (doc == null) return null;
 
                     session.VerifyPermission(SecurableCommandID.ReadDocument, doc.ExtendedSecurityInfo);
 
-                    return Core.EntityTranslators.DocumentTranslator.ObjectToContract(doc);
+                    return IxteLin.Core.EntityTranslators.DocumentTranslator.ObjectToContract(doc);
                 }
             }
 		}
@@ -269,10 +270,10 @@ namespace IxteLin.Services
 		/// <returns>The url for the specified document</returns>
 		public string GetDocumentUrlById(string token, int documentId)
 		{
-            using (new Core.Utils.PerformanceCounterHelper("Document.GetDocumentGotoLink", 8))
+            using (new IxteLin.Core.Utils.PerformanceCounterHelper("Document.GetDocumentGotoLink", 8))
             {
-                Core.Utils.ParameterValidation.ValidateParams(new List<object> { token, documentId }, new List<string> { "token", "documentId" });
-                using (var session = new Core.Sessions.ServiceSession(token))
+                IxteLin.Core.Utils.ParameterValidation.ValidateParams(new List<object> { token, documentId }, new List<string> { "token", "documentId" });
+                using (var session = new IxteLin.Core.Sessions.ServiceSession(token))
                 {
                     var doc = GetDocument(token, documentId);
 
@@ -281,7 +282,7 @@ namespace IxteLin.Services
                         Global.Throw(string.Format("Document {0} could not be found", documentId), ServiceFaultCode.DataNotFound);
                     }
 
-                    return Core.Utils.GotoLinkGenerator.GenerateGotoDocumentLink(doc.RevisionID);
+                    return IxteLin.Core.Utils.GotoLinkGenerator.GenerateGotoDocumentLink(doc.RevisionID);
                 }
             }
 		}
@@ -295,7 +296,7 @@ namespace IxteLin.Services
 		/// </summary>
 		public Contracts.Data.Document[] GetDocuments(string token, Contracts.Data.DocumentQuery query)
 		{
-		    Core.Utils.ParameterValidation.ValidateParams(new List<object> { token, query }, new List<string> { "token", "query" });
+		    IxteLin.Core.Utils.ParameterValidation.ValidateParams(new List<object> { token, query }, new List<string> { "token", "query" });
 
             // Determine weights for performance counter
             int weight = 7;
@@ -306,17 +307,17 @@ namespace IxteLin.Services
             if (query.DocumentTypeID.HasValue) weight += 1;
             if (query.Keywords != null) weight += 1;
             
-            using (new Core.Utils.PerformanceCounterHelper("Document.GetDocuments", weight))
+            using (new IxteLin.Core.Utils.PerformanceCounterHelper("Document.GetDocuments", weight))
             {
-                using (new Core.Sessions.ServiceSession(token))
-                using (var xpoSession = Core.XpoUtils.XpoApiSessionHelper.CreateSession())
+                using (new IxteLin.Core.Sessions.ServiceSession(token))
+                using (var xpoSession = IxteLin.Core.XpoUtils.XpoApiSessionHelper.CreateSession())
 				{
-					var docHelper = new Core.XpoUtils.DocumentXpoCollectionHelper(xpoSession, null);
+					var docHelper = new IxteLin.Core.XpoUtils.DocumentXpoCollectionHelper(xpoSession, null);
 					var sortCol = new SortingCollection
 					{
 						new SortProperty("Number", SortingDirection.Ascending)
 					};
-					var condition = (Condition)Core.EntityTranslators.DocumentQueryTranslator.ContractToObject(query);
+					var condition = (Condition)IxteLin.Core.EntityTranslators.DocumentQueryTranslator.ContractToObject(query);
 
 					var docList = docHelper.Search(condition, sortCol);
 					var docs = docList.Select(doc => XpoBo.DocumentTranslator.ObjectToContract(doc)).ToList();
@@ -330,7 +331,7 @@ namespace IxteLin.Services
 		/// </summary>
 		public int[] GetDocumentIDs(string token, Contracts.Data.DocumentQuery query)
 		{
-		    Core.Utils.ParameterValidation.ValidateParams(new List<object> { token, query }, new List<string> { "token", "query" });
+		    IxteLin.Core.Utils.ParameterValidation.ValidateParams(new List<object> { token, query }, new List<string> { "token", "query" });
 
 		    // Determine weights for performance counter
             int weight = 6;
@@ -341,17 +342,17 @@ namespace IxteLin.Services
             if (query.DocumentTypeID.HasValue) weight += 1;
             if (query.Keywords != null) weight += 1;
             
-            using (new Core.Utils.PerformanceCounterHelper("Document.GetDocumentIDs", weight))
+            using (new IxteLin.Core.Utils.PerformanceCounterHelper("Document.GetDocumentIDs", weight))
             {
-                using (new Core.Sessions.ServiceSession(token))
-                using (var xpoSession = Core.XpoUtils.XpoApiSessionHelper.CreateSession())
+                using (new IxteLin.Core.Sessions.ServiceSession(token))
+                using (var xpoSession = IxteLin.Core.XpoUtils.XpoApiSessionHelper.CreateSession())
 				{
-					var docHelper = new Core.XpoUtils.DocumentXpoCollectionHelper(xpoSession, null);
+					var docHelper = new IxteLin.Core.XpoUtils.DocumentXpoCollectionHelper(xpoSession, null);
 					var sortCol = new SortingCollection
 					{
 						new SortProperty("Number", SortingDirection.Ascending)
 					};
-					var condition = (Condition)Core.EntityTranslators.DocumentQueryTranslator.ContractToObject(query);
+					var condition = (Condition)IxteLin.Core.EntityTranslators.DocumentQueryTranslator.ContractToObject(query);
 
 					var docList = docHelper.Search(condition, sortCol);
 					return (docList.Select(doc => doc.ID)).ToArray();
@@ -372,7 +373,7 @@ namespace IxteLin.Services
 						int[] documentIDs,
 						DocumentStatus status)
 		{
-			var docHelper = new Core.XpoUtils.DocumentXpoCollectionHelper(xpoSession, null);
+			var docHelper = new IxteLin.Core.XpoUtils.DocumentXpoCollectionHelper(xpoSession, null);
 			var sortCol = new SortingCollection
 			{
 				new SortProperty("Number", SortingDirection.Ascending)
@@ -402,7 +403,7 @@ namespace IxteLin.Services
 						DocumentStatus status,
                         XpoAuthorisationManager authMgr)
 		{
-			var sumHelper = new Core.XpoUtils.DocumentSummaryXpoCollectionHelper(xpoSession, authMgr);
+			var sumHelper = new IxteLin.Core.XpoUtils.DocumentSummaryXpoCollectionHelper(xpoSession, authMgr);
 			var sortCol = new SortingCollection
 			{
 				new SortProperty("Number", SortingDirection.Ascending)
@@ -425,11 +426,11 @@ namespace IxteLin.Services
 
 		public Contracts.Data.Document[] GetDocumentsByIDs(string token, int[] documentIDs)
 		{
-			Core.Utils.ParameterValidation.ValidateParams(new List<object> { token, documentIDs }, new List<string> { "token", "documentIDs" });
-			using (new Core.Utils.PerformanceCounterHelper("Document.GetDocumentsByIDs", documentIDs.Length))
+			IxteLin.Core.Utils.ParameterValidation.ValidateParams(new List<object> { token, documentIDs }, new List<string> { "token", "documentIDs" });
+			using (new IxteLin.Core.Utils.PerformanceCounterHelper("Document.GetDocumentsByIDs", documentIDs.Length))
 			{
-                using (new Core.Sessions.ServiceSession(token))
-                using (var xpoSession = Core.XpoUtils.XpoApiSessionHelper.CreateSession())
+                using (new IxteLin.Core.Sessions.ServiceSession(token))
+                using (var xpoSession = IxteLin.Core.XpoUtils.XpoApiSessionHelper.CreateSession())
 				{
 					var docList = GetDocumentsListByIDs(xpoSession, documentIDs, DocumentStatus.Active);
 					var documents = new List<Contracts.Data.Document>();
@@ -450,7 +451,7 @@ namespace IxteLin.Services
 		/// </summary>
 		public Contracts.Data.DocumentSummary[] GetDocumentSummaries(string token, Contracts.Data.DocumentQuery query)
 		{
-		    Core.Utils.ParameterValidation.ValidateParams(new List<object> { token, query }, new List<string> { "token", "query" });
+		    IxteLin.Core.Utils.ParameterValidation.ValidateParams(new List<object> { token, query }, new List<string> { "token", "query" });
 
             // Determine weights for performance counter
             int weight = 7;
@@ -461,18 +462,18 @@ namespace IxteLin.Services
             if (query.DocumentTypeID.HasValue) weight += 1;
             if (query.Keywords != null) weight += 1;
             
-            using (new Core.Utils.PerformanceCounterHelper("Document.GetDocumentSummaries", weight))
+            using (new IxteLin.Core.Utils.PerformanceCounterHelper("Document.GetDocumentSummaries", weight))
             {
-                using (new Core.Sessions.ServiceSession(token))
-                using (var xpoSession = Core.XpoUtils.XpoApiSessionHelper.CreateSession())
+                using (new IxteLin.Core.Sessions.ServiceSession(token))
+                using (var xpoSession = IxteLin.Core.XpoUtils.XpoApiSessionHelper.CreateSession())
 				{
 				    var xpoAuthorisationManager = new XpoAuthorisationManager(new OblaVo.Bacchus.BusinessObjects.XPO.Common.SecurityCache());
-				    var docHelper = new Core.XpoUtils.DocumentXpoCollectionHelper(xpoSession, xpoAuthorisationManager);
+				    var docHelper = new IxteLin.Core.XpoUtils.DocumentXpoCollectionHelper(xpoSession, xpoAuthorisationManager);
 				    var sortCol = new SortingCollection
 				    {
 				        new SortProperty("Number", SortingDirection.Ascending)
 				    };
-				    var condition = (Condition)Core.EntityTranslators.DocumentQueryTranslator.ContractToObject(query);
+				    var condition = (Condition)IxteLin.Core.EntityTranslators.DocumentQueryTranslator.ContractToObject(query);
 
                     var docList = docHelper.Search(condition, sortCol);
 					var documents = new List<Contracts.Data.DocumentSummary>();
@@ -495,11 +496,11 @@ namespace IxteLin.Services
 
 		public Contracts.Data.DocumentSummary[] GetDocumentSummariesByIDs(string token, int[] documentIDs)
 		{
-			Core.Utils.ParameterValidation.ValidateParams(new List<object> { token, documentIDs }, new List<string> { "token", "documentIDs" });
-			using (new Core.Utils.PerformanceCounterHelper("Document.GetDocumentSummariesByIDs", documentIDs.Length))
+			IxteLin.Core.Utils.ParameterValidation.ValidateParams(new List<object> { token, documentIDs }, new List<string> { "token", "documentIDs" });
+			using (new IxteLin.Core.Utils.PerformanceCounterHelper("Document.GetDocumentSummariesByIDs", documentIDs.Length))
 			{
-				using (new Core.Sessions.ServiceSession(token))
-				using (var xpoSession = Core.XpoUtils.XpoApiSessionHelper.CreateSession())
+				using (new IxteLin.Core.Sessions.ServiceSession(token))
+				using (var xpoSession = IxteLin.Core.XpoUtils.XpoApiSessionHelper.CreateSession())
 				{
                     var xpoAuthorisationManager = new XpoAuthorisationManager(new OblaVo.Bacchus.BusinessObjects.XPO.Common.SecurityCache());
 					var docSumList = GetDocumentSummariesListByIDs(xpoSession, documentIDs, DocumentStatus.Active, xpoAuthorisationManager);
@@ -529,10 +530,10 @@ namespace IxteLin.Services
 		/// <param name="token">The token for a valid session with LorbeLia.</param>
 		public Contracts.Data.DocumentAttachment GetDocumentAttachment(string token, int documentID)
 		{
-            using (new Core.Utils.PerformanceCounterHelper("Document.GetDocumentAttachment", 8))
+            using (new IxteLin.Core.Utils.PerformanceCounterHelper("Document.GetDocumentAttachment", 8))
             {
-                Core.Utils.ParameterValidation.ValidateParams(new List<object> { token, documentID }, new List<string> { "token", "documentID" });
-                using (var session = new Core.Sessions.ServiceSession(token))
+                IxteLin.Core.Utils.ParameterValidation.ValidateParams(new List<object> { token, documentID }, new List<string> { "token", "documentID" });
+                using (var session = new IxteLin.Core.Sessions.ServiceSession(token))
                 {
                     var condition = new Conjunction();
                     condition.Add(new SimpleCondition("Document.ID", Operator.Equals, documentID));
@@ -548,7 +549,7 @@ namespace IxteLin.Services
                     {
                         session.VerifyPermission(SecurableCommandID.ReadDocument, docList[0].ExtendedSecurityInfo);
 
-                        return Core.EntityTranslators.DocumentAttachmentTranslator.ObjectToContract(docList[0].DocumentAttachment);
+                        return IxteLin.Core.EntityTranslators.DocumentAttachmentTranslator.ObjectToContract(docList[0].DocumentAttachment);
                     }
 
                     return null;
@@ -569,21 +570,21 @@ namespace IxteLin.Services
         /// <remarks>This method returns folders in alphabetical order, by name.</remarks>
         public Contracts.Data.DocumentFolder[] GetDocumentFolders(string token, Contracts.Data.FolderType type)
         {
-            Core.Utils.ParameterValidation.ValidateParams(new List<object> { token, type }, new List<string> { "token", "type" });
+            IxteLin.Core.Utils.ParameterValidation.ValidateParams(new List<object> { token, type }, new List<string> { "token", "type" });
 
             // Determine weights for performance counter
             int weight = 1;
 
-            using (new Core.Utils.PerformanceCounterHelper("Document.GetDocumentFolders", weight))
+            using (new IxteLin.Core.Utils.PerformanceCounterHelper("Document.GetDocumentFolders", weight))
             {
-                using (new Core.Sessions.ServiceSession(token))
+                using (new IxteLin.Core.Sessions.ServiceSession(token))
                 {
-                    var list = DocumentFoldersList.GetDocumentFoldersList(type);
+                    var list = DocumentFoldersList.GetDocumentFoldersList((OblaVo.Bacchus.BusinessObjects.Common.FolderType)type);
 
                     var folders = new List<Contracts.Data.DocumentFolder>();
                     foreach (DocumentFolder docFolder in list)
                     {
-                        folders.Add(Core.EntityTranslators.DocumentFolderTranslator.ObjectToContract(docFolder));
+                        folders.Add(IxteLin.Core.EntityTranslators.DocumentFolderTranslator.ObjectToContract(docFolder));
                     }
                     folders.Sort(delegate(Contracts.Data.DocumentFolder x, Contracts.Data.DocumentFolder y) { return x.Name.CompareTo(y.Name); });
 
@@ -605,14 +606,14 @@ namespace IxteLin.Services
         /// </remarks>
         public Contracts.Data.DocumentFolder GetDocumentFolderByID(string token, int folderID)
         {
-            Core.Utils.ParameterValidation.ValidateParams(new List<object> { token, folderID }, new List<string> { "token", "folderID" });
+            IxteLin.Core.Utils.ParameterValidation.ValidateParams(new List<object> { token, folderID }, new List<string> { "token", "folderID" });
 
             // Determine weights for performance counter
             int weight = 1;
 
-            using (new Core.Utils.PerformanceCounterHelper("Document.GetDocumentFolderByID", weight))
+            using (new IxteLin.Core.Utils.PerformanceCounterHelper("Document.GetDocumentFolderByID", weight))
             {
-                using (new Core.Sessions.ServiceSession(token))
+                using (new IxteLin.Core.Sessions.ServiceSession(token))
                 {
                     var docFolder = DocumentFolder.GetDocumentFolder(folderID);
 
@@ -621,7 +622,7 @@ namespace IxteLin.Services
                         Global.Throw(string.Format("Document folder '{0}' could not be found", folderID), ServiceFaultCode.DataNotFound);
                     }
 
-                    return Core.EntityTranslators.DocumentFolderTranslator.ObjectToContract(docFolder);
+                    return IxteLin.Core.EntityTranslators.DocumentFolderTranslator.ObjectToContract(docFolder);
                 }
             }
         }
@@ -637,27 +638,26 @@ namespace IxteLin.Services
         /// <remarks>This method returns folders in alphabetical order, by name.</remarks>
         public Contracts.Data.DocumentFolder[] GetDocumentFoldersByCategory(string token, Contracts.Data.FolderType type, int categoryID)
         {
-            Core.Utils.ParameterValidation.ValidateParams(new List<object> { token, type, categoryID }, new List<string> { "token", "type", "categoryID" });
+            IxteLin.Core.Utils.ParameterValidation.ValidateParams(new List<object> { token, type, categoryID }, new List<string> { "token", "type", "categoryID" });
 
             // Determine weights for performance counter
             int weight = 1;
 
-            using (new Core.Utils.PerformanceCounterHelper("Document.GetDocumentFoldersByCategory", weight))
+            using (new IxteLin.Core.Utils.PerformanceCounterHelper("Document.GetDocumentFoldersByCategory", weight))
             {
-                using (new Core.Sessions.ServiceSession(token))
+                using (new IxteLin.Core.Sessions.ServiceSession(token))
                 {
 
-                    var condition = new Conjunction
-                                        {
+                    var condition = new Conjunction(
                                             new SimpleCondition("FolderCategory.ID", Operator.Equals, categoryID),
                                             new SimpleCondition("FolderCategory.IsVisible", Operator.Equals, true)
-                                        };
-                    var list = DocumentFoldersList.GetDocumentFoldersList(condition, type);
+                                        );
+                    var list = DocumentFoldersList.GetDocumentFoldersList(condition, (OblaVo.Bacchus.BusinessObjects.Common.FolderType)type);
 
                     var folders = new List<Contracts.Data.DocumentFolder>();
                     foreach (DocumentFolder docFolder in list)
                     {
-                        folders.Add(Core.EntityTranslators.DocumentFolderTranslator.ObjectToContract(docFolder));
+                        folders.Add(IxteLin.Core.EntityTranslators.DocumentFolderTranslator.ObjectToContract(docFolder));
                     }
                     folders.Sort(delegate(Contracts.Data.DocumentFolder x, Contracts.Data.DocumentFolder y) { return x.Name.CompareTo(y.Name); });
 
@@ -674,14 +674,14 @@ namespace IxteLin.Services
             var folder = GetDocumentFolder(xpoSession, folderID);
             if (folder == null) Global.Throw(string.Format("Document Folder with ID '{0}' could not be found", folderID), ServiceFaultCode.DataNotFound);
 
-            var docHelper = new Core.XpoUtils.DocumentXpoCollectionHelper(xpoSession, new XpoAuthorisationManager());
+            var docHelper = new IxteLin.Core.XpoUtils.DocumentXpoCollectionHelper(xpoSession, new XpoAuthorisationManager());
             var sortCol = new SortingCollection
                               {
                                   new SortProperty("Number", SortingDirection.Ascending)
                               };
 
             var criteria = new GroupOperator(GroupOperatorType.And);
-            criteria.Operands.Add(Core.XpoUtils.DocumentViewTypeMapper.GetViewTypeOperator(folder.RegisterViewType));
+            criteria.Operands.Add(IxteLin.Core.XpoUtils.DocumentViewTypeMapper.GetViewTypeOperator(folder.RegisterViewType));
 
             if (folder.FolderType == 1) // Virtual
             {
@@ -701,14 +701,14 @@ namespace IxteLin.Services
 						XpoClientSession xpoSession,
 						XpoDocuments.DocumentFolder docFolder, XpoAuthorisationManager xpoAuthMgr)
         {
-            var docHelper = new Core.XpoUtils.DocumentXpoCollectionHelper(xpoSession, xpoAuthMgr);
+            var docHelper = new IxteLin.Core.XpoUtils.DocumentXpoCollectionHelper(xpoSession, xpoAuthMgr);
 			var sortCol = new SortingCollection
                               {
                                   new SortProperty("Number", SortingDirection.Ascending)
                               };
 
             var criteria = new GroupOperator(GroupOperatorType.And);
-            criteria.Operands.Add(Core.XpoUtils.DocumentViewTypeMapper.GetViewTypeOperator(docFolder.RegisterViewType));
+            criteria.Operands.Add(IxteLin.Core.XpoUtils.DocumentViewTypeMapper.GetViewTypeOperator(docFolder.RegisterViewType));
 		    
 			var docList = docHelper.Search(criteria, ConditionUtils.DeserializeCondition(docFolder.SearchCriteria), sortCol);
 
@@ -722,14 +722,14 @@ namespace IxteLin.Services
                         XpoClientSession xpoSession,
                         XpoDocuments.DocumentFolder docFolder, XpoAuthorisationManager xpoAuthMgr)
 		{
-			var docHelper = new Core.XpoUtils.DocumentSummaryXpoCollectionHelper(xpoSession, xpoAuthMgr);
+			var docHelper = new IxteLin.Core.XpoUtils.DocumentSummaryXpoCollectionHelper(xpoSession, xpoAuthMgr);
 			var sortCol = new SortingCollection
                               {
                                   new SortProperty("Number", SortingDirection.Ascending)
                               };
 
             var criteria = new GroupOperator(GroupOperatorType.And);
-            criteria.Operands.Add(Core.XpoUtils.DocumentViewTypeMapper.GetViewTypeOperator(docFolder.RegisterViewType));
+            criteria.Operands.Add(IxteLin.Core.XpoUtils.DocumentViewTypeMapper.GetViewTypeOperator(docFolder.RegisterViewType));
             criteria.Operands.Add(new ContainsOperator("Document.DocumentFolders", new BinaryOperator("DocumentFolder.ID", docFolder.ID)));
 		    
 			var docList = docHelper.Search(criteria, ConditionUtils.DeserializeCondition(docFolder.SearchCriteria), sortCol);
@@ -750,15 +750,15 @@ namespace IxteLin.Services
         /// </remarks>
         public int[] GetDocumentIDsByFolder(string token, int folderID)
         {
-            Core.Utils.ParameterValidation.ValidateParams(new List<object> { token, folderID }, new List<string> { "token", "folderID" });
+            IxteLin.Core.Utils.ParameterValidation.ValidateParams(new List<object> { token, folderID }, new List<string> { "token", "folderID" });
 
             // Determine weights for performance counter
             int weight = 1;
 
-            using (new Core.Utils.PerformanceCounterHelper("Document.GetDocumentsByFolder", weight))
+            using (new IxteLin.Core.Utils.PerformanceCounterHelper("Document.GetDocumentsByFolder", weight))
             {
-                using (new Core.Sessions.ServiceSession(token))
-                using (var xpoSession = Core.XpoUtils.XpoApiSessionHelper.CreateSession())
+                using (new IxteLin.Core.Sessions.ServiceSession(token))
+                using (var xpoSession = IxteLin.Core.XpoUtils.XpoApiSessionHelper.CreateSession())
                 {
                     var docList = GetDocumentsListByFolder(xpoSession, folderID);
 
@@ -791,15 +791,15 @@ namespace IxteLin.Services
         /// </remarks>
         public Contracts.Data.Document[] GetDocumentsByFolder(string token, int folderID)
         {
-            Core.Utils.ParameterValidation.ValidateParams(new List<object> { token, folderID }, new List<string> { "token", "folderID" });
+            IxteLin.Core.Utils.ParameterValidation.ValidateParams(new List<object> { token, folderID }, new List<string> { "token", "folderID" });
 
             // Determine weights for performance counter
             int weight = 1;
 
-            using (new Core.Utils.PerformanceCounterHelper("Document.GetDocumentsByFolder", weight))
+            using (new IxteLin.Core.Utils.PerformanceCounterHelper("Document.GetDocumentsByFolder", weight))
             {
-                using (new Core.Sessions.ServiceSession(token))
-                using (var xpoSession = Core.XpoUtils.XpoApiSessionHelper.CreateSession())
+                using (new IxteLin.Core.Sessions.ServiceSession(token))
+                using (var xpoSession = IxteLin.Core.XpoUtils.XpoApiSessionHelper.CreateSession())
                 {
                     var docList = GetDocumentsListByFolder(xpoSession, folderID);
 
@@ -825,15 +825,15 @@ namespace IxteLin.Services
         /// </remarks>
         public Contracts.Data.DocumentSummary[] GetDocumentSummariesByFolder(string token, int folderID)
         {
-            Core.Utils.ParameterValidation.ValidateParams(new List<object> { token, folderID }, new List<string> { "token", "folderID" });
+            IxteLin.Core.Utils.ParameterValidation.ValidateParams(new List<object> { token, folderID }, new List<string> { "token", "folderID" });
 
             // Determine weights for performance counter
             int weight = 1;
 
-            using (new Core.Utils.PerformanceCounterHelper("Document.GetDocumentSummariesByFolder", weight))
+            using (new IxteLin.Core.Utils.PerformanceCounterHelper("Document.GetDocumentSummariesByFolder", weight))
             {
-                using (new Core.Sessions.ServiceSession(token))
-                using (var xpoSession = Core.XpoUtils.XpoApiSessionHelper.CreateSession())
+                using (new IxteLin.Core.Sessions.ServiceSession(token))
+                using (var xpoSession = IxteLin.Core.XpoUtils.XpoApiSessionHelper.CreateSession())
                 {
                     var docFolder = GetDocumentFolder(xpoSession, folderID);
                     
@@ -880,10 +880,10 @@ namespace IxteLin.Services
         /// <returns>New document.</returns>
         public Contracts.Data.Document AddNote(string token, int documentID, string note)
         {
-            using (new Core.Utils.PerformanceCounterHelper("Document.AddNote", 10))
+            using (new IxteLin.Core.Utils.PerformanceCounterHelper("Document.AddNote", 10))
             {
-                Core.Utils.ParameterValidation.ValidateParams(new List<object> { token, documentID, note }, new List<string> { "token", "documentID", "note" });
-                using (var session = new Core.Sessions.ServiceSession(token))
+                IxteLin.Core.Utils.ParameterValidation.ValidateParams(new List<object> { token, documentID, note }, new List<string> { "token", "documentID", "note" });
+                using (var session = new IxteLin.Core.Sessions.ServiceSession(token))
                 {
                     var doc = GetDocumentByID(documentID, Contracts.Data.DocumentStatusType.Active);
                     if (doc == null) return null;
@@ -910,7 +910,7 @@ namespace IxteLin.Services
                         });
                     }
 
-                    var result = newDoc != null ? Core.EntityTranslators.DocumentTranslator.ObjectToContract(newDoc) : new Contracts.Data.Document();
+                    var result = newDoc != null ? IxteLin.Core.EntityTranslators.DocumentTranslator.ObjectToContract(newDoc) : new Contracts.Data.Document();
                     if (brokenRules.Count > 0)
                     {
                         result.BrokenRulesCollection = brokenRules.ToArray();
@@ -946,7 +946,7 @@ namespace IxteLin.Services
                 {
 				    var futureDate = DateTime.Now;
 				    futureDate = futureDate.AddDays((double)ds.MetricLookAhead);
-			        orOperator.Operands.Add(new BinaryOperator("NotifiedDateTime", futureDate, BinaryOperatorType.Less));
+			        orOperator.Operands.Add(new BinaryOperator("NotifiedDateTime", (object)futureDate, BinaryOperatorType.Less));
                 }
 
                 operatorCreation.Operands.Add(new ContainsOperator("CopyHolders", orOperator));
@@ -959,7 +959,7 @@ namespace IxteLin.Services
 	    }
 
 		private IEnumerable<Revision> GetDocumentsListByWorkload(
-						Core.XpoUtils.DocumentXpoCollectionHelper xpoHelper,
+						IxteLin.Core.XpoUtils.DocumentXpoCollectionHelper xpoHelper,
 						Contracts.Data.DocumentWorkloadType workload)
 		{
 			var sortCol = new SortingCollection
@@ -974,7 +974,7 @@ namespace IxteLin.Services
 								XpoClientSession xpoSession,
 								Contracts.Data.DocumentWorkloadType workload, XpoAuthorisationManager xpoAuthMgr)
 		{
-			var sumHelper = new Core.XpoUtils.DocumentSummaryXpoCollectionHelper(xpoSession, xpoAuthMgr);
+			var sumHelper = new IxteLin.Core.XpoUtils.DocumentSummaryXpoCollectionHelper(xpoSession, xpoAuthMgr);
 			var sortCol = new SortingCollection
                               {
                                   new SortProperty("Number", SortingDirection.Ascending)
@@ -990,16 +990,16 @@ namespace IxteLin.Services
 		/// </summary>
 		public int[] GetDocumentIDsByWorkload(string token, Contracts.Data.DocumentWorkloadType workload)
 		{
-			Core.Utils.ParameterValidation.ValidateParams(
+			IxteLin.Core.Utils.ParameterValidation.ValidateParams(
 					new List<object> { token, workload },
 					new List<string> { "token", "workload" });
 
-			using (new Core.Utils.PerformanceCounterHelper("Document.GetDocumentsByWorkload", 1))
+			using (new IxteLin.Core.Utils.PerformanceCounterHelper("Document.GetDocumentsByWorkload", 1))
 			{
-				using (new Core.Sessions.ServiceSession(token))
-				using (var xpoSession = Core.XpoUtils.XpoApiSessionHelper.CreateSession())
+				using (new IxteLin.Core.Sessions.ServiceSession(token))
+				using (var xpoSession = IxteLin.Core.XpoUtils.XpoApiSessionHelper.CreateSession())
 				{
-					var docHelper = new Core.XpoUtils.DocumentWorkloadXpoCollectionHelper(xpoSession, null);
+					var docHelper = new IxteLin.Core.XpoUtils.DocumentWorkloadXpoCollectionHelper(xpoSession, null);
 
 					var docList = GetDocumentsListByWorkload(docHelper, workload);
 
@@ -1020,16 +1020,16 @@ namespace IxteLin.Services
 		/// </summary>
 		public Contracts.Data.Document[] GetDocumentsByWorkload(string token, Contracts.Data.DocumentWorkloadType workload)
 		{
-			Core.Utils.ParameterValidation.ValidateParams(
+			IxteLin.Core.Utils.ParameterValidation.ValidateParams(
 					new List<object> { token, workload },
 					new List<string> { "token", "workload" });
 
-            using (new Core.Utils.PerformanceCounterHelper("Document.GetDocumentsByWorkload", 1))
+            using (new IxteLin.Core.Utils.PerformanceCounterHelper("Document.GetDocumentsByWorkload", 1))
             {
-                using (new Core.Sessions.ServiceSession(token))
-                using (var xpoSession = Core.XpoUtils.XpoApiSessionHelper.CreateSession())
+                using (new IxteLin.Core.Sessions.ServiceSession(token))
+                using (var xpoSession = IxteLin.Core.XpoUtils.XpoApiSessionHelper.CreateSession())
                 {
-                    var docHelper = new Core.XpoUtils.DocumentXpoCollectionHelper(xpoSession, null);
+                    var docHelper = new IxteLin.Core.XpoUtils.DocumentXpoCollectionHelper(xpoSession, null);
 
                     var docList = GetDocumentsListByWorkload(docHelper, workload);
 
@@ -1050,14 +1050,14 @@ namespace IxteLin.Services
 		/// </summary>
 		public Contracts.Data.DocumentSummary[] GetDocumentSummariesByWorkload(string token, Contracts.Data.DocumentWorkloadType workload)
 		{
-			Core.Utils.ParameterValidation.ValidateParams(
+			IxteLin.Core.Utils.ParameterValidation.ValidateParams(
 					new List<object> { token, workload },
 					new List<string> { "token", "workload" });
 
-			using (new Core.Utils.PerformanceCounterHelper("Document.GetDocumentSummariesByWorkload", 1))
+			using (new IxteLin.Core.Utils.PerformanceCounterHelper("Document.GetDocumentSummariesByWorkload", 1))
 			{
-				using (new Core.Sessions.ServiceSession(token))
-				using (var xpoSession = Core.XpoUtils.XpoApiSessionHelper.CreateSession())
+				using (new IxteLin.Core.Sessions.ServiceSession(token))
+				using (var xpoSession = IxteLin.Core.XpoUtils.XpoApiSessionHelper.CreateSession())
                 {
                     var xpoAuthorisationManager = new XpoAuthorisationManager(new OblaVo.Bacchus.BusinessObjects.XPO.Common.SecurityCache());
 					var docList = GetDocumentSummariesListByWorkload(xpoSession, workload, xpoAuthorisationManager);
@@ -1088,10 +1088,10 @@ namespace IxteLin.Services
 		/// <returns>The same document object.</returns>
 		public Contracts.Data.Document AcknowledgeDocument(string token, int documentID, string userName, string password, string accessToken)
 		{
-			using (new Core.Utils.PerformanceCounterHelper("Document.AcknowledgeDocument", 8))
+			using (new IxteLin.Core.Utils.PerformanceCounterHelper("Document.AcknowledgeDocument", 8))
 			{
-				Core.Utils.ParameterValidation.ValidateParams(new List<object> { token, documentID }, new List<string> { "token", "documentID" });
-				using (var session = new Core.Sessions.ServiceSession(token))
+				IxteLin.Core.Utils.ParameterValidation.ValidateParams(new List<object> { token, documentID }, new List<string> { "token", "documentID" });
+				using (var session = new IxteLin.Core.Sessions.ServiceSession(token))
 				{
 					var doc = GetDocumentByID(documentID, Contracts.Data.DocumentStatusType.Active);
 					if (doc == null) return null;
@@ -1100,20 +1100,20 @@ namespace IxteLin.Services
                     session.VerifyAnyPermission(permissions, doc.ExtendedSecurityInfo);
                     session.VerifyPermission(SecurableCommandID.ReadDocument, doc.ExtendedSecurityInfo);
 
-                    Core.Utils.AuthenticationToken authToken = null;
+                    IxteLin.Core.Utils.AuthenticationToken authToken = null;
 
                     bool isSignatureWorkloadActive = SignaturePointIsActive("Document Acknowledge");
 
                     if (isSignatureWorkloadActive)
                     {
-                        authToken = Core.Utils.AuthenticationToken.FromTextToken(token);
-                        if (authToken != null && authToken.TokenType == Core.Utils.AuthenticationTokenType.ExternalSSO)
+                        authToken = IxteLin.Core.Utils.AuthenticationToken.FromTextToken(token);
+                        if (authToken != null && authToken.TokenType == IxteLin.Core.Utils.AuthenticationTokenType.ExternalSSO)
                         {
-                            Core.Utils.ParameterValidation.ValidateParams(new List<object> { accessToken }, new List<string> { "accessToken" });
+                            IxteLin.Core.Utils.ParameterValidation.ValidateParams(new List<object> { accessToken }, new List<string> { "accessToken" });
                         }
                         else
                         {
-                            Core.Utils.ParameterValidation.ValidateParams(new List<object> { userName, password }, new List<string> { "userName", "password" });
+                            IxteLin.Core.Utils.ParameterValidation.ValidateParams(new List<object> { userName, password }, new List<string> { "userName", "password" });
                         }
                     }
 
@@ -1128,7 +1128,7 @@ namespace IxteLin.Services
 
                         if (isSignatureWorkloadActive)
                         {
-                            if (authToken != null && authToken.TokenType == Core.Utils.AuthenticationTokenType.ExternalSSO)
+                            if (authToken != null && authToken.TokenType == IxteLin.Core.Utils.AuthenticationTokenType.ExternalSSO)
                             {
                                 doc.SignatureData.AddSSOAuthentication(session.GetLoggedInUpn(authToken.UserName, authToken.Database), accessToken);
                             }
@@ -1149,7 +1149,7 @@ namespace IxteLin.Services
 						});
 					}
 
-					var result = newDoc != null ? Core.EntityTranslators.DocumentTranslator.ObjectToContract(newDoc) : new Contracts.Data.Document();
+					var result = newDoc != null ? IxteLin.Core.EntityTranslators.DocumentTranslator.ObjectToContract(newDoc) : new Contracts.Data.Document();
 
                     if (brokenRules.Count > 0)
                     {
@@ -1172,17 +1172,17 @@ namespace IxteLin.Services
 		/// <returns>The list of workload names.</returns>
         public Contracts.Data.DocumentWorkload[] GetWorkloads(string token)
         {
-            Core.Utils.ParameterValidation.ValidateParams(new List<object> {token}, new List<string> {"token"});
+            IxteLin.Core.Utils.ParameterValidation.ValidateParams(new List<object> {token}, new List<string> {"token"});
 
             // Determine weights for performance counter
             int weight = 1;
 
-            using (new Core.Utils.PerformanceCounterHelper("Document.GetDocumentsByWorkload", weight))
+            using (new IxteLin.Core.Utils.PerformanceCounterHelper("Document.GetDocumentsByWorkload", weight))
             {
-                using (new Core.Sessions.ServiceSession(token))
-                using (var xpoSession = Core.XpoUtils.XpoApiSessionHelper.CreateSession())
+                using (new IxteLin.Core.Sessions.ServiceSession(token))
+                using (var xpoSession = IxteLin.Core.XpoUtils.XpoApiSessionHelper.CreateSession())
                 {
-                    var ackHelper = new Core.XpoUtils.DocumentWorkloadXpoCollectionHelper(xpoSession, null);
+                    var ackHelper = new IxteLin.Core.XpoUtils.DocumentWorkloadXpoCollectionHelper(xpoSession, null);
 
                     var ackDocsList = GetDocumentsListByWorkload(ackHelper, Contracts.Data.DocumentWorkloadType.CopyHolderToAcknowledge);
 
@@ -1219,13 +1219,13 @@ namespace IxteLin.Services
 		/// <param name="tagText">The text of the tag.</param>
 		public void AddDocumentRevisionTag(string token, int revisionID, string tagSource, string tagReference, string tagText)
 		{
-			Core.Utils.ParameterValidation.ValidateParams(new List<object> { token, revisionID, tagSource }, new List<string> { "token", "revisionID", "tagSource" });
+			IxteLin.Core.Utils.ParameterValidation.ValidateParams(new List<object> { token, revisionID, tagSource }, new List<string> { "token", "revisionID", "tagSource" });
 			if (string.IsNullOrEmpty(tagSource))
 			{
 				Global.Throw("Tag source is required", ServiceFaultCode.MissingParameter);
 			}
 
-			using (var session = new Core.Sessions.ServiceSession(token))
+			using (var session = new IxteLin.Core.Sessions.ServiceSession(token))
 			{
 				var document = DocumentBo.GetDocument(revisionID);
 				session.VerifyPermission(SecurableCommandID.ReadDocument, document.ExtendedSecurityInfo);
@@ -1249,11 +1249,11 @@ namespace IxteLin.Services
 		/// <param name="tagID">The id of the document tag to remove.</param>
 		public void RemoveDocumentRevisionTag(string token, int revisionID, int tagID)
 		{
-			Core.Utils.ParameterValidation.ValidateParams(
+			IxteLin.Core.Utils.ParameterValidation.ValidateParams(
 				new List<object> {token, revisionID, tagID},
 				new List<string> {"token", "revisionID", "tagID"});
 
-			using (var session = new Core.Sessions.ServiceSession(token))
+			using (var session = new IxteLin.Core.Sessions.ServiceSession(token))
 			{
 				var document = DocumentBo.GetDocument(revisionID);
 				session.VerifyPermission(SecurableCommandID.ReadDocument, document.ExtendedSecurityInfo);
@@ -1274,7 +1274,7 @@ namespace IxteLin.Services
 		/// <param name="tagSource">The new source for the tag.</param>
 		public void UpdateDocumentRevisionTagSource(string token, int revisionID, int tagID, string tagSource)
 		{
-			Core.Utils.ParameterValidation.ValidateParams(
+			IxteLin.Core.Utils.ParameterValidation.ValidateParams(
 				new List<object> {token, revisionID, tagID, tagSource},
 				new List<string> {"token", "revisionID", "tagID", "tagSource"});
 
@@ -1282,7 +1282,7 @@ namespace IxteLin.Services
 			{
 				Global.Throw("Tag source is required", ServiceFaultCode.MissingParameter);
 			}
-			using (var session = new Core.Sessions.ServiceSession(token))
+			using (var session = new IxteLin.Core.Sessions.ServiceSession(token))
 			{
 				var document = DocumentBo.GetDocument(revisionID);
 				session.VerifyPermission(SecurableCommandID.ReadDocument, document.ExtendedSecurityInfo);
@@ -1304,14 +1304,14 @@ namespace IxteLin.Services
 		/// <param name="tagReference">The new reference for the tag.</param>
 		public void UpdateDocumentRevisionTagReference(string token, int revisionID, int tagID, string tagReference)
 		{
-			Core.Utils.ParameterValidation.ValidateParams(new List<object> { token, revisionID, tagID, tagReference }, new List<string> { "token", "revisionID", "tagID", "tagReference" });
+			IxteLin.Core.Utils.ParameterValidation.ValidateParams(new List<object> { token, revisionID, tagID, tagReference }, new List<string> { "token", "revisionID", "tagID", "tagReference" });
 
 			if (string.IsNullOrEmpty(tagReference))
 			{
 				Global.Throw("Tag reference is required", ServiceFaultCode.MissingParameter);
 			}
 
-			using (var session = new Core.Sessions.ServiceSession(token))
+			using (var session = new IxteLin.Core.Sessions.ServiceSession(token))
 			{
 				var document = DocumentBo.GetDocument(revisionID);
 				session.VerifyPermission(SecurableCommandID.ReadDocument, document.ExtendedSecurityInfo);
@@ -1333,7 +1333,7 @@ namespace IxteLin.Services
 		/// <param name="tagText">The new text for the tag.</param>
 		public void UpdateDocumentRevisionTagText(string token, int revisionID, int tagID, string tagText)
 		{
-			Core.Utils.ParameterValidation.ValidateParams(
+			IxteLin.Core.Utils.ParameterValidation.ValidateParams(
 				new List<object> {token, revisionID, tagID, tagText},
 				new List<string> {"token", "revisionID", "tagID", "tagText"});
 
@@ -1342,7 +1342,7 @@ namespace IxteLin.Services
 				Global.Throw("Tag text is required", ServiceFaultCode.MissingParameter);
 			}
 
-			using (var session = new Core.Sessions.ServiceSession(token))
+			using (var session = new IxteLin.Core.Sessions.ServiceSession(token))
 			{
 				var document = DocumentBo.GetDocument(revisionID);
 				session.VerifyPermission(SecurableCommandID.ReadDocument, document.ExtendedSecurityInfo);
@@ -1385,15 +1385,15 @@ namespace IxteLin.Services
                                     bool keepCopyHoldersFromCurrentRevision)
 		{
             // Validate
-            Core.Utils.ParameterValidation.ValidateParams(new List<object> { token, documentID, newRevisionReference, activeDate, changeDetails, deactivatedRevisionStatus, keepCopyHoldersFromCurrentRevision },
+            IxteLin.Core.Utils.ParameterValidation.ValidateParams(new List<object> { token, documentID, newRevisionReference, activeDate, changeDetails, deactivatedRevisionStatus, keepCopyHoldersFromCurrentRevision },
                                                 new List<string> { "token", "documentID", "newRevisionReference", "activeDate", "changeDetails", "deactivatedRevisionStatus", "keepCopyHoldersFromCurrentRevision" });
 
             // Determine weights for performance counter
             int weight = 1;
             
-            using (new Core.Utils.PerformanceCounterHelper("Document.ReviseDocumentToActive", weight))
+            using (new IxteLin.Core.Utils.PerformanceCounterHelper("Document.ReviseDocumentToActive", weight))
             {
-                using (var session = new Core.Sessions.ServiceSession(token))
+                using (var session = new IxteLin.Core.Sessions.ServiceSession(token))
                 {
                     DocumentBo newDoc = null;
                     var brokenRules = new List<BrokenRule>();
@@ -1415,20 +1415,15 @@ namespace IxteLin.Services
                         {
                             switch (dt.AttachmentStorageType)
                             {
-                                case FileStorageType.LocalPath:
+                                case FileStorageType.Linked:
                                     newRevision.DocumentAttachment.TargetLocation = dt.ActiveDefaultPath;
                                     newRevision.DocumentAttachment.UseUniqueFolder = dt.ActiveUseUniqueFolder;
                                     break;
 
-                                case FileStorageType.URL:
-                                    newRevision.DocumentAttachment.StorageType = FileStorageType.URL;
-                                    newRevision.DocumentAttachment.StorageOptionsDefinition = StorageOptionsDefinition.File;
-                                    break;
-
-                                case FileStorageType.LinkedDocument:
+                                case FileStorageType.SystemManagedLinked:
                                     {
                                         Global.Throw(
-                                            string.Format(Core.Resources.ErrorStrings.ManagedLinkedAttachmentsUnsupported,
+                                            string.Format(IxteLin.Core.Resources.ErrorStrings.ManagedLinkedAttachmentsUnsupported,
                                                           newRevision.ID),
                                             ServiceFaultCode.InvalidRequest);
                                         break;
@@ -1439,11 +1434,11 @@ namespace IxteLin.Services
                             }
                         }
 
-                        if (newRevision.AffectedDocument.DocumentAttachment.StorageType == FileStorageType.LinkedDocument
+                        if (newRevision.AffectedDocument.DocumentAttachment.StorageType == FileStorageType.SystemManagedLinked
                             && newRevision.AffectedDocument.HasAttachedFiles)
                         {
                             Global.Throw(
-                                string.Format(Core.Resources.ErrorStrings.ManagedLinkedAttachmentsUnsupported,
+                                string.Format(IxteLin.Core.Resources.ErrorStrings.ManagedLinkedAttachmentsUnsupported,
                                               newRevision.AffectedDocument.ID),
                                 ServiceFaultCode.InvalidRequest);
                         }
@@ -1492,7 +1487,7 @@ namespace IxteLin.Services
                         }
                     }
 
-                    var result = newDoc != null ? Core.EntityTranslators.DocumentTranslator.ObjectToContract(newDoc) : new Contracts.Data.Document();
+                    var result = newDoc != null ? IxteLin.Core.EntityTranslators.DocumentTranslator.ObjectToContract(newDoc) : new Contracts.Data.Document();
 
                     if (brokenRules.Count > 0)
                     {
@@ -1510,14 +1505,14 @@ namespace IxteLin.Services
 		public Contracts.Data.Document AddUrlAttachmentItem(string token, int revisionID, string newURL)
 		{
 		    // Validate
-            Core.Utils.ParameterValidation.ValidateParams(new List<object> { token, revisionID, newURL }, new List<string> { "token", "revisionID", "newURL" });
+            IxteLin.Core.Utils.ParameterValidation.ValidateParams(new List<object> { token, revisionID, newURL }, new List<string> { "token", "revisionID", "newURL" });
 
             // Determine weights for performance counter
             int weight = 1;
 
-			using (new Core.Utils.PerformanceCounterHelper("Document.AddUrlAttachmentItem", weight))
+			using (new IxteLin.Core.Utils.PerformanceCounterHelper("Document.AddUrlAttachmentItem", weight))
 		    {
-		        using (var session = new Core.Sessions.ServiceSession(token))
+		        using (var session = new IxteLin.Core.Sessions.ServiceSession(token))
                 {
                     string absolutePath;
 			        if (OblaVo.Utilities.FileUtilities.IsURLValid(newURL))
@@ -1529,7 +1524,7 @@ namespace IxteLin.Services
 			            absolutePath = string.Format("http://{0}", newURL);
 			            if (!OblaVo.Utilities.FileUtilities.IsURLValid(absolutePath))
 			            {
-			                Global.Throw(string.Format(Core.Resources.ErrorStrings.InvalidURL, newURL),
+			                Global.Throw(string.Format(IxteLin.Core.Resources.ErrorStrings.InvalidURL, newURL),
 			                    ServiceFaultCode.InvalidRequest);
 			            }
 			        }
@@ -1570,7 +1565,7 @@ namespace IxteLin.Services
 						}
 					}
 
-					var result = newDoc != null ? Core.EntityTranslators.DocumentTranslator.ObjectToContract(newDoc) : new Contracts.Data.Document();
+					var result = newDoc != null ? IxteLin.Core.EntityTranslators.DocumentTranslator.ObjectToContract(newDoc) : new Contracts.Data.Document();
 
 					if (brokenRules.Count > 0)
 					{
@@ -1590,12 +1585,12 @@ namespace IxteLin.Services
         #region DistributeActiveDocument
 
         private Contracts.Data.DocumentSummary[] DocumentSummariesFromDocumentBos(
-			DocumentsList list, Core.Sessions.ServiceSession session)
+			DocumentsList list, IxteLin.Core.Sessions.ServiceSession session)
         {
             return list.Cast<DocumentBo>()
                 .Where(doc => !session.HasInsufficientPermission(SecurableCommandID.ReadDocument, doc.ExtendedSecurityInfo))
                 .OrderBy(doc => doc.Number).Select(
-					doc => Core.EntityTranslators.DocumentSummaryTranslator.ObjectToContract(
+					doc => IxteLin.Core.EntityTranslators.DocumentSummaryTranslator.ObjectToContract(
 							doc, !session.HasInsufficientPermission(SecurableCommandID.UpdateDocuments, doc.ExtendedSecurityInfo))
 							).OrderBy(d => d.Number).ToArray();
         }
@@ -1607,14 +1602,14 @@ namespace IxteLin.Services
 		public Contracts.Data.Document DistributeActiveDocument(string token, int documentID)
 		{
 		    // Validate
-            Core.Utils.ParameterValidation.ValidateParams(new List<object> { token, documentID }, new List<string> { "token", "documentID" });
+            IxteLin.Core.Utils.ParameterValidation.ValidateParams(new List<object> { token, documentID }, new List<string> { "token", "documentID" });
 
             // Determine weights for performance counter
             int weight = 1;
 
-			using (new Core.Utils.PerformanceCounterHelper("Document.DistributeActiveDocument", weight))
+			using (new IxteLin.Core.Utils.PerformanceCounterHelper("Document.DistributeActiveDocument", weight))
             {
-                using (var session = new Core.Sessions.ServiceSession(token))
+                using (var session = new IxteLin.Core.Sessions.ServiceSession(token))
                 {
                     var doc = GetDocumentByID(documentID, Contracts.Data.DocumentStatusType.Active);
 
@@ -1641,7 +1636,7 @@ namespace IxteLin.Services
 							});
 						}
 
-						var result = newDoc != null ? Core.EntityTranslators.DocumentTranslator.ObjectToContract(newDoc) : new Contracts.Data.Document();
+						var result = newDoc != null ? IxteLin.Core.EntityTranslators.DocumentTranslator.ObjectToContract(newDoc) : new Contracts.Data.Document();
 
                         if (brokenRules.Count > 0)
                         {
@@ -1667,14 +1662,14 @@ namespace IxteLin.Services
 		public Contracts.Data.Document DeactivateDocument(string token, int documentID, Contracts.Data.DocumentStatusType deactivatedRevisionStatus)
 		{
 		    // Validate
-            Core.Utils.ParameterValidation.ValidateParams(new List<object> { token, documentID, deactivatedRevisionStatus }, new List<string> { "token", "documentID", "deactivatedRevisionStatus" });
+            IxteLin.Core.Utils.ParameterValidation.ValidateParams(new List<object> { token, documentID, deactivatedRevisionStatus }, new List<string> { "token", "documentID", "deactivatedRevisionStatus" });
 
             // Determine weights for performance counter
             int weight = 1;
 
-			using (new Core.Utils.PerformanceCounterHelper("Document.DeactivateDocument", weight))
+			using (new IxteLin.Core.Utils.PerformanceCounterHelper("Document.DeactivateDocument", weight))
 			{
-				using (var session = new Core.Sessions.ServiceSession(token))
+				using (var session = new IxteLin.Core.Sessions.ServiceSession(token))
 				{
 					DocumentBo newDoc = null;
 					var brokenRules = new List<BrokenRule>();
@@ -1693,10 +1688,10 @@ namespace IxteLin.Services
 								ServiceFaultCode.InvalidRequest);
 						}
 
-						if (doc.DocumentAttachment.StorageType == FileStorageType.LinkedDocument
+						if (doc.DocumentAttachment.StorageType == FileStorageType.SystemManagedLinked
 								&& doc.HasAttachedFiles)
 						{
-							Global.Throw(string.Format(Core.Resources.ErrorStrings.ManagedLinkedAttachmentsUnsupported, doc.ID),
+							Global.Throw(string.Format(IxteLin.Core.Resources.ErrorStrings.ManagedLinkedAttachmentsUnsupported, doc.ID),
 								ServiceFaultCode.InvalidRequest);
 						}
 
@@ -1716,7 +1711,7 @@ namespace IxteLin.Services
 						}
 					}
 
-					var result = newDoc != null ? Core.EntityTranslators.DocumentTranslator.ObjectToContract(newDoc) : new Contracts.Data.Document();
+					var result = newDoc != null ? IxteLin.Core.EntityTranslators.DocumentTranslator.ObjectToContract(newDoc) : new Contracts.Data.Document();
 
 					if (brokenRules.Count > 0)
 					{
@@ -1734,13 +1729,13 @@ namespace IxteLin.Services
 		
 		public bool DocumentCheckOut(string token, int revisionId, string externalId)
 		{
-			Core.Utils.ParameterValidation.ValidateParams(
+			IxteLin.Core.Utils.ParameterValidation.ValidateParams(
 				new List<object> { token, revisionId, externalId },
 				new List<string> { "token", "revisionId","externalId"});
 
-			using (new Core.Utils.PerformanceCounterHelper("Document.CheckOut", 1))
+			using (new IxteLin.Core.Utils.PerformanceCounterHelper("Document.CheckOut", 1))
 			{
-				using (var session = new Core.Sessions.ServiceSession(token))
+				using (var session = new IxteLin.Core.Sessions.ServiceSession(token))
 				{
 					var doc = GetDocumentByRevisionID(revisionId);
 
@@ -1780,14 +1775,14 @@ namespace IxteLin.Services
 		
 		public bool DocumentCheckIn(string token, int revisionId, string externalId)
 		{
-			Core.Utils.ParameterValidation.ValidateParams(
+			IxteLin.Core.Utils.ParameterValidation.ValidateParams(
 				new List<object> { token, revisionId, externalId },
 				new List<string> { "token", "revisionId", "externalId" });
 
-			using (new Core.Utils.PerformanceCounterHelper("Document.CheckIn", 1))
+			using (new IxteLin.Core.Utils.PerformanceCounterHelper("Document.CheckIn", 1))
 			{
-				using (var session = new Core.Sessions.ServiceSession(token))
-				using (var xpoSession = Core.XpoUtils.XpoApiSessionHelper.CreateSession())
+				using (var session = new IxteLin.Core.Sessions.ServiceSession(token))
+				using (var xpoSession = IxteLin.Core.XpoUtils.XpoApiSessionHelper.CreateSession())
 				{
                     var doc = GetDocumentByRevisionID(revisionId);
 
@@ -1799,7 +1794,7 @@ namespace IxteLin.Services
 
                     session.VerifyPermission(SecurableCommandID.CheckOutDocument, doc.ExtendedSecurityInfo);
 
-                    var authToken = Core.Utils.AuthenticationToken.FromTextToken(token);
+                    var authToken = IxteLin.Core.Utils.AuthenticationToken.FromTextToken(token);
 
 					var checkInPerson = xpoSession.FindObject<XpoDocuments.Person>(new BinaryOperator("UserName", authToken.UserName));
 				    if (checkInPerson == null)

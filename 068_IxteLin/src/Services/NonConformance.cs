@@ -14,13 +14,14 @@ using IxteLin.Core.ExceptionHandling;
 using IxteLin.Core.Sessions;
 using IxteLin.Core.Utils;
 using OblaVo.Filters.Conditions;
+using IncidentBo = OblaVo.Bacchus.BusinessObjects.Incidents.Incident;
 
 namespace IxteLin.Services
 {
 	[AspNetCompatibilityRequirements(RequirementsMode = AspNetCompatibilityRequirementsMode.Allowed)]
 	[ServiceBehavior(Namespace = "http://services.example/IxteLin/v1.2/", IncludeExceptionDetailInFaults = true)]
 	[ErrorHandlerBehavior]
-	public class NonConformance : INonConformance
+	public class NonConformance : ServiceBase, INonConformance
 	{
 		public Contracts.Data.NonConformance CreateNewNonConformance(string token, Contracts.Data.NonConformance newNonConformance)
 		{
@@ -49,7 +50,7 @@ namespace IxteLin.Services
 					}
 
 					// connect to the BO
-					Incident nonConformance = Incident.NewIncident(insertValues);
+					IncidentBo nonConformance = IncidentBo.NewIncident(insertValues);
 					session.VerifyPermission(SecurableCommandID.NewIncident, nonConformance.ExtendedSecurityInfo);
 
 					// populate the BO with the data from the contract
@@ -58,10 +59,10 @@ namespace IxteLin.Services
 					if (nonConformanceModelState.Any())
 						brokenRules.AddRange(nonConformanceModelState);
 
-					Incident savedNonConformance = null;
+					IncidentBo savedNonConformance = null;
 					try
 					{
-						savedNonConformance = (Incident)nonConformance.Save();
+						savedNonConformance = (IncidentBo)nonConformance.Save();
 					}
 					catch (Exception e)
 					{
@@ -141,7 +142,7 @@ namespace IxteLin.Services
 					//convert objects and return to the client
 					List<Contracts.Data.NonConformance> apiResult = new List<Contracts.Data.NonConformance>();
 					var translator = new NonConformanceTranslator();
-					foreach (Incident nonConformance in dbResult)
+					foreach (IncidentBo nonConformance in dbResult)
 					{
 						// check permissions on record
 						session.VerifyPermission(SecurableCommandID.DownloadDocument, nonConformance.ExtendedSecurityInfo);
@@ -180,7 +181,7 @@ namespace IxteLin.Services
 
 					//convert objects and return to the client
 					List<int> apiResult = new List<int>();
-					foreach (Incident nonConformance in dbResult)
+					foreach (IncidentBo nonConformance in dbResult)
 					{
 						apiResult.Add(nonConformance.ID);
 					}

@@ -3,14 +3,12 @@ using System.Collections.Generic;
 using System.Linq;
 using IxteLin.Contracts.Service;
 using IxteLin.Contracts.Data;
-using IxteLin.Contracts.Exceptions;
 using IxteLin.Core.ExceptionHandling;
 using IxteLin.Core.Sessions;
 using IxteLin.Core.EntityTranslators;
 using IxteLin.Core.Utils;
 using IxteLin.Core.Utils.ManagedLists;
 using IxteLin.Services;
-using IxteLin.Core.Extensions;
 using System.ServiceModel;
 using System.ServiceModel.Activation;
 
@@ -21,6 +19,7 @@ using OblaVo.Bacchus.BusinessObjects.Common;
 using OblaVo.Bacchus.Security.Common;
 
 using TrainingEvent = IxteLin.Contracts.Data.TrainingEvent;
+using TrainingEventTemplate = IxteLin.Contracts.Data.TrainingEventTemplate;
 
 namespace IxteLin.Services
 {

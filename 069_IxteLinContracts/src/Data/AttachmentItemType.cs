@@ -13,5 +13,7 @@ namespace IxteLin.Contracts.Data
 		File,
 		[EnumMember]
 		URL,
+		Url = URL,
+		Link = URL
 	}
 }

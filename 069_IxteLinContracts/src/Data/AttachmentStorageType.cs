@@ -12,6 +12,11 @@ namespace IxteLin.Contracts.Data
 		[EnumMember]
 		Linked,
 		[EnumMember]
-		Embedded
+		Embedded,
+		FileServer = Linked,
+		DFS = Linked,
+		Database = Embedded,
+		SQL = Embedded,
+		DirectoryAndDatabase = Embedded
 	}
 }

@@ -16,6 +16,12 @@ namespace IxteLin.Contracts.Data
 		[EnumMember]
 		WindowsPromptedAuthentication = 2,
 		[EnumMember]
-		ExternalSSOAuthentication = 3
+		ExternalSSOAuthentication = 3,
+		User = LorbeLiaAuthentication,
+		Basic = LorbeLiaAuthentication,
+		WindowsUser = WindowsAuthentication,
+		UserOrWindowsUser = WindowsPromptedAuthentication,
+		ExternalSSO = ExternalSSOAuthentication,
+		Sso = ExternalSSOAuthentication
 	};
 }

@@ -1,7 +1,6 @@
 namespace IxteLin.Contracts.Data
 {
    using System.Runtime.Serialization;
-   using IxteLin.Utilities;
 
    /// <summary>
    /// Describes one custom form field; a field with no validators sends no Validators member at

@@ -1,7 +1,6 @@
 namespace IxteLin.Contracts.Data
 {
    using System.Runtime.Serialization;
-   using IxteLin.Utilities;
 
    /// <summary>
    /// One validation rule for a DataField; Parameter is left out when null.

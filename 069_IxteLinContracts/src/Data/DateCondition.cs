@@ -3,7 +3,6 @@ namespace IxteLin.Contracts.Data
    using System;
    using System.ServiceModel;
    using System.Runtime.Serialization;
-   using IxteLin.Utilities;
 
    /// <summary>
    /// A date range search condition; a null StartDate or EndDate is simply absent from the message.

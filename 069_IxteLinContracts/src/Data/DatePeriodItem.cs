@@ -48,6 +48,10 @@ namespace IxteLin.Contracts.Data
 		[EnumMember]
 		Before = 262144,
 		[EnumMember]
-		Between = 524288
+		Between = 524288,
+		DateEquals = EqualTo,
+		DateAfter = After,
+		DateBefore = Before,
+		DateBetween = Between
 	}
 }

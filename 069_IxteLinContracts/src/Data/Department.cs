@@ -1,7 +1,6 @@
 namespace IxteLin.Contracts.Data
 {
    using System.Runtime.Serialization;
-   using IxteLin.Utilities;
    
    /// <summary>
    /// ParentID, TargetID, SourceID and ID are non-nullable, so 0 is never written and reads back as

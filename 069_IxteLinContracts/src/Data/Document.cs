@@ -3,7 +3,6 @@ namespace IxteLin.Contracts.Data
    using System;
    using System.ServiceModel;
    using System.Runtime.Serialization;
-   using IxteLin.Utilities;
     
     /// <summary>
     /// The document data contract maps to a revision. This should not be confused with the document itself. A document contains many different revisions.

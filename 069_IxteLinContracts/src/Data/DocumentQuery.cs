@@ -2,7 +2,6 @@ namespace IxteLin.Contracts.Data
 {
    using System.ServiceModel;
    using System.Runtime.Serialization;
-   using IxteLin.Utilities;
 
    /// <summary>
    /// Search filter; every member is nullable, and those left null are not sent.

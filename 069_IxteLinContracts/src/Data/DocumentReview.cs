@@ -3,7 +3,6 @@ namespace IxteLin.Contracts.Data
    using System;
    using System.ServiceModel;
    using System.Runtime.Serialization;
-   using IxteLin.Utilities;
 
    /// <summary>
    /// Non-nullable members drop 0 and DateTime.MinValue from the message; only the two nullable

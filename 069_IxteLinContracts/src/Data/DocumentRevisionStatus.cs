@@ -2,7 +2,6 @@ namespace IxteLin.Contracts.Data
 {
    using System.ServiceModel;
    using System.Runtime.Serialization;
-   using IxteLin.Utilities;
 
    /// <summary>
    /// Document summary information.

@@ -1,7 +1,6 @@
 namespace IxteLin.Contracts.Data
 {
    using System.Runtime.Serialization;
-   using IxteLin.Utilities;
 
    /// <summary>
    /// Link between a document and a standard; its ID members drop 0 on the wire.

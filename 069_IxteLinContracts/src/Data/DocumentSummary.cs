@@ -3,7 +3,6 @@ namespace IxteLin.Contracts.Data
    using System;
    using System.ServiceModel;
    using System.Runtime.Serialization;
-   using IxteLin.Utilities;
 
    /// <summary>
    /// Summary information for a document revision.

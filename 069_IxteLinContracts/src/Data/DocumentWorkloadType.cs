@@ -10,5 +10,6 @@ namespace IxteLin.Contracts.Data
 	{
 		[EnumMember]
 		OutstandingDistributionAcknowledgments = 1,
+		CopyHolderToAcknowledge = OutstandingDistributionAcknowledgments
 	}
 }

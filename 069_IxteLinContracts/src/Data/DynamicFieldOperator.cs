@@ -53,5 +53,47 @@ namespace IxteLin.Contracts.Data
 		False = 20,
 		[EnumMember]
 		IdEqualTo = 21,
+		[EnumMember]
+		Equal = 22,
+		[EnumMember]
+		GreaterThanEqual = 23,
+		[EnumMember]
+		IsNotNull = 24,
+		[EnumMember]
+		IsNull = 25,
+		[EnumMember]
+		LessThanEqual = 26,
+		[EnumMember]
+		ListContains = 27,
+		[EnumMember]
+		ListIndexEquals = 28,
+		[EnumMember]
+		SQLDatabaseNull = 29,
+		[EnumMember]
+		StringContains = 30,
+		[EnumMember]
+		StringEndsWith = 31,
+		[EnumMember]
+		StringIsEmpty = 32,
+		[EnumMember]
+		StringIsNotEmpty = 33,
+		[EnumMember]
+		StringIsNotNull = 34,
+		[EnumMember]
+		StringIsNull = 35,
+		[EnumMember]
+		StringMatchesExactly = 36,
+		[EnumMember]
+		StringMatchesNot = 37,
+		[EnumMember]
+		StringMatchesNotWithWildcards = 38,
+		[EnumMember]
+		StringMatchesWithWildcards = 39,
+		[EnumMember]
+		StringNotContains = 40,
+		[EnumMember]
+		StringNotEndsWith = 41,
+		[EnumMember]
+		StringNotEquals = 42
 	}
 }

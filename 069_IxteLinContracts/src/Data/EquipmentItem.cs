@@ -2,7 +2,6 @@ namespace IxteLin.Contracts.Data
 {
    using System.ServiceModel;
    using System.Runtime.Serialization;
-   using IxteLin.Utilities;
 
    /// <summary>
    /// Zero IDs and a false IsArchived are left off the wire and read back as defaults.

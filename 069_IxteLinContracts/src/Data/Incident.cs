@@ -2,7 +2,6 @@ namespace IxteLin.Contracts.Data
 {
    using System;
    using System.Runtime.Serialization;
-   using IxteLin.Utilities;
 
    /// <summary>
    /// Non-nullable DateTimes with EmitDefaultValue false are dropped when they equal

@@ -25,5 +25,19 @@ namespace IxteLin.Contracts.Data
 		OfflineAuditing,
 		[EnumMember]
 		WebReporting,
+		[EnumMember]
+		Audit,
+		[EnumMember]
+		EditCompetenciesInTraineeForm,
+		[EnumMember]
+		EditConfidentialInformation,
+		[EnumMember]
+		EditTrainingPlanCourseDetails,
+		[EnumMember]
+		EditTrainingPlanTrainerColumn,
+		[EnumMember]
+		EditTrainingPlanTrainingDate,
+		[EnumMember]
+		PMs
 	}
 }

@@ -19,5 +19,9 @@ namespace IxteLin.Contracts.Data
 		ProductService = 23,
 		[EnumMember]
 		IncidentUserDefinedField2 = 24,
+		[EnumMember]
+		OccurrenceOffice = 25,
+		[EnumMember]
+		ProductServices = 26
 	}
 }

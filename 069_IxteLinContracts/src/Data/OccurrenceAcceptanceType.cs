@@ -20,6 +20,8 @@ namespace IxteLin.Contracts.Data
 		/// Indicates that the occurrence acceptance was carried out as a response to a 'Yes' to the question: Was the Occurrence a 'Major' Incident?.
 		/// </summary>
 		[EnumMember]
-		AcceptAsNewIncident = 2
+		AcceptAsNewIncident = 2,
+		Close = CloseAsStandardEvent,
+		Accept = AcceptAsNewIncident
 	}
 }

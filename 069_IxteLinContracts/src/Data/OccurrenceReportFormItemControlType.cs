@@ -44,5 +44,23 @@ namespace IxteLin.Contracts.Data
 		MultiSelectReferenceList = 16,
 		[EnumMember]
 		NumericTextEdit = 17,
+		NonCollapsibleGroup = Group,
+		ExpandedGroup = ExpandableGroupExpanded,
+		CollapsedGroup = ExpandableGroupCollapsed,
+		LabelSpacer = Label,
+		EmptySpacer = Spacer,
+		Text = TextEdit,
+		MemoText = MemoEdit,
+		Number = SpinEdit,
+		Date = DateEdit,
+		Time = TimeEdit,
+		DateTime = DateTimeEdit,
+		YesNo = CheckEdit,
+		MultiCheckList = CheckGroup,
+		SingleCheckList = RadioGroup,
+		ComboList = SingleSelectFixedList,
+		SearchList = SingleSelectReferenceList,
+		MultiSelectList = MultiSelectReferenceList,
+		NumericText = NumericTextEdit
 	}
 }

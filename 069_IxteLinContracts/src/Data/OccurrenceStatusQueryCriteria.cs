@@ -16,5 +16,8 @@ namespace IxteLin.Contracts.Data
 		New = 2,
 		[EnumMember]
 		Rejected = 3,
+		DoNotRestrict = Any,
+		Pending = New,
+		Approved = Accepted
 	}
 }

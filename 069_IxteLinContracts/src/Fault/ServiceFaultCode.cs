@@ -4,7 +4,7 @@ namespace IxteLin.Contracts.Fault
 {
 	/// <summary>
 	/// These codes reach clients as numbers or names. Keep existing values fixed and add new codes
-	/// at the end; the next would be 19.
+	/// at the end; the next would be 59.
 	/// </summary>
 	[DataContractAttribute(Namespace = "http://www.servicehost.example/IxteLin/v1.2/")]
 	public enum ServiceFaultCode
@@ -46,6 +46,86 @@ namespace IxteLin.Contracts.Fault
 		[EnumMember]
 		LorbeLiaWebDomainNameMissing = 17,
 		[EnumMember]
-		EmptyParameterReceived = 18
+		EmptyParameterReceived = 18,
+		[EnumMember]
+		AuthenticationFailedFault = 19,
+		[EnumMember]
+		AuthenticationFailure = 20,
+		[EnumMember]
+		BacchusServiceFault = 21,
+		[EnumMember]
+		BusinessRuleException = 22,
+		[EnumMember]
+		CannotAccessDataInService = 23,
+		[EnumMember]
+		CannotSaveDataToService = 24,
+		[EnumMember]
+		CoreError = 25,
+		[EnumMember]
+		DataNotFound = 26,
+		[EnumMember]
+		DeserialisationFault = 27,
+		[EnumMember]
+		EntityNotFound = 28,
+		[EnumMember]
+		FaultExport = 29,
+		[EnumMember]
+		FaultNotFound = 30,
+		[EnumMember]
+		FaultUserInput = 31,
+		[EnumMember]
+		FaultValidation = 32,
+		[EnumMember]
+		InstanceNotFoundError = 33,
+		[EnumMember]
+		Invalid = 34,
+		[EnumMember]
+		InvalidArgument = 35,
+		[EnumMember]
+		InvalidCriteria = 36,
+		[EnumMember]
+		InvalidDatabaseFault = 37,
+		[EnumMember]
+		InvalidOperationException = 38,
+		[EnumMember]
+		InvalidParameter = 39,
+		[EnumMember]
+		InvalidParameters = 40,
+		[EnumMember]
+		InvalidQuery = 41,
+		[EnumMember]
+		InvalidRequest = 42,
+		[EnumMember]
+		InvalidTokenFault = 43,
+		[EnumMember]
+		ItemDoesNotExist = 44,
+		[EnumMember]
+		ItemNotFoundInManagedList = 45,
+		[EnumMember]
+		MissingConfigValueFault = 46,
+		[EnumMember]
+		MissingParameter = 47,
+		[EnumMember]
+		NonExistent = 48,
+		[EnumMember]
+		NotFound = 49,
+		[EnumMember]
+		NotSupported = 50,
+		[EnumMember]
+		NullParameterFault = 51,
+		[EnumMember]
+		ObjectNotFound = 52,
+		[EnumMember]
+		QueryMalformed = 53,
+		[EnumMember]
+		ReferenceListNotFound = 54,
+		[EnumMember]
+		UnexpectedError = 55,
+		[EnumMember]
+		UnknownError = 56,
+		[EnumMember]
+		UserLockedFault = 57,
+		[EnumMember]
+		Workflow_Exception = 58
 	}
 }

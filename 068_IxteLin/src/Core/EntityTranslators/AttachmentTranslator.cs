@@ -53,18 +53,18 @@ namespace IxteLin.Core.EntityTranslators
         }
 
         /// <summary>
-        /// DirectoryAndDatabase and File both map to Database, while SQLServer maps to
-        /// DirectoryAndDatabase.
+        /// System-managed linked and linked files both map to Database, while embedded files map
+        /// to DirectoryAndDatabase.
         /// </summary>
         private static Contracts.Data.AttachmentStorageType GetStorageType(OblaVo.Bacchus.BusinessObjects.Core.FileStorageType type)
         {
             switch(type)
             {
-                case OblaVo.Bacchus.BusinessObjects.Core.FileStorageType.DirectoryAndDatabase:
+                case OblaVo.Bacchus.BusinessObjects.Core.FileStorageType.SystemManagedLinked:
                     return Contracts.Data.AttachmentStorageType.Database;
-                case OblaVo.Bacchus.BusinessObjects.Core.FileStorageType.SQLServer:
+                case OblaVo.Bacchus.BusinessObjects.Core.FileStorageType.SystemManagedEmbed:
                     return Contracts.Data.AttachmentStorageType.DirectoryAndDatabase;
-                case OblaVo.Bacchus.BusinessObjects.Core.FileStorageType.File:
+                case OblaVo.Bacchus.BusinessObjects.Core.FileStorageType.Linked:
                     return Contracts.Data.AttachmentStorageType.Database;
                 default:
                     // Any new FileStorageType member throws here until it is mapped.
@@ -80,11 +80,11 @@ namespace IxteLin.Core.EntityTranslators
         {
             switch (type)
             {
-                case OblaVo.Bacchus.BusinessObjects.Common.FileStorageType.DirectoryAndDatabase:
+                case OblaVo.Bacchus.BusinessObjects.Common.FileStorageType.SystemManagedLinked:
                     return Contracts.Data.AttachmentStorageType.Database;
-                case OblaVo.Bacchus.BusinessObjects.Common.FileStorageType.SQLServer:
+                case OblaVo.Bacchus.BusinessObjects.Common.FileStorageType.SystemManagedEmbed:
                     return Contracts.Data.AttachmentStorageType.DirectoryAndDatabase;
-                case OblaVo.Bacchus.BusinessObjects.Common.FileStorageType.File:
+                case OblaVo.Bacchus.BusinessObjects.Common.FileStorageType.Linked:
                     return Contracts.Data.AttachmentStorageType.Database;
                 default:
                     throw new ArgumentOutOfRangeException("type");

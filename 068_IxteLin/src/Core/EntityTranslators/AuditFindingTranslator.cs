@@ -16,7 +16,7 @@ namespace IxteLin.Core.EntityTranslators
         {
             AuditFinding finding = new AuditFinding()
             {
-                AuditFindingType = boFinding.AuditFindingType,
+                AuditFindingType = (IxteLin.Contracts.Data.AuditFindingType)boFinding.AuditFindingType,
                 Details = boFinding.Details,
                 ID = boFinding.ID,
                 Number = boFinding.Number,

@@ -19,7 +19,7 @@ namespace IxteLin.Core.EntityTranslators
                 // their own types.
                 NonConformanceFinding contract = new IxteLin.Contracts.Data.NonConformanceFinding()
                 {
-                    AuditFindingType = bo.AuditFindingType,
+                    AuditFindingType = (IxteLin.Contracts.Data.AuditFindingType)bo.AuditFindingType,
                     AuditTitle = bo.AuditTitle, 
                     CanClose = bo.CanClose, 
                     ClosedByPersonName = bo.ClosedByPersonName, 

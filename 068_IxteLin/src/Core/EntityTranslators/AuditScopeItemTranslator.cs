@@ -25,7 +25,7 @@ namespace IxteLin.Core.EntityTranslators
                 IsPlanned = boScope.IsPlanned,
                 Name = boScope.Name,
                 Path = boScope.Path,
-                Type = boScope.Type
+                Type = (IxteLin.Contracts.Data.AuditScopeItemType)boScope.Type
             };
 
             // The nested document status is translated only when present, so the contract's field

@@ -3,7 +3,6 @@ using OblaVo.Bacchus.BusinessObjects.Common;
 using OblaVo.Bacchus.BusinessObjects.Core;
 using OblaVo.Bacchus.BusinessObjects.Customers;
 using OblaVo.Bacchus.BusinessObjects.XPO.Common.Entities;
-using OblaVo.Bacchus.Xpo.Common.Interfaces.Services;
 using IxteLin.Contracts.Data;
 using IxteLin.Core.Utils.ManagedLists;
 

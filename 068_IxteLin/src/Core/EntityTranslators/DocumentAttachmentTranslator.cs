@@ -47,11 +47,11 @@ namespace IxteLin.Core.EntityTranslators
     {
       switch (type)
       {
-        case FileStorageType.DFS:
+        case FileStorageType.Linked:
           return AttachmentStorageType.DFS;
-        case FileStorageType.SQL:
+        case FileStorageType.SystemManagedEmbed:
           return AttachmentStorageType.SQL;
-        case FileStorageType.FileServer:
+        case FileStorageType.SystemManagedLinked:
           return AttachmentStorageType.DFS;
         default:
           throw new ArgumentOutOfRangeException("type");

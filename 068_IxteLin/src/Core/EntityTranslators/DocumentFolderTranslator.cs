@@ -22,8 +22,8 @@ namespace IxteLin.Core.EntityTranslators
       toDocument.Comment = boDocument.Comment;
       toDocument.FolderCategoryID = boDocument.FolderCategoryID;
       toDocument.FolderCategoryName = boDocument.FolderCategoryName;
-      toDocument.FolderStatus = boDocument.FolderStatus;
-      toDocument.FolderType = boDocument.FolderType;
+      toDocument.FolderStatus = (IxteLin.Contracts.Data.FolderStatus)boDocument.FolderStatus;
+      toDocument.FolderType = (IxteLin.Contracts.Data.FolderType)boDocument.FolderType;
       toDocument.DateCreated = boDocument.DateCreated;
 
       return toDocument;

@@ -40,7 +40,7 @@ namespace IxteLin.Core.EntityTranslators
           IsSet = true,
           Value = boDocument.RevisionReference
         },
-        Status = boDocument.StatusID,
+        Status = (IxteLin.Contracts.Data.DocumentStatusType)boDocument.StatusID,
         StatusName = boDocument.StatusName,
         SubmissionDateTime = NullDateHelper.DateTimeToNullableDateTime(boDocument.SubmissionDateTime),
         Title = boDocument.Title,
@@ -189,7 +189,7 @@ namespace IxteLin.Core.EntityTranslators
       }
       if (from.Status.HasValue)
       {
-        to.StatusID = from.Status.Value;
+        to.StatusID = (OblaVo.Bacchus.BusinessObjects.Documents.DocumentStatus)from.Status.Value;
       }
       if (from.Title != null)
       {

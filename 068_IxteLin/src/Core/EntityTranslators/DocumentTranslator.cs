@@ -88,7 +88,7 @@ namespace IxteLin.Core.EntityTranslators
                 Value = boDocument.RevisionReference
             };
 
-            document.Status = boDocument.StatusID;
+            document.Status = (IxteLin.Contracts.Data.DocumentStatusType)boDocument.StatusID;
             document.StatusName = boDocument.StatusName;
             document.SubmissionDateTime = Core.Utils.NullDateHelper.DateTimeToNullableDateTime(boDocument.SubmissionDateTime);
             document.Title = boDocument.Title;
@@ -357,7 +357,7 @@ namespace IxteLin.Core.EntityTranslators
 
             if (from.Status.HasValue)
             {
-                to.StatusID = from.Status.Value;
+                to.StatusID = (OblaVo.Bacchus.BusinessObjects.Documents.DocumentStatus)from.Status.Value;
             }
 
             if (from.Title != null)

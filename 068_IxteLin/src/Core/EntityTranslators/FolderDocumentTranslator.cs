@@ -28,7 +28,7 @@ namespace IxteLin.Core.EntityTranslators
       toDocument.ActiveDateTime = NullDateHelper.DateTimeToNullableDateTime(boDocument.ActiveDateTime);
       toDocument.ReviewDateTime = NullDateHelper.DateTimeToNullableDateTime(boDocument.ReviewDateTime);
       toDocument.ChangeDetails = boDocument.ChangeDetails;
-      toDocument.Status = boDocument.StatusID;
+      toDocument.Status = (IxteLin.Contracts.Data.DocumentStatusType)boDocument.StatusID;
       toDocument.DocumentTypeDescription = boDocument.DocumentTypeDescription;
       toDocument.DocumentTypeID = boDocument.DocumentTypeID;
       toDocument.ID = boDocument.DocumentID;

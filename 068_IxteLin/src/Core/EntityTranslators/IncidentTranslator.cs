@@ -8,6 +8,8 @@ using IxteLin.Contracts.Data;
 using IxteLin.Core.Utils;
 using OblaVo.Bacchus.BusinessObjects.Security;
 using IxteLin.Core.Utils.ManagedLists;
+using Incident = IxteLin.Contracts.Data.Incident;
+using IncidentStage = IxteLin.Contracts.Data.IncidentStage;
 
 namespace IxteLin.Core.EntityTranslators
 {

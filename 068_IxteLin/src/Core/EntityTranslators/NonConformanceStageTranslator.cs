@@ -43,7 +43,7 @@ namespace IxteLin.Core.EntityTranslators
                 TargetDateTime = Core.Utils.NullDateHelper.DateTimeToNullableDateTime(bo.TargetDateTime),
                 TimeForStage = bo.TimeForStage,
                 WorkflowOrder = bo.WorkflowOrder,
-                WorkflowStatus = bo.WorkflowStatus,
+                WorkflowStatus = (IxteLin.Contracts.Data.WorkflowStatus)bo.WorkflowStatus,
             };
 
             // Actions are translated one by one in collection order, so the contract array keeps

@@ -51,7 +51,7 @@ namespace IxteLin.Core.EntityTranslators
             // the contract's type is ignored.
             var bo = contract.ID > 0 ?
                 OblaVo.Bacchus.BusinessObjects.OccurrenceAnalysis.OccurrenceOperationalDataSet.GetOccurrenceOperationalDataSet(contract.ID) :
-                OblaVo.Bacchus.BusinessObjects.OccurrenceAnalysis.OccurrenceOperationalDataSet.NewOccurrenceOperationalDataSet(contract.DataSetType);
+                OblaVo.Bacchus.BusinessObjects.OccurrenceAnalysis.OccurrenceOperationalDataSet.NewOccurrenceOperationalDataSet((OblaVo.Bacchus.BusinessObjects.OccurrenceAnalysis.OccurrenceOperationalDataSetType)contract.DataSetType);
 
             bo.Name = contract.Name;
             bo.Description = contract.Description;

@@ -70,19 +70,19 @@ namespace IxteLin.Core.EntityTranslators
 
             if (query.Status != null && query.Status != OccurrenceStatusQueryCriteria.DoNotRestrict)
             {
-                // Approved is only the starting value; every status other than DoNotRestrict is
+                // Accepted is only the starting value; every status other than DoNotRestrict is
                 // reassigned in the switch.
-                var status = OccurrenceStatus.Approved;
+                var status = OccurrenceStatus.Accepted;
                 switch (query.Status)
                 {
                     case OccurrenceStatusQueryCriteria.Pending:
-                        status = OccurrenceStatus.Pending;
+                        status = OccurrenceStatus.New;
                         break;
                     case OccurrenceStatusQueryCriteria.Rejected:
                         status = OccurrenceStatus.Rejected;
                         break;
                     case OccurrenceStatusQueryCriteria.Approved:
-                        status = OccurrenceStatus.Approved;
+                        status = OccurrenceStatus.Accepted;
                         break;
                 }
 

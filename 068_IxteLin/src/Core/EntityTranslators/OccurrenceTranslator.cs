@@ -5,7 +5,6 @@ using OblaVo.Bacchus.BusinessObjects.Occurrences;
 using OblaVo.Bacchus.BusinessObjects.Core;
 using System.Linq;                              // Required for Lambda Extensions
 using IxteLin.Core.Utils;
-using IxteLin.Core.Utils.Exceptions;
 using IxteLin.Core.Utils.ManagedLists;
 using IxteLin.Core.Resources;
 
@@ -287,7 +286,7 @@ namespace IxteLin.Core.EntityTranslators
             // Update Attachments
             if (from.Attachments != null && from.Attachments.Length > 0)
             {
-                Global.Throw("You must use the Attachment Management endpoint ('Attachment.ashx') to manage attachments within the Q-Pulse Services environment.", Contract.Fault.ServiceFaultCode.InvalidParameter); ;
+                Global.Throw("You must use the Attachment Management endpoint ('Attachment.ashx') to manage attachments within the Q-Pulse Services environment.", IxteLin.Contracts.Fault.ServiceFaultCode.InvalidParameter); ;
             }
 
             return brokenRules;

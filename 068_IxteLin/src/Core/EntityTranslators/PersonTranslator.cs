@@ -14,6 +14,9 @@ using IxteLin.Core.Utils;
 using IxteLin.Core.Utils.ManagedLists;
 using CSLA;
 using CSLA.BrokenRules;
+using Department = OblaVo.Bacchus.BusinessObjects.Common.Department;
+using JobRoleLookupList = OblaVo.Bacchus.BusinessObjects.Core.JobRoleLookupList;
+using ROJobRole = OblaVo.Bacchus.BusinessObjects.Core.ROJobRole;
 namespace IxteLin.Core.EntityTranslators
 {
     /// <summary>

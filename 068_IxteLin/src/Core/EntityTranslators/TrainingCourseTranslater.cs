@@ -4,14 +4,11 @@ using OblaVo.Bacchus;
 using OblaVo.Bacchus.BusinessObjects.Documents;
 using OblaVo.Bacchus.BusinessObjects.Common;
 using OblaVo.Bacchus.BusinessObjects.Security;
-using OblaVo.Bacchus.Services.CoreServicesInterface;
-using OblaVo.Bacchus.Services.CommonServicesInterface;
 using IxteLin.Contracts.Data;
 using OblaVo.Bacchus.BusinessObjects.Suppliers;
 using OblaVo.Bacchus.BusinessObjects.People;
+using Person = OblaVo.Bacchus.BusinessObjects.People.Person;
 
-using Course = IxteLin.Contracts.Data.Course;
-using Schedule = IxteLin.Contracts.Data.Schedule;
 
 namespace IxteLin.Core.EntityTranslators
 {

@@ -140,6 +140,24 @@ namespace IxteLin.Core.Sessions
 
         #region Permissions & Security
 
+        /// <summary>
+        /// The forms without object security check the user's own permissions only.
+        /// </summary>
+        internal void VerifyPermission (SecurableCommandID command)
+        {
+            VerifyPermission(command, new SecurableCommandID[0]);
+        }
+
+        internal bool VerifyHasPermission (SecurableCommandID command)
+        {
+            return VerifyHasPermission(command, new SecurableCommandID[0]);
+        }
+
+        internal void VerifyAllPermissions (SecurableCommandID[] permissionsToVerify)
+        {
+            VerifyAllPermissions(permissionsToVerify, new SecurableCommandID[0]);
+        }
+
         internal void VerifyPermission (SecurableCommandID command, SecurableCommandID[] objectSecurityInfo)
         {
             if (HasInsufficientPermission(command, objectSecurityInfo))

@@ -33,9 +33,10 @@ namespace IxteLin.Core.Utils
                 cs.FlushFinalBlock();
                 return Encoding.UTF8.GetString(ms.ToArray());
             }
-            catch (Exception e)
+            catch (Exception)
             {
-                return e.Message;
+                // A token that cannot be decrypted gives no text, which the token check refuses.
+                return string.Empty;
             }
         }
 
@@ -53,9 +54,9 @@ namespace IxteLin.Core.Utils
                 cs.FlushFinalBlock();
                 return Convert.ToBase64String(ms.ToArray());
             }
-            catch (Exception e)
+            catch (Exception)
             {
-                return e.Message;
+                throw;
             }
         }
        

@@ -22,7 +22,7 @@ namespace IxteLin.Core.Utils
         {
             if (string.IsNullOrEmpty(s) || s.Trim().Length == 0)
                 return false;
-            return s.IsURLValid();
+            return FileUtilities.IsURLValid(s);
         }
 
     }

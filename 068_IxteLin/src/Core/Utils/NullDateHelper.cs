@@ -8,7 +8,7 @@ namespace IxteLin.Core.Utils
     /// </summary>
     public static class NullDateHelper
     {
-        public static DateTime? DateTimeToNullableDateTime(DateTime lorbeLiaDateTime)
+        public static DateTime? DateTimeToNullableDateTime(this DateTime lorbeLiaDateTime)
         {
             if (lorbeLiaDateTime == DateTime.MinValue || lorbeLiaDateTime == DateTime.MaxValue)
                 return null;

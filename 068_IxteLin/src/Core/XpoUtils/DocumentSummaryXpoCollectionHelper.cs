@@ -6,7 +6,7 @@ using OblaVo.Bacchus.Xpo.Common;
 using OblaVo.Bacchus.Xpo.Common.Security;
 using OblaVo.Filters.Conditions;
 
-using IxteLin.Core.LookupHelpers;
+using OblaVo.Bacchus.BusinessObjects.XPO.Documents.LookupHelpers;
 
 namespace IxteLin.Core.XpoUtils {
     /// <summary>

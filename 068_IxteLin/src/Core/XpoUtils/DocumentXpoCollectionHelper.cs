@@ -8,7 +8,7 @@ using OblaVo.Bacchus.BusinessObjects.XPO.Documents;
 using OblaVo.Bacchus.Xpo.Common;
 using OblaVo.Bacchus.Xpo.Common.Security;
 
-using IxteLin.Core.LookupHelpers;
+using OblaVo.Bacchus.BusinessObjects.XPO.Documents.LookupHelpers;
 
 namespace IxteLin.Core.XpoUtils
 {

@@ -6,6 +6,7 @@ using OblaVo.Bacchus.BusinessObjects.XPO.Common.Entities;
 
 using OblaVo.Bacchus.BusinessObjects.XPO.Documents;
 using OblaVo.Bacchus.Xpo.Common;
+using Person = OblaVo.Bacchus.BusinessObjects.XPO.Common.Entities.Person;
 
 namespace IxteLin.Core.XpoUtils
 {

@@ -7,6 +7,7 @@ using IxteLin.Contracts.Contracts.Data;
 using IxteLin.Contracts.Data;
 using IxteLin.Core.Utils;
 using OblaVo.Bacchus.BusinessObjects.Equipment;
+using EquipmentItem = OblaVo.Bacchus.BusinessObjects.Equipment.EquipmentItem;
 
 namespace IxteLin.Core.EntityTranslators.ManagedLists
 {

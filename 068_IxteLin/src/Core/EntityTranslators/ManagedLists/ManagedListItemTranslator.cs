@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using OblaVo.Bacchus.BusinessObjects.Common;
-using OblaVo.Bacchus.BusinessObjects.Common.Customers;
-using OblaVo.Bacchus.BusinessObjects.Common.ManagedLists;
 using IxteLin.Contracts.Data;
 using IxteLin.Core.Utils;
 

@@ -14,7 +14,6 @@ using OblaVo.Bacchus.BusinessObjects.Core.ReferenceLists;
 using Csla;
 using OblaVo.Bacchus.BusinessObjects.Suppliers;
 using OblaVo.Bacchus.BusinessObjects.Core;
-using IxteLin.Core.BusinessObjectResolvers;
 using OblaVo.Bacchus.BusinessObjects.Audits;
 using OblaVo.Bacchus.BusinessObjects.Documents;
 using OblaVo.Bacchus.BusinessObjects.Equipment;

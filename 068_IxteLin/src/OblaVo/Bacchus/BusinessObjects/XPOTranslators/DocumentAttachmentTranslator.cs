@@ -34,18 +34,18 @@ namespace OblaVo.Bacchus.BusinessObjects.XPOTranslators
         }
 
         /// <summary>
-        /// External version control is reported as FileServer because the contract has no separate
-        /// value for it. Any other storage type throws.
+        /// System-managed linked files are reported as FileServer because the contract has no
+        /// separate value for them. Any other storage type throws.
         /// </summary>
         internal static AttachmentStorageType GetStorageType(FileStorageType type)
         {
             switch (type)
             {
-                case FileStorageType.FileServer:
+                case FileStorageType.Linked:
                     return AttachmentStorageType.FileServer;
-                case FileStorageType.Database:
+                case FileStorageType.SystemManagedEmbed:
                     return AttachmentStorageType.Database;
-                case FileStorageType.ExternalVersionControl:
+                case FileStorageType.SystemManagedLinked:
                     return AttachmentStorageType.FileServer;
                 default:
                     throw new ArgumentOutOfRangeException("type");

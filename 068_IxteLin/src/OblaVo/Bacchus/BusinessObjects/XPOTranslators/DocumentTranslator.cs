@@ -1,7 +1,6 @@
 using System.Security.Principal;
 using System.Threading;
 using OblaVo.Bacchus.BusinessObjects.Common;
-using OblaVo.Bacchus.BusinessObjects.Security.Lookup;
 using OblaVo.Bacchus.BusinessObjects.XPO.Common;
 using OblaVo.Bacchus.BusinessObjects.XPO.Documents;
 using IxteLin.Contracts.Data;
@@ -14,7 +13,6 @@ using System.Collections.Generic;
 using System.Linq;
 using CopyHolder = IxteLin.Contracts.Data.CopyHolder;
 using DocumentAction = IxteLin.Contracts.Data.DocumentAction;
-using ApprovalHistory = OblaVo.Bacchus.BusinessObjects.XPO.Documents.ApprovalHistory;
 using BrokenRule = IxteLin.Contracts.Data.BrokenRule;
 using DocumentRelatedDocument = OblaVo.Bacchus.BusinessObjects.XPO.Documents.DocumentRelatedDocument;
 using DocumentAreaOfStandard = OblaVo.Bacchus.BusinessObjects.XPO.Documents.DocumentAreaOfStandard;

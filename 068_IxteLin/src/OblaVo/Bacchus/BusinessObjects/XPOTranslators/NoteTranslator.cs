@@ -1,12 +1,7 @@
 using IxteLin.Contracts.Data;
 using OblaVo.Bacchus.BusinessObjects.XPO.Common;
-using OblaVo.Bacchus.BusinessObjects.Administration.Lookup;
-using OblaVo.Bacchus.BusinessObjects.Occurrences.Lookup;
-using OblaVo.Bacchus.BusinessObjects.Security.Lookup;
 using OblaVo.Bacchus.BusinessObjects.XPO.Documents;
-using OblaVo.Bacchus.BusinessObjects.XPO.Equipment;
 using OblaVo.Bacchus.BusinessObjects.XPO.Incidents;
-using Note = OblaVo.Bacchus.BusinessObjects.XPO.Incidents.Note;
 namespace OblaVo.Bacchus.BusinessObjects.XPOTranslators {
 	/// <summary>
 	/// Turns a stored document note into the service contract note.

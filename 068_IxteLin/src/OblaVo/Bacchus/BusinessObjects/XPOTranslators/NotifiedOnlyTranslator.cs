@@ -23,7 +23,7 @@ namespace OblaVo.Bacchus.BusinessObjects.XPOTranslators
                 CreatedByPersonID = xpoCopyHolder.CreatedByPerson != null ? (int)xpoCopyHolder.CreatedByPerson.ID : -1,
                 ID = (int)xpoCopyHolder.ID,
                 IsNotified = xpoCopyHolder.NotifiedDateTime.HasValue,
-                NotifiedDate = xpoCopyHolder.NotifiedDate.ToSmartDateCompatibleString(),
+                NotifiedDate = xpoCopyHolder.NotifiedDateTime.ToSmartDateCompatibleString(),
                 NotifiedDateTime = xpoCopyHolder.NotifiedDateTime,
                 PersonDepartmentOrganisation = xpoCopyHolder.PersonDepartmentOrganisation,
                 PersonID = xpoCopyHolder.Person != null ? (int)xpoCopyHolder.Person.ID : -1,

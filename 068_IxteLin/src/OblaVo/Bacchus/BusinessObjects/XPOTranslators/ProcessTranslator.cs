@@ -1,10 +1,6 @@
 using IxteLin.Contracts.Data;
 using OblaVo.Bacchus.BusinessObjects.XPO.Common;
-using OblaVo.Bacchus.BusinessObjects.Administration.Lookup;
-using OblaVo.Bacchus.BusinessObjects.Occurrences.Lookup;
-using OblaVo.Bacchus.BusinessObjects.Security.Lookup;
 using OblaVo.Bacchus.BusinessObjects.XPO.Documents;
-using OblaVo.Bacchus.BusinessObjects.XPO.Equipment;
 using OblaVo.Bacchus.BusinessObjects.XPO.Incidents;
 namespace OblaVo.Bacchus.BusinessObjects.XPOTranslators {
 	public class ProcessTranslator
@@ -24,8 +20,8 @@ namespace OblaVo.Bacchus.BusinessObjects.XPOTranslators {
 				, ParentID = bo.Process.ParentID
                 , ProcessDescription = bo.Process.CalculatedPath
 				, ProcessName = bo.Process.Name
-				, SourceID = (int?)bo.Document.ID
-                , TargetID = (int?)bo.Process.ID
+				, SourceID = (int)bo.Document.ID
+                , TargetID = (int)bo.Process.ID
 
             };
             }

@@ -17,5 +17,11 @@ namespace IxteLin.Contracts.Data
 		public string AuditorName;
         [DataMember(EmitDefaultValue = false)]
 		public string Keywords;
+        [DataMember(EmitDefaultValue = false)]
+        public int[] StatusIDs;
+        [DataMember(EmitDefaultValue = false)]
+        public AuditScopeItemType? ScopeItemType;
+        [DataMember(EmitDefaultValue = false)]
+        public int? ScopeItemID;
 	}
 }

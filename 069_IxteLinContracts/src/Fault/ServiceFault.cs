@@ -5,7 +5,7 @@ namespace IxteLin.Contracts.Fault
     /// <summary>
     /// Represents an error that occurred in the IxteLin layer.
     /// </summary>
-    [DataContract(Namespace = "http://www.records.example/IxteLin/v1.1/")]
+    [DataContract(Namespace = "http://www.servicehost.example/IxteLin/v1.2/")]
     public class ServiceFault
     {
         /// <summary>

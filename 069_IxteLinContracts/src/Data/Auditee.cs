@@ -5,7 +5,7 @@ namespace IxteLin.Contracts.Data
     /// <summary>
     /// Every member is omitted when it holds its default. An ID of 0 is not sent.
     /// </summary>
-    [DataContract(Namespace = "http://www.services.example/IxteLin/v1.1/")]
+    [DataContract(Namespace = "http://www.services.example/IxteLin/v1.2/")]
     public class Auditee
     {
         [DataMember(EmitDefaultValue = false)]

@@ -7,7 +7,7 @@ namespace IxteLin.Contracts.Data
     /// The ID fields and CompletedDateTime are non-nullable. When they hold 0 or DateTime.MinValue
     /// they are dropped from the message, so "not set" and zero look the same to the receiver.
     /// </summary>
-    [DataContract(Namespace = "http://www.services.example/IxteLin/v1.1/")]
+    [DataContract(Namespace = "http://www.services.example/IxteLin/v1.2/")]
     public class AuditChecklist
     {
         [DataMember(EmitDefaultValue = false)]

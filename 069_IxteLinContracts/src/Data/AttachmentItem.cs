@@ -3,7 +3,7 @@ using System.Runtime.Serialization;
 
 namespace IxteLin.Contracts.Data
 {
-    [DataContract(Namespace = "http://www.services.example/IxteLin/v1.1/")]
+    [DataContract(Namespace = "http://www.services.example/IxteLin/v1.2/")]
     public class AttachmentItem
     {
         /// <summary>
@@ -23,5 +23,7 @@ namespace IxteLin.Contracts.Data
         public DateTime ModifiedDate;
         [DataMember(EmitDefaultValue = false)]
         public bool IsIndex;
+        [DataMember]
+        public AttachmentItemType AttachmentType;
     }
 }

@@ -5,7 +5,7 @@ namespace IxteLin.Contracts.Data
     /// <summary>
     /// Auditor has the same shape as Auditee plus IsLeadAuditor. Both omit default-valued members.
     /// </summary>
-    [DataContract(Namespace = "http://www.services.example/IxteLin/v1.1/")]
+    [DataContract(Namespace = "http://www.services.example/IxteLin/v1.2/")]
     public class Auditor
     {
         [DataMember(EmitDefaultValue = false)]

@@ -5,7 +5,7 @@ namespace IxteLin.Contracts.Data
     /// <summary>
     /// Represents an item in the scope of an internal audit.
     /// </summary>
-    [DataContract(Namespace = "http://www.records.example/IxteLin/v1.1/")]
+    [DataContract(Namespace = "http://www.servicehost.example/IxteLin/v1.2/")]
     public class AuditScopeItem
     {
         /// <summary>

@@ -7,7 +7,7 @@ namespace IxteLin.Contracts.Data
     /// real value of 0 is therefore not transmitted, and the receiver sees 0 only because that is
     /// the type default.
     /// </summary>
-    [DataContract(Namespace = "http://www.services.example/IxteLin/v1.1/")]
+    [DataContract(Namespace = "http://www.services.example/IxteLin/v1.2/")]
     public class AuditChecklistQuestion
     {
         [DataMember(EmitDefaultValue = false)]
@@ -40,5 +40,15 @@ namespace IxteLin.Contracts.Data
         public string FriendlyName;
         [DataMember(EmitDefaultValue = false)]
         public int ID;
+        [DataMember(EmitDefaultValue = false)]
+        public string AdditionalDetails;
+        [DataMember(EmitDefaultValue = false)]
+        public string ActionNotes;
+        [DataMember(EmitDefaultValue = false)]
+        public int? SecondaryResponseID;
+        [DataMember(EmitDefaultValue = false)]
+        public AuditorAction[] AuditorActions;
+        [DataMember(EmitDefaultValue = false)]
+        public AuditChecklistQuestionAreaOfStandard[] AreaOfStandards;
     }
 }

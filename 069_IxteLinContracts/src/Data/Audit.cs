@@ -8,7 +8,7 @@ namespace IxteLin.Contracts.Data
     /// renaming any field, changes the wire names, because each DataMember takes its name from its
     /// field.
     /// </summary>
-    [DataContract(Namespace = "http://www.services.example/IxteLin/v1.1/")]
+    [DataContract(Namespace = "http://www.services.example/IxteLin/v1.2/")]
     public class Audit
     {
         /// <summary>

@@ -7,7 +7,7 @@ namespace IxteLin.Contracts.Data
     /// when ID is 0 or Name is null. StorageType and Items are left out when they hold their
     /// defaults.
     /// </summary>
-    [DataContract(Namespace = "http://www.services.example/IxteLin/v1.1/")]
+    [DataContract(Namespace = "http://www.services.example/IxteLin/v1.2/")]
     public class Attachment
     {
         [DataMember]

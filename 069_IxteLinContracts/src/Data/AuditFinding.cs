@@ -7,7 +7,7 @@ namespace IxteLin.Contracts.Data
     /// AuditFindingType is an enum. Its default value, the one that is 0, is omitted from the
     /// message.
     /// </summary>
-    [DataContract(Namespace = "http://www.services.example/IxteLin/v1.1/")]
+    [DataContract(Namespace = "http://www.services.example/IxteLin/v1.2/")]
     public class AuditFinding
     {
         [DataMember(EmitDefaultValue = false)]

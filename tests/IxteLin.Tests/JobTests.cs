@@ -1,0 +1,85 @@
+using System;
+using System.Collections.Specialized;
+using System.Data.SqlClient;
+using System.IO;
+using System.Reflection;
+using System.ServiceModel;
+using System.Threading;
+using System.Web;
+using AuthenticationType = IxteLin.Contracts.Data.AuthenticationType;
+using IxteLin.Contracts.Fault;
+using IxteLin.Core.Utils;
+using Svc = IxteLin.Services;
+using OblaVo.Bacchus.Security.Common;
+using Velnozo.Threading;
+using Xunit;
+
+namespace IxteLin.Tests
+{
+	/// <summary>
+	/// The services' jobs, called as the WCF host calls them, against the application server double,
+	/// which hands out SQL Server on localhost (not running here).
+	/// </summary>
+	public class JobTests : IClassFixture<JobTests.Startup>
+	{
+		private static readonly string Token = Encryption.Encrypt("QP¦jsmith¦secret¦Bacchus");
+
+		public class Startup : IDisposable
+		{
+			public Startup()
+			{
+				ServerDouble.Mode = AuthenticationMode.WindowsUser;
+				ServerDouble.Start();
+				// The first service runs Global.Init, whose lookup caches open async operations on the
+				// current context, which xunit's context waits for.
+				var t = new Thread(() => new Svc.Core());
+				t.Start();
+				t.Join();
+			}
+			public void Dispose() { WorkManager.Instance.Dispose(); }
+		}
+
+		[Fact]
+		public void Core_TellsItsVersion_TheDatabases_TheirSignInMode_AndTheLicence()
+		{
+			var core = new Svc.Core();
+			Assert.StartsWith("1.0.0", core.GetLorbeLiaWebServiceVersion());
+			Assert.Equal(new[] { "Bacchus" }, core.AvailableConnections());
+			Assert.Equal(AuthenticationType.WindowsAuthentication, core.GetServerAuthenticationType("Bacchus"));
+			Assert.Equal(ServiceFaultCode.FaultValidation, Assert.Throws<FaultException<ServiceFault>>(() => core.GetServerAuthenticationType("Other")).Detail.FaultCode);
+			Assert.False(core.HasServerLicenseExpired());
+		}
+
+		[Fact]
+		public void Core_Authenticate_ChecksTheUserInTheDatabase_AndRefusesAnUnknownDatabase()
+		{
+			var core = new Svc.Core();
+			Assert.IsType<SqlException>(Assert.ThrowsAny<Exception>(() => core.Authenticate("jsmith", "wrong", "Bacchus")).GetBaseException());
+			Assert.Equal(ServiceFaultCode.InvalidDatabaseFault, Assert.Throws<FaultException<ServiceFault>>(() => core.Authenticate("jsmith", "wrong", "Other")).Detail.FaultCode);
+		}
+
+		[Fact]
+		public void Services_SignInWithTheirToken_BeforeTheirWork()
+		{
+			Assert.IsType<SqlException>(Assert.ThrowsAny<Exception>(() => new Svc.Document().GetDocument(Token, 1)).GetBaseException());
+			Assert.IsType<SqlException>(Assert.ThrowsAny<Exception>(() => new Svc.NonConformance().GetNonConformance(Token, 1)).GetBaseException());
+			Assert.Equal(ServiceFaultCode.InvalidTokenFault, Assert.Throws<FaultException<ServiceFault>>(() => new Svc.Incident().GetIncident("not a token", 1, false)).Detail.FaultCode);
+		}
+
+		[Fact]
+		public void Attachment_WithoutObjectID_IsABadRequest()
+		{
+			var context = new HttpContext(new HttpRequest("Attachment.ashx", "http://127.0.0.1/Attachment.ashx", ""), new HttpResponse(new StringWriter()));
+			NameValueCollection headers = context.Request.Headers;
+			typeof(NameObjectCollectionBase).GetProperty("IsReadOnly", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(headers, false);
+			headers["Operation"] = "Download";
+			headers["Token"] = Token;
+			headers["ObjectType"] = "Audit";
+
+			var fault = Assert.Throws<FaultException<ServiceFault>>(() => new Svc.Attachment().ProcessRequest(context));
+
+			Assert.Equal("ObjectID not specified", fault.Message);
+			Assert.Equal(400, context.Response.StatusCode);
+		}
+	}
+}
