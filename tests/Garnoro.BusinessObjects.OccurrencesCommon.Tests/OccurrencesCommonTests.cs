@@ -12,6 +12,7 @@ using DevExpress.Xpo.DB;
 using OblaVo.Bacchus.Xpo.Common;
 using Xunit;
 using BacchusPrincipal = OblaVo.Bacchus.BusinessObjects.Common.BacchusPrincipal;
+using Bacchus.Tests;
 
 namespace Garnoro.BusinessObjects.OccurrencesCommon.Tests
 {
@@ -84,6 +85,7 @@ namespace Garnoro.BusinessObjects.OccurrencesCommon.Tests
 	{
 		public CommandTests()
 		{
+			ServerDouble.DbType = "Sql";
 			ServerDouble.Start();
 		}
 

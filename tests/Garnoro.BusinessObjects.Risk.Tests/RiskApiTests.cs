@@ -3,6 +3,7 @@ using System.Linq;
 using System.Net;
 using System.Threading;
 using Xunit;
+using Bacchus.Tests;
 
 namespace Garnoro.BusinessObjects.Risk.Tests
 {

@@ -13,6 +13,7 @@ using Svc = IxteLin.Services;
 using OblaVo.Bacchus.Security.Common;
 using Velnozo.Threading;
 using Xunit;
+using Bacchus.Tests;
 
 namespace IxteLin.Tests
 {

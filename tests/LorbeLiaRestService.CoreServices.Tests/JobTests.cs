@@ -10,6 +10,7 @@ using LorbeLiaRestService.CoreServices.Helpers;
 using LorbeLiaRestService.CoreServices.RssFeed;
 using OblaVo.Bacchus.Security.Common;
 using Xunit;
+using Bacchus.Tests;
 
 namespace LorbeLiaRestService.CoreServices.Tests
 {

@@ -17,6 +17,7 @@ using LorbeLiaRestService.Documents;
 using LorbeLiaRestService.Documents.Helpers;
 using OblaVo.Bacchus.Security.Common;
 using Xunit;
+using Bacchus.Tests;
 
 namespace LorbeLiaRestService.Tests
 {

@@ -9,6 +9,7 @@ using CSLA;
 using OblaVo.Bacchus.BusinessObjects.Administration.Calendar;
 using OblaVo.Bacchus.Security.Common;
 using Xunit;
+using Bacchus.Tests;
 
 namespace OblaVo.Bacchus.BusinessObjects.Administration.Tests
 {

@@ -12,6 +12,7 @@ using OblaVo.Bacchus.Security.Common;
 using Xunit;
 using Module = OblaVo.Bacchus.BusinessObjects.CommonTypes.Attachment.Module;
 using ObjectType = OblaVo.Bacchus.BusinessObjects.CommonTypes.Attachment.ObjectType;
+using Bacchus.Tests;
 
 namespace OblaVo.Bacchus.BusinessObjects.Common.Tests
 {

@@ -13,6 +13,7 @@ using OblaVo.Bacchus.BusinessObjects.Core.NumberSequences;
 using OblaVo.Bacchus.DataAccess;
 using OblaVo.Observer;
 using Xunit;
+using Bacchus.Tests;
 
 namespace OblaVo.Bacchus.BusinessObjects.Core.Tests
 {
@@ -120,6 +121,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Core.Tests
 
 		public JobTests()
 		{
+			ServerDouble.DbType = "Sql";
 			ServerDouble.Start();
 		}
 

@@ -7,6 +7,7 @@ using CSLA;
 using OblaVo.Bacchus.BusinessObjects.CommonTypes;
 using OblaVo.Bacchus.Security.Common;
 using Xunit;
+using Bacchus.Tests;
 
 namespace OblaVo.Bacchus.BusinessObjects.Equipment.Tests
 {

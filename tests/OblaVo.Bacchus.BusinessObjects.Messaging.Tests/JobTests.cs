@@ -11,6 +11,7 @@ using OblaVo.Bacchus.Security.Common;
 using OblaVo.QueryBuilder;
 using Xunit;
 using XPMessageRecipient = OblaVo.Bacchus.BusinessObjects.XPO.Common.Lists.PossibleMessageRecipientsList.XPMessageRecipient;
+using Bacchus.Tests;
 
 namespace OblaVo.Bacchus.BusinessObjects.Messaging.Tests
 {

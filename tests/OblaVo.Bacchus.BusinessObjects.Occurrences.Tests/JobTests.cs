@@ -11,6 +11,7 @@ using OblaVo.Bacchus.Core.Components;
 using OblaVo.Bacchus.Security.Common;
 using OblaVo.Observer;
 using Xunit;
+using Bacchus.Tests;
 
 namespace OblaVo.Bacchus.BusinessObjects.Occurrences.Tests
 {
@@ -53,6 +54,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences.Tests
 
 		public JobTests()
 		{
+			ServerDouble.DbType = "Sql";
 			ServerDouble.Start();
 			IdentityUtils.Setidentity(new TestIdentity());
 			Session.Instance().SetOnline(true);

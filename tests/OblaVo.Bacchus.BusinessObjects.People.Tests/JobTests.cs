@@ -9,6 +9,7 @@ using OblaVo.Bacchus.BusinessObjects.CommonTypes;
 using OblaVo.Bacchus.BusinessObjects.People.CompetencyMatrices.TemplateJobRoleMatrices.JobRoleCompetencyRequirementMatrices;
 using OblaVo.Bacchus.Security.Common;
 using Xunit;
+using Bacchus.Tests;
 
 namespace OblaVo.Bacchus.BusinessObjects.People.Tests
 {

@@ -11,6 +11,7 @@ using OblaVo.Bacchus.BusinessObjects.Suppliers.FactoryHelpers;
 using OblaVo.Bacchus.Security.Common;
 using Velnozo.Threading;
 using Xunit;
+using Bacchus.Tests;
 
 namespace OblaVo.Bacchus.BusinessObjects.Suppliers.Tests
 {

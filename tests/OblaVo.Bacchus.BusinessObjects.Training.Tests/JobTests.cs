@@ -14,6 +14,7 @@ using OblaVo.Bacchus.Security.Common;
 using OblaVo.Filters.Conditions;
 using Velnozo.Threading;
 using Xunit;
+using Bacchus.Tests;
 
 namespace OblaVo.Bacchus.BusinessObjects.Training.Tests
 {

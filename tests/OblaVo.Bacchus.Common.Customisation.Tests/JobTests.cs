@@ -9,6 +9,7 @@ using OblaVo.Bacchus.Security.Common;
 using OblaVo.Filters.Conditions;
 using OblaVo.Metadata;
 using Xunit;
+using Bacchus.Tests;
 
 namespace OblaVo.Bacchus.Common.Customisation.Tests
 {
@@ -24,7 +25,7 @@ namespace OblaVo.Bacchus.Common.Customisation.Tests
 			public Startup()
 			{
 				ServerDouble.Start();
-				ServerDouble.Customisations.Labels["en"] = new Hashtable {
+				ServerDouble.Labels["en"] = new Hashtable {
 					["Occurrence"] = new ServicedCustomisationInfo { Label = "Event" },
 					["UserAccount.Department"] = new ServicedCustomisationInfo { Label = "Team" },
 					["Department.Name"] = new ServicedCustomisationInfo { Label = "Unit" } };

@@ -19,6 +19,7 @@ using OblaVo.CommonStructures;
 using OblaVo.Filters.Conditions;
 using Xunit;
 using ConnectionInfo = OblaVo.Bacchus.Messaging.ServerInterface.ConnectionInfo;
+using Bacchus.Tests;
 
 namespace OblaVo.Bacchus.Messaging.Generation.Tests
 {

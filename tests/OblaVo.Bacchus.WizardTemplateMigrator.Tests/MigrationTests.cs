@@ -15,6 +15,7 @@ using OblaVo.CSLAUtils.SessionExceptions;
 using Xunit;
 using Legacy = OblaVo.Bacchus.BusinessObjects.Incidents.LegacyTemplate;
 using Incidents = OblaVo.Bacchus.BusinessObjects.Incidents;
+using Bacchus.Tests;
 
 namespace OblaVo.Bacchus.WizardTemplateMigrator.Tests
 {

@@ -10,24 +10,31 @@ using OblaVo.Bacchus.BusinessObjects.Security;
 using OblaVo.Bacchus.BusinessObjects.Security.Licencing;
 using OblaVo.Bacchus.Security.Common;
 
-namespace OblaVo.Bacchus.BusinessObjects.Occurrences.Tests
+namespace Bacchus.Tests
 {
 	/// <summary>
 	/// Test double of the application server (a host program not in the repo), served by .NET Remoting
-	/// at tcp://ServiceEndpoint/ApplicationServerProxy on 127.0.0.1. It hands out the App.config
-	/// connection (SQL Server on localhost), knows one user (UserName), the sessions of ActiveUsers
-	/// and the licence expiry date the tests set. Its connection is of the "Sql" type DatabaseHelper opens.
+	/// at tcp://ServiceEndpoint/ApplicationServerProxy on 127.0.0.1 (each test project's App.config names its port).
+	/// It hands out the App.config connection (SQL Server on localhost) of type DbType with authentication Mode,
+	/// knows one user (UserName), the sessions of ActiveUsers, the licence expiry date, the risk API settings
+	/// and the customised labels the tests set (GetLabelNoSession gives "connection|path|culture", so a
+	/// test sees what was asked for); the rest of the server is not used by the tests.
 	/// </summary>
-	public class ServerDouble : MarshalByRefObject, IApplicationServer
+	public class ServerDouble : MarshalByRefObject, IApplicationServer, ICustomizationServer
 	{
 		public const string UserName = "jsmith";
+		public static string DbType = "SQLServer";
+		public static AuthenticationMode Mode = AuthenticationMode.LorbeLiaUserAndPassword;
 		public static DateTime LicenceExpiry = DateTime.Now.AddYears(1);
 		public static readonly List<string> ActiveUsers = new List<string>();
+		public static string RiskApiUrl, RiskApiKey, RiskSiteUrl;
+		public static readonly Dictionary<string, Hashtable> Labels = new Dictionary<string, Hashtable>();
+		private static readonly object sync = new object();
 		private static bool started;
 
 		public static void Start()
 		{
-			lock (ActiveUsers)
+			lock (sync)
 			{
 				if (started) return;
 				int port = int.Parse(ConfigurationManager.AppSettings["ServiceEndpoint"].Split(':')[1]);
@@ -40,7 +47,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences.Tests
 		public override object InitializeLifetimeService() => null;
 
 		public ServicedConnectionInfo GetConnection(string displayInfo)
-			=> new ServicedConnectionInfo(ConfigurationManager.ConnectionStrings["Bacchus"].ConnectionString, "Sql", "SqlServer", displayInfo, AuthenticationMode.LorbeLiaUserAndPassword);
+			=> new ServicedConnectionInfo(ConfigurationManager.ConnectionStrings["Bacchus"].ConnectionString, DbType, "SqlServer", displayInfo, Mode);
 		public string GetEncryptionPassphrase() => "test passphrase";
 		public AuthenticationInfo Login(string windowsIdentityName, string userName, string passwordHash, string dbName, ServiceCallerArgs args)
 		{
@@ -66,7 +73,13 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences.Tests
 		public bool HasActiveSession(int userID, string connectionID, ClientType clientType) => throw new NotImplementedException();
 		public string[] LoggedInSessions => throw new NotImplementedException();
 		public ISecurityServer GetSecurityServer() => throw new NotImplementedException();
-		public ICustomizationServer GetCustomizationServer() => throw new NotImplementedException();
+		public ICustomizationServer GetCustomizationServer() => this;
+		public Hashtable GetCustomisations(string sessionID, string culture) => Labels[culture];
+		public string GetLabelNoSession(string connectionID, string path, string culture, bool isMetadataPath) => connectionID + "|" + path + "|" + culture;
+		public string GetLabel(string sessionID, string path, string culture, bool isMetadataPath) => throw new NotImplementedException();
+		public string GetDisplayPath(string sessionID, string path, string culture) => throw new NotImplementedException();
+		public void ClearCache(string connectionString, string culture) => throw new NotImplementedException();
+		public Hashtable GetCustomisationsNoSession(string connectionID, string culture) => throw new NotImplementedException();
 		public IMetadataServer GetMetadataServer() => throw new NotImplementedException();
 		public IGeneralCacheServer GetGeneralCacheServer() => throw new NotImplementedException();
 		public IActiveDirectoryUserInfo GetActiveDirectoryUserInfo(string accountName) => throw new NotImplementedException();
@@ -88,10 +101,10 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences.Tests
 		public int GetCatchAllUserID(string connectionID) => throw new NotImplementedException();
 		public OccurrenceDynamicFieldInfo[] GetDynamicFields(string connectionID) => throw new NotImplementedException();
 		public string[] GetConfidentialFields(string connectionID) => throw new NotImplementedException();
-		public string GetRiskApiUrl() => throw new NotImplementedException();
-		public string GetRiskApiKey() => throw new NotImplementedException();
+		public string GetRiskApiUrl() => RiskApiUrl;
+		public string GetRiskApiKey() => RiskApiKey;
 		public string GetPerformanceMonitorUrl() => throw new NotImplementedException();
-		public string GetRiskSiteUrl() => throw new NotImplementedException();
+		public string GetRiskSiteUrl() => RiskSiteUrl;
 		public bool SetPerformanceMonitorUrl(string url) => throw new NotImplementedException();
 		public bool SetRiskSiteUrl(string url) => throw new NotImplementedException();
 		public bool SetRiskApiUrl(string url) => throw new NotImplementedException();
@@ -104,7 +117,9 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences.Tests
 		public Dictionary<string, AdminDetails> GetAdminDetailList() => throw new NotImplementedException();
 	}
 
-	/// <summary>The server's log of the errors it hides from callers (PortalExceptionHandler publishes them).</summary>
+	/// <summary>
+	/// The server's exception log as App.config names it: keeps what the business objects publish.
+	/// </summary>
 	public class ServerLog : Microsoft.ApplicationBlocks.ExceptionManagement.IExceptionPublisher
 	{
 		public static readonly List<Exception> Published = new List<Exception>();
