@@ -70,7 +70,7 @@ namespace LorbeLiaRestService
                     // Mono's request context holds the ASP.NET context (as Context.Source) in types of its own.
                     object context = OperationContext.Current.RequestContext;
                     foreach (string property in new[] { "Context", "Source" })
-                        context = context == null || context.GetType().GetProperty(property) == null ? null : context.GetType().GetProperty(property).GetValue(context, null);
+                        context = context?.GetType().GetProperty(property)?.GetValue(context, null);
                     HttpContext.Current = context as HttpContext;
                 }
                 return previous;
