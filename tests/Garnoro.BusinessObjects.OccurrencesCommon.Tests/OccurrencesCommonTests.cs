@@ -13,6 +13,7 @@ using OblaVo.Bacchus.Xpo.Common;
 using Xunit;
 using BacchusPrincipal = OblaVo.Bacchus.BusinessObjects.Common.BacchusPrincipal;
 using Bacchus.Tests;
+using OblaVo.Bacchus.Server;
 
 namespace Garnoro.BusinessObjects.OccurrencesCommon.Tests
 {
@@ -85,14 +86,14 @@ namespace Garnoro.BusinessObjects.OccurrencesCommon.Tests
 	{
 		public CommandTests()
 		{
-			ServerDouble.DbType = "Sql";
-			ServerDouble.Start();
+			ApplicationServer.DbType = "Sql";
+			StandIn.Start();
 		}
 
 		[Fact]
 		public void Commands_RunThroughTheDataPortalToTheUsersSqlConnection()
 		{
-			// The application server double hands out SQL Server on localhost, which does not run here.
+			// The application server stand-in hands out SQL Server on localhost, which does not run here.
 			var e = Assert.Throws<DataPortalException>(() => DataPortal.Execute(new ModuleEnabledCommand(PublishedModule.Audit)));
 			Assert.IsType<System.Data.SqlClient.SqlException>(e.GetBaseException());
 			Assert.Contains("ModuleEnabledCommand.DataPortal_Execute", e.GetBaseException().StackTrace);

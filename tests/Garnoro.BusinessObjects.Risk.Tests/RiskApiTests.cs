@@ -4,12 +4,13 @@ using System.Net;
 using System.Threading;
 using Xunit;
 using Bacchus.Tests;
+using OblaVo.Bacchus.Server;
 
 namespace Garnoro.BusinessObjects.Risk.Tests
 {
 	/// <summary>
 	/// The risk client's jobs against the stand-in API, with the URL and key the application server
-	/// double hands out as its settings (read once per process by RiskApiConnectionProvider).
+	/// stand-in hands out as its settings (read once per process by RiskApiConnectionProvider).
 	/// </summary>
 	public class RiskApiTests
 	{
@@ -17,9 +18,9 @@ namespace Garnoro.BusinessObjects.Risk.Tests
 
 		static RiskApiTests()
 		{
-			ServerDouble.RiskApiUrl = Api.BaseUrl;
-			ServerDouble.RiskApiKey = RiskApiStandIn.Key;
-			ServerDouble.Start();
+			ApplicationServer.RiskApiUrl = Api.BaseUrl;
+			ApplicationServer.RiskApiKey = RiskApiStandIn.Key;
+			StandIn.Start();
 			while (RiskApiConnectionProvider.Instance().Initalising)
 				Thread.Sleep(10);
 		}

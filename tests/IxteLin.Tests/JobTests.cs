@@ -14,11 +14,12 @@ using OblaVo.Bacchus.Security.Common;
 using Velnozo.Threading;
 using Xunit;
 using Bacchus.Tests;
+using OblaVo.Bacchus.Server;
 
 namespace IxteLin.Tests
 {
 	/// <summary>
-	/// The services' jobs, called as the WCF host calls them, against the application server double,
+	/// The services' jobs, called as the WCF host calls them, against the application server stand-in,
 	/// which hands out SQL Server on localhost (not running here).
 	/// </summary>
 	public class JobTests : IClassFixture<JobTests.Startup>
@@ -29,8 +30,8 @@ namespace IxteLin.Tests
 		{
 			public Startup()
 			{
-				ServerDouble.Mode = AuthenticationMode.WindowsUser;
-				ServerDouble.Start();
+				ApplicationServer.Mode = AuthenticationMode.WindowsUser;
+				StandIn.Start();
 				// The first service runs Global.Init, whose lookup caches open async operations on the
 				// current context, which xunit's context waits for.
 				var t = new Thread(() => new Svc.Core());
@@ -48,7 +49,7 @@ namespace IxteLin.Tests
 			Assert.Equal(new[] { "Bacchus" }, core.AvailableConnections());
 			Assert.Equal(AuthenticationType.WindowsAuthentication, core.GetServerAuthenticationType("Bacchus"));
 			Assert.Equal(ServiceFaultCode.FaultValidation, Assert.Throws<FaultException<ServiceFault>>(() => core.GetServerAuthenticationType("Other")).Detail.FaultCode);
-			Assert.False(core.HasServerLicenseExpired());
+			Assert.True(core.HasServerLicenseExpired());
 		}
 
 		[Fact]

@@ -11,12 +11,13 @@ using LorbeLiaRestService.CoreServices.RssFeed;
 using OblaVo.Bacchus.Security.Common;
 using Xunit;
 using Bacchus.Tests;
+using OblaVo.Bacchus.Server;
 
 namespace LorbeLiaRestService.CoreServices.Tests
 {
 	/// <summary>
 	/// The jobs of the service core: the RSS feed, and the sign-in of a request against the
-	/// application server double, which ends at the connection to SQL Server on localhost.
+	/// application server stand-in, which ends at the connection to SQL Server on localhost.
 	/// </summary>
 	public class JobTests
 	{
@@ -24,7 +25,7 @@ namespace LorbeLiaRestService.CoreServices.Tests
 
 		public JobTests()
 		{
-			ServerDouble.Start();
+			StandIn.Start();
 		}
 
 		[Fact]
@@ -57,7 +58,7 @@ namespace LorbeLiaRestService.CoreServices.Tests
 		[Fact]
 		public void AnonymousAccount_SignsInThroughBacchusPrincipal_EndsAtTheDatabaseConnection()
 		{
-			ServerDouble.Mode = AuthenticationMode.LorbeLiaUserAndPassword;
+			ApplicationServer.Mode = AuthenticationMode.LorbeLiaUserAndPassword;
 			var anonymous = new CustomPrincipal(ConfigurationManager.AppSettings["AnonymousUser"], ConfigurationManager.AppSettings["AnonymousPassword"]) { OverrideWindowsAuthentication = true };
 
 			var e = Assert.Throws<DataPortalException>(() => new ServiceSession(anonymous));
@@ -69,14 +70,14 @@ namespace LorbeLiaRestService.CoreServices.Tests
 		[Fact]
 		public void SignIn_FollowsTheDatabasesAuthenticationMode()
 		{
-			ServerDouble.Mode = AuthenticationMode.LorbeLiaUserAndPassword;
+			ApplicationServer.Mode = AuthenticationMode.LorbeLiaUserAndPassword;
 			Assert.Equal(AuthenticationMode.LorbeLiaUserAndPassword, ServiceSession.CurrentAuthenticationMode());
 			// A mode the service cannot sign in with is a server error.
 			var refused = Assert.Throws<WebProtocolException>(() => new ServiceSession("jsmith", "secret"));
 			Assert.Equal(HttpStatusCode.InternalServerError, refused.StatusCode);
 
 			// Windows mode signs in with the password.
-			ServerDouble.Mode = AuthenticationMode.Windows;
+			ApplicationServer.Mode = AuthenticationMode.Windows;
 			Assert.IsType<SqlException>(Assert.Throws<DataPortalException>(() => ServiceSession.UserIsValid("jsmith", "secret")).GetBaseException());
 		}
 	}

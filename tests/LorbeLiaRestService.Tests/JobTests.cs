@@ -18,13 +18,14 @@ using LorbeLiaRestService.Documents.Helpers;
 using OblaVo.Bacchus.Security.Common;
 using Xunit;
 using Bacchus.Tests;
+using OblaVo.Bacchus.Server;
 
 namespace LorbeLiaRestService.Tests
 {
 	/// <summary>
 	/// The jobs of the web application without its web host: the pages' background search, the
 	/// search condition, and the document service's feed and attachment pages. Sign-ins go to the
-	/// application server double and end at the connection to SQL Server on localhost.
+	/// application server stand-in and end at the connection to SQL Server on localhost.
 	/// </summary>
 	public class JobTests
 	{
@@ -32,8 +33,8 @@ namespace LorbeLiaRestService.Tests
 
 		public JobTests()
 		{
-			ServerDouble.Start();
-			ServerDouble.Mode = AuthenticationMode.Windows;
+			StandIn.Start();
+			ApplicationServer.Mode = AuthenticationMode.Windows;
 		}
 
 		[Fact]

@@ -12,11 +12,12 @@ using OblaVo.Bacchus.BusinessObjects.CoreCommon;
 using Velnozo.Threading;
 using Xunit;
 using Bacchus.Tests;
+using OblaVo.Bacchus.Server;
 
 namespace OblaVo.Bacchus.BusinessObjects.Audits.Tests
 {
 	/// <summary>
-	/// The audit's jobs, run on the server side against the application server double; whatever
+	/// The audit's jobs, run on the server side against the application server stand-in; whatever
 	/// reaches the database ends at the connection to SQL Server on localhost.
 	/// </summary>
 	public class AuditTests : IClassFixture<AuditTests.Startup>
@@ -35,8 +36,8 @@ namespace OblaVo.Bacchus.BusinessObjects.Audits.Tests
 
 		public AuditTests(Startup startup)
 		{
-			ServerDouble.Start();
-			Thread.CurrentPrincipal = new GenericPrincipal(new GenericIdentity(ServerDouble.UserName), new string[0]);
+			StandIn.Start();
+			Thread.CurrentPrincipal = new GenericPrincipal(new GenericIdentity(ApplicationServer.UserName), new string[0]);
 		}
 
 		private static string Day(int month, int day) => new DateTime(2030, month, day).ToString("d");

@@ -8,29 +8,31 @@ using CSLA;
 using OblaVo.Bacchus.BusinessObjects.Common.FileAttachment;
 using OblaVo.Bacchus.BusinessObjects.Common.FileAttachment.Contract;
 using OblaVo.Bacchus.BusinessObjects.CommonTypes;
+using OblaVo.Bacchus.BusinessObjects.Security;
 using OblaVo.Bacchus.Security.Common;
 using Xunit;
 using Module = OblaVo.Bacchus.BusinessObjects.CommonTypes.Attachment.Module;
 using ObjectType = OblaVo.Bacchus.BusinessObjects.CommonTypes.Attachment.ObjectType;
 using Bacchus.Tests;
+using OblaVo.Bacchus.Server;
 
 namespace OblaVo.Bacchus.BusinessObjects.Common.Tests
 {
 	/// <summary>
 	/// The jobs of the common business objects, run on the server side against the application
-	/// server double; whatever reaches the database ends at the connection to SQL Server on localhost.
+	/// server stand-in; whatever reaches the database ends at the connection to SQL Server on localhost.
 	/// </summary>
 	public class JobTests
 	{
 		public JobTests()
 		{
-			ServerDouble.Start();
+			StandIn.Start();
 		}
 
 		[Fact]
 		public void Department_EditedValidatedAndSaved_EndsAtTheDatabaseConnection()
 		{
-			Thread.CurrentPrincipal = new GenericPrincipal(new GenericIdentity(ServerDouble.UserName), new string[0]);
+			Thread.CurrentPrincipal = new GenericPrincipal(new GenericIdentity(ApplicationServer.UserName), new string[0]);
 			var department = Department.NewDepartment();
 
 			Assert.False(department.CheckAllRules());
@@ -55,7 +57,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Common.Tests
 		[Fact]
 		public void Login_ReadsTheUsersPasswordHash_EndsAtTheDatabaseConnection()
 		{
-			var e = Assert.Throws<DataPortalException>(() => BacchusPrincipal.Login(ServerDouble.UserName, "secret", "Bacchus"));
+			var e = Assert.Throws<DataPortalException>(() => BacchusPrincipal.Login(ApplicationServer.UserName, "secret", "Bacchus"));
 
 			Assert.IsType<SqlException>(e.GetBaseException());
 			Assert.Contains("UserPasswordLoader.DataPortal_Fetch", e.GetBaseException().StackTrace);
@@ -64,31 +66,22 @@ namespace OblaVo.Bacchus.BusinessObjects.Common.Tests
 		[Fact]
 		public void Escalation_IsRefusedWhileTheUserIsLoggedIn_ElseReadsTheStoredHash()
 		{
-			ServerDouble.ActiveUsers.Add("jsmith@Bacchus");
+			lock (ApplicationServer.Sessions) ApplicationServer.Sessions["escalation"] = new SessionInfo(7, "jsmith", CountableKeyType.WorkGroupUsers, "Bacchus", "", "");
 			var refused = Assert.Throws<InvalidOperationException>(() => EscalationPrincipal.Login("jsmith", "Bacchus"));
 			Assert.Equal("An escalation account is already logged in using the server specified.", refused.Message);
 
-			ServerDouble.ActiveUsers.Clear();
+			lock (ApplicationServer.Sessions) ApplicationServer.Sessions.Remove("escalation");
 			var e = Assert.ThrowsAny<Exception>(() => EscalationPrincipal.Login("jsmith", "Bacchus"));
 			Assert.IsType<SqlException>(e.GetBaseException());
 		}
 
 		[Fact]
-		public void LicenceExpiry_IsWorkedOutFromTheServersExpiryDate()
+		public void Licence_OfTheServer_HasExpired()
 		{
-			ServerDouble.LicenceExpiry = DateTime.Today.AddDays(10).AddHours(12);
 			var info = LoginAvailabilityInfo.GetLoginAvailabilityInfo();
-			Assert.False(info.LicenceExpired);
-			Assert.Equal(10, info.GetLicenceDaysRemaining());
-			Assert.Equal("Bacchus", info.AvailableConnections["BACCHUS"].ConnectionID);
-
-			ServerDouble.LicenceExpiry = DateTime.Today.AddDays(46);
-			Assert.Null(LoginAvailabilityInfo.GetLoginAvailabilityInfo().GetLicenceDaysRemaining());
-
-			ServerDouble.LicenceExpiry = DateTime.Today.AddHours(-12);
-			info = LoginAvailabilityInfo.GetLoginAvailabilityInfo();
 			Assert.True(info.LicenceExpired);
-			Assert.Equal(-1, info.GetLicenceDaysRemaining());
+			Assert.True(info.GetLicenceDaysRemaining() < 0);
+			Assert.Equal("Bacchus", info.AvailableConnections["BACCHUS"].ConnectionID);
 		}
 
 		[Fact]

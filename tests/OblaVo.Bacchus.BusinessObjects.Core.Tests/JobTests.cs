@@ -14,6 +14,7 @@ using OblaVo.Bacchus.DataAccess;
 using OblaVo.Observer;
 using Xunit;
 using Bacchus.Tests;
+using OblaVo.Bacchus.Server;
 
 namespace OblaVo.Bacchus.BusinessObjects.Core.Tests
 {
@@ -121,8 +122,8 @@ namespace OblaVo.Bacchus.BusinessObjects.Core.Tests
 
 		public JobTests()
 		{
-			ServerDouble.DbType = "Sql";
-			ServerDouble.Start();
+			ApplicationServer.DbType = "Sql";
+			StandIn.Start();
 		}
 
 		[Fact]

@@ -9,18 +9,19 @@ using OblaVo.Bacchus.BusinessObjects.CommonTypes;
 using OblaVo.Bacchus.Security.Common;
 using Xunit;
 using Bacchus.Tests;
+using OblaVo.Bacchus.Server;
 
 namespace OblaVo.Bacchus.BusinessObjects.Customers.Tests
 {
 	/// <summary>
-	/// The customer jobs, run on the server side against the application server double; whatever
+	/// The customer jobs, run on the server side against the application server stand-in; whatever
 	/// reaches the database ends at the connection to SQL Server on localhost.
 	/// </summary>
 	public class JobTests
 	{
 		public JobTests()
 		{
-			ServerDouble.Start();
+			StandIn.Start();
 			Thread.CurrentPrincipal = new GenericPrincipal(new GenericIdentity("jsmith"), new string[0]);
 		}
 

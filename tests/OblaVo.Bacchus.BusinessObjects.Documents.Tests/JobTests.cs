@@ -9,11 +9,12 @@ using OblaVo.Bacchus.BusinessObjects.Common;
 using OblaVo.CSLAUtils.Session;
 using Xunit;
 using Bacchus.Tests;
+using OblaVo.Bacchus.Server;
 
 namespace OblaVo.Bacchus.BusinessObjects.Documents.Tests
 {
 	/// <summary>
-	/// The document jobs, run on the server side against the application server double; whatever
+	/// The document jobs, run on the server side against the application server stand-in; whatever
 	/// reaches the database ends at the connection to SQL Server on localhost.
 	/// </summary>
 	public class JobTests
@@ -28,7 +29,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents.Tests
 
 		public JobTests()
 		{
-			ServerDouble.Start();
+			StandIn.Start();
 			// The signed-in user, set the way a host program does: user 7.
 			var identity = (BacchusIdentity)FormatterServices.GetUninitializedObject(typeof(BacchusIdentity));
 			typeof(BacchusIdentity).GetField("mUserID", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(identity, Me);

@@ -10,19 +10,20 @@ using OblaVo.Bacchus.BusinessObjects.CommonTypes;
 using OblaVo.CSLAUtils.Session;
 using Xunit;
 using Bacchus.Tests;
+using OblaVo.Bacchus.Server;
 
 namespace OblaVo.Bacchus.BusinessObjects.Incidents.Tests
 {
 	/// <summary>
-	/// The incident's jobs, run on the server side against the application server double; whatever
+	/// The incident's jobs, run on the server side against the application server stand-in; whatever
 	/// reaches the database ends at the connection to SQL Server on localhost.
 	/// </summary>
 	public class JobTests
 	{
 		public JobTests()
 		{
-			ServerDouble.Start();
-			Thread.CurrentPrincipal = new GenericPrincipal(new GenericIdentity(ServerDouble.UserName), new string[0]);
+			StandIn.Start();
+			Thread.CurrentPrincipal = new GenericPrincipal(new GenericIdentity(ApplicationServer.UserName), new string[0]);
 			ServerLog.Published.Clear();
 		}
 

@@ -12,18 +12,19 @@ using OblaVo.QueryBuilder;
 using Xunit;
 using XPMessageRecipient = OblaVo.Bacchus.BusinessObjects.XPO.Common.Lists.PossibleMessageRecipientsList.XPMessageRecipient;
 using Bacchus.Tests;
+using OblaVo.Bacchus.Server;
 
 namespace OblaVo.Bacchus.BusinessObjects.Messaging.Tests
 {
 	/// <summary>
-	/// The messaging settings jobs, run on the server side against the application server double;
+	/// The messaging settings jobs, run on the server side against the application server stand-in;
 	/// whatever reaches the database ends at the connection to SQL Server on localhost.
 	/// </summary>
 	public class JobTests
 	{
 		public JobTests()
 		{
-			ServerDouble.Start();
+			StandIn.Start();
 			Thread.CurrentPrincipal = new GenericPrincipal(new GenericIdentity("jsmith"), new string[0]);
 		}
 

@@ -12,13 +12,14 @@ using OblaVo.Bacchus.Security.Common;
 using OblaVo.Observer;
 using Xunit;
 using Bacchus.Tests;
+using OblaVo.Bacchus.Server;
 
 namespace OblaVo.Bacchus.BusinessObjects.Occurrences.Tests
 {
-	/// <summary>The user the login would have set up: a session on the "Bacchus" connection of ServerDouble.</summary>
+	/// <summary>The user the login would have set up: a session on the "Bacchus" connection of ApplicationServer.</summary>
 	internal class TestIdentity : IBacchusIdentity
 	{
-		public string Name => ServerDouble.UserName;
+		public string Name => ApplicationServer.UserName;
 		public string AuthenticationType => "Bacchus";
 		public bool IsAuthenticated => true;
 		public int GetUserID() => UserID;
@@ -54,8 +55,8 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences.Tests
 
 		public JobTests()
 		{
-			ServerDouble.DbType = "Sql";
-			ServerDouble.Start();
+			ApplicationServer.DbType = "Sql";
+			StandIn.Start();
 			IdentityUtils.Setidentity(new TestIdentity());
 			Session.Instance().SetOnline(true);
 		}

@@ -10,19 +10,20 @@ using OblaVo.Bacchus.BusinessObjects.People.CompetencyMatrices.TemplateJobRoleMa
 using OblaVo.Bacchus.Security.Common;
 using Xunit;
 using Bacchus.Tests;
+using OblaVo.Bacchus.Server;
 
 namespace OblaVo.Bacchus.BusinessObjects.People.Tests
 {
 	/// <summary>
-	/// The jobs of the people objects, run on the server side against the application server double;
+	/// The jobs of the people objects, run on the server side against the application server stand-in;
 	/// whatever reaches the database ends at the connection to SQL Server on localhost.
 	/// </summary>
 	public class JobTests
 	{
 		public JobTests()
 		{
-			ServerDouble.Start();
-			Thread.CurrentPrincipal = new GenericPrincipal(new GenericIdentity(ServerDouble.UserName), new string[0]);
+			StandIn.Start();
+			Thread.CurrentPrincipal = new GenericPrincipal(new GenericIdentity(ApplicationServer.UserName), new string[0]);
 			ServerLog.Published.Clear();
 		}
 

@@ -12,11 +12,12 @@ using OblaVo.Bacchus.Security.Common;
 using Velnozo.Threading;
 using Xunit;
 using Bacchus.Tests;
+using OblaVo.Bacchus.Server;
 
 namespace OblaVo.Bacchus.BusinessObjects.Suppliers.Tests
 {
 	/// <summary>
-	/// The supplier jobs, run on the server side against the application server double; whatever
+	/// The supplier jobs, run on the server side against the application server stand-in; whatever
 	/// reaches the database ends at the connection to SQL Server on localhost.
 	/// </summary>
 	public class JobTests : IClassFixture<JobTests.Startup>
@@ -36,7 +37,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Suppliers.Tests
 
 		public JobTests(Startup startup)
 		{
-			ServerDouble.Start();
+			StandIn.Start();
 			Thread.CurrentPrincipal = new GenericPrincipal(new GenericIdentity("jsmith"), new string[0]);
 		}
 

@@ -15,12 +15,13 @@ using OblaVo.Filters.Conditions;
 using Velnozo.Threading;
 using Xunit;
 using Bacchus.Tests;
+using OblaVo.Bacchus.Server;
 
 namespace OblaVo.Bacchus.BusinessObjects.Training.Tests
 {
 	/// <summary>
 	/// The jobs of the training events, run on the server side against the application server
-	/// double; whatever reaches the database ends at the connection to SQL Server on localhost.
+	/// stand-in; whatever reaches the database ends at the connection to SQL Server on localhost.
 	/// </summary>
 	public class JobTests : IClassFixture<JobTests.Startup>
 	{
@@ -39,8 +40,8 @@ namespace OblaVo.Bacchus.BusinessObjects.Training.Tests
 
 		public JobTests(Startup startup)
 		{
-			ServerDouble.Start();
-			Thread.CurrentPrincipal = new GenericPrincipal(new GenericIdentity(ServerDouble.UserName), new string[0]);
+			StandIn.Start();
+			Thread.CurrentPrincipal = new GenericPrincipal(new GenericIdentity(ApplicationServer.UserName), new string[0]);
 		}
 
 		/// <summary>A person as the people lookups hand one over.</summary>

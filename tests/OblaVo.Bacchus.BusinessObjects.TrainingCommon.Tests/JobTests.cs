@@ -8,19 +8,20 @@ using OblaVo.Bacchus.BusinessObjects.CommonTypes;
 using OblaVo.Bacchus.Security.Common;
 using Xunit;
 using Bacchus.Tests;
+using OblaVo.Bacchus.Server;
 
 namespace OblaVo.Bacchus.BusinessObjects.TrainingCommon.Tests
 {
 	/// <summary>
 	/// The jobs of the training event templates, run on the server side against the application
-	/// server double; whatever reaches the database ends at the connection to SQL Server on localhost.
+	/// server stand-in; whatever reaches the database ends at the connection to SQL Server on localhost.
 	/// </summary>
 	public class JobTests
 	{
 		public JobTests()
 		{
-			ServerDouble.Start();
-			Thread.CurrentPrincipal = new GenericPrincipal(new GenericIdentity(ServerDouble.UserName), new string[0]);
+			StandIn.Start();
+			Thread.CurrentPrincipal = new GenericPrincipal(new GenericIdentity(ApplicationServer.UserName), new string[0]);
 		}
 
 		[Fact]

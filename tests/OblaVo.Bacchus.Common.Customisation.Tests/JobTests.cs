@@ -10,6 +10,7 @@ using OblaVo.Filters.Conditions;
 using OblaVo.Metadata;
 using Xunit;
 using Bacchus.Tests;
+using OblaVo.Bacchus.Server;
 
 namespace OblaVo.Bacchus.Common.Customisation.Tests
 {
@@ -24,8 +25,8 @@ namespace OblaVo.Bacchus.Common.Customisation.Tests
 			public readonly BusinessObjectDataProvider Provider;
 			public Startup()
 			{
-				ServerDouble.Start();
-				ServerDouble.Labels["en"] = new Hashtable {
+				StandIn.Start();
+				ApplicationServer.Labels["en"] = new Hashtable {
 					["Occurrence"] = new ServicedCustomisationInfo { Label = "Event" },
 					["UserAccount.Department"] = new ServicedCustomisationInfo { Label = "Team" },
 					["Department.Name"] = new ServicedCustomisationInfo { Label = "Unit" } };

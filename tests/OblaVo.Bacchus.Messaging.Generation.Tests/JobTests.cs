@@ -15,11 +15,13 @@ using OblaVo.Bacchus.BusinessObjects.Common;
 using OblaVo.Bacchus.BusinessObjects.CommonTypes;
 using OblaVo.Bacchus.Messaging.Common;
 using OblaVo.Bacchus.Messaging.ServerInterface;
+using OblaVo.Bacchus.Security.Common;
 using OblaVo.CommonStructures;
 using OblaVo.Filters.Conditions;
 using Xunit;
 using ConnectionInfo = OblaVo.Bacchus.Messaging.ServerInterface.ConnectionInfo;
 using Bacchus.Tests;
+using OblaVo.Bacchus.Server;
 
 namespace OblaVo.Bacchus.Messaging.Generation.Tests
 {
@@ -241,9 +243,10 @@ namespace OblaVo.Bacchus.Messaging.Generation.Tests
 		[Fact]
 		public void ReportFieldLabels_ComeFromTheServersCustomisation()
 		{
-			ServerDouble.Start();
+			StandIn.Start();
+			ApplicationServer.Labels["en-GB"] = new Hashtable { ["ReviewedDocument.Title"] = new ServicedCustomisationInfo { Label = "Document title" } };
 			var properties = new ServerReportData(Database, typeof(ReviewedDocument)).GetItemProperties(null);
-			Assert.Equal("QA|ReviewedDocument.Title|en-GB", properties["Title"].DisplayName);
+			Assert.Equal("Document title", properties["Title"].DisplayName);
 		}
 
 		[Fact]

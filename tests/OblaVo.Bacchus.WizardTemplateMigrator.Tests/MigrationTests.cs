@@ -16,18 +16,19 @@ using Xunit;
 using Legacy = OblaVo.Bacchus.BusinessObjects.Incidents.LegacyTemplate;
 using Incidents = OblaVo.Bacchus.BusinessObjects.Incidents;
 using Bacchus.Tests;
+using OblaVo.Bacchus.Server;
 
 namespace OblaVo.Bacchus.WizardTemplateMigrator.Tests
 {
   /// <summary>
-  /// The migration run as its start runs it, against the application server double; what reaches the
+  /// The migration run as its start runs it, against the application server stand-in; what reaches the
   /// database ends at the connection to SQL Server on localhost.
   /// </summary>
   public class MigrationTests
   {
     public MigrationTests()
     {
-      ServerDouble.Start();
+      StandIn.Start();
       ServerLog.Published.Clear();
     }
 
@@ -86,7 +87,7 @@ namespace OblaVo.Bacchus.WizardTemplateMigrator.Tests
 
       Assert.True((bool)Validate(validator, VersionInfo.GetCurrent()).Result);
       Assert.True(validator.ConnectionAvailable);
-      Assert.Equal("double", validator.ServerVersion);
+      Assert.Equal("stand-in 1.0", validator.ServerVersion);
     }
 
     [Fact]

@@ -5,7 +5,10 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using Bacchus.Tests;
+using OblaVo.Bacchus.BusinessObjects.Security;
 using OblaVo.Bacchus.Security.Common;
+using OblaVo.Bacchus.Server;
 using OblaVo.Bacchus.ServiceClient;
 using Xunit;
 
@@ -16,8 +19,8 @@ namespace ZenteRio.Tests
 		[Fact]
 		public void UseService_ReachesTheServerServedAtServiceEndpoint()
 		{
-			ServerDouble.Start();
-			Assert.Equal("double 1.0", ApplicationServerClientProxy.DefaultInstance().Version);
+			StandIn.Start();
+			Assert.Equal("stand-in 1.0", ApplicationServerClientProxy.DefaultInstance().Version);
 		}
 
 		[Fact]
@@ -85,8 +88,33 @@ namespace ZenteRio.Tests
 	{
 		public SecurityClientTests()
 		{
-			ServerDouble.Start();
+			StandIn.Start();
+			lock (ApplicationServer.Sessions)
+			{
+				ApplicationServer.Sessions["full"] = new SessionInfo(7, "user", CountableKeyType.WorkGroupUsers, "conn", "", "");
+				ApplicationServer.Sessions["secondary"] = new SessionInfo(7, "user", CountableKeyType.Secondary, "conn", "", "");
+			}
+			// The rules the server holds: role 1 is the reporter, role 2 objects of status 3.
+			ApplicationServer.DynamicRoles[1] = Def(1, 0, false, new DynamicStateDefinition.MatchCondition { PropertyName = "ReportedByPersonID", MatchUserID = true });
+			ApplicationServer.DynamicRoles[2] = Def(2, 0, false, Cond("StatusID", "3", "int"));
+			ApplicationServer.RolePermissions[1] = SecurableCommandID.EditDocument;
+			ApplicationServer.RolePermissions[2] = SecurableCommandID.DeleteDocument;
+			ApplicationServer.StatePermissions.Clear();
+			ApplicationServer.StatePermissions.AddRange(new[] {
+				Def(10, SecurableCommandID.PrintDocument, false, Cond("StatusID", "3", "int", CompareMethod.NotEqual)),
+				Def(11, SecurableCommandID.ViewIncident, false, Cond("ReportTypeID", "2", "int"), Cond("IsRejected", "true", "bool")),
+				Def(12, SecurableCommandID.ViewDocumentSummary, true, Cond("ReportTypeID", "2", "int"), Cond("IsRejected", "true", "bool")) });
+			ApplicationServer.StaticPermissionStates[SecurableCommandID.PrintDocument] = new[] {
+				"<DynamicStateDefinition><ID>3</ID><MatchConditions><MatchCondition><PropertyName>DocumentTypeID</PropertyName><MatchValue>8</MatchValue></MatchCondition>" +
+				"<MatchCondition><PropertyName>RaisedAgainstDepartmentID</PropertyName><MatchValue>12</MatchValue></MatchCondition></MatchConditions></DynamicStateDefinition>",
+				null };
 		}
+
+		private static DynamicStateDefinition Def(int id, SecurableCommandID cmd, bool or, params DynamicStateDefinition.MatchCondition[] conditions)
+			=> new DynamicStateDefinition { ID = id, AppliedToSecurableCommand = cmd, OrOperator = or, MatchConditions = conditions.ToList() };
+
+		private static DynamicStateDefinition.MatchCondition Cond(string property, string value, string type, CompareMethod op = CompareMethod.Equals)
+			=> new DynamicStateDefinition.MatchCondition { PropertyName = property, MatchValue = value, ValueType = type, Operator = op };
 
 		public class Occurrence
 		{
