@@ -133,7 +133,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Administration.Calendar
             BrokenRules.Assert("LastPeriodHasNoDuration", 
                 "You must specifiy the start and end dates of the first period such that there is at least 1 day remaining for period 13",
                 "Period1EndDate", 
-                Periods.GetPeriod(13).Length <= 0);
+                Periods.GetPeriod(13) != null && Periods.GetPeriod(13).Length <= 0);
 
 		    base.CheckSimpleRules ();
 		}
