@@ -143,7 +143,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Administration
             Locked = false;
 
             ROAuditCalendar calendar = ROAuditCalendar.NewAuditCalendar(item);
-            if (!List.Contains(calendar.ID))
+            if (!Contains(calendar.ID))
                 this.List.Add(calendar);
         }
 
