@@ -416,9 +416,10 @@ namespace OblaVo.Bacchus.BusinessObjects.Administration
 				mTelephoneNumber = reader.GetString("TelephoneNumber");
  				mIsDeleted = reader.GetBoolean("IsDeleted");
 				mFullName = reader.GetString("FullName");
-			    // Copies into mVersion starting at offset 0. The amount copied is limited by the
-			    // reader and the array's size, not by Int32.MaxValue.
-			    reader.GetBytes("Version", 0, mVersion, 0, Int32.MaxValue);
+			    // Copies into mVersion starting at offset 0. The array is sized to the field's
+			    // length first, so the whole value is copied.
+			    mVersion = new byte[reader.GetBytes("Version", 0, null, 0, 0)];
+			    reader.GetBytes("Version", 0, mVersion, 0, mVersion.Length);
 				mActiveDirectoryAlias = reader.GetString("ActiveDirectoryAlias");
 				mPriorityLicenceType = reader.GetInt32("PriorityLicenceType");
                 mIsEmployee = reader.GetBoolean("IsEmployee");
