@@ -106,8 +106,8 @@ namespace OblaVo.Bacchus.BusinessObjects.Administration
         }
 
         /// <summary>
-        /// Matches by FullName, not ID, and removes only the first match. Two accounts with the
-        /// same full name cannot be told apart here.
+        /// Matches by ID and removes the matching item. An ID that is not present is
+        /// ignored.
         /// </summary>
         private void Remove( UserAccount account )
         {
@@ -117,7 +117,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Administration
             for ( int i = 0; i < List.Count; i++ )
             {
                 ROUserAccount roAccount = List[ i ] as ROUserAccount;
-                if ( newROAccount.FullName == roAccount.FullName )
+                if ( newROAccount.ID == roAccount.ID )
                 {
                     index = i;
                     break;
