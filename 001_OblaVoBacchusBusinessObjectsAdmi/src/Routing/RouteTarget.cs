@@ -53,12 +53,12 @@ namespace OblaVo.Bacchus.BusinessObjects.Administration.Routing
             set
             {
                 // Setting a person clears any group, so a target never holds both. The group
-                // setter clears back only when a person is set, so the two setters do not recurse.
+                // setter clears back only when a group is set, so the two setters do not recurse.
                 if (mPersonID != value)
                 {
                     mPersonID = value;
                     MarkDirtyNotify("PersonID", value);
-                    if (mReferenceGroupID != -1)
+                    if (value != -1 && mReferenceGroupID != -1)
                         ReferenceGroupID = -1;
                 }
             }
@@ -74,7 +74,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Administration.Routing
                 {
                     mReferenceGroupID = value;
                     MarkDirtyNotify("ReferenceGroupID", value);
-                    if (mPersonID != -1)
+                    if (value != -1 && mPersonID != -1)
                         PersonID = -1;
                 }
             }
