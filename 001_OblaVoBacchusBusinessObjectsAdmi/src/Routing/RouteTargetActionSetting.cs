@@ -69,12 +69,15 @@ namespace OblaVo.Bacchus.BusinessObjects.Administration.Routing
 
         protected override BacchusBusinessBase GetServerObject(BacchusBusinessBase parentServerObject)
         {
-            // The grandparent is reached through the owning collection, so this assumes the
-            // setting sits inside a target's collection.
-            RouteTarget target = (RouteTarget)((BacchusBusinessCollectionBase2)Parent).Parent;
+            // The given server parent is the server copy of the owning target (null while the
+            // target is new); its settings are fetched without a ParentID, so only the ID is
+            // matched.
+            RouteTarget target = (RouteTarget)parentServerObject;
+            if (target == null)
+                return null;
 
             RouteTargetActionSetting found = target.RouteTargetActionSettingsCollection.Cast<RouteTargetActionSetting>()
-                .FirstOrDefault(setting => setting.ID == this.ID && setting.ParentID == this.ParentID );
+                .FirstOrDefault(setting => setting.ID == this.ID);
 
             return found;
         }
