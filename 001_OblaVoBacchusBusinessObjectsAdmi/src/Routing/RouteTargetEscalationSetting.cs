@@ -81,12 +81,14 @@ namespace OblaVo.Bacchus.BusinessObjects.Administration.Routing
         protected override BacchusBusinessBase GetServerObject(BacchusBusinessBase parentServerObject)
         {
 
-            // The grandparent is reached through the owning collection, so this assumes the
-            // setting sits inside a target's collection.
-            RouteTarget target = (RouteTarget)((BacchusBusinessCollectionBase2)Parent).Parent;
+            // The server parent is the server copy of the owning target (null while the target
+            // is new); its settings are fetched without a ParentID, so only the ID is matched.
+            RouteTarget target = (RouteTarget)parentServerObject;
+            if (target == null)
+                return null;
 
             RouteTargetEscalationSetting found = target.RouteTargetEscalationSettingsCollection
-                .Cast<RouteTargetEscalationSetting>().FirstOrDefault(setting => setting.ID == this.ID && setting.ParentID == this.ParentID);
+                .Cast<RouteTargetEscalationSetting>().FirstOrDefault(setting => setting.ID == this.ID);
 
             return found;
         }
