@@ -164,6 +164,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Administration.Routing
         private void Remove(RouteTarget item)
         {
             List.Remove(item);
+            mCachedResultIsValid = false;
         }
 
         #endregion
@@ -189,6 +190,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Administration.Routing
                 if (mCachedResultIsValid)
                     return mCachedUnsubscribedResult;
 
+                mCachedUnsubscribedResult = false;
                 foreach (RouteTarget t in List)
                 {
                     // A target with no settings counts as having all of them disabled, because All
