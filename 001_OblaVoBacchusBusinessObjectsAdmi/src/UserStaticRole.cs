@@ -64,7 +64,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Administration
 					/// Constructor.
 					/// </summary>
 					/// <param name="ID">ID</param>
-					public Criteria (int ID) : base(typeof(StaticRole))
+					public Criteria (int ID) : base(typeof(UserStaticRole))
 					{
 						this.mID = ID;
 					}
@@ -350,7 +350,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Administration
             this.UpdateRoleID();
             //Only one User static role is allowed for the same user
             int count = (int)helper.ExecuteScalar(args.Transaction, "CountUserStaticRoles",
-						new object[]{this.PersonID, this.ID});
+						new object[]{this.PersonID, this.StaticRoleID});
             // When a matching row already exists, nothing is written and no error is raised.
             if (count == 0)
                 //if does not exist, then use Insert to persist new UserStaticRole
