@@ -546,7 +546,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Audits
                 // A midnight value means no time was entered. Storing the following midnight makes
                 // the range include the whole of the last day. Entering 10 March stores 11 March
                 // 00:00, and the getter above shows it as 10 March again.
-                if (mScheduledEndDate.Date.TimeOfDay.Ticks == 0)
+                if (!mScheduledEndDate.IsEmpty && mScheduledEndDate.Date.TimeOfDay.Ticks == 0)
                 {
                     // Add a day because it is a date range audit and the end date of the audit should include the last day.
                     mScheduledEndDate.Date = mScheduledEndDate.Add(new TimeSpan(1, 0, 0, 0));
@@ -1608,7 +1608,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Audits
 
             int count = 0;
 
-            foreach (IFinding finding in mAuditFindingsCollection)
+            foreach (IFinding finding in AuditFindingsCollection)
             {
                 if (finding.OccurrenceIncidentID > 0)
                     count++;
@@ -3044,6 +3044,8 @@ namespace OblaVo.Bacchus.BusinessObjects.Audits
       IDictionary<int, string> newChecklists = new Dictionary<int, string>();
       IDictionary<int, int> checklistIdUpdates = new Dictionary<int, int>();
       IDictionary<int, int> questionIdUpdates = new Dictionary<int, int>();
+      IDictionary<int, int> newQuestionChecklists = new Dictionary<int, int>();
+      IList<int> savedChecklistIds = new List<int>();
 
 	    if (mAuditChecklistsCollection != null)
 	    {
@@ -3051,11 +3053,16 @@ namespace OblaVo.Bacchus.BusinessObjects.Audits
 	        {
 	            foreach (AuditChecklistQuestion question in checklist.AuditChecklistQuestionsCollection.Cast<AuditChecklistQuestion>())
 	            {
-	                if (question.IsNew) newQuestions.Add(question.ID, question.Number);
+	                if (question.IsNew)
+	                {
+	                    newQuestions.Add(question.ID, question.Number);
+	                    newQuestionChecklists.Add(question.ID, checklist.ID);
+	                }
 	            }
 
 	            if (checklist.IsNew) newChecklists.Add(checklist.ID,
 	                                                            string.Format("{0}|{1}", checklist.Title, checklist.ID));
+	            else savedChecklistIds.Add(checklist.ID);
 	        }
 	        // Saving must run after the temporary IDs are captured and before they are matched,
 	        // because the update assigns the real IDs.
@@ -3064,8 +3071,8 @@ namespace OblaVo.Bacchus.BusinessObjects.Audits
 	        foreach (KeyValuePair<int, string> checklist in newChecklists)
 	        {
 	            AuditChecklist updatedChecklist =
-	                mAuditChecklistsCollection.Cast<AuditChecklist>().SingleOrDefault(
-	                    p => p.Title == checklist.Value.Split('|')[0]);
+	                mAuditChecklistsCollection.Cast<AuditChecklist>().FirstOrDefault(
+	                    p => p.Title == checklist.Value.Split('|')[0] && !checklistIdUpdates.Values.Contains(p.ID) && !savedChecklistIds.Contains(p.ID));
 
 	            if (updatedChecklist != null)
 	            {
@@ -3073,6 +3080,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Audits
 
 	                foreach (KeyValuePair<int, string> newQuestionValues in newQuestions)
 	                {
+	                    if (newQuestionChecklists[newQuestionValues.Key] != checklist.Key) continue;
 	                    AuditChecklistQuestion question =
 	                        updatedChecklist.AuditChecklistQuestionsCollection.Cast<AuditChecklistQuestion>(). SingleOrDefault(p => p.Number == newQuestionValues.Value);
 	                    if (question != null && !questionIdUpdates.ContainsKey(newQuestionValues.Key))
@@ -3332,10 +3340,15 @@ namespace OblaVo.Bacchus.BusinessObjects.Audits
 		    }
 		  }
 		  // A number taken by another audit is replaced until it is unique. If generation cannot
-		  // change the number, this loop does not end.
+		  // change the number, this loop stops.
 		  while (auditNumberingEnabled && DoesNumberExist())
 		  {
+				string previousNumber = mNumber;
 				GenerateNumber();
+				if (mNumber == previousNumber)
+				{
+					break;
+				}
 			}
 
       // Closing is blocked in the database as well, because the client count only covers loaded
