@@ -192,7 +192,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Audits
             // Copies the 8-byte row version used for concurrency checks on update; the buffer must
             // hold at least 8 bytes.
             reader.GetBytes( "Version", 0, VersionString, 0, 8);
-			mChecklistQuestionID = reader.GetInt32("ChecklistQuestionID");
+			mChecklistQuestionID = reader.IsDBNull(reader.GetOrdinal("ChecklistQuestionID")) ? -1 : reader.GetInt32("ChecklistQuestionID");
             // Items are loaded in a separate query while the parent reader is still open, and this
             // needs the attachment ID set above.
             mAuditAttachmentItemsCollection = AuditAttachmentItemsCollection.GetAuditAttachmentItemsCollection( this );
