@@ -313,11 +313,13 @@ namespace OblaVo.Bacchus.BusinessObjects.Audits
 
               this.MergeRecurringResults(conn, adoHelper, mSQL);
 
-              // Replaces the fourth field, SeriesBehaviour, with the auditee person ID. This
-              // breaks the column order MergeRecurringResults reads, so the second recurring query
-              // no longer has the layout that method expects.
+              // Replaces the third field, the auditor person ID, with the auditee person ID and
+              // keeps SeriesBehaviour fourth, so the column order matches what
+              // MergeRecurringResults reads.
+              mFieldCollection.RemoveAt( mFieldCollection.Count-1);
               mFieldCollection.RemoveAt( mFieldCollection.Count-1);
               mFieldCollection.Add("Audit.Auditee.PersonID");
+              mFieldCollection.Add("Audit.SeriesBehaviour");
 
               mSQL = SQLBuilder.BuildSql("Audit", this.PrepareRecurringCondition(mRequestInfo, "Audit.Auditee.PersonID"), mFieldCollection);
 
