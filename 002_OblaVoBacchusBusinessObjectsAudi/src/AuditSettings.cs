@@ -223,9 +223,9 @@ namespace OblaVo.Bacchus.BusinessObjects.Audits
         protected override void DoSerializeSettings(XmlTextWriter writer)
         {
             
-            // The base elements are written first. Deserialization reads the column-setting blocks
-            // directly from the reader before handing it to the base, so the element order must
-            // stay the same for both to agree.
+            // The base elements are written first. Deserialization reads every element below,
+            // the column-setting blocks included, from the whole document, so their order does not
+            // matter.
             base.DoSerializeSettings(writer);
             
             //Write Element
@@ -253,8 +253,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Audits
             writer.WriteEndElement();
 
             writer.WriteStartElement("mDefaultCategoryID");
-            // Written as text and not parsed back in DoDeserializeSettings, so only the written
-            // form is shown here.
+            // Written as text and parsed back as an integer in DoDeserializeSettings.
             writer.WriteAttributeString("Val", Convert.ToString(DefaultCategoryID));
             writer.WriteEndElement();
 
@@ -319,6 +318,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Audits
             {
                 string name = reader.Name;
                 List<ChecklistFormColumnSetting> colSettings = new List<ChecklistFormColumnSetting>();
+                bool isEmpty = reader.IsEmptyElement;
                 reader.Read();
                 // Assumes each Column is an empty element with all three attributes. A missing
                 // attribute leaves the reader on the wrong node, and Convert.ToInt32 can throw.
@@ -336,7 +336,8 @@ namespace OblaVo.Bacchus.BusinessObjects.Audits
                 }
                 // Moves past the closing element of the block so the next sibling, or the base
                 // reader, continues from there.
-                reader.Read();
+                if (!isEmpty)
+                    reader.Read();
                 if (name == "ChecklistFormColumnSettings")
                 {
                     mColumnSettings = colSettings;
@@ -357,6 +358,27 @@ namespace OblaVo.Bacchus.BusinessObjects.Audits
             IEnumerable<XElement> rootElements = root.Root.Elements();
             mShowNewAudit = AssignValue<bool>(rootElements, "mShowNewAudit", "Val");
             mShowNewAuditFromWizard = AssignValue<bool>(rootElements, "mShowNewAuditFromWizard", "Val");
+            mWizardScheduleConfirmed = AssignValue<bool>(rootElements, "mWizardScheduleConfirmed", "Val");
+            mDefaultRelationshipScopeType = (string)root.Root.Element("mDefaultRelationshipScopeType")?.Attribute("Val") ?? string.Empty;
+            mDefaultTitleScopeType = (string)root.Root.Element("mDefaultTitleScopeType")?.Attribute("Val") ?? string.Empty;
+            mDefaultCategoryID = AssignValue<int>(rootElements, "mDefaultCategoryID", "Val");
+
+            XElement columnBlock = root.Root.Element("ChecklistFormColumnSettings");
+            if (columnBlock != null)
+                mColumnSettings = ReadColumnSettings(columnBlock);
+            XElement templateColumnBlock = root.Root.Element("ChecklistTemplateFormColumnSettings");
+            if (templateColumnBlock != null)
+                mTemplateColumnSettings = ReadColumnSettings(templateColumnBlock);
+        }
+
+        private static List<ChecklistFormColumnSetting> ReadColumnSettings(XElement block)
+        {
+            return block.Elements("Column").Select(c => new ChecklistFormColumnSetting
+            {
+                ColumnName = (string)c.Attribute("Name"),
+                VisibleIndex = Convert.ToInt32((string)c.Attribute("VisibleIndex")),
+                Width = Convert.ToInt32((string)c.Attribute("Width"))
+            }).ToList();
         }
 
         #endregion
