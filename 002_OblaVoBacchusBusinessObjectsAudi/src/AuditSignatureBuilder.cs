@@ -58,8 +58,8 @@ namespace OblaVo.Bacchus.BusinessObjects.Audits
                 // Report Accepted is different, because its not a change in this object's status, but rather a by-product of a 
                 // child object's status.  Also, a lot more significant events need to have happened for this signature to be 
                 // taken than when the object is re-fetched from the server at the end of a save.
-                if ((serverAudit == null || !serverAudit.HasBeenAgreed) && saveAudit.HasBeenAgreed || 
-                    (serverAudit.AgreedByPersonID != saveAudit.AgreedByPersonID || serverAudit.AgreedOnDate != saveAudit.AgreedOnDate ||
+                if (saveAudit.HasBeenAgreed && (serverAudit == null || !serverAudit.HasBeenAgreed || 
+                    serverAudit.AgreedByPersonID != saveAudit.AgreedByPersonID || serverAudit.AgreedOnDate != saveAudit.AgreedOnDate ||
                      saveAudit.AuditFindingsCollection.IsDirty))
                 {
                     saveAudit.SignatureData.AddNewSignature(saveAudit.ID, CAuditReportAcceptedSignatureName, Attributes.FriendlyNameHelper.GetFriendlyName(saveAudit), saveAudit.FriendlyName, reportAccepted.Meaning, (int)AuditActionSubTypes.ReportClosedSignature);
