@@ -468,6 +468,11 @@ namespace OblaVo.Bacchus.BusinessObjects.Audits
                     condition = ReplaceConditionViewDynamicRoles(condition, IdentityUtils.GetCurrentUserID());
                 }
 
+                if (condition == null)
+                {
+                    condition = new Conjunction();
+                }
+
                 // The condition is cloned before the recurring-audit rewrite, so the caller's
                 // Condition is not changed.
                 condition = RecurringAuditsHelper.UpdateSearchCondition(condition.Clone());
