@@ -104,9 +104,11 @@ namespace OblaVo.Bacchus.BusinessObjects.Audits
 			ChannelEvent notification = evt as ChannelEvent;
 			if (notification.Name.Equals("Added"))
 			{
-				// Every "Added" event appends its value. BankAuditorAction raises it on updates
-				// too, and Contains is not checked first.
-				Add(notification.Value as BankAuditorAction);
+				// An "Added" event appends its value only when it is not yet in the list.
+				// BankAuditorAction raises it on updates too, so Contains is checked first.
+				BankAuditorAction action = notification.Value as BankAuditorAction;
+				if (!Contains(action))
+					Add(action);
 			}
 		}
 	}
