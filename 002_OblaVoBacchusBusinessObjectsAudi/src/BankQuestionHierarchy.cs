@@ -71,7 +71,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Audits
 			// This needs an entry at myLevel-1. A level that jumps more than one deeper than any
 			// seen so far, or a later question below the first one's level, makes this index out
 			// of range.
-			int parentIndex=(int)mLevelsList[myLevel-1];
+			int parentIndex=myLevel==0?-1:(int)mLevelsList[myLevel-1];
 			if(mLevelsList.Count<=myLevel)
 			{
 				// A new deepest level is appended. Insert only works here because Count equals
