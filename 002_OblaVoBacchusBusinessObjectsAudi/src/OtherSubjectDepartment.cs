@@ -211,9 +211,9 @@ namespace OblaVo.Bacchus.BusinessObjects.Audits
 		private class Criteria : CSLA.CriteriaBase
 		{
 			/// <summary>
-			/// This criteria is registered for OtherSubjectDocument, not OtherSubjectDepartment.
+			/// This criteria is registered for OtherSubjectDepartment.
 			/// </summary>
-			public Criteria() : base(typeof(OtherSubjectDocument))
+			public Criteria() : base(typeof(OtherSubjectDepartment))
 			{
 			}
 		}
