@@ -38,7 +38,9 @@ namespace OblaVo.Bacchus.BusinessObjects.Audits
 
 		private ROAuditCategory(AuditCategory fromItem)
 			: base(fromItem)
-		{ }
+		{
+			mRaiseAsIncident = fromItem.RaiseAsIncident;
+		}
 
 		#endregion
 
