@@ -409,9 +409,10 @@ namespace OblaVo.Bacchus.BusinessObjects.Audits.Utils
             if ((r.ByMonth.Count == 0) && (r.ByMonthDay.Count > 0))
             {
                 int firstdaynumber = pattern.StartDate.Day;
-                // Throws if ByMonthDay[0] does not exist in the start month, for example day 31 in
-                // April.
-                pattern.StartDate = new DateTime(pattern.StartDate.Year, pattern.StartDate.Month, r.ByMonthDay[0]);
+                // If ByMonthDay[0] does not exist in the start month, for example day 31 in
+                // April, the last day of that month is used.
+                pattern.StartDate = new DateTime(pattern.StartDate.Year, pattern.StartDate.Month,
+                    Math.Min(r.ByMonthDay[0], DateTime.DaysInMonth(pattern.StartDate.Year, pattern.StartDate.Month)));
 
                 if ((firstdaynumber > r.ByMonthDay[0]))
                 {
@@ -729,7 +730,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Audits.Utils
                         if (simpleChild.FieldName.IndexOf(AuditScheduledStartDate, StringComparison.Ordinal) != -1 
                             || simpleChild.FieldName.IndexOf(AuditScheduledEndDate, StringComparison.Ordinal) != -1)
                         {
-                            if (simpleChild.Code == Operator.GreaterThanOrEqual)
+                            if (simpleChild.Code == Operator.Between)
                             {
                                 if (((DateTime) simpleChild.Values[1]).CompareTo(result) > 0)
                                 {
