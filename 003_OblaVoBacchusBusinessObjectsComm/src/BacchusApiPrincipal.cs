@@ -167,7 +167,15 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
             }
             if (!ignoreExpired)
             {
-                ValidatePassword();
+                try
+                {
+                    ValidatePassword();
+                }
+                catch
+                {
+                    Dispose();
+                    throw;
+                }
             }
         }
 
