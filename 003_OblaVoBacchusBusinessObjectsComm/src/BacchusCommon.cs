@@ -406,6 +406,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
 	/// This mirrors TemplateFieldDefinitions for child definitions, with the same index, version
 	/// and capacity rules.
 	/// </summary>
+	[Serializable]
 	public class ObjectDefinitions : ICollection, ICloneable, IList  
 	{
 		public virtual int Count { get { return m_count; } }
