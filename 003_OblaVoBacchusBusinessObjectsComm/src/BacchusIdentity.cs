@@ -204,7 +204,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
         {
 			// Identity-token sign-in always runs in IdentityToken mode, with the caller's mode
 			// kept as the original mode.
-			return Session2.Instance().LogOn(new Criteria(userIdentityToken, connectionID, currentUser, clientType, AuthenticationMode.IdentityToken, mode)) as BacchusIdentity;        }
+			return Session2.Instance().LogOn(new Criteria(userIdentityToken, connectionID, currentUser, clientType, mode, AuthenticationMode.IdentityToken)) as BacchusIdentity;        }
 		#endregion
 
 		#region LogOut
@@ -326,14 +326,13 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
 			mAuthenticationMode = crit.mAuthenticationMode;
 			mOriginalAuthenticationMode = crit.mOriginalAuthenticationMode;
 
-			// This check stands apart from the chain below, so a later branch always runs as well
-			// and replaces the LoginAD result in info.
+			// This check heads the chain below, so when it applies no later branch runs.
 			if (crit.mUseWindowsAuthentication)
 			{
 				info = ApplicationServerClientProxy.DefaultInstance().LoginAD(crit.mWindowsIdentityName, crit.mConnectionID, args);
 			}
 			// A non-empty token wins over single sign-on and password login.
-			if (crit.mUserIdentityToken != Guid.Empty)
+			else if (crit.mUserIdentityToken != Guid.Empty)
 			{
 				info = ApplicationServerClientProxy.DefaultInstance().Login(crit.mUserIdentityToken, crit.mConnectionID, args);
 			}
