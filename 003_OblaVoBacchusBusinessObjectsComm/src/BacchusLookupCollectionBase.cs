@@ -197,7 +197,15 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
 			{
 				if (r.ID == itemToRemove.ID)
 				{
-					base.Remove(r);
+					this.Locked = false;
+					try
+					{
+						base.Remove(r);
+					}
+					finally
+					{
+						this.Locked = true;
+					}
 					return;
 				}
 			}
