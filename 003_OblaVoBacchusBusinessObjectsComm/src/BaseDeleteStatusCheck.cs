@@ -109,7 +109,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
 			// before "a" and children are listed ahead of their parents.
 			foreach (DictionaryEntry item in pathList)
 			{
-				mManageAttachmentsToDelete.Insert(0, new PathDeleteInfo((string)item.Key));
+				mManageAttachmentsToDelete.Insert(0, new PathDeleteInfo((string)item.Key, (bool)item.Value));
 			}
 		}
 
