@@ -36,9 +36,8 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
 		{
 			TotalBytesTransferred += bytesTransferred;
 
-			// The percentage comes from the running total. Because ReportProgress gets the
-			// cumulative offset, a 200-byte file sent as 100 and then 100 bytes reports 50 and
-			// then 150.
+			// The percentage comes from the running total. ReportProgress gets the size of each
+			// chunk, so a 200-byte file sent as 100 and then 100 bytes reports 50 and then 100.
 			int percentProgress = (TotalBytesTransferred * 100) / Math.Max(100, TotalSize);
 			mProvider.OneWayProgress(percentProgress, mCurrentFileName);
 		}
@@ -115,7 +114,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
 						// make the loop never end.
 						currentOffset += fileData.Length;
 						outStream.Write(fileData, 0, fileData.Length);
-						ReportProgress(currentOffset);
+						ReportProgress(fileData.Length);
 					}
 					return outStream.ToArray();
 				}
@@ -163,7 +162,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
 
 					currentOffset += fileData.Length;
 
-					ReportProgress(currentOffset);
+					ReportProgress(fileData.Length);
 				}
 			}
 			finally
