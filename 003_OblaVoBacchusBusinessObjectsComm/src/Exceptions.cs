@@ -5,6 +5,7 @@ using System.Security.Authentication;
 namespace OblaVo.Bacchus.BusinessObjects.Common
 {
     /// <summary>AuthenticationWithRemainAttemptException</summary>
+    [Serializable]
     public sealed class AuthenticationWithRemainAttemptException : AuthenticationException
     {
         /// <summary>Initializes a new instance of the <see cref="AuthenticationWithRemainAttemptException"/> class.</summary>
@@ -31,11 +32,21 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
         public AuthenticationWithRemainAttemptException(SerializationInfo serializationInfo, StreamingContext streamingContext)
             : base(serializationInfo, streamingContext)
         {
+            RemainAttempt = serializationInfo.GetInt32("RemainAttempt");
         }
 
         /// <summary>Gets the remain attempt.</summary>
         /// <value>The remain attempt.</value>
         public int RemainAttempt { get; private set; }
+
+        /// <summary>Sets the serialization information with data about the exception.</summary>
+        /// <param name="info">Serialization Information.</param>
+        /// <param name="context">Streaming Context.</param>
+        public override void GetObjectData(SerializationInfo info, StreamingContext context)
+        {
+            base.GetObjectData(info, context);
+            info.AddValue("RemainAttempt", RemainAttempt);
+        }
     }
 
     /// <summary>UserLockedOutException</summary>
@@ -80,6 +91,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
     }
 
     /// <summary>InvalidWindowsAuthentication</summary>
+    [Serializable]
     public sealed class InvalidWindowsAuthentication : AuthenticationException
     {
         /// <summary>Initializes a new instance of the <see cref="InvalidWindowsAuthentication" /> class.</summary>
