@@ -52,10 +52,10 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
 					Directory.CreateDirectory(directoryPath);
 				}
 
-				// The size only sets the buffer size, and Convert.ToInt32 throws for sizes above
-				// int.MaxValue.
+				// The size only sets the buffer size, which is capped at the default FileStream
+				// buffer size of 4096 bytes.
 				if (fileSize > 0)
-					this.mFileStream = File.Create(filePath, Convert.ToInt32(fileSize)); // This is a best effort
+					this.mFileStream = File.Create(filePath, (int)Math.Min(fileSize, 4096L)); // This is a best effort
 				else
 					this.mFileStream = File.Create(filePath);
 			}
