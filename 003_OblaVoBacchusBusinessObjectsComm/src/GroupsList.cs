@@ -149,7 +149,9 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
 
         public static GroupsList EndGroupsList(IAsyncResult ar)
         {
-            return (GroupsList)Session.Session2.Instance().EndGetList(ar);
+            GroupsList list = (GroupsList)Session.Session2.Instance().EndGetList(ar);
+            list.RegisterToChannel("Group");
+            return list;
         }
 
         #endregion
