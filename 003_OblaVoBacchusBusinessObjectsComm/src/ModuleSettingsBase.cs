@@ -190,7 +190,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
 		public virtual string DefaultKeywordSearchFields {get{return string.Empty;}}
 		/// <summary>
 		/// Keeps the default field list out of the XML; on load the field is then left at its
-		/// default, since it is not read back.
+		/// default, since there is no element to read back.
 		/// </summary>
 		protected bool ShouldSerializeKeywordSearchFields()
 		{
@@ -281,8 +281,8 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
 			writer.WriteEndElement();
 
 			writer.WriteStartElement("mMRUList");
-			// Written in list order; the load inserts each item at index 0, so a save followed by
-			// a load reverses the MRU order.
+			// Written in list order; the load appends each item, so a save followed by
+			// a load keeps the MRU order.
 			foreach(MRUItem item in mMRUList)
 			{
 				writer.WriteStartElement("MRUItem");
@@ -325,6 +325,12 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
 			this.mKeywordSearch							= AssignValue<bool>(elements, "mKeywordSearch", "Val");
 			this.mShowNew								= AssignValue<bool>(elements, "mShowNew", "Val");
 
+			XElement keywordFields							= elements.SingleOrDefault(el => el.Name == "mKeywordSearchFields");
+			if(keywordFields != null)
+			{
+				this.mKeywordSearchFields				= keywordFields.Attributes().Single(att => att.Name == "Val").Value;
+			}
+
 			// SingleOrDefault returns null when the element is absent, and the loop then throws; a
 			// file without mMRUList, mSearchFoldersIDList or mMyFoldersIDList cannot be loaded.
 			XElement e										= elements.SingleOrDefault(el => el.Name == "mMRUList");
@@ -334,7 +340,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
 				string description							= element.Attributes().Single(att => att.Name == "Description").Value;
 				string key									= element.Attributes().Single(att => att.Name == "Key").Value;
 				// Items are appended to whatever the list already holds, not to a cleared list.
-				this.MRUList.Insert(0, new MRUItem(description, Convert.ToInt32(key)));
+				this.MRUList.Add(new MRUItem(description, Convert.ToInt32(key)));
 			}
 
 			e												= elements.SingleOrDefault(el => el.Name == "mSearchFoldersIDList");
