@@ -206,12 +206,12 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
             parameters.Add(helper.GetParameter("@OldID", oldId));
             parameters.Add(helper.GetParameter("@RecordID", recordId));
 
-            if (MetaDataPath.Equals("Document.Revision.OwnerPersonID"))
+            MatchCollection statusMatches = Regex.Matches(whereClause, @"\[StatusID\] = '?(\d+)'?");
+            if (MetaDataPath.Equals("Document.Revision.OwnerPersonID") && statusMatches.Count > 0)
             {
-                int statusIdIndex = whereClause.LastIndexOf("[StatusID] = ");
-                // Takes the three characters after "[StatusID] = " and strips quotes, e.g. "'5'"
+                // Takes the digits after the last "[StatusID] = " without quotes, e.g. "'5'"
                 // gives "5" and "123" stays "123".
-                string statusID = whereClause.Substring(statusIdIndex + 13, 3).Trim('\'');
+                string statusID = statusMatches[statusMatches.Count - 1].Groups[1].Value;
                 parameters.Add(helper.GetParameter("@StatusID", statusID));
                 updateStmnt = string.Format(CDocumentUpdate, tableName, idFieldName, RecordColumnName);
             }
