@@ -62,12 +62,12 @@ namespace OblaVo.Bacchus.BusinessObjects.Common.Ownership_Reassignment
 
 		protected override Condition CreateRootFilter()
 		{
-			// The filter still uses Document paths while the context is ChangeRequest. The
+			// The filter uses ChangeRequest paths to match the context. The
 			// inherited mStatusId narrows the result to a single revision.
-			var condition = new SimpleCondition("Document.ID", Operator.Equal, mDocumentId);
+			var condition = new SimpleCondition("ChangeRequest.ID", Operator.Equal, mChangeRequestId);
 			if (mStatusId == -1)
 				return condition;
-			var andCond = new Condition[] { condition, new SimpleCondition("Document.Revision.StatusID", Operator.Equal, mStatusId) };
+			var andCond = new Condition[] { condition, new SimpleCondition("ChangeRequest.RaisedAgainstRevisionID.StatusID", Operator.Equal, mStatusId) };
 			return new Conjunction(andCond);
 		}
 
