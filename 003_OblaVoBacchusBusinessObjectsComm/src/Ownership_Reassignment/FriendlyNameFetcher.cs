@@ -62,9 +62,9 @@ namespace OblaVo.Bacchus.BusinessObjects.Common.Ownership_Reassignment
                 conn.Open();
                 var ado = AdoHelper.CreateHelper(connInfo.Provider);
                 object result = ado.ExecuteScalar(conn, CommandType.Text, sql);
-                // A null result gives default(TReturn). A DBNull value is not null, so the cast to
-                // TReturn throws, for example when the query returns a NULL column.
-                return result != null ? (TReturn)result : default(TReturn);
+                // A null result gives default(TReturn). A DBNull value, for example when the query
+                // returns a NULL column, also gives default(TReturn).
+                return result != null && !(result is DBNull) ? (TReturn)result : default(TReturn);
             }
             finally
             {
