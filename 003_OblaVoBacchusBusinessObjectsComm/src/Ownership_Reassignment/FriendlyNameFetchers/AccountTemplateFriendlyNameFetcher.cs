@@ -41,7 +41,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Common.Ownership_Reassignment.FriendlyN
 		protected override Condition CreateRootFilter()
 		{
 			return new SimpleCondition("AccountTemplate.ID", 
-			                           Operator.Equals, 
+			                           Operator.Equal, 
 			                           mRecordID);
 		}
 
