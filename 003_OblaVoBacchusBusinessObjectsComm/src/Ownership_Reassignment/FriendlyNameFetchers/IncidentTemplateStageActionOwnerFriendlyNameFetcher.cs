@@ -13,7 +13,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Common.Ownership_Reassignment.FriendlyN
 		/// label.
 		/// </summary>
 		public IncidentTemplateStageActionOwnerFriendlyNameFetcher(int actionID) :
-			base(FriendlyNameFetcher2.GenerateIdSql("StepIncidentTemplateAction",
+			base(FriendlyNameFetcher2.GenerateIdSql("IncidentTemplateAction",
 					"IncidentTemplateAction.TemplateStageID",
 					"IncidentTemplateAction.ID",
 					actionID))
