@@ -14,12 +14,12 @@ namespace OblaVo.Bacchus.BusinessObjects.Common.Ownership_Reassignment.FriendlyN
 		#region Constructor
 
 		/// <summary>
-		/// The id query passes the PersonID column together with the record id.
+		/// The id query passes the ID column together with the record id.
 		/// </summary>
 		public LocationBasedOccurrenceIncidentTemplateOwnerFriendlyNameFetcher(int recordID) :
 			base (FriendlyNameFetcher2.GenerateIdSql("OccurrenceIncidentTemplate", 
 			                                         "OccurrenceIncidentTemplate.LocationOccurrenceIncidentTemplateOwner.TemplateID", 
-			                                         "OccurrenceIncidentTemplate.LocationOccurrenceIncidentTemplateOwner.PersonID", 
+			                                         "OccurrenceIncidentTemplate.LocationOccurrenceIncidentTemplateOwner.ID", 
 			                                         recordID))			
 		{
 			mRecordID = recordID;
