@@ -11,12 +11,12 @@ namespace OblaVo.Bacchus.BusinessObjects.Common.Ownership_Reassignment.FriendlyN
 		#region Constructor
 
 		/// <summary>
-		/// The id query passes the PersonID column together with the record id.
+		/// The id query passes the ID column together with the record id.
 		/// </summary>
 		public LocationBasedOccurrenceIncidentTemplateStageActionOwnerFriendlyNameFetcher(int recordID) :
 			base (FriendlyNameFetcher2.GenerateIdSql("LocationOccurrenceIncidentTemplateStageActionOwner", 
 			                                         "LocationOccurrenceIncidentTemplateStageActionOwner.TemplateStageOwnerID.TemplateOwnerID.TemplateID", 
-			                                         "LocationOccurrenceIncidentTemplateStageActionOwner.PersonID", 
+			                                         "LocationOccurrenceIncidentTemplateStageActionOwner.ID", 
 			                                         recordID))			
 		{
 			mActionID = recordID;
