@@ -19,7 +19,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Common.Ownership_Reassignment.FriendlyN
 		public LocationBasedOccurrenceIncidentTemplateStageOwnerFriendlyNameFetcher(int recordID) :
 			base (FriendlyNameFetcher2.GenerateIdSql("LocationOccurrenceIncidentTemplateStageOwner", 
 			                                         "LocationOccurrenceIncidentTemplateStageOwner.TemplateOwnerID.TemplateID", 
-			                                         "LocationOccurrenceIncidentTemplateStageOwner.PersonID", 
+			                                         "LocationOccurrenceIncidentTemplateStageOwner.ID", 
 			                                         recordID))			
 		{
 			mRecordID = recordID;
