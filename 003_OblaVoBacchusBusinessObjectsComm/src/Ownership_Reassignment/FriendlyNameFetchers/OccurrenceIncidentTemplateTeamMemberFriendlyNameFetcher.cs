@@ -15,10 +15,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Common.Ownership_Reassignment.FriendlyN
     {
         private Int32 mID;
         public OccurrenceIncidentTemplateTeamMemberFriendlyNameFetcher ( Int32 stageId )
-            : base ( GenerateIdSql ( "OccurrenceIncidentTemplate", 
-            "OccurrenceIncidentTemplate.OccurrenceIncidentTemplateStage.ID", 
-            "OccurrenceIncidentTemplate.OccurrenceIncidentTemplateStage.OccurrenceIncidentTemplateTeamMember.PersonID", 
-            stageId ) )
+            : base ( stageId )
         {
             mID = stageId;
         }
@@ -39,7 +36,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Common.Ownership_Reassignment.FriendlyN
 
         protected override String LeafContext
         {
-            get { return "OccurrenceIncidentTemplate"; }
+            get { return "OccurrenceIncidentTemplateTeamMember"; }
         }
 
         protected override Condition CreateLeafFilter ( )
