@@ -8,8 +8,8 @@ using GotDotNet.ApplicationBlocks.Data;
 namespace OblaVo.Bacchus.BusinessObjects.Common.Ownership_Reassignment
 {
     /// <summary>
-    /// Labels an occurrence incident as "number - report type name". The context is Occurrence
-    /// while the fields and filter use OccurrenceIncident paths.
+    /// Labels an occurrence incident as "number - report type name". The context is OccurrenceIncident,
+    /// matching the OccurrenceIncident paths used by the fields and filter.
     /// </summary>
     public class IncidentFriendlyNameFetcher : FriendlyNameFetcher2
     {
@@ -22,7 +22,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Common.Ownership_Reassignment
 
         protected override string Context
         {
-            get { return "Occurrence"; }
+            get { return "OccurrenceIncident"; }
         }
 
         protected override void ReadResults(IDataReader reader, IdentifierType identifierType)
