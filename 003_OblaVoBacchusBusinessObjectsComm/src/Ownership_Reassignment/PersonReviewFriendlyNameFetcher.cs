@@ -43,8 +43,8 @@ namespace OblaVo.Bacchus.BusinessObjects.Common.Ownership_Reassignment
 		
 		override protected OblaVo.Filters.Conditions.Condition CreateLeafFilter()
 		{
-			// This filter matches PersonID against the review id.
-			return new OblaVo.Filters.Conditions.SimpleCondition("Person.PersonReview.PersonID", 
+			// This filter matches the review ID against the review id.
+			return new OblaVo.Filters.Conditions.SimpleCondition("Person.PersonReview.ID", 
 				OblaVo.Filters.Conditions.Operator.Equals,
 				mReviewId);
 		}
