@@ -49,10 +49,11 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
         {
             get
             {
-                // Decompresses on first access, caches the text and drops the bytes, so later
-                // reads return the cached string. Without compressed data the cached value is
-                // returned.
-                if (mCompressedMetadata != null && mCompressedMetadata.Length != 0)
+                // Decompresses on first access and caches the text, keeping the bytes so the
+                // object still serializes; later reads return the cached string. Without
+                // compressed data the cached value is returned.
+                if (mCompressedMetadata != null && mCompressedMetadata.Length != 0
+                    && (this.mMetadata == null || this.mMetadata.Length == 0))
                 {
                     using (MemoryStream inputStream = new MemoryStream(this.mCompressedMetadata))
                     {
@@ -73,13 +74,11 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
                                 stream2.Close();
                             }
                             inputStream.Close();
-                            // Decoded as ASCII to match the encoding used when compressing;
-                            // characters outside ASCII do not survive the round trip.
-                            this.mMetadata = Encoding.ASCII.GetString(outputStream.ToArray());
+                            // Decoded as UTF-8 to match the encoding used when compressing.
+                            this.mMetadata = Encoding.UTF8.GetString(outputStream.ToArray());
                             outputStream.Close();
                         }
                     }
-                    this.mCompressedMetadata = null;
                 }
                 return this.mMetadata;
             }
@@ -145,9 +144,9 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
                         {
                             using (BZip2OutputStream zipper = new BZip2OutputStream(MemStream))
                             {
-                                // The field holds the raw ASCII bytes only for a moment and is
+                                // The field holds the raw UTF-8 bytes only for a moment and is
                                 // then replaced by the compressed bytes below.
-                                this.mCompressedMetadata = Encoding.ASCII.GetBytes(reader.GetString("Metadata"));
+                                this.mCompressedMetadata = Encoding.UTF8.GetBytes(reader.GetString("Metadata"));
                                 zipper.Write(this.mCompressedMetadata, 0, this.mCompressedMetadata.Length);
                                 // Closing flushes the compressed stream into MemStream, so this
                                 // must happen before ToArray.
