@@ -455,9 +455,10 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
 				conn.Open();
 				try
 				{
-					// No values are passed to the insert, so the stored row does not take
-					// mUseAuditNumbering.
+					// No values are passed to the insert, so the new row then takes
+					// mUseAuditNumbering through the update under DefaultID.
 					helper.ExecuteNonQuery(conn, "InsertNewUseAuditNumbering");
+					helper.ExecuteNonQuery(conn, "UpdateUseAuditNumberingByPK", DefaultID, mUseAuditNumbering);
 				}
 				finally
 				{
