@@ -247,8 +247,8 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
 								if (key == Key)
 								{
 									// A clash is allowed only with the view the user chose to
-									// overwrite; DoModifyUpdate deletes that view when this one is
-									// saved.
+									// overwrite; DoInsertUpdate or DoModifyUpdate deletes that view
+									// when this one is saved.
 									if (id != mOverwriteID) return false;
 								}
 							}
@@ -411,6 +411,17 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
 		/// <param name="args">An UpdateEventArgs object</param>
 		protected override void DoInsertUpdate(AdoHelper helper, UpdateEventArgs args)
 		{
+			//if we are overwriting another view delete it
+			if (mOverwriteID != -1)
+			{
+				helper.ExecuteNonQuery(args.Transaction, "DeleteUserViewByPK", new object[] { mOverwriteID });
+
+				UpdatedObject uo = new UpdatedObject();
+				uo.Type = typeof(UserView);
+				uo.ID = mOverwriteID;
+				base.UpdatedList.Add(uo);
+			}
+
 			base.DoInsertUpdate(helper, args);
 			// The "Added" event reaches UserViewsList.OnChannelNotification, which inserts the
 			// view into lists of the same module.
