@@ -134,14 +134,14 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
 
 		/// <summary>
 		/// Always narrows the caller's condition to views owned by the current user or shared (null
-		/// UserID). A single simple condition is first wrapped in a conjunction so the extra clause
-		/// can be added to it.
+		/// UserID). Any condition that is not already a conjunction is first wrapped in one so the
+		/// extra clause can be added to it.
 		/// </summary>
 		private static void UpdateCondition(ref Condition condition)
 		{
 			if (condition == null)
 				condition = new Conjunction();
-			else if (condition is SimpleCondition)
+			else if (!(condition is Conjunction))
 			{
 				// The original condition is cloned before wrapping, so the caller's object is not
 				// nested inside the new conjunction.
@@ -266,8 +266,8 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
 		{
 			UpdateCondition(ref searchCondition);
 			// The same user filter is applied as in the synchronous path; the caller receives the
-			// list from EndGetViewsList, which registers it to the channel but does not set the
-			// module key.
+			// list from EndGetViewsList, which registers it to the channel; the module key is set
+			// when the list is fetched.
 			return Session2.Instance().BeginGetList(new Criteria(searchCondition), callback, state);
 		}
 		/// <summary>
@@ -335,6 +335,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
 		protected override void DataPortal_Fetch(object criteria)
 		{
 			Criteria crit = (Criteria)criteria;
+			mModuleKey = ViewUtils.GetModuleKey(crit.mCondition);
 			using (IDbConnection conn = CreateConnection())
 			{
 				conn.Open();
