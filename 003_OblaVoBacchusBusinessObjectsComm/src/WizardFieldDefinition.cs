@@ -172,7 +172,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
         }
         public override int GetHashCode()
         {
-            string hashStr = "WizardField/" + WizardFieldEditInfo.FieldName + "/" + WizardFieldEditInfo.GroupName;
+            string hashStr = "WizardField/" + WizardFieldEditInfo.FieldName;
 
             return hashStr.GetHashCode();
         }
