@@ -42,9 +42,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
 
             set
             {
-                mTitle = value;
-                // The field is assigned before the comparison, so this branch is never taken and
-                // changing Title does not mark the page dirty.
+                // Only a changed value marks the page dirty.
                 if(mTitle != value)
                 {
                     mTitle = value;
@@ -74,9 +72,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
             get { return mPageNumber; }
             set 
             {
-                mPageNumber = value;
-                // As with Title, the value is assigned before the check, so a page number change
-                // never raises MarkDirtyNotify.
+                // As with Title, only a changed page number raises MarkDirtyNotify.
                 if (mPageNumber != value)
                 {
                     mPageNumber = value;
@@ -180,9 +176,9 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
 
         protected override void CheckSimpleRules()
         {
-            // Breaks when the title is empty or whitespace only. The rule key includes the title
-            // text.
-            BrokenRules.Assert(mTitle + "NoTitleSpecified", "A Page Title must be specified", "Title", mTitle.Trim().Length == 0);
+            // Breaks when the title is empty or whitespace only. The rule key does not depend on
+            // the title text.
+            BrokenRules.Assert("NoTitleSpecified", "A Page Title must be specified", "Title", mTitle.Trim().Length == 0);
             base.CheckSimpleRules();
         }
 
