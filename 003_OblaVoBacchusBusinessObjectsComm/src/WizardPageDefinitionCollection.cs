@@ -80,7 +80,15 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
 
         public void Remove(WizardPageDefinition value)
         {
+            bool wasContained = List.Contains(value);
             List.Remove(value);
+            if (!wasContained)
+                return;
+            foreach (WizardPageDefinition page in List)
+            {
+                if (page.PageNumber > value.PageNumber)
+                    page.PageNumber = page.PageNumber - 1;
+            }
         }
 
         public void Insert(int index, WizardPageDefinition value)
