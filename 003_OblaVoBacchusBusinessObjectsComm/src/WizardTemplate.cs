@@ -66,6 +66,10 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
         /// <param name="existingTemplate">the existing template to copy from</param>
         private void CopyFromExistingTemplate(WizardTemplate existingTemplate)
         {
+            this.mName = existingTemplate.Name;
+            this.mDescription = existingTemplate.Description;
+            this.mModuleKey = existingTemplate.ModuleKey;
+            this.mWizardModule = existingTemplate.WizardModule;
             this.mWizardData.CopyFromExisting(existingTemplate.WizardData);
         }
         /// <summary>
