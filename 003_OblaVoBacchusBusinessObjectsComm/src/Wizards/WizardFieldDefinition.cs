@@ -474,7 +474,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Common.Wizards
 
         public override int GetHashCode()
         {
-            return ("WizardField/" + WizardFieldEditInfo.FieldName + "/" + WizardFieldEditInfo.GroupName).GetHashCode();
+            return ("WizardField/" + WizardFieldEditInfo.FieldName).GetHashCode();
         }
     }
 }
