@@ -101,9 +101,9 @@ namespace OblaVo.Bacchus.BusinessObjects.Common.Wizards
 
         public void Add(WizardPageDefinition page)
         {
-            // Numbers pages by position at the time of adding: with only the hidden page present,
-            // the first added page gets 1, the next 2.
-            page.PageNumber = Count;
+            // Numbers each page one past the highest number present: with only the hidden page
+            // present, the first added page gets 1, the next 2.
+            page.PageNumber = List.Count == 0 ? 0 : List.Cast<WizardPageDefinition>().Max(p => p.PageNumber) + 1;
             // Only unsaved pages, with a negative ID, get a temp ID; stored pages keep theirs.
             if (page.ID < 0)
             {
@@ -130,6 +130,9 @@ namespace OblaVo.Bacchus.BusinessObjects.Common.Wizards
         {
             foreach (WizardPageDefinition page in pageDefinitions)
             {
+                // The hidden page (PageNumber 0) is already added by this collection's constructor.
+                if (page.PageNumber == 0)
+                    continue;
                 // Add renumbers each copy after the pages already here, whatever number the source
                 // page had.
                 WizardPageDefinition newPage = new WizardPageDefinition(page);
