@@ -62,6 +62,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Common.Wizards
 
         private WizardTemplate(WizardTemplate template) : this()
         {
+            SetID(Session2.NewID);
             CopyFromExistingTemplate(template);
         }
 
@@ -280,7 +281,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Common.Wizards
 
 		public static WizardTemplate NewWizardTemplate()
 		{
-			// Only this factory assigns a fresh ID. A template made by copying gets none from its
+			// This factory assigns a fresh ID. A template made by copying gets one from its
 			// constructor.
 			return new WizardTemplate(Session2.NewID);
 		}
