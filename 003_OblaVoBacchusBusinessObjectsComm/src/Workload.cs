@@ -339,14 +339,15 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
             // SingleOrDefault yields null when the element is absent, and the foreach below would
             // then throw; it also throws if the element appears more than once.
             XElement metricIDElements = lElements.SingleOrDefault(el => el.Name == "mSelectedMetricIDs");
+            mSelectedMetricIDs.Clear();
             foreach (var childNode in metricIDElements.Elements())
             {
                 string IDString;
                 // Single requires exactly one ID attribute per SelectedMetric child; a missing or
                 // repeated ID throws instead of being skipped.
                 IDString = childNode.Attributes().Single(att => att.Name == "ID").Value;
-                // IDs are appended to the existing list rather than replacing it, so deserializing
-                // into an instance that already holds IDs keeps the old ones too.
+                // The list is cleared before reading, so deserializing into an instance that
+                // already holds IDs keeps only the stored ones.
                 mSelectedMetricIDs.Add(Convert.ToInt32(IDString));
             }
         }
