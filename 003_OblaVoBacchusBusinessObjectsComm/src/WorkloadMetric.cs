@@ -432,7 +432,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
         {
             // The hash uses only Title. Objects that are Equal always share a title, so they share
             // a hash code.
-            return this.Title.ToString().GetHashCode();
+            return (this.Title ?? string.Empty).GetHashCode();
         }
 
         #endregion
@@ -467,7 +467,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
         {
             get
             {
-                return string.Format(this.mTitle);
+                return this.mTitle ?? string.Empty;
             }           
         }
 
@@ -489,8 +489,8 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
         {
             // Both rules measure the trimmed title, so a title made only of spaces counts as
             // empty.
-            BrokenRules.Assert("NoTitle", "You must specify a Title for the Metric", "Title", (this.mTitle.Trim().Length == 0));
-            BrokenRules.Assert("TitleLengthExceeded", string.Format("The FirstName has exceeded the maximum length of {0}", TitleLength.ToString()), "FirstName", (this.mTitle.Trim().Length > TitleLength));
+            BrokenRules.Assert("NoTitle", "You must specify a Title for the Metric", "Title", ((this.mTitle ?? string.Empty).Trim().Length == 0));
+            BrokenRules.Assert("TitleLengthExceeded", string.Format("The FirstName has exceeded the maximum length of {0}", TitleLength.ToString()), "FirstName", ((this.mTitle ?? string.Empty).Trim().Length > TitleLength));
 
             base.CheckSimpleRules();
         }
@@ -525,7 +525,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
             parameterList.Add(ConnectionFactory.GetParameter("@ModuleKey", this.mModuleKey, -1, "Sql")); 
             parameterList.Add(ConnectionFactory.GetParameter("@Condition", ConditionUtils.SerializeCondition(this.mCondition), null, "Sql"));
             parameterList.Add(ConnectionFactory.GetParameter("@SelectElement", FieldCollectionUtils.SerializeCondition(this.mSelectElement), null, "Sql"));
-            parameterList.Add(ConnectionFactory.GetParameter("@CountElement", this.mCountElement.Trim(), string.Empty, "Sql"));
+            parameterList.Add(ConnectionFactory.GetParameter("@CountElement", (this.mCountElement ?? string.Empty).Trim(), string.Empty, "Sql"));
             parameterList.Add(ConnectionFactory.GetParameter("@GroupElement", FieldCollectionUtils.SerializeCondition(this.mGroupElement), null, "Sql"));
             parameterList.Add(ConnectionFactory.GetParameter("@DrillElement", FieldCollectionUtils.SerializeCondition(this.mDrillElement), null, "Sql"));
             parameterList.Add(ConnectionFactory.GetParameter("@Title", this.mTitle, -1, "Sql"));
