@@ -75,7 +75,11 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
             {
                 return false;
             }
-            return true;
+            WorkloadMetricResult other = (WorkloadMetricResult)obj;
+            return mGroupID == other.mGroupID && mGroupDescription == other.mGroupDescription
+                && mGroupCount == other.mGroupCount && mSubGroupID == other.mSubGroupID
+                && mSubGroupDescription == other.mSubGroupDescription && mMetricCount == other.mMetricCount
+                && mMetricResultType == other.mMetricResultType;
         }
         #endregion
 
@@ -96,7 +100,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
         #region Methods Overrides
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return mGroupID ^ (mSubGroupID * 397) ^ (mGroupCount * 31) ^ (mMetricCount * 17);
         }
 
         public override void ApplyValues(BacchusReadOnlyBase roObject)
