@@ -83,8 +83,9 @@ namespace OblaVo.Bacchus.BusinessObjects.Attributes
 			System.Reflection.PropertyInfo pi = businessObject.GetType().GetProperty(propertyName);
 			if(pi != null)
 			{
-				// Throws if the property's value is null.
-				return pi.GetValue(businessObject, null).ToString();
+				// Falls back to the object's ToString if the property's value is null.
+				object value = pi.GetValue(businessObject, null);
+				return value != null ? value.ToString() : businessObject.ToString();
 			}
 			else
 			{
