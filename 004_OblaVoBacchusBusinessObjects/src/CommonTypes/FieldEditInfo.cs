@@ -1,4 +1,5 @@
 using System;
+using System.Runtime.Serialization;
 
 namespace OblaVo.Bacchus.BusinessObjects.CommonTypes
 {
@@ -7,10 +8,9 @@ namespace OblaVo.Bacchus.BusinessObjects.CommonTypes
 	{
 		string mFieldName = string.Empty;
 		/// <summary>
-		/// Not serialized, so after deserialization DataType reads as the enum's zero value, not
-		/// String.
+		/// Serialized with the object; data saved without it reads as the enum's zero value.
 		/// </summary>
-		[NonSerialized]
+		[OptionalField]
         private FieldDataType mDataType = FieldDataType.String;
 		object mDefaultValue;
 		string mContext = string.Empty;
