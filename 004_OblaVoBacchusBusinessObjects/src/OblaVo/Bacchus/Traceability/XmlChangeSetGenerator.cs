@@ -79,10 +79,9 @@ namespace OblaVo.Bacchus.Traceability
             // with the VisibilityAttribute and that has the attributes value
             // for visibility in the AuditLog
             VisibilityAttribute a = property.Attributes[typeof(VisibilityAttribute)] as VisibilityAttribute;
-            // Only an exact AuditLog target is kept; a flags value of AuditLog | Reports is not
-            // equal to AuditLog and so is ignored.
+            // Any target that includes the AuditLog flag is kept, e.g. AuditLog | Reports.
             if (a != null)
-                return (a.Targets != VisibilityTargets.AuditLog);			
+                return ((a.Targets & VisibilityTargets.AuditLog) != VisibilityTargets.AuditLog);			
 
             // this property does not have the VisibilityAttribute, exclude it
             return true;
@@ -132,7 +131,7 @@ namespace OblaVo.Bacchus.Traceability
             if (a != null)
 				// only return true if we are using this type of visibility and
 				// the internal property is true for the visibility attribute
-                return ((a.Targets == VisibilityTargets.AuditLog) && a.Internal);			
+                return (((a.Targets & VisibilityTargets.AuditLog) == VisibilityTargets.AuditLog) && a.Internal);			
 
             // this property does not have the VisibilityAttribute, exclude it
             return true;
@@ -273,8 +272,12 @@ namespace OblaVo.Bacchus.Traceability
                         id.Value = GetObjectID(item).ToString();
                         collectionMemberAdditionNode.Attributes.Append(id);                        
                         // A blank instance built with a non-public constructor if needed serves as
-                        // the "from" state, so every set property is reported as changed.
-                        object emptyOldState = Activator.CreateInstance(item.GetType(), true);
+                        // the "from" state, so every set property is reported as changed; types
+                        // without a parameterless constructor use a null "from" state.
+                        Type itemType = item.GetType();
+                        object emptyOldState = (itemType.IsValueType ||
+                            itemType.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null)
+                            ? Activator.CreateInstance(itemType, true) : null;
 
                         // loop through the properties of this member
                         foreach (PropertyDescriptor memberProp in TypeDescriptor.GetProperties(item))
