@@ -462,7 +462,10 @@ namespace OblaVo.Bacchus.BusinessObjects.Core
 					{
 						IBacchusGenericBusinessBase serverObject = serverField.GetValue(objectToCopyFrom) as IBacchusGenericBusinessBase;
 						if (child == null && serverObject != null)
+						{
 							child = Activator.CreateInstance(serverObject.GetType(), true) as IBacchusGenericBusinessBase;
+							serverField.SetValue(this, child);
+						}
 						childrenCopied |= (child != null && child.CopyFrom(serverObject));
 					}
 				}
