@@ -106,9 +106,9 @@ namespace OblaVo.Bacchus.BusinessObjects.Core
         #region Data Access
         protected virtual void ProcessUnitOfWork(BacchusBusinessBaseUnitOfWork unitOfWork, ServicedConnectionInfo info)
         {
-            // Sends the culture's display name along with the connection data, so the server sees
+            // Sends the culture's name along with the connection data, so the server sees
             // the caller's culture.
-            var connectionInfo = new ConnectionInfo(info.DisplayName, info.ConnectionString, info.Provider, info.DBType, System.Threading.Thread.CurrentThread.CurrentCulture.DisplayName);
+            var connectionInfo = new ConnectionInfo(info.DisplayName, info.ConnectionString, info.Provider, info.DBType, System.Threading.Thread.CurrentThread.CurrentCulture.Name);
             ((MessageTriggerServerInterface)MessageTriggerClient.Instance()).ProcessUnitOfWork(System.Threading.Thread.CurrentPrincipal, connectionInfo, unitOfWork);
         }
 
