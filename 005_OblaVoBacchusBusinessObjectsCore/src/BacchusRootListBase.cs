@@ -173,8 +173,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Core
         }
 
         /// <summary>
-        /// Unlike the read-only base, rowNumber is counted before filtering and the null check is
-        /// missing, so a null from PopulateObject throws here.
+        /// Unlike the read-only base, rowNumber is counted before filtering.
         /// </summary>
         private void FetchPages(SafeDataReader reader, IDataFetchFeedback feedback)
         {
@@ -186,7 +185,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Core
             {
                 rowNumber++;
                 C newObj = PopulateObject(reader);
-                if ((newObj.CanView)&& (CanReadConfidentialRecord(newObj)))
+                if ((newObj != null) && (newObj.CanView)&& (CanReadConfidentialRecord(newObj)))
                 {
                     //Process properties that need special treatment for security
                     //reasons
