@@ -34,7 +34,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Core
             TotalBytesTransferred += bytesTransferred;
             // Dividing by at least 100 avoids dividing by zero when TotalSize is unset. For
             // example, 50,000 of 200,000 bytes gives 25%.
-            int percentage = (TotalBytesTransferred * 100) / Math.Max(100,TotalSize);
+            int percentage = (int)(((long)TotalBytesTransferred * 100) / Math.Max(100,TotalSize));
             mProvider.OneWayProgress(percentage, mCurrentFileName);
         }
 
