@@ -117,7 +117,8 @@ namespace OblaVo.Bacchus.BusinessObjects.Core
         {
             Database db = CreateDatabase(connectionID);
             DbCommand command = GetCommand(db, query, parameters);
-            // commandType is not used; the query always runs as SQL text.
+            // The query runs with the given commandType.
+            command.CommandType = commandType;
             return db.ExecuteReader(command);
         }
 
@@ -149,7 +150,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Core
         public static object ExecuteScalar(CommandType commandType, string query, string connectionID)
         {
             Database db = CreateDatabase(connectionID);
-            // commandType is not used here either; the query is always run as SQL text.
+            // commandType is not used here; the query is always run as SQL text.
             DbCommand command = db.GetSqlStringCommand(query);
             command.CommandTimeout = GetSqlCommandTimeout();
             return db.ExecuteScalar(command);
