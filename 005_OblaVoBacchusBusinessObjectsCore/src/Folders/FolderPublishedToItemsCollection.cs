@@ -71,7 +71,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Core.Folders
         public void Remove(int ID)
         {
             C itemToBeRemoved = base.ItemByID(ID);
-            if (Contains(itemToBeRemoved))
+            if (itemToBeRemoved != null && Contains(itemToBeRemoved))
             {
                 Remove(itemToBeRemoved);
             }
