@@ -266,9 +266,9 @@ namespace OblaVo.Bacchus.BusinessObjects.Core
 
 			fields.Add(new Field(String.Format("{0}.ID", listItemName)));
 
-			if (isHierarchical)
+			if (!isHierarchical)
 			{
-				// Hierarchical lists are sorted by Name and then by CalculatedPath.
+				// Flat lists are sorted by Name; hierarchical lists are sorted by CalculatedPath.
 				fields.Add(new Field(String.Format("{0}.Name", listItemName), Order.FirstAscending));
 			}
 			else
