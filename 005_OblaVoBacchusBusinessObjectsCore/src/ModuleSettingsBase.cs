@@ -189,8 +189,8 @@ namespace OblaVo.Bacchus.BusinessObjects.Core
         }
 
         /// <summary>
-        /// The fields are written only when they differ from the default. On load they are not read
-        /// back, so they stay at the value the constructor set.
+        /// The fields are written only when they differ from the default. On load they are read
+        /// back when present; otherwise they stay at the value the constructor set.
         /// </summary>
         protected bool ShouldSerializeKeywordSearchFields()
         {
@@ -320,6 +320,9 @@ namespace OblaVo.Bacchus.BusinessObjects.Core
             mShowSearchFolders = AssignValue<bool>(elements, "mShowSearchFolders", "Val");
             mShowMyFolders = AssignValue<bool>(elements, "mShowMyFolders", "Val");
             mKeywordSearch    = AssignValue<bool>(elements, "mKeywordSearch", "Val");
+            var keywordSearchFieldsAttribute = elements.SingleOrDefault(el => el.Name == "mKeywordSearchFields")?.Attribute("Val");
+            if (keywordSearchFieldsAttribute != null)
+                mKeywordSearchFields = keywordSearchFieldsAttribute.Value;
             mShowNew          = AssignValue<bool>(elements, "mShowNew", "Val");
 
             // SingleOrDefault returns null when the element is absent, and the loop then
@@ -330,9 +333,8 @@ namespace OblaVo.Bacchus.BusinessObjects.Core
             {
                 string description = element.Attributes().Single(att => att.Name == "Description").Value;
                 string key         = element.Attributes().Single(att => att.Name == "Key").Value;
-                // Inserting each item at index 0 reverses the stored order. For example, items
-                // written as A, B, C come back as C, B, A.
-                MRUList.Insert(0, new MRUItem(description, Convert.ToInt32(key)));
+                // Items are appended, so they come back in the order they were written.
+                MRUList.Add(new MRUItem(description, Convert.ToInt32(key)));
             }
 
             var searchFoldersIDList = elements.SingleOrDefault(el => el.Name == "mSearchFoldersIDList");
