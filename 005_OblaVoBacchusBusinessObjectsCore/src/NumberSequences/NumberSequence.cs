@@ -262,9 +262,8 @@ namespace OblaVo.Bacchus.BusinessObjects.Core.NumberSequences
             Conjunction conjunction = new Conjunction(
                 new SimpleCondition(string.Format("{0}.Prefix", nsName), Operator.Equal, ns.Prefix),
                 new SimpleCondition(string.Format("{0}.ID", nsName), Operator.NotEqual, ns.ID));
-            // The suffix test depends on whether this record's suffix is empty. An empty suffix
-            // matches rows with an equal suffix; a non-empty suffix matches any row that has a
-            // suffix at all.
+            // The suffix test is the same whether this record's suffix is empty or not. Either way
+            // it matches only rows with an equal suffix.
             if (ns.HasSuffix)
             {
                 if (string.IsNullOrEmpty(ns.Suffix))
@@ -273,7 +272,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Core.NumberSequences
                 }
                 else
                 {
-                    conjunction.Add(string.Format("{0}.Suffix", nsName), Operator.NotNullOrEmpty);
+                    conjunction.Add(string.Format("{0}.Suffix", nsName), Operator.Equal, ns.Suffix);
                 }
             }
             RecordsCount rc = RecordsCount.GetRecordsCount(conjunction, nsName);
