@@ -74,6 +74,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Core.ReferenceLists
         private const char ColumnDelimiter = ',';
 
         private string mDisplayName;
+        private string mSavedDisplayName;
         private string mTableName;
         private string mFetchContext;
 
@@ -401,6 +402,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Core.ReferenceLists
         {
             SetID(reader.GetInt32("ID"));
             mDisplayName = reader.GetString("DisplayName");
+            mSavedDisplayName = mDisplayName;
             mTableName = reader.GetString("TableName");
             mFetchContext = reader.GetString("FetchContext");
             mColumnNames = reader.GetString("Columns");
@@ -417,9 +419,10 @@ namespace OblaVo.Bacchus.BusinessObjects.Core.ReferenceLists
         {
             base.AfterFetch();
 
-            // Split of an empty string gives one empty column name, and the method appends to
-            // mColumns without clearing it, so fetching twice duplicates the columns.
-            string[] columns = mColumnNames.Split(ColumnDelimiter);
+            // Empty entries are skipped, and mColumns is cleared first so fetching twice does not
+            // duplicate the columns.
+            mColumns.Clear();
+            string[] columns = (mColumnNames ?? string.Empty).Split(new[] { ColumnDelimiter }, StringSplitOptions.RemoveEmptyEntries);
             foreach (string column in columns)
                 mColumns.Add(column);
         }
@@ -459,10 +462,12 @@ namespace OblaVo.Bacchus.BusinessObjects.Core.ReferenceLists
             if (list == null)
                 return false;
 
-            // This uses a LIKE match on the name, so wildcard characters in DisplayName can match
-            // other lists. It also counts the list's own row, so saving an existing list under its
-            // current name fails.
-            RecordsCount existingCount = RecordsCount.GetRecordsCount(new SimpleCondition("ListRegister.DisplayName", Operator.Like, new object[] { list.DisplayName }), "ListRegister");
+            // An existing list saved under its current name is not checked against its own row.
+            if (!list.IsNew && string.Equals(list.DisplayName, list.mSavedDisplayName))
+                return true;
+
+            // The name is matched exactly, so wildcard characters in DisplayName match no other list.
+            RecordsCount existingCount = RecordsCount.GetRecordsCount(new SimpleCondition("ListRegister.DisplayName", Operator.Equal, new object[] { list.DisplayName }), "ListRegister");
             if (existingCount.Count > 0) //If there is a list with the same name already, throw error. 
             {
                 e.Description = "A list with this name already exists";
@@ -514,6 +519,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Core.ReferenceLists
         protected override void DoAfterUpdate(UpdateEventArgs args)
         {
             base.DoAfterUpdate(args);
+            mSavedDisplayName = mDisplayName;
 
             
             IMetadataServer server = ApplicationServerClientProxy.DefaultInstance().GetMetadataServer();
