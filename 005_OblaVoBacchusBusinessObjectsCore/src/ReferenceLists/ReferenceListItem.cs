@@ -704,6 +704,8 @@ namespace OblaVo.Bacchus.BusinessObjects.Core.ReferenceLists
 
         private void Fetch(ListDynamicCriteria dynamicCriteria)
         {
+            mListTypeID = dynamicCriteria.ListTypeID;
+
             // With a list type of -1 no list filter is added and only the caller's condition
             // applies.
             Condition rt_cond = new Conjunction(dynamicCriteria.Condition, dynamicCriteria.ListTypeID == -1 ? null : new SimpleCondition(string.Format("{0}.ListTypeID", ReferenceListItem.UserDefinedListItemName), Operator.Equal, dynamicCriteria.ListTypeID));
