@@ -56,6 +56,7 @@ using System.Linq;
 
             SingleAttachment aReturn = new SingleAttachment();
             aReturn.mSProcNames = sprocNames;
+            aReturn.mColumnPrefix = columnPrefix;
             // The items collection must share the same procedure names or its saves use the wrong
             // procedures.
             aReturn.mAttachmentItems.SProcNames = aReturn.mSProcNames;
