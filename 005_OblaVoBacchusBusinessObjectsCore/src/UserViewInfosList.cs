@@ -63,8 +63,9 @@ namespace OblaVo.Bacchus.BusinessObjects.Core
 
         public static System.IAsyncResult BeginGetViewInfosList(Condition condition, System.AsyncCallback completed, object state)
         {
-            // Unlike GetUserViewInfosList, this path does not add the current-user filter, so the
-            // caller's condition is used as given.
+            // Like GetUserViewInfosList, this path adds the current-user filter to the caller's
+            // condition.
+            UpdateCondition(ref condition);
             return Session.Instance().BeginGetList(new DefaultCriteria(condition, typeof(UserViewInfosList)), completed, state);
         }
 
@@ -97,10 +98,10 @@ namespace OblaVo.Bacchus.BusinessObjects.Core
 
         protected override void OnChannelNotification(IPublisher sender, string channelName, ObserverEventArgs e)
         {
-            // An "Added" event appends to the end and does not check for duplicates; AddViaChannel
-            // does both.
+            // An "Added" event goes through AddViaChannel, which skips duplicates and keeps
+            // name order.
             if (e.Name == "Added")
-                Add((UserViewInfo)e.Value);
+                AddViaChannel((UserViewInfo)e.Value);
             else if (e.Name == "Deleted" && Contains((UserViewInfo)e.Value))
                 Remove((UserViewInfo)e.Value);
         }
