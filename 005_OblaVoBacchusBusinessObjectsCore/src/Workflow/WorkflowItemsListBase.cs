@@ -217,11 +217,22 @@ namespace OblaVo.Bacchus.BusinessObjects.Core.Workflow
                         {
                             item.WorkflowOrder = item2.WorkflowOrder;
                             item.SortOrder = item2.SortOrder;
-                            item2.SortOrder++;
+                            foreach (C item3 in this)
+                            {
+                                if (item3.WorkflowOrder == item.WorkflowOrder && item3.SortOrder >= item.SortOrder)
+                                    item3.SortOrder++;
+                            }
 
                             this.Insert(i, item);
                             break;
                         }
+                    }
+
+                    if (!this.Contains(item))
+                    {
+                        item.WorkflowOrder = 0;
+                        AssignWorkflow(item);
+                        this.Add(item);
                     }
                 }
                 else
