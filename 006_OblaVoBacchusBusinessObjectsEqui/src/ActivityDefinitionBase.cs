@@ -125,7 +125,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Equipment
 
         //Activity Document
         [OblaVo.Bacchus.BusinessObjects.Attributes.Visibility(OblaVo.Bacchus.BusinessObjects.Attributes.VisibilityTargets.Everywhere)]
-        [OblaVo.Bacchus.BusinessObjects.Attributes.SystemKeyField("SupplierID")]
+        [OblaVo.Bacchus.BusinessObjects.Attributes.SystemKeyField("AssociatedDocumentID")]
         public virtual string AssociatedDocumentDescription
         {
             get
