@@ -127,8 +127,8 @@ namespace OblaVo.Bacchus.BusinessObjects.Equipment
         {
             base.CheckDelayedRules(serverState, parentServerState);
             // Checks the rule again against the server's copy of the definition, but only for a
-            // saved parent (ID above -1) that supports activity definitions.
-            if (parentServerState != null && parentServerState is ISupportActivityDefinitions && parentServerState.ID > -1)
+            // saved parent (ID above -1) that is an activity definition.
+            if (parentServerState != null && parentServerState is ActivityDefinition && parentServerState.ID > -1)
             {
                 CheckOnlyOneScheduledRule(((ActivityDefinition)parentServerState).ActivityItems);            
             }
