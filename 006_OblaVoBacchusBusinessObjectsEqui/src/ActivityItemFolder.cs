@@ -99,11 +99,11 @@ namespace OblaVo.Bacchus.BusinessObjects.Equipment
                 return;
 
             // Counts other folders with this name and the same folder type, excluding this ID; the
-            // query is built on EquipmentItemFolder names.
+            // query is built on ActivityItemFolder names.
             RecordsCount count = RecordsCount.GetRecordsCount(new OblaVo.Filters.Conditions.Conjunction(
-                ConditionUtils.GetUniqueNameCondition(typeof(EquipmentItemFolder).Name, mName, this.ID),
-                new OblaVo.Filters.Conditions.SimpleCondition(string.Format("{0}.FolderType", typeof(EquipmentItemFolder).Name), OblaVo.Filters.Conditions.Operator.Equal, (int)mFolderType)),
-                typeof(EquipmentItemFolder).Name);
+                ConditionUtils.GetUniqueNameCondition(typeof(ActivityItemFolder).Name, mName, this.ID),
+                new OblaVo.Filters.Conditions.SimpleCondition(string.Format("{0}.FolderType", typeof(ActivityItemFolder).Name), OblaVo.Filters.Conditions.Operator.Equal, (int)mFolderType)),
+                typeof(ActivityItemFolder).Name);
             // Rule is broken when at least one other folder matches.
             this.BrokenRules.Assert("NameNotUnique", "A Folder with this name already exists", "Name", count.Count > 0);
         }
