@@ -207,22 +207,22 @@ namespace OblaVo.Bacchus.BusinessObjects.Equipment
 			for (int i = 0; i < deputorIds.Count; i++)
 			{
 				if (dynamicRoles.Contains(39))
-					AddMatch(ref dis, userID, "EquipmentItem.OwnerPersonID");
+					AddMatch(ref dis, deputorIds[i], "EquipmentItem.OwnerPersonID");
 
 				if (dynamicRoles.Contains(41))
-					AddMatch(ref dis, userID, "EquipmentItem.CreatedByPersonID");
+					AddMatch(ref dis, deputorIds[i], "EquipmentItem.CreatedByPersonID");
 
 				if (dynamicRoles.Contains(40))
-					AddMatch(ref dis, userID, "EquipmentItem.EquipmentItemNote.CreatedByPersonID");
+					AddMatch(ref dis, deputorIds[i], "EquipmentItem.EquipmentItemNote.CreatedByPersonID");
 
 				if (dynamicRoles.Contains(36))
-					AddMatch(ref dis, userID, "EquipmentItem.ActivityDefinition.ActivityItem.OwnerPersonID");
+					AddMatch(ref dis, deputorIds[i], "EquipmentItem.ActivityDefinition.ActivityItem.OwnerPersonID");
 
 				if (dynamicRoles.Contains(37))
-					AddMatch(ref dis, userID, "EquipmentItem.ActivityDefinition.ActivityItem.PerformedByPersonID");
+					AddMatch(ref dis, deputorIds[i], "EquipmentItem.ActivityDefinition.ActivityItem.PerformedByPersonID");
 
 				if (dynamicRoles.Contains(38))
-					AddMatch(ref dis, userID, "EquipmentItem.ActivityDefinition.OwnerPersonID");
+					AddMatch(ref dis, deputorIds[i], "EquipmentItem.ActivityDefinition.OwnerPersonID");
 			}
 
 			// If no role matches, the disjunction stays empty; its effect then depends on the
