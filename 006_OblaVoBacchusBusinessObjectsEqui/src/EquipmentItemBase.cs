@@ -312,7 +312,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Equipment
 			}
 		}
 		[OblaVo.Bacchus.BusinessObjects.Attributes.VisibilityAttribute(OblaVo.Bacchus.BusinessObjects.Attributes.VisibilityTargets.VisibleOnAllInterface)]
-		[OblaVo.Bacchus.BusinessObjects.Attributes.SystemKeyFieldAttribute("UnavailableReasonID")]
+		[OblaVo.Bacchus.BusinessObjects.Attributes.SystemKeyFieldAttribute("DepartmentID")]
 		public virtual  string DepartmentDescription
 		{
 			get { return mDepartmentDescription; }
