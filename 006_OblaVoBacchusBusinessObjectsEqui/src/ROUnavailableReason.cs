@@ -25,6 +25,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Equipment
         private ROUnavailableReason(ROUnavailableReason fromItem)
             : base(fromItem)
         {
+            this.mArchiveAsset = fromItem.mArchiveAsset;
         }
 
         private ROUnavailableReason(UnavailableReason fromRootItem)
@@ -48,7 +49,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Equipment
 
         new public static FieldCollection GetSelectProperties()
         {
-            FieldCollection fields = ReferenceItem.GetSelectProperties(typeof(UnavailableReason).Name, true);
+            FieldCollection fields = ReferenceItem.GetSelectProperties(typeof(UnavailableReason).Name, false);
             // ArchiveAsset is added after the base fields, so by position it comes straight after
             // them.
             fields.Add(string.Format("{0}.{1}", typeof(UnavailableReason).Name, "ArchiveAsset"));
