@@ -30,8 +30,8 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences.Classification
 		#region Event Handling
 
 		/// <summary>
-		/// Only items of the list type this list was fetched for pass on to the base handler;
-		/// notifications about any other object or list type are dropped here.
+		/// Only items of the list type this list was fetched for, or of any type when it was
+		/// fetched with -1, pass on to the base handler; other notifications are dropped here.
 		/// </summary>
 		protected override void OnChannelNotification(IPublisher sender, string channelName, ObserverEventArgs e)
 		{
@@ -43,7 +43,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences.Classification
 			// Compares against the list type captured at fetch time, so a list built with
 			// NewClassificationItemsList keeps its default of zero and only reacts to items whose
 			// ListTypeID is zero.
-			if (classificationItem.ListTypeID != mListTypeID)
+			if (mListTypeID != -1 && classificationItem.ListTypeID != mListTypeID)
 				return;
 			
 			base.OnChannelNotification(sender, channelName, e);
