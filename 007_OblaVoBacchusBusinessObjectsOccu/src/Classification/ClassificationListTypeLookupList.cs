@@ -127,6 +127,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences.Classification
 
 			selectFields.Add("ClassificationListType.ID");
 			selectFields.Add("ClassificationListType.Name");
+			selectFields.Add("ClassificationListType.ManagedType");
 
 			return selectFields;
 		}
