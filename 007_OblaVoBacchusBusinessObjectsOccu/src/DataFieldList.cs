@@ -68,7 +68,17 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
                                     break;
 
                                 case "Value":
+                                    if (xmlReader.IsEmptyElement)
+                                    {
+                                        dfValue = string.Empty;
+                                        break;
+                                    }
                                     xmlReader.Read();
+                                    if (xmlReader.NodeType == XmlNodeType.EndElement)
+                                    {
+                                        dfValue = string.Empty;
+                                        break;
+                                    }
                                     // Restores platform line endings, because the XML reader
                                     // normalises them to \n.
                                     dfValue = xmlReader.Value.Replace("\n", Environment.NewLine);
