@@ -52,7 +52,16 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
                         {
                             // fall back to a SmartDate so that an unparsable date
                             // does not break the module
-                            mValue = SmartDate.Parse(Convert.ToString(value));
+                            try
+                            {
+                                mValue = SmartDate.Parse(Convert.ToString(value));
+                            }
+                            catch (ArgumentException)
+                            {
+                                // text that is not a date at all is stored as an empty date,
+                                // as empty text is, so the mandatory rule still fails it
+                                mValue = new SmartDate(true);
+                            }
                         }
                         // Raised for the SmartDate fallback as well.
                         PropertyHasChanged("Value");
