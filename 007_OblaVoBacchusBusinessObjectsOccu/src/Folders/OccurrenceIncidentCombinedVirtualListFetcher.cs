@@ -84,6 +84,8 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences.Folders
 			mIncidentFolders = fetchedCombinedLists.mIncidentFolders;
 			mIncidentStageFolders = fetchedCombinedLists.mIncidentStageFolders;
 			mIncidentActionFolders = fetchedCombinedLists.mIncidentActionFolders;
+			if (mCombinedList == null)
+				mCombinedList = new OccurrenceIncidentVirtualFolderCombinedList();
 
 			//Need to do some manual work here to add all the children and add a 
 			//listchanged handler
