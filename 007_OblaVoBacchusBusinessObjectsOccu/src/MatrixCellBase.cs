@@ -280,8 +280,8 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
 			return parameters;
 		}
 		/// <summary>
-		/// Copies only the axis and result IDs and names. CellValue and DisplayValue keep their
-		/// local values, and a null refresh changes nothing.
+		/// Copies the axis and result IDs and names along with CellValue and DisplayValue, and a
+		/// null refresh changes nothing.
 		/// </summary>
 		protected override void CopyValuesFrom(T refreshed)
 		{
@@ -295,6 +295,8 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
 				mMatrixYValueDescription = refreshed.MatrixYValueDescription;
 				mMatrixResultID = refreshed.MatrixResultID;
 				mMatrixResultName = refreshed.MatrixResultName;
+				mCellValue = refreshed.CellValue;
+				mDisplayValue = refreshed.DisplayValue;
 			}
 		}
 		
