@@ -27,7 +27,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
 
         public override Type PropertyType
         {
-            get { return typeof(int); }
+            get { return BindingMode == MatrixBindingMode.Banding ? typeof(int) : typeof(string); }
         }
 
 
@@ -35,6 +35,8 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
         {
             BindableMatrixRow bmr = component as BindableMatrixRow;
             MatrixCell c = bmr.GetCell(xID);
+            if (c == null)
+                return;
             // In Value mode the cell's result ID is parsed from the text, so non-numeric input
             // throws; in other modes the text is stored as the display value.
             if(this.BindingMode == MatrixBindingMode.Banding)
