@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 
 using Csla;
 using Csla.Validation;
@@ -152,7 +153,8 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
     #region NumericIntegerValueValidator
     
     /// <summary>
-    /// Rule that checks the value's text for a period. For example, "3.0" fails and "3" passes.
+    /// Rule that checks the value's text for a period or the current culture's decimal separator.
+    /// For example, "3.0" fails and "3" passes.
     /// </summary>
     [Serializable]
     public class NumericIntegerValueValidator : Validator, IValidator
@@ -163,7 +165,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
             
            if (theField.Value == null) return true;
             
-           if (theField.Value.ToString().Contains(".")) // this is not integer value 
+           if (theField.Value.ToString().Contains(".") || theField.Value.ToString().Contains(NumberFormatInfo.CurrentInfo.NumberDecimalSeparator)) // this is not integer value 
         
             {
                 e.Description = PropertyFriendlyName + " : Value must be integer";
