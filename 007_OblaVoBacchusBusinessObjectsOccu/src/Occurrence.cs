@@ -407,7 +407,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
                 {
                     mLocationID = value;
                     
-                    PropertyHasChanged("Location");
+                    PropertyHasChanged("LocationID");
                 }
             }
         }  
@@ -882,12 +882,10 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
             base.Fetch(reader, textBased);
 
             // Process confidential fields
+            this.ProcessConfidentialFields();
             if (textBased)
             {
-                // Only the text-based path applies confidentiality masking and reads the routing
-                // flag. An index-based fetch leaves mUserAllowedToView and mCanEditConfidential at
-                // their defaults of true.
-                this.ProcessConfidentialFields();
+                // Only the text-based path reads the routing flag.
                 mLocationIsMandatory = ApplicationServerClientProxy.DefaultInstance().OccurrenceRoutingEnabled(IdentityUtils.GetCurrentUserConnectionID());
             }
         }
