@@ -112,7 +112,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
 
         /// <summary>
         /// Builds a change node for the two objects passed in, using the friendly name and id of the first non-null state.
-        /// It then iterates through all of the properties of the new state. For each property that is not ignored,
+        /// It then iterates through all of the properties of that state. For each property that is not ignored,
         /// an occurrences collection is processed as such, any other collection is processed as a collection property,
         /// and everything else is processed as a standard property.
         /// The returned XmlNode from these methods are then appended into the current node.
@@ -141,7 +141,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
             incidentNode.Attributes.Append(attribute);
 
             //iterate through the properties
-            foreach (PropertyDescriptor property in TypeDescriptor.GetProperties(newState))
+            foreach (PropertyDescriptor property in TypeDescriptor.GetProperties(obj))
             {
                 //if the property is ignored then skip it
                 if (IgnoreProperty(property))
