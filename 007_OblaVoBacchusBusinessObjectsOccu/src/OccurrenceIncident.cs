@@ -1109,9 +1109,8 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
         /// <summary>
         /// Runs on the server. A blank number is filled from the report-type sequence, and the loop
         /// draws again until no other incident uses that number. A number that was supplied is
-        /// checked once and is never replaced. If GetNewNumber keeps returning the same taken
-        /// value, for example string.Empty when mReportTypeID is -1 and another incident has an
-        /// empty number, the loop never ends.
+        /// checked once and is never replaced. If GetNewNumber returns string.Empty, for example
+        /// when mReportTypeID is -1, the loop stops and a taken empty number fails the rule.
         /// </summary>
         public static bool NumberNotUniqueRule(object target, RuleArgs e)
         {
@@ -1130,7 +1129,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
                 matchingOccurrenceCount = CountDuplicateOccurrenceIncidentNumbers(occurrence.Number, occurrence.ID);
 
 
-            } while (numberIsRequired && matchingOccurrenceCount > 0);
+            } while (numberIsRequired && matchingOccurrenceCount > 0 && !string.IsNullOrEmpty(occurrence.Number));
 
 
             if (matchingOccurrenceCount > 0)
@@ -1529,9 +1528,9 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
         }
 
         /// <summary>
-        /// Each logger in mOccurrenceAuditLoggers is paired by index either with
-        /// mDirtyOccurrenceIndexes or with mDeletedOccurrences, whichever list is non-empty. The
-        /// pairing assumes that only one of those lists was filled during OnBeginTransaction. For
+        /// Loggers in mOccurrenceAuditLoggers are paired by index first with
+        /// mDirtyOccurrenceIndexes and then with mDeletedOccurrences, in the order that
+        /// OnBeginTransaction added them. For
         /// deleted occurrences, a deleted clone is the new state. When there is no old state, an
         /// empty new occurrence stands in as the before image. If writing any entry fails, every
         /// logger is rolled back and the exception is rethrown.
@@ -1549,7 +1548,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
 
                 for (int i = 0; i < mOccurrenceAuditLoggers.Count; i++)
                 {
-                    if (mDirtyOccurrenceIndexes.Count > 0)
+                    if (i < mDirtyOccurrenceIndexes.Count)
                     {
                         newState = mOccurrences[mDirtyOccurrenceIndexes[i]];
                         // Occurrences moved in from another incident take their before image from
@@ -1559,8 +1558,8 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
                     }
                     else if (mDeletedOccurrences.Count > 0)
                     {
-                        oldState = mDeletedOccurrences[i];
-                        newState = mDeletedOccurrences[i].Clone();
+                        oldState = mDeletedOccurrences[i - mDirtyOccurrenceIndexes.Count];
+                        newState = mDeletedOccurrences[i - mDirtyOccurrenceIndexes.Count].Clone();
                         newState.Delete();
                     }
 
