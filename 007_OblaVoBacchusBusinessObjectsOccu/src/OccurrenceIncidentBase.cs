@@ -875,7 +875,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
 			result.Add(new Field(String.Format("{0}.CurrencyID", typeName)));
 			result.Add(new Field(String.Format("{0}.CurrencyID.Name", typeName)));
 			result.Add(new Field(String.Format("{0}.DurationUnitID", typeName)));
-			result.Add(new Field(String.Format("{0}.DepartmentID.Name", typeName)));
+			result.Add(new Field(String.Format("{0}.DurationUnitID.Name", typeName)));
 			result.Add(new Field(String.Format("{0}.TotalCost", typeName)));
 			result.Add(new Field(String.Format("{0}.TotalTime", typeName)));
 			result.Add(new Field(String.Format("{0}.DepartmentID", typeName)));
