@@ -103,7 +103,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
         public OccurrenceIncidentStage GetParentStage()
         {
             // Returns null for a detached collection or a non-stage parent; callers such as
-            // AddViaChannel dereference the result.
+            // AddViaChannel check the result before use.
             if (Parent != null && Parent is OccurrenceIncidentStage)
             {
                 return ((OccurrenceIncidentStage)Parent);
@@ -318,7 +318,8 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
                 object idValue = idProperty.GetValue(incident, null);
                 // The value is unboxed to int, so a property of another type throws; only
                 // incidents for this collection's stage are added.
-                if((int)idValue == GetParentStage().ID)
+                OccurrenceIncidentStage parentStage = GetParentStage();
+                if(parentStage != null && (int)idValue == parentStage.ID)
                 {
                     AddNewOccurrenceIncidentNonConformance(incident);
                 }
