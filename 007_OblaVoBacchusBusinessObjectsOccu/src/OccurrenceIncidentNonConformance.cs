@@ -450,7 +450,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
             }
 
             // Tells the parent collection that the incident changed, so listeners can refresh it.
-            ParentCollection.AddUpdatedObject(new UpdatedObject { TypeName = "Incident", Key = ID });
+            ParentCollection.AddUpdatedObject(new UpdatedObject { TypeName = "Incident", Key = NonConformanceID });
         }
 
         #endregion
@@ -477,7 +477,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
             // no change is reported for the incident.
             if (IsValid)
             {
-                ParentCollection.AddUpdatedObject(new UpdatedObject { TypeName = "Incident", Key = ID });
+                ParentCollection.AddUpdatedObject(new UpdatedObject { TypeName = "Incident", Key = NonConformanceID });
             }
         }
 
