@@ -591,7 +591,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
       parameterList.Add(ConnectionFactory.GetParameter("RiskAssessmentMatrixID", this.mRiskAssessmentMatrixID, -1, "Sql"));
       parameterList.Add(ConnectionFactory.GetParameter("ResultCell", this.mResultCell, string.Empty, "Sql"));
       parameterList.Add(ConnectionFactory.GetParameter("Justification", this.mJustification, string.Empty, "Sql"));
-      parameterList.Add(ConnectionFactory.GetParameter("RiskColour", this.mRiskColour, -1, "Sql"));
+      parameterList.Add(ConnectionFactory.GetParameter("RiskColour", this.mRiskColour, null, "Sql"));
 
       return parameterList;
     }
