@@ -18,14 +18,15 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
         private const string CActionClosedSignatureName = "Incident Action Closure";
 
         /// <summary>
-        /// Returns without adding anything unless both objects are incidents. A point is added for
+        /// Returns without adding anything unless the saved object is an incident and the server copy,
+        /// if there is one, is an incident too. A point is added for
         /// a newly closed item, or for a closed item whose closer or close date differs from the
         /// server copy.
         /// </summary>
         public void BuildSignatures(object saveObject, object serverState, ListDictionary signaturePoints)
         {
             var saveDossier = saveObject as OccurrenceIncident;
-            if (saveDossier == null || !(serverState is OccurrenceIncident))
+            if (saveDossier == null || (serverState != null && !(serverState is OccurrenceIncident)))
             {
                 return;
             }
@@ -38,8 +39,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
             if (incidentClosedSignaturePoint.IsActive)
             {
                 var add = false;
-                // Never true here, because the guard above has already returned when the server
-                // state is not an incident.
+                // True only when no server copy is passed; the save of a new incident passes a blank one.
                 if (serverDossier == null)
                 {
                     add = saveDossier.Closed;
@@ -70,7 +70,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
                     var saveStageDescription = FriendlyNameHelper.GetFriendlyName(saveStage);
                     // A stage missing on the server (new in this save) yields null, so a stage
                     // created already closed still needs a signature.
-                    var serverStage = serverDossier.Stages.ItemByID(saveStage.ID);
+                    var serverStage = serverDossier?.Stages.ItemByID(saveStage.ID);
                     #region Stage Closed
 
                     if (stageClosedSignaturePoint.IsActive)
