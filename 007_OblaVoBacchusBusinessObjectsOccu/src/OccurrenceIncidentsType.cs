@@ -62,9 +62,9 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
     public static PropertyDescriptor[] GetProperties(BusinessObjectDescriptor businessObjectDescriptor)
     {
       PropertyDescriptorCollection properties = TypeDescriptor.GetProperties(typeof(Occurrence));
-      // Keeps every non-dynamic field plus dynamic fields flagged as summary; the enumeration is
+      // Keeps only dynamic fields flagged as summary; the enumeration is
       // evaluated twice, once to count and once to fill.
-      IEnumerable<BusinessObjectFieldDescriptor> dynamicFields = businessObjectDescriptor.FieldDescriptors.Where(f => !f.IsDynamicField || f.IsSummaryField);
+      IEnumerable<BusinessObjectFieldDescriptor> dynamicFields = businessObjectDescriptor.FieldDescriptors.Where(f => f.IsDynamicField && f.IsSummaryField);
 
       int standardPropertiesCount = properties.Count;
       int dynamicPropertiesCount = dynamicFields.Count();
