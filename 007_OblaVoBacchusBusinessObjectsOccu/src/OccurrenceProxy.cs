@@ -157,8 +157,9 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
                         if (!string.IsNullOrEmpty(value))
                         {
                             // The label comes from the shared UI element list; a field name with
-                            // no UI element makes this line throw.
-                            string name = UIElementList.GetUIElementByName(bdf.Name).DefaultLabel;
+                            // no UI element uses the field name as its label.
+                            UIElement uiElement = UIElementList.GetUIElementByName(bdf.Name);
+                            string name = uiElement != null ? uiElement.DefaultLabel : bdf.Name;
                             mDetails.Add(new OccurrenceDetail(name, value));
                         }
                     }
