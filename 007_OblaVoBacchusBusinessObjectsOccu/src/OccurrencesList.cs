@@ -167,8 +167,8 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
                 if (con is OblaVo.Filters.Conditions.SimpleCondition)
                 {
                     OblaVo.Filters.Conditions.SimpleCondition simpleCondition = (OblaVo.Filters.Conditions.SimpleCondition)con;
-                    // Only the first status condition found is replaced, because the method
-                    // returns straight after replacing it.
+                    // Each status condition found is replaced, one per pass, by rescanning the
+                    // compound after each replacement.
                     if (simpleCondition.FieldName != OccurrencesList.StatusFieldPath)
                         continue;
 
@@ -229,8 +229,9 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
                     // still added to the compound.
                     cc.Conditions.Add(newCondition);
 
-                    // Return at once, because the collection was changed and the enumeration
+                    // Rescan and return, because the collection was changed and the enumeration
                     // cannot go on.
+                    ReplaceStatusCondition(cc);
                     return;
                 }
                 else if (con is OblaVo.Filters.Conditions.CompoundCondition)
