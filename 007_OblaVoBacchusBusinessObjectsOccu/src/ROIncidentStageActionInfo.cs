@@ -239,7 +239,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
 		protected override void ApplySecurity()
 		{
 			SecurityClient securityService = SecurityClient.GetInstance();
-			ExtendedSecurityInfo = securityService.GetInstanceSpecificPermissions(IdentityUtils.GetCurrentUserSessionID(), SecurableObjectType.VehicleController, IdentityUtils.GetCurrentUserID(), ID, ConnectionID);
+			ExtendedSecurityInfo = securityService.GetInstanceSpecificPermissions(IdentityUtils.GetCurrentUserSessionID(), SecurableObjectType.OccurrenceIncidentAction, IdentityUtils.GetCurrentUserID(), ID, ConnectionID);
 			// Viewing is always allowed for this type, unlike ROIncidentActionInfo, which asks the
 			// security service.
 			mCanView = true;
