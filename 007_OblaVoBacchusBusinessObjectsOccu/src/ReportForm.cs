@@ -93,7 +93,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
         {
             // Layout and field-property changes count as changes, so a form with only those edits
             // is still saved.
-            get { return base.IsDirty || mUIElementCollection.IsDirty || mFormPropertyList.IsDirty; }
+            get { return base.IsDirty || (mUIElementCollection != null && mUIElementCollection.IsDirty) || mFormPropertyList.IsDirty; }
         }
 
         #endregion
@@ -199,7 +199,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
         {
             string elements = string.Empty;
 
-            foreach (UIElement element in mUIElementCollection)
+            foreach (UIElement element in ElementCollection)
             { 
                 elements = elements + element.ElementName + ",";
             }
@@ -213,14 +213,16 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
         {
             StringBuilder sb = new StringBuilder();
             var serializer = new XmlSerializer(typeof(FormFieldPropertyList));
-            XmlWriter writer = XmlWriter.Create(sb);
-            serializer.Serialize(writer, mFormPropertyList);
+            using (XmlWriter writer = XmlWriter.Create(sb))
+            {
+                serializer.Serialize(writer, mFormPropertyList);
+            }
             return sb.ToString();
         }
 
         public void PopulateUIElementListFromDelimitedString(UIElementList elementList)
         {
-            mUIElementCollection.Clear();
+            ElementCollection.Clear();
             // Empty names from stray commas are skipped below, and names not in elementList are
             // left out.
             string[] formElements = mFormElementList.TrimEnd(',').Split(','); 
