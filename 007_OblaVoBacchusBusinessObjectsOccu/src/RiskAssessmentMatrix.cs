@@ -658,15 +658,16 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
                 }
             }
 
-            // Perspective cells are kept with their perspective key reset to -1, matching on the
-            // stored ID.
+            // Perspective cells are kept with their perspective key reset to -1. A new cell is
+            // matched on the temp ID and a stored one on the stored ID.
             if(e.Name == "MatrixPerspectiveRemoved")
             {
                 MatrixPerspective value = (MatrixPerspective)e.Value;
                 for (int i = mMatrixPerspectiveCellsCollection.Count - 1; i >= 0; i--)
                 {
-                    if (mMatrixPerspectiveCellsCollection[i].MatrixPerspectiveID == value.ID)
-                        mMatrixPerspectiveCellsCollection[i].MatrixPerspectiveID = -1;
+                    MatrixPerspectiveCell cell = mMatrixPerspectiveCellsCollection[i];
+                    if ((cell.IsNew && cell.MatrixPerspectiveID == value.TempID) || (!cell.IsNew && cell.MatrixPerspectiveID == value.ID))
+                        cell.MatrixPerspectiveID = -1;
                 }
             }
             base.OnNotification(sender, e);
