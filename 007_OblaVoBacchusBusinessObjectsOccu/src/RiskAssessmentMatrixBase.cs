@@ -606,15 +606,15 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
         var start = mMatrixXValuesCollection.First().Name;
         var end = mMatrixXValuesCollection.Last().Name;
 
-        // Digit-only names compare as numbers, so "10" against "2" gives true. Other names must be
-        // a single character; char.Parse throws for longer names such as "AB".
+        // Digit-only names compare as numbers, so "10" against "2" gives true. Other names compare
+        // ordinally as strings, character by character.
         if ( IsDigitsOnly( start ) && IsDigitsOnly( end ) )
         {
           return int.Parse( start ) > int.Parse( end );
         }
         else
         {
-          return char.Parse( start ) > char.Parse( end );
+          return string.CompareOrdinal( start, end ) > 0;
         }
       }
     }
@@ -636,15 +636,15 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
         }
         else
         {
-          return char.Parse( start ) > char.Parse( end );
+          return string.CompareOrdinal( start, end ) > 0;
         }
       }
     }
 
     private bool IsDigitsOnly( string str )
     {
-      // An empty string counts as digits only, and int.Parse then throws on it.
-      return str.All( c => c >= '0' && c <= '9' );
+      // An empty string does not count as digits only.
+      return str.Length > 0 && str.All( c => c >= '0' && c <= '9' );
     }
 
     #endregion
