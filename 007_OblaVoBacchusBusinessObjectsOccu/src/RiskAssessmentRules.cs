@@ -38,7 +38,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
           break;
 
         case "MatrixXValue":
-          if ( !xValue && ( yValue || riskValue ) )
+          if ( !xValue && ( matrixUsed || yValue || riskValue ) )
           {
             passed = false;
             e.Description = Strings.SMatrixXValueNotSupplied;
@@ -46,7 +46,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
           break;
 
         case "MatrixYValue":
-          if ( !yValue && ( xValue || riskValue ) )
+          if ( !yValue && ( matrixUsed || xValue || riskValue ) )
           {
             passed = false;
             e.Description = Strings.SMatrixYValueNotSupplied;
@@ -54,7 +54,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
           break;
 
         case "RiskValue":
-          if ( !riskValue && ( xValue || yValue ) )
+          if ( !riskValue && ( matrixUsed || xValue || yValue ) )
           {
             passed = false;
             e.Description = Strings.SMatrixRiskValueNotSupplied;
