@@ -260,8 +260,8 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences.StandardEvents
         }
 
         /// <summary>
-        /// Unlike ApplyToIncident, this copies the owner as it stands, so a creator-owned template
-        /// passes on the sentinel.
+        /// Like ApplyToIncident, a creator-owned template gives the current user's ID as owner,
+        /// since the sentinel is not a real person.
         /// </summary>
         public static void ApplyTemplateToRiskAssessment(this OccurrenceIncidentRiskAssessment d, StandardEventTemplateRiskAssessment s)
         {
@@ -270,7 +270,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences.StandardEvents
             d.MatrixXValue = s.MatrixXValue;
             d.MatrixYValue = s.MatrixYValue;
             d.RiskValue = s.RiskValue;
-            d.OwnerPersonID = s.OwnerPersonID;
+            d.OwnerPersonID = s.CreatorIsOwner ? IdentityUtils.GetCurrentUserID() : s.OwnerPersonID;
             d.DefaultActionID = s.DefaultActionID;
             d.MatrixXAxisTitle = s.MatrixXAxisTitle;
             d.MatrixYAxisTitle = s.MatrixYAxisTitle;
