@@ -272,14 +272,11 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences.StandardEvents
     }
 
     /// <summary>
-    /// Add defers entirely to the base parameters. Edit sends the ID first, and any other update
-    /// type sends only the field values without an ID.
+    /// Edit sends the ID first, and any other update type, Add included, sends only the field
+    /// values without an ID.
     /// </summary>
     protected override Collection<IDataParameter> GetParametersCollection(BusinessBaseUpdateType updateType)
     {
-      if (updateType == BusinessBaseUpdateType.Add)
-        return base.GetParametersCollection(updateType);
-
       Collection<IDataParameter> paramCollection = new Collection<IDataParameter>();
 
       if (updateType == BusinessBaseUpdateType.Edit)
