@@ -582,6 +582,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences.Templates
             {
                 // Before a delete the procedure unassigns the template from its report types and
                 // returns their IDs, each announced as a disassociation event.
+                LoadAssignedTypes();
                 using (SafeDataReader reader = new SafeDataReader(DatabaseHelper.ExecuteReader("UnassignTemplateFromReportTypeByTemplateID", ConnectionFactory.GetParameter("ID", ID), ConnectionID)))
                 {
                     while (reader.Read())
@@ -622,9 +623,9 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences.Templates
         {
             foreach (OccurrenceIncidentTemplateStage stage in mStages)
             {
-                // Because && binds tighter than ||, this reads (not deleted and new) or (no
-                // deleted actions).
-                if (!stage.IsDeleted && stage.IsNew || !stage.Actions.HasAnyDeleted())
+                // Deleted stages are left to the full update; of the rest, new stages and stages
+                // with no deleted actions are saved here.
+                if (!stage.IsDeleted && (stage.IsNew || !stage.Actions.HasAnyDeleted()))
                 {
                     stage.Update(this, args);
                 }
