@@ -108,7 +108,9 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences.Templates
     {
       foreach (OccurrenceIncidentTemplateAction item in existing)
       {
-        Add(OccurrenceIncidentTemplateAction.NewOccurrenceIncidentTemplateAction(item));
+        OccurrenceIncidentTemplateAction copy = OccurrenceIncidentTemplateAction.NewOccurrenceIncidentTemplateAction(item);
+        copy.SetTempID(Counter);
+        Add(copy);
       }
     }
 
