@@ -98,7 +98,8 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences.Templates
                             OccurrenceIncidentTemplateClassification deleted = (OccurrenceIncidentTemplateClassification)info.GetValue(
                                 string.Format("DeletedClassification{0}", deletedClassificationIndex),
                                 typeof(OccurrenceIncidentTemplateClassification));
-                            deleted.SetTempID(deletedClassificationIndex);
+                            if (deleted.IsNew)
+                                deleted.SetTempID(deletedClassificationIndex);
                             DeletedList.Add(deleted);
                         }
                         break;
