@@ -321,7 +321,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences.Templates
             // Performed Date
             if (!string.IsNullOrEmpty(mRiskValue))
             {
-                newAssessment.PerformedDate = System.DateTime.Now.ToLongTimeString();
+                newAssessment.PerformedDate = System.DateTime.Now.ToString();
             }
 
             // The creator is filled only when none is set (zero or less).
