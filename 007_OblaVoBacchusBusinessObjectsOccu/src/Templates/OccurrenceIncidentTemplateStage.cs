@@ -168,10 +168,10 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences.Templates
     internal static OccurrenceIncidentTemplateStage NewOccurrenceIncidentTemplateStage()
     {
       OccurrenceIncidentTemplateStage occurrenceIncidentTemplateStage  = new OccurrenceIncidentTemplateStage();
-      // SetTempID already sets ID to the same value, so the following SetID call re-sets the ID to
-      // a second NewID value, leaving ID and TempID possibly different.
+      // SetTempID already sets ID to the same value, and the following SetID call keeps ID equal
+      // to TempID.
       occurrenceIncidentTemplateStage.SetTempID(OccurrenceIncidentTemplateStage.NewID);
-      occurrenceIncidentTemplateStage.SetID(OccurrenceIncidentTemplateStage.NewID);
+      occurrenceIncidentTemplateStage.SetID(occurrenceIncidentTemplateStage.TempID);
       return occurrenceIncidentTemplateStage;
     }
 
