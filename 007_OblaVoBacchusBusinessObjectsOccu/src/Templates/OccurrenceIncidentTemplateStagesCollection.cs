@@ -86,7 +86,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences.Templates
       }
       else
       {
-        Notify("StageAdded", stage);
+        Notify("TemplateStageAdded", stage);
       }
       
       Add(stage);
