@@ -38,6 +38,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences.Templates.Ownership {
         private OccurrenceIncidentTemplateStageLocationOwner()
         {
             MarkAsChild();
+            SetID(NewID);
         }
 
         protected override void ReFetch()
