@@ -197,9 +197,9 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
             List<UIElement> items = this.ToList();
             foreach (var uiElement in items)
             {
-                // Hashtable.Add throws on a duplicate key, so two elements with the same
-                // ElementName make ApplyHash fail here. A null ElementName also throws.
-                mHash.Add(uiElement.ElementName, uiElement);
+                // A duplicate ElementName replaces the earlier entry, so the later element is
+                // indexed. A null ElementName throws.
+                mHash[uiElement.ElementName] = uiElement;
             }
         }
 
