@@ -150,10 +150,10 @@ namespace OblaVo.Bacchus.BusinessObjects.People.CompetencyMatrices.MasterCompete
                     //If the master template and the job role have the same requirments, show they both exist
                     if (allMasterRequirementsCombined.Any(p => p.RequirementTitle == masterTemplateReq.RequirementTitle))
                     {
-                        // Every combined entry with this title is marked, so duplicate job role
+                        // Every job role entry with this title is marked, so duplicate job role
                         // rows all become ExistsInBoth. The template row itself is dropped, and
                         // its TrainingEventTemplateID is never carried over.
-                        foreach (MasterCompetencyAgainstJobROleMatrixRequirementObject combinedReq in allMasterRequirementsCombined.Where(p => p.RequirementTitle == masterTemplateReq.RequirementTitle))
+                        foreach (MasterCompetencyAgainstJobROleMatrixRequirementObject combinedReq in allMasterRequirementsCombined.Where(p => p.RequirementTitle == masterTemplateReq.RequirementTitle && p.Exists != MasterJobRoleCompReqStatus.ExistsInTemplateOnly))
                         {
                             combinedReq.Exists = MasterJobRoleCompReqStatus.ExistsInBoth;
                         }
@@ -165,8 +165,8 @@ namespace OblaVo.Bacchus.BusinessObjects.People.CompetencyMatrices.MasterCompete
 
                     //If the master template and job role did not have the same requirements show that the master template only has the requirement
                     masterTemplateReq.Exists = MasterJobRoleCompReqStatus.ExistsInTemplateOnly;
-                    // A later template row with the same title then matches here and marks this
-                    // entry ExistsInBoth, even though both rows came from templates.
+                    // A later template row with the same title then matches here and is dropped,
+                    // leaving this entry as template only.
                     allMasterRequirementsCombined.Add(masterTemplateReq);
 
                 }
