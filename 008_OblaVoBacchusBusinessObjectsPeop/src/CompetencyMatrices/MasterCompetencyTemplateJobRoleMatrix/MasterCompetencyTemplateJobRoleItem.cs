@@ -45,9 +45,9 @@ namespace OblaVo.Bacchus.BusinessObjects.People.CompetencyMatrices.MasterCompete
 
         public bool HasTrainingEventTemplate
         {
-            // Job role rows carry 0 rather than -1, so this is true for them as well as for
-            // template rows.
-            get { return mTrainingEventTemplateID > -1; }
+            // Job role rows carry 0 rather than -1 when there is no template, so only a
+            // positive ID counts.
+            get { return mTrainingEventTemplateID > 0; }
         }
 
         #endregion
