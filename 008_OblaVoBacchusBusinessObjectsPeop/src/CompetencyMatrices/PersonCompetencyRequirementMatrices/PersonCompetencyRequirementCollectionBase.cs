@@ -28,7 +28,7 @@ namespace OblaVo.Bacchus.BusinessObjects.People.CompetencyMatrices.PersonCompete
             IEnumerable<PersonObj> personObjs = Fetch(_selectPeople, PopulateRoPersonObjs);
 
             // Appends WHERE here instead, so this stored query must have no WHERE of its own. An
-            // empty PeopleList yields "IN ()", which SQL rejects.
+            // empty PeopleList matches no rows.
             _selectPersonCompetency = AddPersonCompetencyWhereClause(_selectPersonCompetency, criteria);
 
             IEnumerable<PersonCompetencyObj> personCompetencyObjs = Fetch(_selectPersonCompetency,
@@ -58,11 +58,15 @@ namespace OblaVo.Bacchus.BusinessObjects.People.CompetencyMatrices.PersonCompete
         private string AddWhereClause(string query, IPersonCompetencyRequirementCriteria criteria)
         {
             // IDs are ints, so joining them into the SQL text puts only digits and commas in it.
+            if (!criteria.PeopleList.Any())
+                return query + " AND 1 = 0";
             return query + $" AND Person.ID IN ({string.Join(",", criteria.PeopleList)})";
         }
 
         private string AddPersonCompetencyWhereClause(string query, IPersonCompetencyRequirementCriteria criteria)
         {
+            if (!criteria.PeopleList.Any())
+                return query + " WHERE 1 = 0";
             return query + $" WHERE Person.ID IN ({string.Join(",", criteria.PeopleList)})";
         }
 
