@@ -45,9 +45,10 @@ namespace OblaVo.Bacchus.BusinessObjects.People.CompetencyMatrices.TemplateJobRo
 
         protected void DataPortalFetch(AdminJobRoleCompetencyRequirementCriteria criteria)
         {
-            // People are filtered to the chosen job roles; with an empty role list the IN clause
-            // is built from nothing.
-            selectPeople = AddWhereClause(selectPeople, " AND xPersonJobRole.JobRoleID IN  ({0})", criteria.JobRolesList);
+            // People are filtered to the chosen job roles; with an empty role list no role
+            // filter is applied.
+            if (criteria.JobRolesList.Count > 0)
+                selectPeople = AddWhereClause(selectPeople, " AND xPersonJobRole.JobRoleID IN  ({0})", criteria.JobRolesList);
 
             var people = Fetch(selectPeople, PopulateRoPersonObjs);
 
