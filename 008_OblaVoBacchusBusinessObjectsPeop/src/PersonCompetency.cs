@@ -343,6 +343,14 @@ public class PersonCompetency : CompetencyBase, ISupportRequirements
                 "Title",
                 true);
         }
+        else
+        {
+            this.BrokenRules.Assert(
+                string.Format("Competency{0}NotUnique", ID), 
+                Strings.GetResourceString("SDuplicatePersonCompetency"),
+                "Title",
+                false);
+        }
     }
     #endregion // Business & Validation Rules
 
