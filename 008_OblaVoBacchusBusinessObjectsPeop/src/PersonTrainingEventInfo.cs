@@ -376,9 +376,12 @@ namespace OblaVo.Bacchus.BusinessObjects.People
     public override void ApplyValues(BacchusReadOnlyBase roObject)
     {
       if (!(roObject is PersonTrainingEventInfo))
+      {
         base.ApplyValues(roObject);
+        return;
+      }
 
-      // This cast throws when roObject is another type, even after the base call above.
+      // Only reached when roObject is a PersonTrainingEventInfo.
       PersonTrainingEventInfo ldInfo = (PersonTrainingEventInfo)roObject;
 
       this.mPersonID = ldInfo.mPersonID;
@@ -534,9 +537,9 @@ namespace OblaVo.Bacchus.BusinessObjects.People
       mPersonID = reader.GetInt32(14);
       mPersonFullName = reader.GetString(15);
       mPersonEmployeeNumber = reader.GetString(16);
-      mPersonDepartmentID = reader.GetInt32(17);
+      mPersonDepartmentID = reader.IsDBNull(17) ? -1 : reader.GetInt32(17);
       mPersonDepartmentDescription = reader.GetString(18);
-      mPersonCustomerID = reader.GetInt32(19);
+      mPersonCustomerID = reader.IsDBNull(19) ? -1 : reader.GetInt32(19);
       mPersonCustomerDescription = reader.GetString(20);
       mPersonSupplierID = reader.GetInt32(21);
       mPersonSupplierDescription = reader.GetString(22);
@@ -571,9 +574,9 @@ namespace OblaVo.Bacchus.BusinessObjects.People
           AdoHelper helper = AdoHelper.CreateHelper(this.Provider);
 
           object result = helper.ExecuteScalar(connection, "SelectNextScheduledDate", mTrainingEventTemplateID, mPersonID);
-          if (result != null)
+          if (result != null && result != DBNull.Value)
           {
-            // The cast assumes a DateTime; a DBNull result would throw here.
+            // The cast assumes a DateTime.
             mTrainingEventRenewalScheduledDate.Date = (DateTime)result;
           }
         }
