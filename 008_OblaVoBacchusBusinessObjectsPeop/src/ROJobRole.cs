@@ -16,7 +16,8 @@ namespace OblaVo.Bacchus.BusinessObjects.People
 		/// </summary>
 		private ROJobRole() : base(false) {}
 		private ROJobRole(ROJobRole fromItem) : base(fromItem) {}
-        private ROJobRole(JobRole fromItem) : base((IReferenceItem)null) {}
+        // A JobRole is no IReferenceItem, so its ID and title are taken here.
+        private ROJobRole(JobRole fromItem) : base(false) { SetID(fromItem.ID); mName = fromItem.Title; }
 
 		public static FieldCollection GetSelectProperties()
 		{
