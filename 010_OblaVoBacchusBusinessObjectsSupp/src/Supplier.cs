@@ -1646,6 +1646,11 @@ namespace OblaVo.Bacchus.BusinessObjects.Suppliers
 				mCounty = qualityObject.County;
 				mCategoryPath = qualityObject.mCategoryPath;
 				mCountOfOpenIncidents = qualityObject.mCountOfOpenIncidents;
+				mCountOfOverdueIncidents = qualityObject.mCountOfOverdueIncidents;
+				mNumberOfIncidentSummariesCount = qualityObject.mNumberOfIncidentSummariesCount;
+				mNumberOfContacts = qualityObject.mNumberOfContacts;
+				mNumberOfStandards = qualityObject.mNumberOfStandards;
+				mLastNoteDate = qualityObject.mLastNoteDate;
 				mSupplierIncidentSummaryIsValid = qualityObject.mSupplierIncidentSummaryIsValid;
 				mContactsCountIsValid = qualityObject.mContactsCountIsValid;
 				mSupplierNoteIsValid = qualityObject.mSupplierNoteIsValid;
