@@ -107,8 +107,8 @@ namespace OblaVo.Bacchus.BusinessObjects.Suppliers {
       }
 
       /// <summary>
-      /// A sorted list both orders the paths and rejects repeats: Add throws on a path already seen
-      /// in any of the result sets.
+      /// A sorted list both orders the paths and drops repeats: a path already seen
+      /// in any of the result sets is kept once.
       /// </summary>
       private void PopulateDeleteInfo(SafeDataReader attachmentPathsReader, int resultSetCount) {
          SortedList filePathsList = new SortedList();
@@ -116,7 +116,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Suppliers {
             while (attachmentPathsReader.Read()) {
                string filePath = attachmentPathsReader.GetString(0);
                Boolean exists = true;
-               filePathsList.Add(filePath, exists);
+               filePathsList[filePath] = exists;
             }
             attachmentPathsReader.NextResult();
          }
