@@ -164,10 +164,10 @@ namespace OblaVo.Bacchus.BusinessObjects.Suppliers
                 return base.GetParametersCollection(updateType);
 
             ArrayList parameters = new ArrayList();
-            // @OtherSubjectID receives ParentID and @SupplierID receives ID, through the property
-            // mapping above.
-            parameters.Add(OblaVo.Bacchus.DataAccess.ConnectionFactory.GetParameter("@OtherSubjectID", this.OtherSubjectID, -1, "Sql"));
-            parameters.Add(OblaVo.Bacchus.DataAccess.ConnectionFactory.GetParameter("@SupplierID", this.ID, -1, "Sql"));
+            // @OtherSubjectID receives ID and @SupplierID receives ParentID, matching the columns
+            // read in Fetch.
+            parameters.Add(OblaVo.Bacchus.DataAccess.ConnectionFactory.GetParameter("@OtherSubjectID", this.ID, -1, "Sql"));
+            parameters.Add(OblaVo.Bacchus.DataAccess.ConnectionFactory.GetParameter("@SupplierID", this.ParentID, -1, "Sql"));
             return (System.Data.IDataParameter[])parameters.ToArray(typeof(System.Data.IDataParameter));
         }
 
