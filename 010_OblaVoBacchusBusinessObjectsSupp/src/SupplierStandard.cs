@@ -194,7 +194,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Suppliers
         /// Assessment body tree path
         /// </summary>
         [Visibility(VisibilityTargets.SupplierListHierarchy)]
-        [SystemKeyField("TypeID")]
+        [SystemKeyField("AssessmentBodyID")]
         public string AssessmentBodyPath
         {
             get { return mAssessmentBodyPath; }
