@@ -911,11 +911,11 @@ namespace OblaVo.Bacchus.BusinessObjects.Training
         TrainingEvent serverObject = args.ServerObject as TrainingEvent;
         // Requirements are met only on the transition to complete, where the stored copy was not
         // yet complete. Re-saving an event that is already complete sets nothing.
-        mMeetRequirements = Complete && !(serverObject.Complete);
+        mMeetRequirements = Complete && (serverObject == null || !(serverObject.Complete));
         // Only a completed event that has since been deleted, or that has lost attendees, can
         // un-meet requirements. The flag is read later by DoUpdateThis, before the base row is
         // written.
-        mUnMeetRequirements = ((IsDeleted && serverObject.Complete) || (serverObject.Complete && this.AttendeesLoaded && Attendees.DeletedAttendees.Count > 0));
+        mUnMeetRequirements = serverObject != null && ((IsDeleted && serverObject.Complete) || (serverObject.Complete && this.AttendeesLoaded && Attendees.DeletedAttendees.Count > 0));
         // Renew-by dates are set when the event becomes complete, or when an event that is already
         // complete becomes renewable. A null server object is treated as "not previously
         // renewable".
