@@ -175,7 +175,7 @@ namespace OblaVo.Bacchus.BusinessObjects.XPO.Common
 			var memberInfo = classInfo.FindMember(firstAccessor);
 
 			// A hidden member anywhere along the path hides the whole field.
-			if (!GetMemberVisible(memberInfo))
+			if (memberInfo == null || !GetMemberVisible(memberInfo))
 			{
 				return string.Empty;
 			}
