@@ -387,6 +387,7 @@ namespace OblaVo.Bacchus.BusinessObjects.XPO.Common.Entities
                 AppliesToDynamicRoleID = source.AppliesToDynamicRoleID,
                 AppliesToPersonID = source.AppliesToPersonID,
                 AppliesToStaticRoleID = source.AppliesToStaticRoleID,
+                SecurableObjectTypeID = source.SecurableObjectTypeID,
                 StateDef = source.StateDef
             };
         }
