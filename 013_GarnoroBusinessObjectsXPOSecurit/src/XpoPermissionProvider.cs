@@ -280,12 +280,16 @@ namespace Garnoro.BusinessObjects.XPO.Security
 			{
 				baseCriteria.Operands.Add(new BinaryOperator("ObjectFunctionID", (int)Command));
 				baseCriteria.Operands.Add(new BinaryOperator("RoleType", StaticRoleTypeID));
-				// With no static roles the Or group is never added, so the filter matches every
-				// static permission for the command rather than none.
+				// With no static roles an always-false operand is added, so the filter matches no
+				// static permission for the command.
 				if (staticRoles.Any())
 				{
 					groupedTypeCriteria.Operands.Add(new GroupOperator(new BinaryOperator("RoleType", StaticRoleTypeID), new InOperator("AppliesToStaticRoleID", staticRoles)));
 					baseCriteria.Operands.Add(groupedTypeCriteria);
+				}
+				else
+				{
+					baseCriteria.Operands.Add(new BinaryOperator(new ConstantValue(1), new ConstantValue(0), BinaryOperatorType.Equal));
 				}
 			}
 			else
