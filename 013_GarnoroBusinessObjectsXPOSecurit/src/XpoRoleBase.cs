@@ -35,14 +35,14 @@ namespace Garnoro.BusinessObjects.XPO.Security
 			if (!IsConditional) return criteria;
 
 			CriteriaOperator conditCriteria = ConditionalTranslator.GetConditionalCriteira();
-			// When both parts exist they are joined with And. When only one exists the conditional
-			// one is returned, so a non-null base with a null conditional part yields null.
+			// When both parts exist they are joined with And. When only one exists, that one
+			// is returned.
 			if (criteria != null && conditCriteria != null)
 			{
 				return new GroupOperator(GroupOperatorType.And, new[] {criteria, conditCriteria});
 			}
 
-			return conditCriteria ?? null;
+			return conditCriteria ?? criteria;
 		}
 
 		#endregion
