@@ -78,11 +78,13 @@ namespace OblaVo.Bacchus.BusinessObjects.Administration.Routing
 
         protected override BacchusBusinessBase GetServerObject(BacchusBusinessBase parentServerObject)
         {
-            // Assumes the parent collection's parent is the route target; the setting is matched
-            // on both message ID and route target ID.
-            RouteTarget routeTarget = (RouteTarget)((BacchusBusinessCollectionBase)Parent).Parent;
+            // The server parent is the server copy of the route target (null while the target is
+            // new); its settings are fetched without a ParentID, so only the message ID is matched.
+            RouteTarget routeTarget = (RouteTarget)parentServerObject;
+            if (routeTarget == null)
+                return null;
             return routeTarget.RouteTargetMessageSettingsCollection.Cast<RouteTargetMessageSetting>()
-                 .FirstOrDefault(setting => setting.ID == ID && setting.ParentID == ParentID);
+                 .FirstOrDefault(setting => setting.ID == ID);
         }
         #endregion
         #region Protected methods
