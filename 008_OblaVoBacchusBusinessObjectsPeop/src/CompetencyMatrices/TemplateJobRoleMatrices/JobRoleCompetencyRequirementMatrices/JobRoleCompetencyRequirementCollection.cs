@@ -45,6 +45,9 @@ namespace OblaVo.Bacchus.BusinessObjects.People.CompetencyMatrices.TemplateJobRo
 
         protected void DataPortalFetch(JobRoleCompetencyRequirementCriteria criteria)
         {
+            // With no people chosen the collection stays empty.
+            if (!criteria.PeopleList.Any())
+                return;
             // Both queries are filtered by the same chosen people, so requirements and people line
             // up.
             selectPeople = AddWhereClause(selectPeople, " AND Person.ID IN ({0})", criteria.PeopleList);
