@@ -146,7 +146,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Audits
         private class Criteria : CriteriaBase
         {
             public Criteria()
-                : base(typeof(OtherSubjectDocument)) { }
+                : base(typeof(OtherSubjectProcess)) { }
         }
         #endregion
 
