@@ -203,7 +203,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Audits
 		[Serializable()]
 		class Criteria : CriteriaBase
 		{
-			public Criteria() : base(typeof(OtherSubjectDocument))
+			public Criteria() : base(typeof(OtherSubjectAreaOfStandard))
 			{}
 		}
 
