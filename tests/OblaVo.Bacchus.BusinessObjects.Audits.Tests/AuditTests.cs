@@ -82,6 +82,17 @@ namespace OblaVo.Bacchus.BusinessObjects.Audits.Tests
 		}
 
 		[Fact]
+		public void ScheduledEndDate_ClearedAgain_IsEmpty()
+		{
+			var audit = Audit.NewAudit();
+			audit.ScheduledEndDate = Day(3, 10);
+
+			audit.ScheduledEndDate = "";
+
+			Assert.Equal("", audit.ScheduledEndDateCalendar);
+		}
+
+		[Fact]
 		public void Closing_NeedsTheAuditPerformedItsReportAcceptedAndACloser()
 		{
 			var audit = ScheduledAudit();
