@@ -207,7 +207,15 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
             // identity.
             if (!ignoreExpired)
             {
-                ValidatePassword();
+                try
+                {
+                    ValidatePassword();
+                }
+                catch
+                {
+                    Dispose();
+                    throw;
+                }
             }
         }
 
