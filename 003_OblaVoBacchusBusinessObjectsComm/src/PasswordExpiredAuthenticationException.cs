@@ -5,6 +5,7 @@ using System.Security.Authentication;
 namespace OblaVo.Bacchus.BusinessObjects.Common
 {
     /// <summary>PasswordExpiredAuthenticationException</summary>
+    [Serializable]
     public sealed class PasswordExpiredAuthenticationException : AuthenticationException
     {
         /// <summary>Initializes a new instance of the <see cref="PasswordExpiredAuthenticationException"/> class.</summary>
@@ -23,6 +24,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
                                                                                                                              serializationInfo,
                                                                                                                              streamingContext)
         {
+            UserId = serializationInfo.GetInt32("UserId");
         }
 
 
@@ -41,5 +43,14 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
         /// <summary>Gets the user id.</summary>
         /// <value>The user id.</value>
         public int UserId { get; private set; }
+
+        /// <summary>Sets the serialization information with data about the exception.</summary>
+        /// <param name="info">Serialization Information.</param>
+        /// <param name="context">Streaming Context.</param>
+        public override void GetObjectData(SerializationInfo info, StreamingContext context)
+        {
+            base.GetObjectData(info, context);
+            info.AddValue("UserId", UserId);
+        }
     }
 }
