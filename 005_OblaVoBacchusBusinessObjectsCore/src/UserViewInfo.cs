@@ -257,6 +257,14 @@ namespace OblaVo.Bacchus.BusinessObjects.Core
 
         protected override void DoInsertUpdate(UpdateEventArgs args)
         {
+            // A new view saved over another view deletes that view's row too.
+            if (mOverwriteID != -1)
+            {
+                DatabaseHelper.ExecuteNonQuery("DeleteUserViewByPK", ConnectionFactory.GetParameter("ID", mOverwriteID, -1, "Sql"), ConnectionID);
+
+                this.UpdatedObjectsList.Add(new UpdatedObject { UpdatedType = typeof(UserViewInfo), Key = mOverwriteID });
+            }
+
             base.DoInsertUpdate(args);
             args.AddEvent(GetType().Name, "Added");
         }
