@@ -228,9 +228,9 @@ namespace OblaVo.Bacchus.BusinessObjects.Common.Wizards {
 		}
 
 		protected override void CheckSimpleRules() {
-			// The rule key includes the title text. A null title throws on Trim here and when the
-			// parameters are built.
-			this.BrokenRules.Assert(this.mTitle + "NoTitleSpecified",
+			// The rule key does not depend on the title text. A null title throws on Trim here and
+			// when the parameters are built.
+			this.BrokenRules.Assert("NoTitleSpecified",
 				"A Page Title must be specified", "Title",
 				this.mTitle.Trim().Length == 0);
 			base.CheckSimpleRules();
