@@ -56,6 +56,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
         /// values of the instance</param>
         private WizardTemplate(WizardTemplate template) : this()
         {
+            base.SetID(Session2.NewID);
             this.CopyFromExistingTemplate(template);
         }
         /// <summary>
