@@ -31,6 +31,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Equipment
         private ROUnavailableReason(UnavailableReason fromRootItem)
             : base(fromRootItem)
         {
+            this.mArchiveAsset = fromRootItem.ArchiveAsset;
         }
 
         #endregion
