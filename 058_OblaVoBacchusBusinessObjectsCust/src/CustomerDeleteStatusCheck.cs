@@ -202,8 +202,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Customers
 
 		private void PopulateDeleteInfo(SafeDataReader attachmentPathsReader, int resultSetCount)
 		{
-			// Keyed by path, so the same path twice makes SortedList.Add throw an
-			// ArgumentException rather than being merged.
+			// Keyed by path, so the same path twice is merged into one entry.
 			SortedList attachmentPaths = new SortedList();
 
 			for (int resultNo=0;resultNo<resultSetCount;resultNo++)
@@ -214,7 +213,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Customers
 
 					bool value = true;
 					
-					attachmentPaths.Add(path, value);
+					attachmentPaths[path] = value;
 				}
 
 				attachmentPathsReader.NextResult();
