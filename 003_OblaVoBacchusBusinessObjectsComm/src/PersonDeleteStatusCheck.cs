@@ -196,7 +196,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
         while (attachmentPathsReader.Read())
         {
           string path = attachmentPathsReader.GetString(0);
-          pathsToDelete.Add(path, true);
+          pathsToDelete[path] = true;
         }
         // Moves on to the next result set. The loop runs a fixed number of times, whatever the
         // reader actually holds.
