@@ -1178,6 +1178,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Customers
 				this.mComplimentsCountIsValid = cast.mComplimentsCountIsValid;
 				this.mNumberOfCompliments = cast.mNumberOfCompliments;
 				this.mCustomerIncidentSummaryOpenCountIsValid = cast.mCustomerIncidentSummaryOpenCountIsValid;
+				this.mCountOfOverdueIncidents = cast.mCountOfOverdueIncidents;
 				this.mCustomerIncidentSummaryOverdueCountIsValid = cast.mCustomerIncidentSummaryOverdueCountIsValid;
 			}
 		}
