@@ -491,9 +491,10 @@ namespace OblaVo.Bacchus.BusinessObjects.CommonTypes
 			{
 				CompoundCondition comp = condition as CompoundCondition;
 				
-				foreach(SimpleCondition scon in comp)
+				foreach(Condition con in comp)
 				{
-					if (scon.FieldName == ModuleKeyProperty)
+					SimpleCondition scon = con as SimpleCondition;
+					if (scon != null && scon.FieldName == ModuleKeyProperty)
 					{
 						return (ModuleKey)scon.Values[0];
 					}
