@@ -38,7 +38,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
 
 			// The percentage comes from the running total. ReportProgress gets the size of each
 			// chunk, so a 200-byte file sent as 100 and then 100 bytes reports 50 and then 100.
-			int percentProgress = (TotalBytesTransferred * 100) / Math.Max(100, TotalSize);
+			int percentProgress = (int)(((long)TotalBytesTransferred * 100) / Math.Max(100, TotalSize));
 			mProvider.OneWayProgress(percentProgress, mCurrentFileName);
 		}
 
