@@ -539,9 +539,9 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences.StandardEvents
 			parameters.Add(ConnectionFactory.GetParameter("RiskAssessmentMatrixID", mRiskAssessmentMatrixID, -1, "Sql"));
 			parameters.Add(ConnectionFactory.GetParameter("RiskPerspectives", mRiskPerspectives, string.Empty, "Sql"));
 			parameters.Add(ConnectionFactory.GetParameter("Justification", mJustification, string.Empty, "Sql"));
-			// The colour is passed as its packed int, with -1 as the default. Note that -1 is
-			// itself a valid ARGB value, opaque white.
-			parameters.Add(ConnectionFactory.GetParameter("RiskColour", mRiskColour, -1, "Sql"));
+			// The colour is passed as its packed int, with no null value, because -1 is itself a
+			// valid ARGB value, opaque white.
+			parameters.Add(ConnectionFactory.GetParameter("RiskColour", mRiskColour, null, "Sql"));
 			parameters.Add(ConnectionFactory.GetParameter("ResultCell", mResultCell, string.Empty, "Sql"));
 
 			// Only a new row needs the parent link. An update finds its row by ID.
