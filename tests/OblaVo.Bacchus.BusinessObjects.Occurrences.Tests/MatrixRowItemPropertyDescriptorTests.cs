@@ -1,0 +1,43 @@
+using System.ComponentModel;
+using System.Linq;
+using System.Threading;
+using Bacchus.Tests;
+using OblaVo.Bacchus.BusinessObjects.Common;
+using OblaVo.Bacchus.Core.Components;
+using OblaVo.Bacchus.Server;
+using OblaVo.Observer;
+using Xunit;
+
+namespace OblaVo.Bacchus.BusinessObjects.Occurrences.Tests
+{
+	public class MatrixRowItemPropertyDescriptorTests
+	{
+		static MatrixRowItemPropertyDescriptorTests()
+		{
+			var t = new Thread(() => new WeakMulticastDelegate());
+			t.Start();
+			t.Join();
+		}
+
+		public MatrixRowItemPropertyDescriptorTests()
+		{
+			ApplicationServer.DbType = "Sql";
+			StandIn.Start();
+			IdentityUtils.Setidentity(new TestIdentity());
+			Session.Instance().SetOnline(true);
+		}
+
+		[Fact]
+		public void SetValue_ColumnWhoseRowHasNoCell_IsIgnored()
+		{
+			RiskAssessmentMatrix matrix = RiskAssessmentMatrix.GetDefaultV6RiskAssessmentMatrix();
+			matrix.MatrixCellsCollection.Remove(matrix.MatrixCellsCollection[0]);
+			BindableMatrixRow row = matrix.BindableMatrix.Cast<BindableMatrixRow>().Single(r => r.Cells.Count == 4);
+			PropertyDescriptor column = TypeDescriptor.GetProperties(row).Cast<PropertyDescriptor>().Single(p => 0.Equals(p.GetValue(row)));
+
+			column.SetValue(row, "-3");
+
+			Assert.Equal(0, column.GetValue(row));
+		}
+	}
+}
