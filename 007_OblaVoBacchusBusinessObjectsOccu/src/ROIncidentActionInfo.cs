@@ -514,7 +514,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
 			SecurityClient securityService = SecurityClient.GetInstance();
 			// Permissions are looked up per instance by this object's ID on the current session
 			// and connection.
-			ExtendedSecurityInfo = securityService.GetInstanceSpecificPermissions(IdentityUtils.GetCurrentUserSessionID(), SecurableObjectType.VehicleController, IdentityUtils.GetCurrentUserID(), ID, ConnectionID);
+			ExtendedSecurityInfo = securityService.GetInstanceSpecificPermissions(IdentityUtils.GetCurrentUserSessionID(), SecurableObjectType.OccurrenceIncidentAction, IdentityUtils.GetCurrentUserID(), ID, ConnectionID);
 
 			// CanView depends on the IssueAction command, the same one used by the list's static
 			// CanViewList check.
