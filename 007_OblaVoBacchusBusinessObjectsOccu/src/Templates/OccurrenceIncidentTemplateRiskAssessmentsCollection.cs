@@ -148,7 +148,11 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences.Templates
         {
             
             foreach (OccurrenceIncidentTemplateRiskAssessment rar in existing)
-                this.Add(OccurrenceIncidentTemplateRiskAssessment.NewOccurrenceIncidentTemplateRiskAssessment(rar));
+            {
+                OccurrenceIncidentTemplateRiskAssessment copy = OccurrenceIncidentTemplateRiskAssessment.NewOccurrenceIncidentTemplateRiskAssessment(rar);
+                copy.SetTempID(Counter);
+                this.Add(copy);
+            }
 			
         }
 
