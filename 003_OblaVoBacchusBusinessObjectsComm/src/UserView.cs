@@ -411,17 +411,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
 		/// <param name="args">An UpdateEventArgs object</param>
 		protected override void DoInsertUpdate(AdoHelper helper, UpdateEventArgs args)
 		{
-			//if we are overwriting another view delete it
-			if (mOverwriteID != -1)
-			{
-				helper.ExecuteNonQuery(args.Transaction, "DeleteUserViewByPK", new object[] { mOverwriteID });
-
-				UpdatedObject uo = new UpdatedObject();
-				uo.Type = typeof(UserView);
-				uo.ID = mOverwriteID;
-				base.UpdatedList.Add(uo);
-			}
-
+			DeleteOverwrittenView(helper, args);
 			base.DoInsertUpdate(helper, args);
 			// The "Added" event reaches UserViewsList.OnChannelNotification, which inserts the
 			// view into lists of the same module.
@@ -435,6 +425,15 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
 		/// <param name="args">An UpdateEventArgs object</param>
 		protected override void DoModifyUpdate(AdoHelper helper, UpdateEventArgs args)
 		{
+			DeleteOverwrittenView(helper, args);
+			base.DoModifyUpdate(helper, args);
+		}
+
+		/// <summary>
+		/// Deletes the view this one is saved over, if any, on inserts and updates alike.
+		/// </summary>
+		private void DeleteOverwrittenView(AdoHelper helper, UpdateEventArgs args)
+		{
             //if we are overwriting another view delete it
 			if (mOverwriteID != -1)
 			{
@@ -447,8 +446,6 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
 				// about the removal.
 				base.UpdatedList.Add(uo);
 			}
-
-			base.DoModifyUpdate(helper, args);
 		}
 
 		/// <summary>

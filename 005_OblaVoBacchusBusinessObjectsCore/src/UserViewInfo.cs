@@ -257,19 +257,18 @@ namespace OblaVo.Bacchus.BusinessObjects.Core
 
         protected override void DoInsertUpdate(UpdateEventArgs args)
         {
-            // A new view saved over another view deletes that view's row too.
-            if (mOverwriteID != -1)
-            {
-                DatabaseHelper.ExecuteNonQuery("DeleteUserViewByPK", ConnectionFactory.GetParameter("ID", mOverwriteID, -1, "Sql"), ConnectionID);
-
-                this.UpdatedObjectsList.Add(new UpdatedObject { UpdatedType = typeof(UserViewInfo), Key = mOverwriteID });
-            }
-
+            DeleteOverwrittenView();
             base.DoInsertUpdate(args);
             args.AddEvent(GetType().Name, "Added");
         }
 
         protected override void DoModifyUpdate(UpdateEventArgs args)
+        {
+            DeleteOverwrittenView();
+            base.DoModifyUpdate(args);
+        }
+
+        private void DeleteOverwrittenView()
         {
             // When saving over another view, that view's row is deleted first and recorded as
             // updated so listeners can drop it.
@@ -279,8 +278,6 @@ namespace OblaVo.Bacchus.BusinessObjects.Core
 
                 this.UpdatedObjectsList.Add(new UpdatedObject { UpdatedType = typeof(UserViewInfo), Key = mOverwriteID });
             }
-
-            base.DoModifyUpdate(args);
         }
 
         protected override Collection<IDataParameter> GetParametersCollection(BusinessBaseUpdateType updateType)
