@@ -234,7 +234,7 @@ namespace Garnoro.BusinessObjects.XPO.Security
             mConditonalLookup = conditonalLookupHelper;
 
             // With autoLoad false, Criteria stays null and the dynamic roles stay unset until
-            // criteria are built, so UpdateDataLayer would fail on the null dynamic role list.
+            // criteria are built.
             if (!autoLoad)
                 return;
 
@@ -262,7 +262,8 @@ namespace Garnoro.BusinessObjects.XPO.Security
         private void UpdateDataLayerInternal()
         {
             mStaticRoles.ForEach(r => r.UpdateDataLayer(DataLayer));
-            mDynamicRoles.ForEach(r => r.UpdateDataLayer(DataLayer));
+            if (mDynamicRoles != null)
+                mDynamicRoles.ForEach(r => r.UpdateDataLayer(DataLayer));
         }
 
         /// <summary>
