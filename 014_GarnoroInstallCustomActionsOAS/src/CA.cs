@@ -109,10 +109,10 @@ namespace Garnoro.Install.CustomActions.OAS
             // writing it leaves the previous install in place.
             ConfigureDefaultWebConfig(session, installDir, server, port, sqlServer, sqlDB, sqlUser, sqlPassword);
 
-            // The old folder is removed only when it differs from the new one by exact,
-            // case-sensitive ordinal comparison. Otherwise the files just configured would be
+            // The old folder is removed only when it differs from the new one by case-insensitive
+            // ordinal comparison, ignoring trailing separators. Otherwise the files just configured would be
             // deleted. Directory.Exists avoids a failure when the folder is already gone.
-            if (prevInstallDir.CompareTo(installDir) != 0 && Directory.Exists(prevInstallDir))
+            if (string.Compare(prevInstallDir.TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar), installDir.TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar), StringComparison.OrdinalIgnoreCase) != 0 && Directory.Exists(prevInstallDir))
             {
                 Directory.Delete(prevInstallDir, true);
             }
