@@ -75,8 +75,10 @@ namespace Garnoro.Install.CustomActions.WebServices
             // Deferred actions cannot read session properties, so the values travel as one string
             // in the property named after the deferred action, which the installer hands over as
             // CustomActionData.
-            string SettingData = String.Join(";", settings);
-            session["AfterInstallFilesOnInstall_DeferredExecution"] = SettingData;
+            CustomActionData SettingData = new CustomActionData();
+            for (int i = 0; i < settings.Length; i++)
+                SettingData[i.ToString()] = settings[i];
+            session["AfterInstallFilesOnInstall_DeferredExecution"] = SettingData.ToString();
 
             return ActionResult.Success;
         }
@@ -89,10 +91,11 @@ namespace Garnoro.Install.CustomActions.WebServices
             session.Message(InstallMessage.Progress, record1);
 
             string customActionDataString = session["CustomActionData"];
-            // The order here must match the Join in AfterInstallFilesOnInstall_ImmediateExecution:
-            // path, server, port, user, password. A semicolon inside any value shifts every later
-            // field, and the password is most likely to hold one.
-            string[] settings = customActionDataString.Split(';');
+            // The order here must match the order in AfterInstallFilesOnInstall_ImmediateExecution:
+            // path, server, port, user, password. Semicolons inside values are escaped by
+            // CustomActionData, so they do not shift later fields.
+            CustomActionData data = new CustomActionData(customActionDataString);
+            string[] settings = { data["0"], data["1"], data["2"], data["3"], data["4"] };
             string installPath = settings[0];
             string appServer = settings[1];
             string serverPort = settings[2];
@@ -184,8 +187,10 @@ namespace Garnoro.Install.CustomActions.WebServices
                 session["GQ_QPULSEPASSWORD"]
             };
 
-            string SettingData = String.Join(";", settings);
-            session["AfterInstallFilesOnMajorUpgrade_DeferredExecution"] = SettingData;
+            CustomActionData SettingData = new CustomActionData();
+            for (int i = 0; i < settings.Length; i++)
+                SettingData[i.ToString()] = settings[i];
+            session["AfterInstallFilesOnMajorUpgrade_DeferredExecution"] = SettingData.ToString();
 
             return ActionResult.Success;
         }
@@ -200,8 +205,9 @@ namespace Garnoro.Install.CustomActions.WebServices
             string customActionDataString = session["CustomActionData"];
             // This layout has six fields with the previous install path fourth, unlike the
             // five-field fresh-install layout, so the indexes differ from the other deferred
-            // action.
-            string[] settings = customActionDataString.Split(';');
+            // action. Semicolons inside values are escaped by CustomActionData.
+            CustomActionData data = new CustomActionData(customActionDataString);
+            string[] settings = { data["0"], data["1"], data["2"], data["3"], data["4"], data["5"] };
             string installPath = settings[0];
             string appServer = settings[1];
             string serverPort = settings[2];
@@ -212,12 +218,19 @@ namespace Garnoro.Install.CustomActions.WebServices
             ConfigureDefaultWebConfig(session, installPath, appServer, serverPort,userName, passWord);
 
             // Clean up old install folder.
-            if (previousInstallPath.CompareTo(installPath) != 0)
+            if (String.Compare(NormalizeDir(previousInstallPath), NormalizeDir(installPath), StringComparison.OrdinalIgnoreCase) != 0)
             {
                 if (System.IO.Directory.Exists(previousInstallPath))
                     System.IO.Directory.Delete(previousInstallPath, true);
             }
             return ActionResult.Success;
+        }
+
+        private static string NormalizeDir(string path)
+        {
+            if (String.IsNullOrEmpty(path))
+                return string.Empty;
+            return IOPath.GetFullPath(path).TrimEnd(IOPath.DirectorySeparatorChar, IOPath.AltDirectorySeparatorChar);
         }
 
         private static string GetAppSetting(XmlDocument doc, string appSettingName)
