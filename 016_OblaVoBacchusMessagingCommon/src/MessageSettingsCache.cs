@@ -93,12 +93,15 @@ namespace OblaVo.Bacchus.Messaging.Common
         public void RefreshDBSettings(ConnectionInfo connectionInfo)
 		{
             DBMessageSettings msgSettings = new DBMessageSettings();
+            bool loadSucceeded = false;
             try
             {
                 msgSettings.LoadSettings(connectionInfo);
+                loadSucceeded = true;
             }
             finally
             {
+                if (loadSucceeded)
                 lock (MessageSettingsHash.SyncRoot)
                 {
                         if (MessageSettingsHash[connectionInfo] == null)
