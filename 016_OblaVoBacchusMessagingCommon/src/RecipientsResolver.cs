@@ -144,6 +144,7 @@ namespace OblaVo.Bacchus.Messaging.Common
 			{
 				if (!mDynamicRecipientsLoaded)
 				{				
+					mDynamicRecipients.Clear();
 					using (SafeDataReader reader = new SafeDataReader(helper.ExecuteReader(conn, "SelectDynamicRecipients", null)))
 					{
 						while (reader.Read())
