@@ -38,6 +38,9 @@ namespace OblaVo.Bacchus.Messaging.Common
 		{
 			mMessageRecipient = (MessageRecipient)source.mMessageRecipient.Clone();
 			mDefaultEmailIndex = source.mDefaultEmailIndex;			
+			mPersonID = source.mPersonID;
+			mPersonIsArchived = source.mPersonIsArchived;
+			mNotifyType = source.mNotifyType;
 			mDisplayName = source.mDisplayName;
 			mEmail1 = source.mEmail1;
 			mEmail2 = source.mEmail2;
