@@ -29,6 +29,7 @@ namespace OblaVo.Bacchus.Security.Common
 
         public ActiveDirectoryService()
         {
+            RefreshLookupValue();
         }
 
         /// <summary>
