@@ -108,7 +108,7 @@ namespace OblaVo.Bacchus.Core.Components.Tests
             Widget created = (Widget)session.EndNewObject(session.BeginNewObject(new Widget.Criteria(8), null, null));
             Assert.Equal("Cy", fetched.Name);
             Assert.Equal(8, created.ID);
-            Assert.Equal(new[] { "on", "Cy", "Cy" }, events);
+            Assert.Equal(new[] { "on", "Cy" }, events);
         }
 
         [Fact]

@@ -846,7 +846,6 @@ namespace OblaVo.Bacchus.Core.Components
                 }
                 throw;
             }
-            OnListFetched(result);
             return result;
         }
 
@@ -922,7 +921,6 @@ namespace OblaVo.Bacchus.Core.Components
                 }
                 throw;
             }
-            OnObjectFetched(obj);
             return obj;
         }
 
@@ -1100,7 +1098,6 @@ namespace OblaVo.Bacchus.Core.Components
                 }
                 throw;
             }
-            OnObjectCreated(result);
             return result;
         }
 
@@ -1172,7 +1169,6 @@ namespace OblaVo.Bacchus.Core.Components
                 }
                 throw;
             }
-            OnObjectSaved(result);
             return result;
         }
 
