@@ -122,7 +122,7 @@ namespace OblaVo.Bacchus.Core.Exceptions
     public class BacchusSqlException : Exception
 
     {
-        private BacchusSqlError[] mErrors;
+        private BacchusSqlError[] mErrors = new BacchusSqlError[0];
         private string mSqlStackTrace = string.Empty;
 
         /// <summary>
@@ -174,8 +174,8 @@ namespace OblaVo.Bacchus.Core.Exceptions
         [SecurityPermission(SecurityAction.Demand, SerializationFormatter = true)]
         public override void GetObjectData(SerializationInfo info, StreamingContext context)
         {
-            // Fails with NullReferenceException when the parameterless constructor left mErrors
-            // null; the properties below fail the same way.
+            // The parameterless constructor leaves mErrors empty, so a count of zero is written;
+            // the properties below then return their defaults.
             info.AddValue("errorCount", Convert.ToInt32(this.mErrors.Length));
             for (int i = 0; i < this.mErrors.Length; i++)
             {
