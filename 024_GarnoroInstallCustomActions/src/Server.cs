@@ -109,7 +109,7 @@ namespace Garnoro.Install.CustomActions
 
                 foreach (DataRow row in servers.Rows)
                 {
-                    instanceName = (string)row["Name"];
+                    instanceName = Convert.ToString(row["Instance"]);
                     msg.SetString(1, string.Format("CheckForExistingSqlServerInstance: Found instance named {0}", instanceName));
                     session.Message(InstallMessage.Info, msg);
 
