@@ -98,15 +98,15 @@ namespace Garnoro.Install.CustomActions
             ServerConnection connection = CustomActionHelper.GetConnectionInfo(serverName, username, password, authenticationMode);
             Microsoft.SqlServer.Management.Smo.Server server = new Microsoft.SqlServer.Management.Smo.Server(connection);
 
-            // This reads server settings before the explicit Connect below, so SMO has to reach
-            // the server here, outside the try block.
-            session["GQ_SQLMixedMode"] = (server.Settings.LoginMode == ServerLoginMode.Mixed) ? "Yes" : "No";
-
-            if (session["GQ_SQLMixedMode"] == "No")
-                message1 = session["GQ_NoSqlMode"];
-
             try
             {
+                // This reads server settings before the explicit Connect below, so SMO has to reach
+                // the server here, inside the try block.
+                session["GQ_SQLMixedMode"] = (server.Settings.LoginMode == ServerLoginMode.Mixed) ? "Yes" : "No";
+
+                if (session["GQ_SQLMixedMode"] == "No")
+                    message1 = session["GQ_NoSqlMode"];
+
                 server.ConnectionContext.Connect();
 
                 if (CustomActionHelper.LorbeLiaDataBaseExists(server, catalog))
@@ -124,6 +124,12 @@ namespace Garnoro.Install.CustomActions
                     session.Message(InstallMessage.Info, message);
                     session["GQ_APPUSEREXISTS"] = "Yes";
                 }
+            }
+            catch (Exception e)
+            {
+                message.SetString(1, string.Format("ValidateAuditSqlServer: Exception occurred, message: {0}", e.Message));
+                session.Message(InstallMessage.Error, message);
+                message1 = e.Message;
             }
             finally
             {
