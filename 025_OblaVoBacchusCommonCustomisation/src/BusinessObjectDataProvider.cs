@@ -473,11 +473,16 @@ namespace OblaVo.Bacchus.Common.Customisation
         }
 
         /// <summary>
-        /// Unlike GetDataType, this method has no fallback for an unresolved path.
+        /// Like GetDataType, an unresolved path gives an Unknown data type.
         /// </summary>
         public FieldMetadata GetFieldMetadata(string path)
         {
             OblaVo.Bacchus.BusinessObjects.CommonTypes.ClientMetadata.BusinessObjectFieldDescriptor fieldDesc = this.LookupFieldDescriptor(path);
+
+            if (fieldDesc == null)
+            {
+                return new FieldMetadata { DataType = OblaVo.Metadata.DataType.Unknown };
+            }
 
             FieldMetadata metaData = new FieldMetadata {
                 DataKind = fieldDesc.DataKind,

@@ -75,7 +75,7 @@ namespace OblaVo.Bacchus.Common.Customisation.Tests
 		{
 			Assert.Equal(DataType.Unknown, mProvider.GetDataType("Revision.Nothing"));
 			Assert.Equal(DataType.Unknown, mProvider.GetDataType("ReviewDate"));
-			Assert.Throws<NullReferenceException>(() => mProvider.GetFieldMetadata("Revision.Nothing"));
+			Assert.Equal(DataType.Unknown, mProvider.GetFieldMetadata("Revision.Nothing").DataType);
 		}
 
 		[Fact]
