@@ -27,8 +27,8 @@ namespace OblaVo.Bacchus.Common.Customisation
         /// </summary>
         public void NotifyDataChanged()
         {
-            // Raising the event with no subscribers throws NullReferenceException, because
-            // changeEvent invokes it without a null check.
+            // Raising the event with no subscribers does nothing, because
+            // changeEvent invokes it only when a handler is present.
             this.changeEvent(new EventArgs());
         }
 
@@ -40,7 +40,7 @@ namespace OblaVo.Bacchus.Common.Customisation
 
         public void changeEvent(EventArgs args)
         {
-            this.CustomisationsChanged(this, args);
+            this.CustomisationsChanged?.Invoke(this, args);
         }
 
 
