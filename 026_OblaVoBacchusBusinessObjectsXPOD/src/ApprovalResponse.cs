@@ -24,10 +24,10 @@ namespace OblaVo.Bacchus.BusinessObjects.XPO.Documents
 		[Delayed, Persistent("CreatedByPersonID")]
 		public Person CreatedByPerson
 		{
-			get { return fCreatedByPerson; }
+			get { return GetDelayedPropertyValue<Person>("CreatedByPerson"); }
 			set
 			{
-				SetPropertyValue("CreatedByPerson", ref fCreatedByPerson, value);
+				SetDelayedPropertyValue("CreatedByPerson", value);
 			}
 		}
 
