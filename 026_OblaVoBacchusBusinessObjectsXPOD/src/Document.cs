@@ -506,9 +506,11 @@ namespace OblaVo.Bacchus.BusinessObjects.XPO.Documents
                         UserReview = d.Reviews.Any(r => r.ReviewedDate == null)
                     };
 
-                // Single() throws when no row matches this ID, so the status getters fail on a
-                // document that has not been saved yet.
-                var doc = query.Single();
+                // No row matches this ID for a document that has not been saved yet; the flags
+                // then stay false and are read again on the next call.
+                var doc = query.SingleOrDefault();
+                if (doc == null)
+                    return;
 
                 this._HasDraftRevision = doc.HasDraft;
                 this._HasDraftApprovedRevision = doc.HasDraftApproved;
