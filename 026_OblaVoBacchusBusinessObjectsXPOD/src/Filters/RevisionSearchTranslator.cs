@@ -46,9 +46,11 @@ namespace OblaVo.Bacchus.BusinessObjects.XPO.Documents.Filters
 				{
 					var searchCriteria = sourceCondition.Values[0] as string;
 					// Spaces become AND so every word must match: "quality manual" becomes
-					// "quality AND manual". Trimming first stops leading or trailing spaces from
-					// producing a dangling AND.
-					searchCriteria = searchCriteria.Trim().Replace(" ", " AND ");
+					// "quality AND manual". Dropping empty entries stops leading, trailing or
+					// repeated spaces from producing a dangling AND; no words means no criteria.
+					var words = searchCriteria.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+					if (words.Length == 0) return;
+					searchCriteria = string.Join(" AND ", words);
 					var inner = new FunctionOperator(
 							FunctionOperatorType.Custom,
 							new OperandValue("FullTextContains"),
