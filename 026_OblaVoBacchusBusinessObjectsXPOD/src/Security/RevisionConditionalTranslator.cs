@@ -65,11 +65,15 @@ namespace OblaVo.Bacchus.BusinessObjects.XPO.Documents.Security
                             .FirstOrDefault();
                 // The user's department and any sub-departments from GetIds() are matched; the
                 // document passes if any one related department falls in that set.
+                // If the user's department is not in the lookup, nothing is matched.
                 if (dept != null)
                     filters.Operands.Add(
                         new ContainsOperator("Document.RelatedDepartments",
                         new InOperator("Department.ID", dept.GetIds()))
                         );
+                else
+                    filters.Operands.Add(
+                        new BinaryOperator(new OperandValue(1), new OperandValue(0), BinaryOperatorType.Equal));
             }
 
             if(MatchDocumentRelatedDepartment.HasValue)
