@@ -168,16 +168,16 @@ namespace OblaVo.Observer
         ///<param name="publisher">Object publishing the event.</param>
         ///<param name="e">ObserverEventArgs.</param>
         public static void Publish(string channelName, IPublisher publisher, ObserverEventArgs e){
-            lock(EventLock.Lock){
+            AsyncOperation asyncOp = mAsyncOp;
+            {
                 //if mAsyncOp is a valid object, marshal the 
                 //publishing notification across the async operation's
                 //synchronization context. Otherwise publish the
                 //coming notification normally.
-                if(mAsyncOp != null) { 
-                    // Send blocks until the callback completes on the context's thread while this
-                    // thread still holds the lock; handlers on that thread that take the lock
-                    // would wait on it.
-                    mAsyncOp.SynchronizationContext.Send(new SendOrPostCallback(Publish),
+                if(asyncOp != null) { 
+                    // Send blocks until the callback completes on the context's thread; the lock
+                    // is taken on that thread, not held here while waiting.
+                    asyncOp.SynchronizationContext.Send(new SendOrPostCallback(Publish),
                         new PublishEventArgs(channelName, publisher, e));
                 } else{
                     // Without an AsyncOperation, subscribers run on the publishing thread inside
@@ -197,12 +197,14 @@ namespace OblaVo.Observer
             IPublisher publisher = pea.Publisher;
             ObserverEventArgs e = pea.EventArgs;
 
-            HybridDictionary channels = GetChannels();
-            WeakEventManager wem = (WeakEventManager)(channels[channelName]);
-            if(wem != null){
-                // The argument order must match ChannelNotificationHandler, because the target
-                // method is found by name through reflection and called with these values.
-                wem.Invoke(e.Name, new object[] { publisher, channelName, e });
+            lock(EventLock.Lock){
+                HybridDictionary channels = GetChannels();
+                WeakEventManager wem = (WeakEventManager)(channels[channelName]);
+                if(wem != null){
+                    // The argument order must match ChannelNotificationHandler, because the target
+                    // method is found by name through reflection and called with these values.
+                    wem.Invoke(e.Name, new object[] { publisher, channelName, e });
+                }
             }
         }
 
@@ -213,7 +215,8 @@ namespace OblaVo.Observer
         ///needed to completely remove the channel from this instance of EventChannels.
         ///</summary>
         internal static void RemoveObsoleteChannels(){
-            // This runs from the background worker without taking EventLock.
+            // This runs from the background worker and takes EventLock.
+            lock(EventLock.Lock){
             HybridDictionary channels = GetChannels();
             string[] channelKeys = new string[channels.Keys.Count];
             // The keys are copied first so entries can be removed from the dictionary while
@@ -226,6 +229,7 @@ namespace OblaVo.Observer
                 if(wem != null && wem.Count == 0){
                     channels.Remove(channelKey);
                 }
+            }
             }
         }
 
