@@ -197,6 +197,10 @@ namespace OblaVo.Observer
             for(int i = multicastDelegates.Count - 1; i > -1; i--){
                 // The lock is taken per item, so publishes can interleave between items.
                 lock(EventLock.Lock){
+                    // The list may have shrunk since the index was computed.
+                    if(i >= multicastDelegates.Count){
+                        continue;
+                    }
                     WeakReference w = (WeakReference)multicastDelegates[i];
                     if(w.IsAlive){
                         //tell the multicast delegate to remove 
@@ -219,7 +223,10 @@ namespace OblaVo.Observer
             for(int i = EventManagers.Count - 1; i > -1; i--){
                 lock(EventLock.Lock){
                     // The list is read inside the lock but its Count was read outside it, so the
-                    // index can go out of range if the list shrinks.
+                    // index is checked again here in case the list has shrunk.
+                    if(i >= EventManagers.Count){
+                        continue;
+                    }
                     WeakReference w = (WeakReference)EventManagers[i];
                     if(w.IsAlive){
                         //tell the event manager to remove 
