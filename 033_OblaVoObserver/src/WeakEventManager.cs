@@ -26,7 +26,7 @@ namespace OblaVo.Observer
         ///Constructor default.
         ///</summary>
         public WeakEventManager(){
-            // The overload that takes enabled skips this line, leaving the weak reference null.
+            // The overload that takes enabled also sets and registers the weak reference.
             mWeakReference = new WeakReference(this);
             WeakEventGC.AddEventManager(mWeakReference);
         }
@@ -39,6 +39,8 @@ namespace OblaVo.Observer
         ///is enabled when the constructor finishes, False
         ///otherwise.</param>
         public WeakEventManager(bool enabled){
+            mWeakReference = new WeakReference(this);
+            WeakEventGC.AddEventManager(mWeakReference);
             mEnabled = enabled;
         }
 
