@@ -157,7 +157,18 @@ namespace OblaVo.Bacchus.WizardTemplateMigrator
           // next address.
           while (!connectionAvailable && portalCount < mConfiguredPortals.Count)
           {
-            connectionAvailable = ValidatePortal(sender, new ValidatePortalEventArgs((string)mConfiguredPortals[portalCount], appVersionInfo));
+            try
+            {
+              connectionAvailable = ValidatePortal(sender, new ValidatePortalEventArgs((string)mConfiguredPortals[portalCount], appVersionInfo));
+            }
+            catch (ApplicationConnectionException)
+            {
+              // A portal that does not answer passes on to the next address; the last one's
+              // connection error ends the search.
+              if (portalCount == mConfiguredPortals.Count - 1)
+                throw;
+            }
+            portalCount++;
           }
         }
       }
@@ -227,6 +238,10 @@ namespace OblaVo.Bacchus.WizardTemplateMigrator
         {
           // A deserialisation failure is treated as an incompatible server; result may still be
           // null here if the check itself failed to deserialise.
+          if (result == null)
+          {
+            throw new ApplicationVersionMismatchException(CommonStrings.GetResourceString("SServerNotCompatable"), args.VersionInfo.ClientCoreVersion, string.Empty, ex);
+          }
           ThrowVersionMismatchException(result, ex);
         } 
         
