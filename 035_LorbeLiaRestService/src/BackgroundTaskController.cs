@@ -19,6 +19,7 @@ public static class BackgroundTaskController
 {
     public static BackgroundTaskResult GetResult(Guid id)
     {
+        lock (mRunningProcesses)
         if (mRunningProcesses.ContainsKey(id))
         {
             return mRunningProcesses[id];
@@ -31,13 +32,13 @@ public static class BackgroundTaskController
 
     public static void AddRunningProcess(Guid id)
     {
-        mRunningProcesses[id] = null;
+        lock (mRunningProcesses) mRunningProcesses[id] = null;
     }
 
     public static void AddResult(Guid id, object value)
     {
         BackgroundTaskResult result = new BackgroundTaskResult(value);
-        mRunningProcesses[id] = result;
+        lock (mRunningProcesses) mRunningProcesses[id] = result;
 
         HttpRuntime.Cache.Add(
             id.ToString(),
@@ -52,12 +53,12 @@ public static class BackgroundTaskController
     private static void CachedItemRemoved(string cacheKey, object sender, System.Web.Caching.CacheItemRemovedReason e)
     {
         // Remove from in memory objects.
-        mRunningProcesses.Remove(new Guid(cacheKey));
+        lock (mRunningProcesses) mRunningProcesses.Remove(new Guid(cacheKey));
     }
 
     public static void RemoveResult(Guid id)
     {
-        mRunningProcesses.Remove(id);
+        lock (mRunningProcesses) mRunningProcesses.Remove(id);
     }
 
     public static String BeginFetchDocuments(CustomPrincipal principal, string status, string keywords)
