@@ -129,6 +129,8 @@ namespace OblaVo.Bacchus.BusinessObjects.Incidents
         private string mParentIDField;
         private bool mSaveAsChild;
         private bool mLastFindingClosed;
+        [NonSerialized]
+        private int mNumberOffset;
         private NonConformanceOccurrenceIncidentStage mNonConformanceIncidentStage;
 
         [AutoDispose, AutoObserve]
@@ -2516,7 +2518,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Incidents
                                     string suffix = reader.GetString("Suffix");
                                     int number = reader.GetInt32("Number");
 
-                                    mNumber = string.Format("{0}{1}{2}", prefix, number, suffix);
+                                    mNumber = string.Format("{0}{1}{2}", prefix, number + mNumberOffset, suffix);
                                 }
                             }
                             finally
@@ -3959,6 +3961,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Incidents
             // Trim means a number of only spaces also counts as blank and is generated. mNumber is
             // never null here because the constructor and the readers set it to a string.
             bool generateNumber = string.IsNullOrEmpty(mNumber.Trim());
+            mNumberOffset = 0;
             // The loop runs at least once, so a supplied number is always counted against the
             // database before the rule is asserted.
             do
@@ -3966,6 +3969,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Incidents
                 if (generateNumber)
                 {
                     GenerateNumber();
+                    mNumberOffset++;
                 }
 
                 duplicates = this.CountDuplicateIncidentNumbers();
