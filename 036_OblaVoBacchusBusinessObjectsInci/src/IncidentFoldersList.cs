@@ -84,6 +84,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Incidents
             if (ar.AsyncState is FolderType)
             {
                 folderList.mFolderType = (FolderType)ar.AsyncState;
+                ((ActiveRootCollectionBase)folderList).RegisterToChannel(typeof(IncidentFolder).Name);
             }
             return folderList;
         }
