@@ -186,9 +186,10 @@ namespace OblaVo.Bacchus.BusinessObjects.Incidents
 			mShowWizards = AssignValue<bool>(elements, "mShowWizards", "Val");
 			mShowTemplates = AssignValue<bool>(elements, "mShowTemplates", "Val");
 
-			// The ID lists are appended to, not replaced, so reading into an already filled object
-			// adds its IDs again.
+			// The ID lists are replaced with fresh lists, so reading into an already filled object
+			// does not add its IDs again.
 			XElement el = elements.SingleOrDefault(el1 => el1.Name == "mWizardsIDList");
+			mWizardsIDList = new ArrayList();
 			foreach (XElement e in el.Elements())
 			{
 				// Each child must carry exactly one ID attribute holding an integer, otherwise an
@@ -198,6 +199,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Incidents
 			}
             
 			el = elements.FirstOrDefault(el1 => el1.Name == "mTemplatesIDList");
+			mTemplatesIDList = new ArrayList();
 			foreach(XElement e in el.Elements())
 			{
 				string val = e.Attributes().Single(att => att.Name == "ID").Value;
