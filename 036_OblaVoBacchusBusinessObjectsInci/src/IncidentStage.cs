@@ -758,16 +758,16 @@ namespace OblaVo.Bacchus.BusinessObjects.Incidents
 
 		protected override void CheckSimpleRules()
 		{
-			// Rule keys include the stage type name, so each stage in an incident raises its own
+			// Rule keys include the stage ID, so each stage in an incident raises its own
 			// entry.
-			BrokenRules.Assert(string.Format("{0}NoStageType", mIncidentStageTypeName), "You must specify a Stage Type for the Stage", "IncidentStageTypeID", mIncidentStageTypeID == -1);
-			BrokenRules.Assert(string.Format("{0}StageTypeNotUnique", mIncidentStageTypeName), "A Stage already exists for this incident with that Stage Type", "IncidentStageTypeID", IsDuplicateIncidentStageType());
-			BrokenRules.Assert(string.Format("{0}NoClosedDate", mIncidentStageTypeName), "A Closed Date must be specified to close the Stage", "IncidentStage.ClosedDate", (mClosedByPersonID != -1 && mClosedDate.IsEmpty));
-			BrokenRules.Assert(string.Format("{0}ClosedByPersonID", mIncidentStageTypeName), "A name is required to close the Stage", "IncidentStage.ClosedByPersonID", (!mClosedDate.IsEmpty && mClosedByPersonID == -1));
+			BrokenRules.Assert(string.Format("{0}NoStageType", ID), "You must specify a Stage Type for the Stage", "IncidentStageTypeID", mIncidentStageTypeID == -1);
+			BrokenRules.Assert(string.Format("{0}StageTypeNotUnique", ID), "A Stage already exists for this incident with that Stage Type", "IncidentStageTypeID", IsDuplicateIncidentStageType());
+			BrokenRules.Assert(string.Format("{0}NoClosedDate", ID), "A Closed Date must be specified to close the Stage", "IncidentStage.ClosedDate", (mClosedByPersonID != -1 && mClosedDate.IsEmpty));
+			BrokenRules.Assert(string.Format("{0}ClosedByPersonID", ID), "A name is required to close the Stage", "IncidentStage.ClosedByPersonID", (!mClosedDate.IsEmpty && mClosedByPersonID == -1));
 
 			// Closing is refused while any action is still open, even if the date and the closer
 			// are both set.
-			BrokenRules.Assert(string.Format("CannotCloseIncidentStage{0}", mIncidentStageTypeName), "Cannot close Stage until all associated actions are complete", "IncidentStage", mClosedByPersonID != -1 && !mClosedDate.IsEmpty && !NoActionsOpen());
+			BrokenRules.Assert(string.Format("CannotCloseIncidentStage{0}", ID), "Cannot close Stage until all associated actions are complete", "IncidentStage", mClosedByPersonID != -1 && !mClosedDate.IsEmpty && !NoActionsOpen());
 
 			base.CheckSimpleRules();
 		}
