@@ -113,9 +113,8 @@ namespace OblaVo.Bacchus.BusinessObjects.Incidents {
             }
 
             // A second check, run only if the first passed, for IncidentStageFolder names of the
-            // same type. Its count context is IncidentStageActionFolder rather than
-            // IncidentStageFolder.
-            recordsCount = RecordsCount.GetRecordsCount(new Conjunction(ConditionUtils.GetUniqueNameCondition(typeof(IncidentStageFolder).Name, mName, ID), new SimpleCondition(string.Format("{0}.FolderType", typeof(IncidentStageFolder).Name), Operator.Equal, (int) mFolderType)), (typeof(IncidentStageActionFolder).Name));
+            // same type. Its count context is IncidentStageFolder.
+            recordsCount = RecordsCount.GetRecordsCount(new Conjunction(ConditionUtils.GetUniqueNameCondition(typeof(IncidentStageFolder).Name, mName, ID), new SimpleCondition(string.Format("{0}.FolderType", typeof(IncidentStageFolder).Name), Operator.Equal, (int) mFolderType)), (typeof(IncidentStageFolder).Name));
             BrokenRules.Assert("NameNotUnique", "A Folder with this name already exists", "Name", recordsCount.Count > 0);
         }
         #endregion
