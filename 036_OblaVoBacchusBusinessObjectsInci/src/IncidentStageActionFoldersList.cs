@@ -84,6 +84,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Incidents {
             if (ar.AsyncState is FolderType) {
                 list.mFolderType = (FolderType)ar.AsyncState;
             }
+            ((ActiveRootCollectionBase) list).RegisterToChannel("IncidentStageActionFolder");
             return list;
         }
         #endregion
