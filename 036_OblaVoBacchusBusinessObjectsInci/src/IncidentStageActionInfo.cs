@@ -416,7 +416,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Incidents
                 if (inc != null && inc.ID == mIncidentID && inc.IncidentStagesCollectionLoaded)
                 {
                     IncidentStage stg = inc.IncidentStagesCollection.ItemByID(this.mStageID) as IncidentStage;
-                    if (stg != null)
+                    if (stg != null && stg.IncidentStageActionsCollection.IncidentStageActionByID(this.ID) != null)
                     {
                         // The flags here come from the in-memory incident, not the stored
                         // procedures. Edit is blocked when the owning stage is closed; delete and
@@ -425,9 +425,11 @@ namespace OblaVo.Bacchus.BusinessObjects.Incidents
                         this.mCanClose = act.CanComplete;
                         this.mCanEdit = !act.OwningStageClosed;
                         this.mCanDelete = !inc.Closed  && (!act.OwningStageClosed) ;
-                        // Reopening also needs a completed date. An empty SmartDate formats to
-                        // empty text, so this tests for "completed".
-                        this.mCanReopen = !inc.Closed && (!act.OwningStageClosed) && (!string.IsNullOrEmpty(this.ActionCompletedDate)) ;
+                        // Reopening also needs a completed date, read from the in-memory action
+                        // because the values are copied below.
+                        SmartDate completed = new SmartDate(true);
+                        completed.Date = act.CompletedDateTime;
+                        this.mCanReopen = !inc.Closed && (!act.OwningStageClosed) && (!completed.IsEmpty) ;
                         CopyValuesFromIncident(inc);
                     }
                 }
