@@ -297,10 +297,10 @@ namespace OblaVo.Bacchus.BusinessObjects.Incidents
 
         protected override void CheckSimpleRules()
         {
-            // Rule keys include the ID and the stage type name, so each stage gets its own
+            // Rule keys include the ID, so each stage gets its own
             // broken-rule entries.
             BrokenRules.Assert(string.Format("{0}StageTypeMissing", ID), "You must specify a type for this stage", "StageTypeID", this.StageTypeID == -1);
-            BrokenRules.Assert(string.Format("{0}StageTypeNotUnique", mStageTypeName), 
+            BrokenRules.Assert(string.Format("{0}StageTypeNotUnique", ID), 
                 "The specified Stage Type has already been used in this template", "StageTypeID", this.IsDuplicateIncidentStageType());
             base.CheckSimpleRules();
         }
