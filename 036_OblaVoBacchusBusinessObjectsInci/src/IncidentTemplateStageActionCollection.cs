@@ -147,9 +147,9 @@ namespace OblaVo.Bacchus.BusinessObjects.Incidents
             IncidentTemplateStageAction actionToMove = List[actionIndex] as IncidentTemplateStageAction;
             actionToMove.SortOrder = actionToMove.SortOrder + offset;
 
-            // This loop only runs for a positive offset; for a negative offset only the moved
-            // action changes.
-            for (int i = actionIndex + 1; i <= actionIndex + offset; i++)
+            // The passed actions lie after the moved action for a positive offset and before it
+            // for a negative offset.
+            for (int i = offset < 0 ? actionIndex + offset : actionIndex + 1; i <= (offset < 0 ? actionIndex - 1 : actionIndex + offset); i++)
             {
                 IncidentTemplateStageAction passedAction = List[i] as IncidentTemplateStageAction;
                 passedAction.SortOrder = passedAction.SortOrder + shift;
