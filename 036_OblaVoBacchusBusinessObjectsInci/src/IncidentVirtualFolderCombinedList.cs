@@ -69,8 +69,8 @@ namespace OblaVo.Bacchus.BusinessObjects.Incidents
             IncidentVirtualFolderCombinedList col = Session2.Instance().GetList(new FolderCriteria(type, new SimpleCondition(), typeof(IncidentVirtualFolderCombinedList))) as IncidentVirtualFolderCombinedList;
             
             col.mFolderType = FolderType.Private;
-            // Unlike the new-list factory, this one does not register on the "IncidentFolder"
-            // channel here.
+            // Like the new-list factory, this one registers on all three channels here.
+            col.RegisterToChannel("IncidentFolder");
             col.RegisterToChannel("IncidentStageFolder");
             col.RegisterToChannel("IncidentStageActionFolder");
             
@@ -84,12 +84,15 @@ namespace OblaVo.Bacchus.BusinessObjects.Incidents
 
         /// <summary>
         /// Hides the base EndGetList so callers get the combined type back with its folder type set
-        /// to private.
+        /// to private, registered on all three channels.
         /// </summary>
         public static new IncidentVirtualFolderCombinedList EndGetList(IAsyncResult ar)
         {
             IncidentVirtualFolderCombinedList list = (IncidentVirtualFolderCombinedList)Session2.Instance().EndGetList(ar);
             list.mFolderType = FolderType.Private;
+            list.RegisterToChannel("IncidentFolder");
+            list.RegisterToChannel("IncidentStageFolder");
+            list.RegisterToChannel("IncidentStageActionFolder");
             return list;
         }
 
