@@ -21,7 +21,10 @@ namespace Garnoro.Install.CustomActions.Core
             // W3SVC is the service name of the web server.
             ServiceController sc = new ServiceController ( "W3SVC" );
             // Any state other than Running, including paused, counts as not running.
-            if  (sc.Status != ServiceControllerStatus.Running)
+            bool isRunning;
+            try { isRunning = sc.Status == ServiceControllerStatus.Running; }
+            catch (InvalidOperationException) { isRunning = false; }
+            if  (!isRunning)
             {
                 session["IsIISRunning"] = "No";
                 msg.SetString(1, String.Format(CIISErrorMessage) );
@@ -44,6 +47,10 @@ namespace Garnoro.Install.CustomActions.Core
         public static ActionResult DetectIISVersion( Session session)
         {
             RegistryKey iisRegistryKey = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Microsoft\InetStp");
+            if (iisRegistryKey == null)
+            {
+                return ActionResult.Success;
+            }
             int majorVersion = (int)iisRegistryKey.GetValue("MajorVersion");
             // Every major version of 7 or higher is stored as "7"; older versions leave
             // GQ_IISVersion unset.
