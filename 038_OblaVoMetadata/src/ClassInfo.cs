@@ -18,14 +18,14 @@ namespace OblaVo.Metadata
 		private string					mMappingTable = string.Empty;
 		private string					mPrimaryKeyColumn = string.Empty;
 		/// <summary>
-		/// Built lazily from mMembersList on first use of Members and never rebuilt, so members
-		/// added or renamed afterwards are missing from name lookups.
+		/// Built lazily from mMembersList on first use of Members and rebuilt after an add or
+		/// remove, so members renamed afterwards are missing from name lookups.
 		/// </summary>
 		private Hashtable				mMembers;
 		private ArrayList				mMembersList;
 		/// <summary>
-		/// Built lazily from mClassInfosList on first use of ClassInfos and never rebuilt, so later
-		/// additions or renames do not show up in GetClassInfo.
+		/// Built lazily from mClassInfosList on first use of ClassInfos and rebuilt after an add or
+		/// remove, so later renames do not show up in GetClassInfo.
 		/// </summary>
 		private Hashtable				mClassInfos;
 		private ArrayList				mClassInfosList;
@@ -69,14 +69,15 @@ namespace OblaVo.Metadata
 			if (!mClassInfosList.Contains(info))
 			{
 				mClassInfosList.Add(info);
+				mClassInfos = null;
 				
 				// Propagate the metadata store
 				if (mMetadataStore != null)
 				{
 					// The store is handed to the child before the event fires, so handlers see the
-					// child already attached; the child's own members and children are not
-					// attached here, only SetMetadataStore does that.
-					info.mMetadataStore = mMetadataStore;
+					// child already attached; the child's own members and children are attached
+					// with it.
+					info.SetMetadataStore(mMetadataStore);
 					mMetadataStore.NotifyClassInfoChanged(ChangeType.Added, this, info);
 				}
 			}
@@ -91,6 +92,7 @@ namespace OblaVo.Metadata
 			if (mClassInfosList.Contains(info))
 			{
 				mClassInfosList.Remove(info);
+				mClassInfos = null;
 				
 				if (mMetadataStore != null)
 				{
@@ -110,6 +112,7 @@ namespace OblaVo.Metadata
 			if (!mMembersList.Contains(member))
 			{
 				mMembersList.Add(member);
+				mMembers = null;
 				
 				// Propagate the metadata store
 				if (mMetadataStore != null)
@@ -130,6 +133,7 @@ namespace OblaVo.Metadata
 			if (mMembersList.Contains(member))
 			{
 				mMembersList.Remove(member);
+				mMembers = null;
 
 				if (mMetadataStore != null)
 				{
