@@ -196,7 +196,17 @@ namespace OblaVo.Metadata
 			if (context != null && context.Trim().Length > 0 && context != nodes[0])
 			{
 				current = store.GetClassInfo(context);
-				current = FindClassInfo(current, nodes[0]);
+
+				if (current == null)
+				{
+					// Sometimes we have to look at the root class infos for these
+					current = CheckFirstLevelClassInfos(store, context);
+				}
+
+				if (current != null)
+				{
+					current = FindClassInfo(current, nodes[0]);
+				}
 			}
 			else
 			{
