@@ -76,6 +76,7 @@ namespace OblaVo.Metadata
 			if (!mClassInfosList.Contains(info))
 			{
 				mClassInfosList.Add(info);
+				mClassInfos = null;
 				// Only the root gets the store here; AddReferences or SetMetadataStore is needed
 				// to attach its nested infos.
 				info.mMetadataStore = this;
@@ -92,6 +93,7 @@ namespace OblaVo.Metadata
 			if (mClassInfosList.Contains(info))
 			{
 				mClassInfosList.Remove(info);
+				mClassInfos = null;
 				NotifyClassInfoChanged(ChangeType.Removed, null, info);
 			}
 		}
@@ -204,6 +206,7 @@ namespace OblaVo.Metadata
 					if (store != null && store.HasData)
 					{
 						mClassInfosList = store.ClassInfosList;
+						mClassInfos = null;
 						AddReferences();
 					}
 				}
@@ -243,8 +246,7 @@ namespace OblaVo.Metadata
 
 					foreach (ClassInfo info in mClassInfosList)
 					{
-						// The cache is built once; roots added after the first lookup are missing
-						// from GetClassInfo.
+						// The cache is rebuilt on the next lookup after a root is added or removed.
 						if (mClassInfos[info.TypeName] == null)
 						{
 							mClassInfos.Add(info.TypeName, info);
