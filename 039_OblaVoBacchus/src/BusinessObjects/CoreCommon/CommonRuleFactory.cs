@@ -1,3 +1,4 @@
+using System;
 using Csla;
 using Csla.Validation;
 using OblaVo.Bacchus.BusinessObjects;
@@ -51,10 +52,19 @@ namespace OblaVo.Bacchus.BusinessObjects.CoreCommon
             if (decoratedRuleArgs != null)
             {
                 
-                // The stored ErrorText is used as given; it is never passed through string.Format,
-                // so any {0} placeholder in it stays as written.
-                e.Description =
-                    decoratedRuleArgs["ErrorText"].ToString();
+                // A stored ErrorText with the {0} format item gets the value of the target property
+                // in its place. Text the property cannot fill (a name that is no property, such as
+                // ObjectConcurrency, or more format items than one) is used as given.
+                var errorText = decoratedRuleArgs["ErrorText"].ToString();
+                try
+                {
+                    if (errorText.Contains("{0}"))
+                        errorText = string.Format(errorText, Csla.Utilities.CallByName(target, e.PropertyName, CallType.Get));
+                }
+                catch (Exception)
+                {
+                }
+                e.Description = errorText;
             }
 
             // The rule always returns false, so it marks a broken rule on every check; severity
