@@ -80,7 +80,7 @@ namespace OblaVo.Bacchus.Core.FieldDescriptorsRegistrars
             // Fields without a subtype argument use the descriptor's default subtype. Owner is the
             // only nullable reference.
             eqD.AddFields(
-                new BusinessObjectReferenceListFieldDescriptor("EquipmentItemTypeID", "EquipmentItemType") { DisplayFieldName = "EquipmentItemDescription" },
+                new BusinessObjectReferenceListFieldDescriptor("EquipmentItemTypeID", "EquipmentItemType") { DisplayFieldName = "EquipmentItemTypeDescription" },
                 new BusinessObjectReferenceListFieldDescriptor("EquipmentItemLocationID", "EquipmentItemLocation") { DisplayFieldName = "EquipmentItemLocationDescription" },
                 new BusinessObjectReferenceListFieldDescriptor("ManufacturerID", "Manufacturer", FieldDataSubType.IDReferenceListIdentifier) { DisplayFieldName = "ManufacturerDescription" },
                 new BusinessObjectReferenceListFieldDescriptor("UnavailableReasonID", "UnavailableReason", FieldDataSubType.IDReferenceListIdentifier) { DisplayFieldName = "UnavailableReasonDescription" },
