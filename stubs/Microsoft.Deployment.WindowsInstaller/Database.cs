@@ -46,6 +46,11 @@ namespace Microsoft.Deployment.WindowsInstaller
             this.table = table;
         }
 
+        /// <summary>Windows Installer runs the view's query here, before rows are inserted; rows held in memory need no query.</summary>
+        public void Execute()
+        {
+        }
+
         /// <summary>Adds the record as a row of the view's table that lasts for this session only.</summary>
         public void InsertTemporary(Record record)
         {

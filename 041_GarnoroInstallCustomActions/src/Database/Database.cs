@@ -30,6 +30,7 @@ namespace Garnoro.Install.CustomActions.Database
                 try
                 {
 
+                    view.Execute();
                     string value = string.Empty;
                     // The argument asks SMO for local instances only, so servers elsewhere on the
                     // network are not listed.
