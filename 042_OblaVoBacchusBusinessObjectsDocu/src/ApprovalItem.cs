@@ -186,6 +186,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents
                 if (value != mResponseID)
                 {
                     mResponseID = value;
+                    mStatusIsValid = false;
                     MarkDirtyNotify("ResponseID", mResponseID);
                 }
             }
