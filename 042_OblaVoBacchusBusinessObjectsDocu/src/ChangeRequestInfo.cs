@@ -346,7 +346,10 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents
             // Values are copied field by field from the other instance, including its private
             // fields.
             if (!(roObject is ChangeRequestInfo))
+            {
                 base.ApplyValues(roObject);
+                return;
+            }
             ChangeRequestInfo actualObject = (ChangeRequestInfo)roObject;
             this.mChangeRequestNumber = actualObject.mChangeRequestNumber;
             this.mChangeRequestRaisedByPersonID = actualObject.mChangeRequestRaisedByPersonID;
