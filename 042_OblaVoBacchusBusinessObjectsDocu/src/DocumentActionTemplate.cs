@@ -54,11 +54,11 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents
         }
 
         /// <summary>
-        /// Copies every field except ID and parent. The copy keeps the default ID and is still a
-        /// child, so a caller that needs a distinct ID has to set one.
+        /// Copies every field except ID and parent. The copy gets a new ID and is still a
+        /// child.
         /// </summary>
         private DocumentActionTemplate(DocumentActionTemplate existing)
-            : this()
+            : this(Session2.NewID)
         {
             CopyFromExistingTemplate(existing);
         }
