@@ -210,7 +210,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents
             // When the display name lacks the original extension, the read-only extension is
             // swapped back. For example, "spec.pdf" with extension ".docx" and read-only ".pdf"
             // becomes "spec.docx".
-            child.mDisplayFileName = !attachmentItem.DisplayFileName.Contains(attachmentItem.Extension) ? attachmentItem.DisplayFileName.Replace(attachmentItem.ReadOnlyFileExtension, attachmentItem.Extension) : attachmentItem.DisplayFileName;
+            child.mDisplayFileName = !attachmentItem.DisplayFileName.Contains(attachmentItem.Extension) && !string.IsNullOrEmpty(attachmentItem.ReadOnlyFileExtension) ? attachmentItem.DisplayFileName.Replace(attachmentItem.ReadOnlyFileExtension, attachmentItem.Extension) : attachmentItem.DisplayFileName;
             child.mRelativePath = attachmentItem.RelativePath;
             child.mExtension = attachmentItem.Extension;
             child.IsUploadSuccess = attachmentItem.IsUploadSuccess;
