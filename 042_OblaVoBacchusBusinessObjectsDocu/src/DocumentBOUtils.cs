@@ -93,7 +93,12 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents
             else if (condition is SimpleCondition && ((SimpleCondition)condition).FieldName.Equals(DocumentBOUtils.StatusPath))
             {
                 // A condition made only of the status test becomes an empty condition. The status
-                // ID is not read in this case.
+                // ID is read from it, as for a status test inside a compound condition.
+                SimpleCondition statusCondition = (SimpleCondition)condition;
+                if (statusCondition.Values.Count > 0 && statusCondition.GetValue(0) != null)
+                {
+                    statusID = (int)statusCondition.GetValue(0);
+                }
                 return new SimpleCondition(); // Return blank as only condition
             }
 
