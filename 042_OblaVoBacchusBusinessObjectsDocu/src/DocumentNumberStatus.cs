@@ -55,6 +55,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents {
 
         }
 
+        [Serializable()]
         public class Criteria : CSLA.CriteriaBase {
             public string mDocumentNumber = string.Empty;
             public Criteria(string docNumber)
