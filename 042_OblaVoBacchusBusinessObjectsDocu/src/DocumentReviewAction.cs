@@ -436,7 +436,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents
             mTargetDate = reader.GetSmartDate("TargetDate", mTargetDate.EmptyIsMin);
             mReviewerPersonID = reader.GetInt32("ReviewerPersonID");
             mReviewerPersonName = reader.GetString("ReviewerPersonName");
-            mIndividualOutcomeID = reader.GetInt32("IndividualOutcomeID");
+            mIndividualOutcomeID = reader.IsDBNull(reader.GetOrdinal("IndividualOutcomeID")) ? -1 : reader.GetInt32("IndividualOutcomeID");
             mCreatedByPersonID = reader.GetInt32("CreatedByPersonID");
             mActionRequired = reader.GetString("ActionRequired");
             mComment = reader.GetString("Comment");
