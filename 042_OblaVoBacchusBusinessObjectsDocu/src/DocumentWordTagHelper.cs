@@ -1146,19 +1146,25 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents
         {
             // Any failure, including service creation, data gathering or the call itself, returns
             // null instead of throwing. Callers then get no session id.
+            LorbeLiaOfficePluginServiceClient docService = null;
             try
             {
                 // Uses the client endpoint configuration named "LorbeLiaOfficePluginService".
-                var docService = new LorbeLiaOfficePluginServiceClient("LorbeLiaOfficePluginService");
+                docService = new LorbeLiaOfficePluginServiceClient("LorbeLiaOfficePluginService");
                 DocumentData data = GetDocumentServiceData(document, isBeingEdited, canPrint, canCopy, canSaveSend, canEdit);
                 // The token comes from app settings, or the built-in default when that setting is
                 // missing or empty.
                 var sessionID = docService.CreateSession(AuthToken, data);
+                docService.Close();
 
                 return sessionID;
             }
             catch (Exception)
             {
+                if (docService != null)
+                {
+                    docService.Abort();
+                }
                 return null;
             }
         }
