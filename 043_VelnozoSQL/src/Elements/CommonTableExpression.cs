@@ -33,7 +33,8 @@ namespace Velnozo.SQL.Elements
 
 		protected internal override void GetWithItems(List<WithItem> withItems)
 		{
-			this.Term.GetWithItems(withItems);
+			if (this.Term != null)
+				this.Term.GetWithItems(withItems);
 		}
 
 		//-----------------------------------------
