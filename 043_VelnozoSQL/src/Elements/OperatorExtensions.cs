@@ -66,9 +66,7 @@ namespace Velnozo.SQL.Elements
 			switch (op)
 			{
 				case Operator.Multiply:
-				case Operator.Modulo:
 				case Operator.Plus:
-				case Operator.Minus:
 				case Operator.BitwiseAnd:
 				case Operator.BitwiseOr:
 				case Operator.BitwiseXor:
@@ -76,6 +74,8 @@ namespace Velnozo.SQL.Elements
 						return true;
 					}
 
+				case Operator.Modulo:
+				case Operator.Minus:
 				default:
 					{
 						return false;
@@ -242,10 +242,13 @@ namespace Velnozo.SQL.Elements
 			{
 				case Operator.BitwiseNot: return 1;
 				case Operator.Multiply:
+				case Operator.Divide:
 				case Operator.Modulo: return 2;
 				case Operator.Nop:
 				case Operator.Positive:
 				case Operator.Plus:
+				case Operator.Minus:
+				case Operator.Negative:
 				case Operator.BitwiseAnd: return 3;
 				case Operator.Equal:
 				case Operator.LessThan:
