@@ -81,9 +81,8 @@ namespace Velnozo.SQL.Elements.Terms
             }
             if (Value is Enum)
             {
-                // The unboxing cast only succeeds for enums whose underlying type is int; any
-                // other underlying type throws InvalidCastException.
-                return s.Add("{0}", (int)Value);
+                // Enums are written as the numeric value of their underlying type.
+                return s.Add("{0}", Convert.ChangeType(Value, Enum.GetUnderlyingType(Value.GetType()), CultureInfo.InvariantCulture));
             }
             else if (IsString)
             {
