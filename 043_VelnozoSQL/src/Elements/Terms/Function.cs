@@ -119,7 +119,7 @@ namespace Velnozo.SQL.Elements.Terms
 
         private static FunctionCategory GetCategory(ICustomAttributeProvider methodInfo)
         {
-            object[] attributes = methodInfo.GetCustomAttributes(typeof(CategoryAttribute), false);
+            object[] attributes = methodInfo == null ? new object[0] : methodInfo.GetCustomAttributes(typeof(CategoryAttribute), false);
             // Only the first CategoryAttribute counts. Inherited attributes are not looked at,
             // because the second argument is false.
             return attributes.Length == 0 ? FunctionCategory.Unknown : ((CategoryAttribute)attributes[0]).Category;
@@ -127,7 +127,7 @@ namespace Velnozo.SQL.Elements.Terms
 
         private static DataKind GetDataKind(ICustomAttributeProvider methodInfo)
         {
-            object[] attributes = methodInfo.GetCustomAttributes(typeof(ResultAttribute), false);
+            object[] attributes = methodInfo == null ? new object[0] : methodInfo.GetCustomAttributes(typeof(ResultAttribute), false);
             // A missing ResultAttribute gives DataKind.Empty rather than an error.
             return attributes.Length == 0 ? DataKind.Empty : ((ResultAttribute)attributes[0]).DataKind;
         }
