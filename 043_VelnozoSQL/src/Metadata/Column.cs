@@ -54,9 +54,8 @@ namespace Velnozo.SQL.Metadata
         {
             get
             {
-                // An empty override means "use PropertyName"; a null override is not equal to
-                // empty and is returned as is.
-                if (this.CaptionOverride == string.Empty)
+                // A null or empty override means "use PropertyName".
+                if (string.IsNullOrEmpty(this.CaptionOverride))
                 {
                     return this.PropertyName;
                 }
