@@ -60,7 +60,15 @@ namespace Velnozo.SQL.Metadata
         {
             Column column = this[oldPropertyName];
             this.Remove(oldPropertyName);
-            AddColumn(newPropertyName, column);
+            try
+            {
+                AddColumn(newPropertyName, column);
+            }
+            catch (ArgumentException)
+            {
+                AddColumn(oldPropertyName, column);
+                throw;
+            }
         }
 
         public XmlSchema GetSchema()
@@ -73,9 +81,11 @@ namespace Velnozo.SQL.Metadata
             XmlSerializer keySerializer = GetKeySerializer();
             XmlSerializer columnSerializer = GetColumnSerializer();
 
-            // Steps past the wrapper element's start tag before reading "dictionary"; the two
-            // closing reads at the end consume "dictionary" and then the wrapper.
+            // Steps past the wrapper element's start tag before reading "dictionary"; the
+            // closing reads at the end consume "dictionary" (unless it was empty) and then the wrapper.
             reader.Read();
+            reader.MoveToContent();
+            bool dictionaryIsEmpty = reader.IsEmptyElement;
             reader.ReadStartElement("dictionary");
 
             // Reads items until an end element is met, so an empty dictionary leaves nothing
@@ -98,7 +108,10 @@ namespace Velnozo.SQL.Metadata
                 reader.ReadEndElement();
             }
 
-            reader.ReadEndElement();
+            if (!dictionaryIsEmpty)
+            {
+                reader.ReadEndElement();
+            }
             reader.ReadEndElement();
         }
 
