@@ -32,7 +32,7 @@ namespace OblaVo.Bacchus.Xpo.Common
                 return new CustomSession(localObjectLayer);
             }
 
-            private static void CloseChannel(DevExpress.Xpo.Helpers.IDataLayerProvider dataLayerProvider)
+            public static void CloseChannel(DevExpress.Xpo.Helpers.IDataLayerProvider dataLayerProvider)
             {
                 
                 // Only layers built here carry a DataLayerProxy; any other layer is left alone.
@@ -122,7 +122,11 @@ namespace OblaVo.Bacchus.Xpo.Common
         {
             // Subscribers are notified while the session is still usable, before base disposal.
             OnDisposing();
+            var dataLayer = disposing ? DataLayer : null;
             base.Dispose(disposing);
+            // The channel opened for the session's own data layer is closed with it.
+            if (dataLayer != null)
+                SessionHelper.CloseChannel(dataLayer);
         }
 
         private void OnDisposing()
