@@ -139,7 +139,11 @@ namespace Velnozo.Threading.Processor
 					ControllerCallBack(p, o);
 				}
 				// Wake the processor so a free slot is filled from the queue.
-				mWaitHandle.Set();
+				lock (mAsyncHandlesLock)
+				{
+					if (!mTerminated)
+						mWaitHandle.Set();
+				}
 			}
 
 		}
