@@ -10,6 +10,7 @@ namespace Velnozo.Threading.Queue
 	{
 		private SingleLinkNode<T> head;
 		private SingleLinkNode<T> tail;
+		private readonly object sync = new object();
 
 		public LockFreeQueue()
 		{
@@ -23,8 +24,11 @@ namespace Velnozo.Threading.Queue
 			var n = new SingleLinkNode<T> { Item = item, };
 			// Link first, then move tail, so a dequeue that reads head.Next never sees an unlinked
 			// node.
-			tail.Next = n;
-			tail = n;
+			lock (sync)
+			{
+				tail.Next = n;
+				tail = n;
+			}
 		}
 
 		public void Enqueue(T item, OblaVo.CommonStructures.RequestPriority priority)
@@ -36,14 +40,17 @@ namespace Velnozo.Threading.Queue
 		{
 			// Empty queue returns default(T) rather than throwing; callers treat null as "nothing
 			// to do".
-			if (ReferenceEquals(head, tail))
-				return default(T);
-			var headNode = head;
-			var value = headNode.Next.Item;
-			// The dequeued node becomes the new sentinel, which keeps its Item until it is itself
-			// dequeued.
-			head = headNode.Next;
-			return value;
+			lock (sync)
+			{
+				if (ReferenceEquals(head, tail))
+					return default(T);
+				var headNode = head;
+				var value = headNode.Next.Item;
+				// The dequeued node becomes the new sentinel, which keeps its Item until it is itself
+				// dequeued.
+				head = headNode.Next;
+				return value;
+			}
 		}
 
 		public int Count
