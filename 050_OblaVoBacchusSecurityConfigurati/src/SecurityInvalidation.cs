@@ -69,7 +69,7 @@ namespace OblaVo.Bacchus.Security.Configuration
         }
 
         /// <summary>
-        /// GetHashCode relies on this text, so changing the format changes every hash code.
+        /// Returns the Id as text.
         /// </summary>
         public override string ToString()
         {
@@ -114,9 +114,12 @@ namespace OblaVo.Bacchus.Security.Configuration
 
         public override int GetHashCode()
         {
-            // Only Id feeds the hash, so it changes whenever Id is assigned. For example, loading
-            // or saving moves Id from 0 to a database value.
-            return this.ToString().GetHashCode();
+            // Only the permission set and type feed the hash, so it agrees with both ways Equals
+            // matches: the same content, or the same stored Id with a record or person since changed.
+            unchecked
+            {
+                return (this.PermissionSet.GetHashCode() * 397) ^ this.InvalidationType.GetHashCode();
+            }
         }
     }
 }
