@@ -182,6 +182,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Messaging
 					catch (Exception)
 					{
 						args.Transaction.Rollback();
+						throw;
 					}
 				}
 
