@@ -205,7 +205,7 @@ namespace OblaVo.Bacchus.BusinessObjects.TrainingCommon
 		/// <summary>
 		/// Gets and sets the CurrencyDescription
 		/// </summary>
-		[VisibilityAttribute((VisibilityTargets.WebList)), SystemKeyField("EventCategoryID")]
+		[VisibilityAttribute((VisibilityTargets.WebList)), SystemKeyField("CurrencyID")]
 		public virtual string CurrencyDescription
 		{
 			get { return mCurrencyDescription ; }
