@@ -100,9 +100,9 @@ namespace OblaVo.Bacchus.BusinessObjects.TrainingCommon
       else
       {
         System.Collections.ArrayList moreParameters = new System.Collections.ArrayList();
-        // An insert sends no parameters from this level; only an update sends the ID and parent
+        // An insert or an update sends the ID and parent
         // ID.
-        if ( updateType == BusinessBaseUpdateType.Update )
+        if ( updateType != BusinessBaseUpdateType.Delete )
         {
           moreParameters.Add( ConnectionFactory.GetParameter( "@ID", ID ) );
           moreParameters.Add( ConnectionFactory.GetParameter( "@EventTemplateID", ParentID ) );
