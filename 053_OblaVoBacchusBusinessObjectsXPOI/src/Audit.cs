@@ -1,3 +1,4 @@
+using System;
 using DevExpress.Xpo;
 
 namespace OblaVo.Bacchus.BusinessObjects.XPO.Incidents
@@ -49,7 +50,7 @@ namespace OblaVo.Bacchus.BusinessObjects.XPO.Incidents
             }
             set
             {
-                SetPropertyValue("StatusID", ref _fStatus, value);
+                SetPropertyValue("Status", ref _fStatus, value);
             }
         }
 
@@ -62,7 +63,7 @@ namespace OblaVo.Bacchus.BusinessObjects.XPO.Incidents
         {
             get
             {
-                return (int)EvaluateAlias("AuditStatus");
+                return Convert.ToInt32(EvaluateAlias("AuditStatus"));
             }
         }
         [Common.ReportBrowsable(false)]
