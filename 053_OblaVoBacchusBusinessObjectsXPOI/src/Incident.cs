@@ -107,15 +107,16 @@ namespace OblaVo.Bacchus.BusinessObjects.XPO.Incidents
         }
 
         /// <summary>
-        /// The alias yields null when there is no Audit, and the getter then casts that null to
-        /// int. Callers should check Audit before reading this value.
+        /// The alias yields null when there is no Audit, and the getter then returns the default
+        /// int value. Callers should check Audit before reading this value.
         /// </summary>
         [PersistentAlias("Iif(Audit is null, null, Audit.AuditStatus)")]
         public int AuditStatus
         {
             get
             {
-                return (int)EvaluateAlias("AuditStatus");
+                object auditStatus = EvaluateAlias("AuditStatus");
+                return auditStatus == null ? default(int) : (int)auditStatus;
             }
         }
 
