@@ -345,7 +345,7 @@ namespace OblaVo.Bacchus.BusinessObjects.XPO.Incidents
 		/// Target date for the parent incident.
 		/// </summary>
 		/// <value>The incident target date.</value>
-		[PersistentAlias("Iif(Not IsNull(Incident), Incident.TargetDate, '')")]
+		[PersistentAlias("Iif(Not IsNull(Incident), Incident.TargetDate, null)")]
 		public DateTime? IncidentTargetDate
 		{
 			get
