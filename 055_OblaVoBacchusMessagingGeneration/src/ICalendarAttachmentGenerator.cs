@@ -162,11 +162,11 @@ namespace OblaVo.Bacchus.Messaging.Generation {
         private static DateTime GetEndDateFromDuration(DateTime startDate, ICalendarFileFieldMapper fieldMappings, object data) {
             object startDateDeltaField = GetData(fieldMappings.StartDateDeltaField, data);
             int startDateDelta;
-            bool isDeltaSuccess = Int32.TryParse(startDateDeltaField.ToString(), out startDateDelta);
+            bool isDeltaSuccess = Int32.TryParse(Convert.ToString(startDateDeltaField), out startDateDelta);
 
             object startDateDeltaDurationField = GetData(fieldMappings.StartDateDeltaDurationField, data);
             int startDateDeltaDuration;
-            bool isTypeSuccess = Int32.TryParse(startDateDeltaDurationField.ToString(), out startDateDeltaDuration);
+            bool isTypeSuccess = Int32.TryParse(Convert.ToString(startDateDeltaDurationField), out startDateDeltaDuration);
 
             // Zero or negative values, or an unrecognised duration type, fall through to the
             // midnight fallback below.
