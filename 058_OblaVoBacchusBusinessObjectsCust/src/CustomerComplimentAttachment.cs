@@ -51,6 +51,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Customers
             mStorageType = selectedAttachment.StorageType;
             mStorageOptionsDefinition = selectedAttachment.StorageOptionsDefinition;
             mTargetLocation = selectedAttachment.TargetLocation;
+            mTargetFolderName = selectedAttachment.mTargetFolderName;
             mRemoveFiles = selectedAttachment.RemoveFiles;
 
             // Item collections are merged through ApplyAttachmentItems, not replaced.
