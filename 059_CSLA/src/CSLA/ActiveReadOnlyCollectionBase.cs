@@ -10,7 +10,7 @@ namespace CSLA
   /// </summary>
   [Serializable()]
   public class ActiveReadOnlyCollectionBase :
-    ReadOnlyCollectionBase, Observer.IObserver, Observer.IObservable, Observer.ISubscriber, Observer.IPublisher
+    ReadOnlyCollectionBase, Observer.IObserver, Observer.IObservable, Observer.ISubscriber, Observer.IPublisher, IDisposable
   {
     /// <summary>
     /// Excluded from undo but serialized with the collection, so its channel requests and events
