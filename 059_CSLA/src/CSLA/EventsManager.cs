@@ -346,8 +346,8 @@ namespace CSLA
       {
         foreach (FieldInfo fi in type.GetFields(BindingFlags.Public | BindingFlags.Instance | BindingFlags.NonPublic))
         {
-          // Disposes the values of AutoObserve-marked fields that implement IDisposable.
-          if (fi.DeclaringType == type && Attribute.IsDefined(fi, typeof(AutoObserve)))
+          // Disposes the values of AutoDispose-marked fields that implement IDisposable.
+          if (fi.DeclaringType == type && Attribute.IsDefined(fi, typeof(AutoDispose)))
           {
             object fieldValue = fi.GetValue(parent);
             if (fieldValue != null && fieldValue is IDisposable)
@@ -372,6 +372,9 @@ namespace CSLA
         try
         {
           // The observer nees to register to the request channels
+          System.Collections.ArrayList carried = this.mChannelRegistrations;
+          this.mChannelRegistrations = new System.Collections.ArrayList();
+          if (carried != null) this.mChannelRequests.AddRange(carried);
           foreach (string request in this.mChannelRequests)
           {
             // A request is only honoured if the observer is also an ISubscriber.
