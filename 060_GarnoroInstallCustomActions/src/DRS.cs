@@ -68,7 +68,7 @@ namespace Garnoro.Install.CustomActions
                 session["GQ_ANONYMOUSPASSWORD"],
                 session["GQ_DATABASEDISPLAYNAME"]
             };
-            string propertiesAsString = string.Join(";", properties);
+            string propertiesAsString = string.Join(";", properties.Select(p => Uri.EscapeDataString(p)));
 
             // The property name equals the deferred action's name, which is how Windows Installer
             // hands this string to that action as CustomActionData; deferred actions cannot read
@@ -87,9 +87,9 @@ namespace Garnoro.Install.CustomActions
 
             // The field order here must match the order joined by
             // AfterInstallFilesOnInstall_ImmediateExecution: dir, server, port, user, password,
-            // database. A semicolon inside any value, such as in the password, shifts every later
-            // field and can leave too few parts, so args[5] throws.
-            string[] args = session["CustomActionData"].Split(';');
+            // database. Each value is escaped before joining, so a semicolon inside a value does
+            // not shift later fields.
+            string[] args = session["CustomActionData"].Split(';').Select(a => Uri.UnescapeDataString(a)).ToArray();
             string installDir = args[0];
             string server = args[1];
             string port = args[2];
@@ -212,7 +212,7 @@ namespace Garnoro.Install.CustomActions
                 session["GQ_ANONYMOUSPASSWORD"],
                 session["GQ_DATABASEDISPLAYNAME"]
             };
-            string propertiesAsString = string.Join(";", properties);
+            string propertiesAsString = string.Join(";", properties.Select(p => Uri.EscapeDataString(p)));
 
             // Must equal the deferred action's name so the string arrives there as
             // CustomActionData.
@@ -234,7 +234,7 @@ namespace Garnoro.Install.CustomActions
             session.Message(InstallMessage.Info, record);
 
             // Get the data passed in from ImmediateExecution custom action
-            string[] args = session["CustomActionData"].Split(';');
+            string[] args = session["CustomActionData"].Split(';').Select(a => Uri.UnescapeDataString(a)).ToArray();
             string installDir = args[0];
             string server = args[1];
             string port = args[2];
@@ -247,7 +247,7 @@ namespace Garnoro.Install.CustomActions
             ConfigureDefaultWebConfig(session, installDir, server, port, user, password, db);
 
             // Delete old installation folder
-            if (prevInstallDir.CompareTo(installDir) != 0
+            if (string.Compare(prevInstallDir.TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar), installDir.TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar), StringComparison.OrdinalIgnoreCase) != 0
             &&  Directory.Exists(prevInstallDir))
             {
                 // Recursive delete; any locked file throws and fails the deferred action.
