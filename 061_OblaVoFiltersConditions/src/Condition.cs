@@ -70,6 +70,7 @@ namespace OblaVo.Filters.Conditions {
             {
                 if (cparent.Junction == j || cparent.Count < 2)
                 {
+                    cparent = (CompoundCondition)cparent.Clone();
                     cparent.Junction = j;
                     cparent.Add(c2);
                     return cparent;
@@ -81,6 +82,7 @@ namespace OblaVo.Filters.Conditions {
             {
                 if (cparent.Junction == j || cparent.Count < 2)
                 {
+                    cparent = (CompoundCondition)cparent.Clone();
                     cparent.Junction = j;
                     cparent.Add(c1);
                     return cparent;
