@@ -993,7 +993,7 @@ namespace OblaVo.Filters.Conditions
 					var cc = group.ToCroppedCompoundCondition(source.Junction);
 					var removedInternal = new List<Condition>();
 
-					foreach (var c in source.Conditions.OfType<SimpleCondition>())
+					foreach (var c in source.Conditions.OfType<SimpleCondition>().Where(c => group.Contains(c)))
 					{
 						if (IsCollectionEmptyCondition(c))
 						{
@@ -1804,8 +1804,8 @@ namespace OblaVo.Filters.Conditions
 							source.GetLHS(),
 							values[0],
 							BinaryOperatorType.BitwiseAnd),
-						op == Operator.Containing ? BinaryOperatorType.NotEqual : BinaryOperatorType.Equal,
-						BinaryOperatorType.Equal);
+						0,
+						op == Operator.Containing ? BinaryOperatorType.NotEqual : BinaryOperatorType.Equal);
 			}
 
 			// Operators without a mapping fall back to Equal through ToBinaryOperatorType.
