@@ -156,7 +156,7 @@ namespace OblaVo.Filters.Conditions
                 // expression is evaluated in each place.
                 return string.Format(
                     @"CASE WHEN (datepart(ms, {0}) > 0)
-                                       THEN CONVERT(VARCHAR(10), {0}, 103) + ' ' + DATEPART(hh, {0}) + ':' + DATEPART(mm, {0})
+                                       THEN CONVERT(VARCHAR(10), {0}, 103) + ' ' + RIGHT('0' + CONVERT(VARCHAR(2), DATEPART(hh, {0})), 2) + ':' + RIGHT('0' + CONVERT(VARCHAR(2), DATEPART(mi, {0})), 2)
                                        ELSE CONVERT(VARCHAR(10), {0}, 103)
                                    END",
                     operands[0]);
