@@ -26,7 +26,7 @@ namespace Velnozo.LorbeLia.DBMigrations.Resources
         /// </summary>
         public const string ActionsAndControlsMigrationsResourceFileBase = @"Velnozo.LorbeLia.DBMigrations.Resources.ActionsAndControls";
         public const string AdminResourceFileBase = @"Velnozo.LorbeLia.DBMigrations.Resources.Admin";
-        public const string AttachmentsResourceFileBase = @"Velnozo.LorbeLia.DBMigrations.0._0._0._1053.Resources.Attachments";
+        public const string AttachmentsResourceFileBase = @"Velnozo.LorbeLia.DBMigrations.Resources.Attachments";
         public const string AuditScheduleResourceFileBase = @"Velnozo.LorbeLia.DBMigrations.Resources.AuditSchedule";
         public const string ChangeRequestResourceFileBase = @"Velnozo.LorbeLia.DBMigrations.Resources.ChangeRequest";
         public const string ContactMigrationsResourceFileBase = @"Velnozo.LorbeLia.DBMigrations.Resources.Contact";
