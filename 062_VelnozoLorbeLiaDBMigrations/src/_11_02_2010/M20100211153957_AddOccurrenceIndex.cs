@@ -32,9 +32,8 @@ namespace Velnozo.LorbeLia.DBMigrations._11_02_2010
         /// </summary>
         public override void Down()
         {
-            // Down drops the index unconditionally, so rolling back fails if Up skipped creation
-            // on a non-empty table.
-            Database.ExecuteScalar(@"DROP INDEX OccurrenceIdx ON Occurrence");
+            // Down drops the index only when it exists, since Up skips creation on a non-empty table.
+            Database.ExecuteScalar(@"IF EXISTS (SELECT * FROM sys.indexes WHERE name = 'OccurrenceIdx' AND object_id = OBJECT_ID('Occurrence')) DROP INDEX OccurrenceIdx ON Occurrence");
         }
     }
 }
