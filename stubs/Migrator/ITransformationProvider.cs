@@ -22,6 +22,7 @@ namespace Migrator.Framework
 
         void AddPrimaryKey(string name, string table, params string[] columns);
         void AddForeignKey(string name, string foreignTable, string foreignColumn, string primaryTable, string primaryColumn);
+        void RemoveForeignKey(string table, string name);
         void AddUniqueConstraint(string name, string table, params string[] columns);
         void RemoveConstraint(string table, string name);
 

@@ -167,6 +167,11 @@ namespace Migrator.Providers.SqlServer
                 foreignTable, name, foreignColumn, primaryTable, primaryColumn));
         }
 
+        public void RemoveForeignKey(string table, string name)
+        {
+            RemoveConstraint(table, name);
+        }
+
         public void AddUniqueConstraint(string name, string table, params string[] columns)
         {
             ExecuteNonQuery(string.Format(CultureInfo.InvariantCulture, "ALTER TABLE {0} ADD CONSTRAINT {1} UNIQUE ({2})",

@@ -9,8 +9,7 @@ namespace Velnozo.LorbeLia.DBMigrations._2010_02_24
         public override void Up()
         {
             // The column is nullable, so existing incidents have no revision. The index is created
-            // before the foreign key. Down removes only the column, although the index and key
-            // still depend on it.
+            // before the foreign key. Down removes the key and the index before the column.
             Database.AddColumn("OccurrenceIncident", "RevisionID", DbType.Int32);
             Database.ExecuteNonQuery("CREATE INDEX Revision ON OccurrenceIncident (RevisionID)");
             Database.AddForeignKey("Revision_OccurrenceIncidentFolder", "OccurrenceIncident", "RevisionID", "Revision", "ID");
@@ -19,6 +18,8 @@ namespace Velnozo.LorbeLia.DBMigrations._2010_02_24
 
         public override void Down()
         {
+            Database.RemoveForeignKey("OccurrenceIncident", "Revision_OccurrenceIncidentFolder");
+            Database.ExecuteNonQuery("DROP INDEX Revision ON OccurrenceIncident");
             Database.RemoveColumn("OccurrenceIncident", "RevisionID");
         }
     }
