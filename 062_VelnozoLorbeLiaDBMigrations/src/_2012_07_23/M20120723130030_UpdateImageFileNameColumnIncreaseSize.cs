@@ -8,11 +8,9 @@ namespace Velnozo.LorbeLia.DBMigrations._2012_07_23
     {
         public override void Up()
         {
-            // Dropping and re-adding the column loses any stored file names instead of resizing
-            // the column in place.
-            this.Database.RemoveColumn("zReportType", "ImageFileName");
+            // Resizing the column in place keeps any stored file names.
             // The new size of 260 matches ImageFileName on the CustomBranding table.
-            this.Database.AddColumn("zReportType", "ImageFileName", DbType.String, 260);
+            this.Database.ChangeColumn("zReportType", new Column("ImageFileName", DbType.String, 260));
         }
 
         public override void Down()
