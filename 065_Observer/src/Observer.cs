@@ -253,8 +253,8 @@ namespace Observer
             ChannelEvent evt = chargs.Event;
             String channel = chargs.Channel;
 
-            // Any exception thrown by a subscriber is swallowed here. It also ends delivery of
-            // this event, so subscribers later in either list are not called.
+            // An exception thrown by a subscriber is swallowed and does not stop delivery to the
+            // others, so every subscriber in both lists is called.
             try
             {
                 // if the channel exists..
@@ -279,7 +279,15 @@ namespace Observer
                             // Entries whose target has been collected since the clean-up are
                             // skipped rather than called.
                             if (wr.Target != null)
-                                (wr.Target as ISubscriber).ChannelNotification(evt);
+                            {
+                                try
+                                {
+                                    (wr.Target as ISubscriber).ChannelNotification(evt);
+                                }
+                                catch (Exception)
+                                {
+                                }
+                            }
                         }
                     }
                 }
@@ -291,7 +299,15 @@ namespace Observer
                 foreach (WeakReference wr in arSubItems)
                 {
                     if (wr.Target != null)
-                        (wr.Target as ISubscriber).ChannelNotification(evt);
+                    {
+                        try
+                        {
+                            (wr.Target as ISubscriber).ChannelNotification(evt);
+                        }
+                        catch (Exception)
+                        {
+                        }
+                    }
                 }
             }
             catch (System.Exception)
