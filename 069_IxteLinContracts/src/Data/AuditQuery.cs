@@ -5,6 +5,7 @@ namespace IxteLin.Contracts.Data
 	/// <summary>
 	/// Every member here is optional and is omitted when it holds null or its default.
 	/// </summary>
+	[DataContract]
 	public class AuditQuery
 	{
 		[DataMember(EmitDefaultValue = false)]
