@@ -51,13 +51,15 @@ namespace IxteLin.Core.EntityTranslators
 
             to.Attachments = contractAttachments.ToArray();
 
-            // Team members are translated but contractTeamMembers is never assigned to the result.
+            // Team members are translated and assigned to the result.
             var contractTeamMembers = new List<IxteLin.Contracts.Data.TeamMember>();
 
             foreach (var teamMember in from.TeamMembers)
             {
                 contractTeamMembers.Add(TeamMemberTranslator.ObjectToConract(teamMember));
             }
+
+            to.TeamMembers = contractTeamMembers.ToArray();
 
             var contractFindings = new List<IncidentStageFinding>();
 
