@@ -707,9 +707,9 @@ namespace IxteLin.Core.EntityTranslators
             !to.BatchesCollection
             // Cast so we can use Linq
             .OfType<OblaVo.Bacchus.BusinessObjects.Incidents.Batch>()
-            // Look for a batch with the same work order number or customer reference
+            // Look for a batch with the same work order number and customer reference
             .Any(b1 =>
-              b1.WorkOrderNumberID == fromBatch.WorkOrderNumberID ||
+              b1.WorkOrderNumberID == fromBatch.WorkOrderNumberID &&
               b1.CustomerReferenceName == fromBatch.CustomerReferenceName
               )
             )
