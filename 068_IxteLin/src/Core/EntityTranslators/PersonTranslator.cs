@@ -282,7 +282,18 @@ namespace IxteLin.Core.EntityTranslators
                 {
                     // Direct reports are matched by full name, so when two people share a name the
                     // resolver decides which one is used.
-                    int personId = resolver.GetID(ManagedListType.PersonType, directReport.FullName);
+                    int personId = -1;
+                    try
+                    {
+                        personId = resolver.GetID(ManagedListType.PersonType, directReport.FullName);
+                    }
+                    catch (FaultException<ServiceFault> fex)
+                    {
+                        if (fex.Detail.FaultCode != ServiceFaultCode.ItemNotFoundInManagedList)
+                        {
+                            throw;
+                        }
+                    }
                     if (personId > 0)
                     {
                         to.PersonRelatedPersonsCollection.AddNewPersonRelatedPerson(personId);
