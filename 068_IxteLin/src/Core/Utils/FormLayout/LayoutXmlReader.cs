@@ -85,6 +85,10 @@ namespace IxteLin.Core.Utils.FormLayout
         private static String ReadElementValue(XmlReader reader)
         {
             reader.MoveToElement();
+            if (reader.IsEmptyElement)
+            {
+                return string.Empty;
+            }
             reader.Read();
 
             return reader.Value;
@@ -115,16 +119,16 @@ namespace IxteLin.Core.Utils.FormLayout
                     layout.Caption = propertyValue;
                     break;
                 case LayoutXmlConstants.Attribute_Values.TextVisible:
-                    layout.TextVisible = Convert.ToBoolean(propertyValue);
+                    layout.TextVisible = !string.IsNullOrEmpty(propertyValue) && Convert.ToBoolean(propertyValue);
                     break;
                 case LayoutXmlConstants.Attribute_Values.ParentName:
                     layout.ParentName = propertyValue;
                     break;
                 case LayoutXmlConstants.Attribute_Values.ExpandButtonVisible:
-                    layout.ExpandButtonVisible = Convert.ToBoolean(propertyValue);
+                    layout.ExpandButtonVisible = !string.IsNullOrEmpty(propertyValue) && Convert.ToBoolean(propertyValue);
                     break;
                 case LayoutXmlConstants.Attribute_Values.Expanded:
-                    layout.Expanded = Convert.ToBoolean(propertyValue);
+                    layout.Expanded = !string.IsNullOrEmpty(propertyValue) && Convert.ToBoolean(propertyValue);
                     break;
                 default:
                     return;
