@@ -28,7 +28,7 @@ namespace IxteLin.Core.XpoEntity.Documents
         public AreaOfStandard Parent
         {
             get { return fParent; }
-            set { SetPropertyValue<AreaOfStandard>("ParentID", ref fParent, value); }
+            set { SetPropertyValue<AreaOfStandard>("Parent", ref fParent, value); }
         }
 
         string fName;
