@@ -414,7 +414,7 @@ namespace IxteLin.Core.XpoEntity.Documents
             }
         }
 
-        [PersistentAlias("Iif(Not IsNull(ImplementedInRevision),ImplementedInRevision.RevisionReference, null)")]
+        [PersistentAlias("Iif(Not IsNull(ImplementedInRevision),ImplementedInRevision.Title, null)")]
         public string ImplementedInRevisionTitle
         {
             get { return (string)(EvaluateAlias("ImplementedInRevisionTitle")); }
