@@ -15,10 +15,9 @@ namespace IxteLin.Core.XpoEntity.Documents
 
 
         /// <summary>
-        /// NonPersistent, so it is never read from or written to the table. It stays 0 unless code
-        /// sets it.
+        /// Auto-generated key of the row, assigned when the row is first saved.
         /// </summary>
-        [NonPersistent]
+        [Key(true)]
         public int ID { get; set; }
 
         [Association("ChangeRequest-ChangeRequestFolders")]
