@@ -22,20 +22,20 @@ namespace IxteLin.Core.XpoEntity.Documents
         public DocumentSummarySecurityInvalidationKey Key { get; set; }
 
         /// <summary>
-        /// These aliased properties repeat parts of the key for criteria; their own setters write
-        /// to the auto-property and not into Key.
+        /// These aliased properties repeat parts of the key for criteria; they read from and write
+        /// into Key.
         /// </summary>
         [PersistentAlias("Key.InvalidationType")]
-        public int InvalidationType { get; set; }
+        public int InvalidationType { get { return Key.InvalidationType; } set { var k = Key; k.InvalidationType = value; Key = k; } }
 
         [PersistentAlias("Key.PermissionSet")]
-        public int PermissionSet { get; set; }
+        public int PermissionSet { get { return Key.PermissionSet; } set { var k = Key; k.PermissionSet = value; Key = k; } }
 
         [PersistentAlias("Key.PersonID")]
-        public int PersonID { get; set; }
+        public int PersonID { get { return Key.PersonID; } set { var k = Key; k.PersonID = value; Key = k; } }
 
         [PersistentAlias("Key.Revision")]
-        public RevisionSummary Revision { get; set; }
+        public RevisionSummary Revision { get { return Key.Revision; } set { var k = Key; k.Revision = value; Key = k; } }
     }
 
     /// <summary>
@@ -78,16 +78,16 @@ namespace IxteLin.Core.XpoEntity.Documents
         public DocumentSecurityInvalidationKey Key { get; set; }
 
         [PersistentAlias("Key.InvalidationType")]
-        public int InvalidationType { get; set; }
+        public int InvalidationType { get { return Key.InvalidationType; } set { var k = Key; k.InvalidationType = value; Key = k; } }
 
         [PersistentAlias("Key.PermissionSet")]
-        public int PermissionSet { get; set; }
+        public int PermissionSet { get { return Key.PermissionSet; } set { var k = Key; k.PermissionSet = value; Key = k; } }
 
         [PersistentAlias("Key.PersonID")]
-        public int PersonID { get; set; }
+        public int PersonID { get { return Key.PersonID; } set { var k = Key; k.PersonID = value; Key = k; } }
 
         [PersistentAlias("Key.Revision")]
-        public Revision Revision { get; set; }
+        public Revision Revision { get { return Key.Revision; } set { var k = Key; k.Revision = value; Key = k; } }
     }
 
     /// <summary>
