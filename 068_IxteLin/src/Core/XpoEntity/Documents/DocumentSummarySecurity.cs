@@ -27,9 +27,17 @@ namespace IxteLin.Core.XpoEntity.Documents
         public RevisionSummarySecurityKey Key { get; set; }
 
         [PersistentAlias("Key.PersonID")]
-        public int PersonID { get; set; }
+        public int PersonID
+        {
+            get { return Key.PersonID; }
+            set { var k = Key; k.PersonID = value; Key = k; }
+        }
 
         [PersistentAlias("Key.Revision")]
-        public RevisionSummary Revision { get; set; }
+        public RevisionSummary Revision
+        {
+            get { return Key.Revision; }
+            set { var k = Key; k.Revision = value; Key = k; }
+        }
     }
 }
