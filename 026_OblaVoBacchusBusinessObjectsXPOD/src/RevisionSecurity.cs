@@ -32,9 +32,17 @@ namespace OblaVo.Bacchus.BusinessObjects.XPO.Documents
         /// columns.
         /// </summary>
         [PersistentAlias("Key.PersonID")]
-        public int PersonID { get; set; }
+        public int PersonID
+        {
+            get { return Key.PersonID; }
+            set { var k = Key; k.PersonID = value; Key = k; }
+        }
 
         [PersistentAlias("Key.Revision")]
-        public Revision Revision { get; set; }
+        public Revision Revision
+        {
+            get { return Key.Revision; }
+            set { var k = Key; k.Revision = value; Key = k; }
+        }
     }
 }
