@@ -63,10 +63,10 @@ namespace IxteLin.Core.XpoEntity.Documents
         public bool HasIndexAttachmentItem { get { return (bool)EvaluateAlias("HasIndexAttachmentItem"); } }
 
         /// <summary>
-        /// Guarded by HasIndexAttachmentItem, so it is null rather than a failed Single() when no
-        /// item is flagged.
+        /// Guarded by the count of flagged items, so it is null rather than a failed Single() unless
+        /// exactly one item is flagged.
         /// </summary>
-        [PersistentAlias("Iif(HasIndexAttachmentItem, AttachmentItems[IsIndex=true].Single(), null)")]
+        [PersistentAlias("Iif(AttachmentItems[IsIndex=true].Count() == 1, AttachmentItems[IsIndex=true].Single(), null)")]
         public RevisionSummaryAttachmentItem IndexAttachmentItem { get { return (RevisionSummaryAttachmentItem)EvaluateAlias("IndexAttachmentItem"); } }
 
         private DateTime? _fImplementByDateTime;

@@ -22,8 +22,8 @@ namespace IxteLin.Core.XpoEntity.Documents
 
         private bool fIsIndex;
         /// <summary>
-        /// RevisionSummary.IndexAttachmentItem applies Single() to the items flagged here, so
-        /// flagging two items on the same revision breaks that alias.
+        /// RevisionSummary.IndexAttachmentItem is null unless exactly one item of the revision is
+        /// flagged here.
         /// </summary>
         public bool IsIndex { get { return fIsIndex; } set { SetPropertyValue<bool>("IsIndex", ref fIsIndex, value); } }
 
