@@ -37,7 +37,7 @@ namespace IxteLin.Core.XpoEntity.Documents
         /// query.
         /// </summary>
         [Size(200), Delayed]
-        public string Extension { get { return fExtension; } set { SetPropertyValue<string>("Extension", ref fExtension, value); } }
+        public string Extension { get { return GetDelayedPropertyValue<string>("Extension"); } set { SetDelayedPropertyValue<string>("Extension", value); } }
 
         private string fFileData;
 
