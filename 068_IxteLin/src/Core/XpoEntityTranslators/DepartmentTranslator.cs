@@ -18,10 +18,12 @@ namespace IxteLin.Core.XpoEntityTranslators
                 Description = xpoDept.Department.CalculatedPath,
                 FriendlyName = xpoDept.Department.CalculatedPath,
                 ID = xpoDept.Department.ID,
-                ParentID = xpoDept.Department.Parent.ID,
                 SourceID = xpoDept.Document.ID,
                 TargetID = xpoDept.Department.ID
             };
+
+            if (xpoDept.Department.Parent != null)
+                contract.ParentID = xpoDept.Department.Parent.ID;
 
             return contract;
         }
