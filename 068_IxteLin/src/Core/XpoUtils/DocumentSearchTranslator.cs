@@ -57,11 +57,11 @@ namespace IxteLin.Core.XpoUtils
                     {
                         string fullText = condition.Values[0] as string;
 
-                        // Each single space becomes an AND, so every word must appear: " quality
+                        // Each run of spaces becomes an AND, so every word must appear: " quality
                         // manual " becomes "quality AND manual". Only the space character is
                         // replaced; tabs and other whitespace are kept as they are.
-                        fullText =  fullText.Trim()
-                            .Replace(" ", " AND ");
+                        fullText =  string.Join(" AND ", fullText.Trim()
+                            .Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries));
                         // In XPO a Custom function takes its name as the first operand. A function
                         // called "FullTextContains" must therefore be registered for this criteria
                         // to be evaluated. Its operands are the FileData property and the prepared
