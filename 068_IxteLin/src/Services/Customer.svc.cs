@@ -67,12 +67,12 @@ namespace IxteLin.Services
                     if (customer.ID > 0)
                     {
                         item = OblaVo.Bacchus.BusinessObjects.Customers.Customer.GetCustomer(customer.ID);
-                        session.VerifyPermission(SecurableCommandID.Supplier_Update, item.ExtendedSecurityInfo);
+                        session.VerifyPermission(SecurableCommandID.CustomerUpdate, item.ExtendedSecurityInfo);
                     }
                     else
                     {
                         item = OblaVo.Bacchus.BusinessObjects.Customers.Customer.NewCustomer();
-                        session.VerifyPermission(SecurableCommandID.Supplier_Create, item.ExtendedSecurityInfo);
+                        session.VerifyPermission(SecurableCommandID.CustomerAdd, item.ExtendedSecurityInfo);
                     }
 
                     try
