@@ -206,6 +206,12 @@ namespace IxteLin.Services
                     List<IxteLin.Contracts.Data.Incident> retVal = new List<IxteLin.Contracts.Data.Incident>();
                     foreach (OccurrenceIncident incident in list)
                     {                        
+                        //leave out the records the caller may not view
+                        if (session.HasInsufficientPermission(SecurableCommandID.OccurrenceDescribed_ViewOccurrence, incident.ExtendedSecurityInfo))
+                        {
+                            continue;
+                        }
+
                         // Each record is translated one at a time, and includeOccurrences applies
                         // to every record in the result.
                         retVal.Add(translator.ObjectToContract(incident, includeOccurrences));
@@ -258,8 +264,9 @@ namespace IxteLin.Services
         }
 
         /// <summary>
-        /// This is shared by GetIncidents and GetIncidentIDs. Neither caller runs a view permission
-        /// check on the matching records, whereas GetIncident and GetIncidentUrlById do.
+        /// This is shared by GetIncidents and GetIncidentIDs. GetIncidentIDs runs no view permission
+        /// check on the matching records, whereas GetIncidents leaves out the records the caller may
+        /// not view, and GetIncident and GetIncidentUrlById refuse them.
         /// </summary>
         private static OccurrenceIncidentsList GetIncidentList(IncidentQuery query, ReferenceListItemResolver resolver)
         {
