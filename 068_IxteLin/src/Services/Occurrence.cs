@@ -872,7 +872,7 @@ namespace IxteLin.Services
                 ParameterValidation.ValidateParams(new List<object> { token, occurrenceID },
                                           new List<string> { "token", "occurrenceID" });
 
-                using (new ServiceSession(token))
+                using (var session = new ServiceSession(token))
                 {
                     var toUpdate = OccurrenceBO.GetOccurrence(occurrenceID);
                     if (!OccurrenceExists(toUpdate))
@@ -880,6 +880,8 @@ namespace IxteLin.Services
                         Global.Throw(string.Format(WebServicesResource.SOccurrenceNotFound, occurrenceID),
                                      ServiceFaultCode.EntityNotFound);
                     }
+
+                    session.VerifyPermission(SecurableCommandID.ServicesOCModify, toUpdate.ExtendedSecurityInfo);
 
                     if (!toUpdate.IsRejected && toUpdate.IncidentID != -1)
                     {
