@@ -71,10 +71,9 @@ namespace IxteLin.Contracts.Data
     public Nullable<FolderType> FolderType;
 
     /// <summary>
-    /// This field has no DataMember attribute, so the DataContractSerializer never sends or reads
-    /// it; a value set on one side is lost on the other, and a freshly received folder always has
-    /// it null.
+    /// The date the folder was created.
     /// </summary>
+    [DataMember(EmitDefaultValue = false)]
     public string DateCreated;
   }
 }
