@@ -77,6 +77,43 @@ public class WebServicesTests
     }
 
     [Fact]
+    public void PasswordWithSemicolon_ReachesWebConfig_OnInstallAndMajorUpgrade()
+    {
+        string oldDir = NewSite(), newDir = NewSite();
+        Session install = new Session();
+        install["INSTALLDIR"] = oldDir;
+        install["GQ_APPSERVER"] = "localhost";
+        install["GQ_SERVERPORT"] = "8080";
+        install["GQ_QPULSEUSERNAME"] = "admin";
+        install["GQ_QPULSEPASSWORD"] = "se;cret";
+        WebServices.AfterInstallFilesOnInstall_ImmediateExecution(install);
+        WebServices.AfterInstallFilesOnInstall_DeferredExecution(Deferred(install, "AfterInstallFilesOnInstall_DeferredExecution"));
+        Assert.Equal("se;cret", Setting(oldDir, "//add[@key='SystemPW']/@value"));
+
+        Session upgrade = new Session();
+        upgrade["PREVINSTALLDIR"] = oldDir;
+        upgrade["INSTALLDIR"] = newDir;
+        WebServices.BeforeRemoveExistingProductsOnMajorUpgrade_ImmediateExecution(upgrade);
+        WebServices.AfterInstallFilesOnMajorUpgrade_ImmediateExecution(upgrade);
+        WebServices.AfterInstallFilesOnMajorUpgrade_DeferredExecution(Deferred(upgrade, "AfterInstallFilesOnMajorUpgrade_DeferredExecution"));
+        Assert.Equal("se;cret", Setting(newDir, "//add[@key='SystemPW']/@value"));
+    }
+
+    [Fact]
+    public void MajorUpgradeIntoTheSameFolderWithATrailingSeparator_KeepsIt()
+    {
+        string dir = NewSite();
+        Session upgrade = new Session();
+        upgrade["PREVINSTALLDIR"] = dir;
+        upgrade["INSTALLDIR"] = dir + Path.DirectorySeparatorChar;
+        upgrade["GQ_APPSERVER"] = "localhost";
+        upgrade["GQ_SERVERPORT"] = "8080";
+        WebServices.AfterInstallFilesOnMajorUpgrade_ImmediateExecution(upgrade);
+        Assert.Equal(ActionResult.Success, WebServices.AfterInstallFilesOnMajorUpgrade_DeferredExecution(Deferred(upgrade, "AfterInstallFilesOnMajorUpgrade_DeferredExecution")));
+        Assert.Equal("localhost:8080", Setting(dir, "//add[@key='ServiceEndpoint']/@value"));
+    }
+
+    [Fact]
     public void ValidateServerAndUser_BlankFieldShowsABox_FilledFieldsShowNone()
     {
         Session session = new Session();
