@@ -83,8 +83,8 @@ namespace Garnoro.Install.CustomActions.OAS
             string[] customData = { installDir, server, port, prevInstallDir, sqlServer, sqlDB, sqlUser, sqlPassword };
             // Setting a property named after the deferred action becomes that action's
             // CustomActionData. Order: installDir, server, port, prevInstallDir, then the four SQL
-            // values. The password goes last so the deferred Split limit can absorb a ';' in it.
-            session["AfterInstallFilesOnMajorUpgrade_DeferredExecution"] = string.Join(";", customData);
+            // values. Each value is escaped, so a ';' inside one does not shift later fields.
+            session["AfterInstallFilesOnMajorUpgrade_DeferredExecution"] = string.Join(";", customData.Select(Uri.EscapeDataString));
             return ActionResult.Success;
         }
 
@@ -93,10 +93,9 @@ namespace Garnoro.Install.CustomActions.OAS
         {
             session.Message(InstallMessage.Info, new Record("AfterInstallFilesOnMajorUpgrade_DeferredExecution: "));
             // The deferred action reads its values from CustomActionData, which was built by the
-            // immediate action of the same name joining eight fields with ';'. The field order
-            // here must match that join exactly. The limit of 8 keeps any ';' inside the last
-            // field, the SQL password, in that field.
-            string[] customData = session["CustomActionData"].Split(new[] { ';' }, 8);
+            // immediate action of the same name joining eight escaped fields with ';'. The field
+            // order here must match that join exactly.
+            string[] customData = session["CustomActionData"].Split(';').Select(Uri.UnescapeDataString).ToArray();
             string installDir = customData[0];
             string server = customData[1];
             string port = customData[2];
@@ -133,8 +132,8 @@ namespace Garnoro.Install.CustomActions.OAS
             string sqlPassword = session["IS_SQLSERVER_PASSWORD"];
             string[] customData = { installDir, server, port, sqlServer, sqlDB, sqlUser, sqlPassword };
             // Becomes CustomActionData for the deferred install action. The field order must match
-            // the indexes read there, with the password last.
-            session["AfterInstallFilesOnInstall_DeferredExecution"] = string.Join(";", customData);
+            // the indexes read there; each value is escaped, so a ';' inside one does not shift them.
+            session["AfterInstallFilesOnInstall_DeferredExecution"] = string.Join(";", customData.Select(Uri.EscapeDataString));
             return ActionResult.Success;
         }
 
@@ -142,10 +141,8 @@ namespace Garnoro.Install.CustomActions.OAS
         public static ActionResult AfterInstallFilesOnInstall_DeferredExecution(Session session)
         {
             session.Message(InstallMessage.Info, new Record("AfterInstallFilesOnInstall_DeferredExecution: "));
-            // Seven fields in the order joined by AfterInstallFilesOnInstall_ImmediateExecution.
-            // The limit of 7 keeps any ';' in the trailing password intact; a ';' in any earlier
-            // field would shift every later value.
-            string[] customData = session["CustomActionData"].Split(new[] { ';' }, 7);
+            // Seven escaped fields in the order joined by AfterInstallFilesOnInstall_ImmediateExecution.
+            string[] customData = session["CustomActionData"].Split(';').Select(Uri.UnescapeDataString).ToArray();
             string installDir = customData[0];
             string server = customData[1];
             string port = customData[2];
