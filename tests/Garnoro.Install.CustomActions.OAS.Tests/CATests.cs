@@ -88,6 +88,15 @@ public class CATests
     }
 
     [Fact]
+    public void MajorUpgradeIntoTheSameFolderWithATrailingSeparator_KeepsIt()
+    {
+        string dir = NewSite();
+        Install(dir);
+        Upgrade(dir, dir + Path.DirectorySeparatorChar);
+        Assert.Equal("localhost:8080", Setting(dir, "//add[@key='ServiceEndpoint']/@value"));
+    }
+
+    [Fact]
     public void ValidateServer_BlankNameShowsAnError_NameSetsServerOk()
     {
         Session session = new Session();
