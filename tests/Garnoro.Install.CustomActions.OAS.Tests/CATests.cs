@@ -97,6 +97,21 @@ public class CATests
     }
 
     [Fact]
+    public void SemicolonInAValueBeforeThePassword_ReachesWebConfig_OnInstallAndMajorUpgrade()
+    {
+        string oldDir = NewSite(), newDir = NewSite();
+        Session install = Install(oldDir);
+        install["IS_SQLSERVER_USERNAME"] = "s;a";
+        CA.AfterInstallFilesOnInstall_ImmediateExecution(install);
+        CA.AfterInstallFilesOnInstall_DeferredExecution(Deferred(install, "AfterInstallFilesOnInstall_DeferredExecution"));
+        Assert.Contains("User ID=\"s;a\";Password=\"pa;ss\"", Setting(oldDir, "//connectionStrings/add[@name='OfflineAuditTempDB']/@connectionString"));
+
+        Session upgrade = Upgrade(oldDir, newDir);
+        Assert.Equal(new[] { "s;a", "pa;ss" }, new[] { upgrade["IS_SQLSERVER_USERNAME"], upgrade["IS_SQLSERVER_PASSWORD"] });
+        Assert.Contains("User ID=\"s;a\";Password=\"pa;ss\"", Setting(newDir, "//connectionStrings/add[@name='OfflineAuditTempDB']/@connectionString"));
+    }
+
+    [Fact]
     public void ValidateServer_BlankNameShowsAnError_NameSetsServerOk()
     {
         Session session = new Session();
