@@ -165,6 +165,16 @@ namespace Garnoro.BusinessObjects.XPO.Security.Tests
 		}
 
 		[Fact]
+		public void UnconditionalStaticRole_LeavesNoDynamicRoles_AndTheDataLayerCanStillChange()
+		{
+			var provider = new CaseSecurityProvider(db, new XpoPermissionProvider(SecurableCommandID.View_Incidents, ids["Eve"]), new CaseLookup(db));
+			var other = new SimpleDataLayer(new InMemoryDataStore());
+			provider.UpdateDataLayer(other);
+			Assert.Same(other, provider.DataLayer);
+			Assert.Null(provider.Criteria);
+		}
+
+		[Fact]
 		public void DynamicRoles_OwnerAndCreatorMatchTheUser_StateDefinitionNarrowsTheCreator()
 		{
 			Assert.Equal("B", Visible("Bob"));
