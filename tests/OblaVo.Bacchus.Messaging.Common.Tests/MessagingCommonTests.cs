@@ -211,6 +211,17 @@ namespace OblaVo.Bacchus.Messaging.Common.Tests
 			Assert.Throws<NotSupportedException>(() => list.Add(Resolved(RecipientNotifyType.Null, "e@x")));
 		}
 
+		[Fact]
+		public void ResolvedRecipient_CloneKeepsThePersonAndLeavesAnArchivedOneOut()
+		{
+			var clone = (ResolvedMessageRecipient)Resolved(RecipientNotifyType.Recipient, "d@x", true).Clone();
+			var list = new ResolvedMessageRecipientsList();
+			list.Add(clone);
+
+			Assert.Equal(4, clone.PersonID);
+			Assert.Equal("", list.ListToEmailString(RecipientNotifyType.To));
+		}
+
 		private class SettingRow : MessageSettingContainer
 		{
 			public void Read(SafeDataReader reader) => Fetch(reader, false);
