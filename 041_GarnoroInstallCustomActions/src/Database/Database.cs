@@ -88,7 +88,7 @@ namespace Garnoro.Install.CustomActions.Database
                 // Look for the SQL instance name specified by the GQ_INSTANCENAME property
                 foreach (System.Data.DataRow dataRow in dataTable.Rows)
                 {
-                    sqlInstanceName = ((string)dataRow["Name"]);
+                    sqlInstanceName = Convert.ToString(dataRow["Instance"]);
                     record.SetString(1, string.Format(@"CheckForExistingSqlServerInstance: Found instance named {0}", sqlInstanceName));
                     session.Message(InstallMessage.Info, record);
                     // Both names are lowered before comparing, so the match ignores case.
