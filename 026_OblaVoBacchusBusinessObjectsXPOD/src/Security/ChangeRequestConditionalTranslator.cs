@@ -53,10 +53,14 @@ namespace OblaVo.Bacchus.BusinessObjects.XPO.Documents.Security
                 // user.
                 int userDeptId = IdentityUtils.GetCurrentUserDepartmentID();
                 var userDept = LookupHelper.Departments.FirstOrDefault(d => d.ID == userDeptId);
+                // If the user's department is not in the lookup, nothing is matched.
                 if (userDept != null)
                     criteria.Operands.Add(
                         new ContainsOperator("RaisedAgainstRevision.Document.RelatedDepartments",
                                             new InOperator("Department.ID", userDept.GetIds())));
+                else
+                    criteria.Operands.Add(
+                        new BinaryOperator(new OperandValue(1), new OperandValue(0), BinaryOperatorType.Equal));
             }
 
             if (MatchDocumentRelatedDepartment.HasValue)
