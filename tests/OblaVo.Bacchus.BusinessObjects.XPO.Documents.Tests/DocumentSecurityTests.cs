@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
+using DevExpress.Data.Filtering;
 using DevExpress.Xpo;
 using DevExpress.Xpo.DB;
 using Garnoro.BusinessObjects.XPO.Security;
@@ -146,6 +147,27 @@ namespace OblaVo.Bacchus.BusinessObjects.XPO.Documents.Tests
 			Assert.Equal("", Revisions("Fay"));
 			Assert.Throws<InvalidOperationException>(() => new RevisionSecurityProvider(db, new XpoPermissionProvider(SecurableCommandID.DocSearch, ids["Ann"]), new DocumentsConditionalLookup(db)));
 			Assert.Throws<InvalidOperationException>(() => new ChangeRequestSecurityProvider(db, new XpoPermissionProvider(SecurableCommandID.Module_DocumentsModule, ids["Ann"]), new DocumentsConditionalLookup(db)));
+		}
+
+		[Fact]
+		public void UserDepartmentCondition_WithTheUsersDepartmentNotInTheList_GrantsNothing()
+		{
+			// No user is signed in here, so the user's department is none of the departments.
+			using (var uow = new UnitOfWork(db))
+			{
+				var fay = uow.GetObjectByKey<Person>(ids["Fay"]);
+				uow.FindObject<Revision>(new BinaryOperator("Title", "Sales guide")).CreatedByPerson = fay;
+				uow.FindObject<ChangeRequest>(new BinaryOperator("Number", "CR2")).OwnerPerson = fay;
+				var ownDepartment = "<MatchCondition><PropertyName>DocumentRelatedDepartmentID</PropertyName><MatchDepartmentID>true</MatchDepartmentID></MatchCondition>";
+				Grant(uow, SecurableCommandID.Module_DocumentsModule, Dynamic, null, DynamicRoleEnum.Creator, ownDepartment);
+				Grant(uow, SecurableCommandID.DocSearch, Dynamic, null, DynamicRoleEnum.ChangeRequestOwner, ownDepartment);
+				uow.CommitChanges();
+			}
+
+			Assert.Equal("", Revisions("Fay"));
+			var provider = new ChangeRequestSecurityProvider(db, ids["Fay"], new DocumentsConditionalLookup(db));
+			using (var session = new Session(db))
+				Assert.Empty(new XPCollection<ChangeRequest>(session, provider.Criteria));
 		}
 
 		private string Search(Condition condition)
