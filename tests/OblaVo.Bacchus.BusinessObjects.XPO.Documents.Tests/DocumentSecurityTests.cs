@@ -193,6 +193,7 @@ namespace OblaVo.Bacchus.BusinessObjects.XPO.Documents.Tests
 			Assert.Equal("QP-01 SP-02", Search(new SimpleCondition("Document.Revision.Title", Operator.Containing, "manual")
 				| new SimpleCondition("Document.Revision.CopyHolder.PersonID", Operator.EqualTo, ids["Cat"])));
 			Assert.Equal("QP-03", Search(new SimpleCondition("Document.Revision.RevisionAttachmentItem.FileData", Operator.Containing, " gloves lab ")));
+			Assert.Equal("QP-03", Search(new SimpleCondition("Document.Revision.RevisionAttachmentItem.FileData", Operator.Containing, "gloves  lab")));
 			Assert.Equal("", Search(new SimpleCondition("Document.Revision.RevisionAttachmentItem.FileData", Operator.Containing, "gloves kitchen")));
 		}
 	}
