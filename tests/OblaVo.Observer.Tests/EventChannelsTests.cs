@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.Diagnostics;
 using System.Threading;
+using System.Threading.Tasks;
 using OblaVo.Observer;
 using Xunit;
 
@@ -24,6 +26,17 @@ namespace OblaVo.Observer.Tests
         private class Channels : EventChannels
         {
             public static bool Has(string channelName) { return mChannels != null && mChannels.Contains(channelName); }
+        }
+
+        // Runs each sent callback on a thread of its own, as a UI thread would, and waits for it.
+        private class OtherThreadContext : SynchronizationContext
+        {
+            public override void Send(SendOrPostCallback d, object state)
+            {
+                var t = new Thread(() => d(state)) { IsBackground = true };
+                t.Start();
+                t.Join();
+            }
         }
 
         static EventChannelsTests()
@@ -51,6 +64,26 @@ namespace OblaVo.Observer.Tests
             Assert.Equal(new[] { "Incident:Saved=7", "Incident:Deleted=" }, all.Received);
             Assert.Equal(new[] { "Incident:Saved=7" }, named.Received);
             Assert.Empty(other.Received);
+        }
+
+        [Fact]
+        public void APublishMarshalledToTheContextsThreadReachesTheSubscriber()
+        {
+            var s = new Subscriber();
+            EventChannels.Subscribe("Marshalled", s);
+            SynchronizationContext previous = SynchronizationContext.Current;
+            SynchronizationContext.SetSynchronizationContext(new OtherThreadContext());
+            EventChannels.mAsyncOp = AsyncOperationManager.CreateOperation(null);
+            SynchronizationContext.SetSynchronizationContext(previous);
+            try
+            {
+                Assert.True(Task.Run(() => EventChannels.Publish("Marshalled", new Publisher(), "Saved")).Wait(10000));
+            }
+            finally
+            {
+                EventChannels.mAsyncOp = null;
+            }
+            Assert.Equal(new[] { "Marshalled:Saved=" }, s.Received);
         }
 
         [Fact]
