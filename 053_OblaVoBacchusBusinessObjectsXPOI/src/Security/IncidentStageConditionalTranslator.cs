@@ -42,6 +42,8 @@ namespace OblaVo.Bacchus.BusinessObjects.XPO.Incidents.Security
                 var department = this.LookupHelper.Departments.FirstOrDefault(d => d.ID == IdentityUtils.GetCurrentUserDepartmentID());
                 if (department != null)
                     criteriaOperator.Operands.Add(new InOperator("Incident.RaisedAgainstDepartment.ID", department.GetIds()));
+                else
+                    criteriaOperator.Operands.Add(new BinaryOperator(new OperandValue(1), new OperandValue(0), BinaryOperatorType.Equal));
             }
 
             // Can stack with the user-department filter on the same field. If both are set, a
