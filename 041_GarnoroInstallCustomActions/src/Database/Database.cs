@@ -394,16 +394,16 @@ namespace Garnoro.Install.CustomActions.Database
 
             Server server = new Server(connection);
 
-            session["GQ_SQLMixedMode"] = (server.Settings.LoginMode == ServerLoginMode.Mixed) ? @"Yes" : @"No";
-            // When the server is not in mixed mode, the GQ_NoSqlMode text becomes the pending
-            // warning. A later database-exists message replaces it.
-            if (session["GQ_SQLMixedMode"] == "No")
-            {
-                result = session["GQ_NoSqlMode"];
-            }
-
             try
             {
+                session["GQ_SQLMixedMode"] = (server.Settings.LoginMode == ServerLoginMode.Mixed) ? @"Yes" : @"No";
+                // When the server is not in mixed mode, the GQ_NoSqlMode text becomes the pending
+                // warning. A later database-exists message replaces it.
+                if (session["GQ_SQLMixedMode"] == "No")
+                {
+                    result = session["GQ_NoSqlMode"];
+                }
+
                 server.ConnectionContext.Connect();
 
                 if (CustomActionHelper.LorbeLiaDataBaseExists(server, catalog))
@@ -422,10 +422,15 @@ namespace Garnoro.Install.CustomActions.Database
                     session["GQ_APPUSEREXISTS"] = "Yes";
                 }
             }
+            catch (Exception e)
+            {
+                record.SetString(1, string.Format(@"ValidateAuditSqlServer: Exception occurred, message: {0}", e.Message));
+                session.Message(InstallMessage.Error, record);
+                result = e.Message;
+            }
             finally
             {
-                // Disconnect runs on every path. Exceptions from Connect or from reading databases
-                // and logins are not caught here and leave the action.
+                // Disconnect runs on every path.
                 server.ConnectionContext.Disconnect();
             }
 
