@@ -115,6 +115,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Incidents
             // the value it was created with.
             if (ar.AsyncState is FolderType)
                 list.mFolderType = (FolderType)ar.AsyncState;
+            list.RegisterToChannel("IncidentStageFolder");
             return list;
         }
         //>
