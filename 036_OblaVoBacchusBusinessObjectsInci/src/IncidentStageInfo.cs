@@ -583,7 +583,8 @@ namespace OblaVo.Bacchus.BusinessObjects.Incidents
 									// Each loaded action is looked up on the updated stage by ID
 									// to refresh its close permission.
 									IncidentStageAction incidentStageAction=istge.IncidentStageActionsCollection.IncidentStageActionByID(that.ID);
-									that.CanClose=incidentStageAction.CanComplete;
+									if (incidentStageAction!=null)
+										that.CanClose=incidentStageAction.CanComplete;
 								}
 							}						
 						}
