@@ -104,5 +104,29 @@ namespace OblaVo.Bacchus.BusinessObjects.Incidents.Tests
 			fix.ClosedDate = Today;
 			Assert.True(incident.CanClose);
 		}
+
+		[Fact]
+		public void ActionInfo_OnIncidentUpdate_OffersReopenOnceCompleted_AndSkipsARemovedAction()
+		{
+			var incident = CreatedIncident();
+			var stage = incident.IncidentStagesCollection.AddNewIncidentStage(1, "Investigate");
+			var action = stage.IncidentStageActionsCollection.AddNewIncidentStageAction();
+			var info = (IncidentStageActionInfo)Activator.CreateInstance(typeof(IncidentStageActionInfo), true);
+			foreach (var (field, value) in new[] { ("mID", action.ID), ("mIncidentID", incident.ID), ("mStageID", stage.ID) })
+				FindField(info.GetType(), field).SetValue(info, value);
+			var updated = new global::Observer.ChannelEvent(incident, "Incident", "Updated", incident);
+
+			action.CompletedDate = Today;
+			info.ChannelNotification(updated);
+			Assert.True(info.CanReopen);
+
+			// An action removed from its stage leaves the item as it was.
+			stage.IncidentStageActionsCollection.Remove(action);
+			info.ChannelNotification(updated);
+			Assert.True(info.CanReopen);
+		}
+
+		private static FieldInfo FindField(Type type, string name)
+			=> type.GetField(name, BindingFlags.NonPublic | BindingFlags.Instance) ?? FindField(type.BaseType, name);
 	}
 }
