@@ -75,8 +75,8 @@ namespace OblaVo.Bacchus.BusinessObjects.Audits
 
         /// <summary>
         /// The folder type is restored only when the caller passed it as the async state. Otherwise
-        /// mFolderType keeps its default. Unlike the synchronous getters, this one does not
-        /// register to the channel.
+        /// mFolderType keeps its default. Like the synchronous getters, this one registers to the
+        /// channel.
         /// </summary>
         public static AuditFoldersList EndGetList(IAsyncResult ar)
         {
@@ -85,6 +85,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Audits
             {
                 list.mFolderType = (FolderType)ar.AsyncState;
             }
+            list.RegisterToChannel("AuditFolder");
             return list;
         }
         #endregion
