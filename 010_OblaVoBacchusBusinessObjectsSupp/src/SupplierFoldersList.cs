@@ -72,6 +72,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Suppliers {
 			if ((ar.AsyncState != null) && (ar.AsyncState is FolderType)) {
 				_supplierFolders.mFolderType = (FolderType)ar.AsyncState;
 			}
+         _supplierFolders.RegisterToChannel("SupplierFolder");
 
 			return _supplierFolders;
 		}
