@@ -73,6 +73,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Training
 			// otherwise the list keeps its default.
 			if (ar.AsyncState is FolderType)
 				items.mFolderType = (FolderType)ar.AsyncState;
+			items.RegisterToChannel(typeof(TrainingEventFolder).Name);
 			return items;
 		}
 
