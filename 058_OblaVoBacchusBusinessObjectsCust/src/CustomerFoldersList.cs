@@ -112,6 +112,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Customers
 			{
 				objectList.mFolderType = (OblaVo.Bacchus.BusinessObjects.Common.FolderType)ar.AsyncState;
 			}
+			objectList.RegisterToChannel("CustomerFolder");
 			return objectList;
 		}
 		#endregion
