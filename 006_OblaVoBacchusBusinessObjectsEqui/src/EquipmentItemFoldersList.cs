@@ -85,6 +85,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Equipment
             {
                 ret.mFolderType = (FolderType)ar.AsyncState;
             }
+            ret.RegisterToChannel("EquipmentItemFolder");
             return ret;
         }
         #endregion
