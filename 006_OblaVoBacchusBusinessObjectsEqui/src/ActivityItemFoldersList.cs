@@ -76,10 +76,11 @@ namespace OblaVo.Bacchus.BusinessObjects.Equipment
         {
             ActivityItemFoldersList list = (ActivityItemFoldersList)Session2.Instance().EndGetList(ar);
             // The folder type is restored only when the async state is a FolderType; with any
-            // other state the list keeps its default type. This path does not register on the
-            // channel.
+            // other state the list keeps its default type. This path registers on the channel
+            // too.
             if (ar.AsyncState is FolderType)
                 list.mFolderType = (FolderType)ar.AsyncState;
+            list.RegisterToChannel("ActivityItemFolder");
             return list;
         }
 
