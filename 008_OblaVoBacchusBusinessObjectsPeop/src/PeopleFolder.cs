@@ -185,6 +185,7 @@ namespace OblaVo.Bacchus.BusinessObjects.People
             {
                 pFolders.mFolderType = (FolderType)ar.AsyncState;
             }
+            pFolders.RegisterToChannel("PeopleFolder");
 
             return pFolders;
         }
