@@ -334,16 +334,18 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
 			// SingleOrDefault returns null when the element is absent, and the loop then throws; a
 			// file without mMRUList, mSearchFoldersIDList or mMyFoldersIDList cannot be loaded.
 			XElement e										= elements.SingleOrDefault(el => el.Name == "mMRUList");
+			this.MRUList								= new ArrayList();
 
 			foreach(XElement element in e.Elements())
 			{
 				string description							= element.Attributes().Single(att => att.Name == "Description").Value;
 				string key									= element.Attributes().Single(att => att.Name == "Key").Value;
-				// Items are appended to whatever the list already holds, not to a cleared list.
+				// Items are appended to the fresh list, so reading into a filled object adds none twice.
 				this.MRUList.Add(new MRUItem(description, Convert.ToInt32(key)));
 			}
 
 			e												= elements.SingleOrDefault(el => el.Name == "mSearchFoldersIDList");
+			this.SearchFoldersIDList					= new ArrayList();
 
 			foreach(XElement element in e.Elements())
 			{
@@ -352,6 +354,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
 			}
 
 			e												= elements.SingleOrDefault(el => el.Name == "mMyFoldersIDList");
+			this.MyFoldersIDList						= new ArrayList();
 
 			foreach(XElement element in e.Elements())
 			{
