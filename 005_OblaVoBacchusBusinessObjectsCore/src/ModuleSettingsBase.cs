@@ -329,6 +329,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Core
             // dereferences it. Documents passed here are expected to contain mMRUList,
             // mSearchFoldersIDList and mMyFoldersIDList, which DoSerializeSettings always writes.
             var mruElement = elements.SingleOrDefault(el => el.Name == "mMRUList");
+            MRUList = new ArrayList();
             foreach (XElement element in mruElement.Elements())
             {
                 string description = element.Attributes().Single(att => att.Name == "Description").Value;
@@ -338,15 +339,17 @@ namespace OblaVo.Bacchus.BusinessObjects.Core
             }
 
             var searchFoldersIDList = elements.SingleOrDefault(el => el.Name == "mSearchFoldersIDList");
+            SearchFoldersIDList = new ArrayList();
             foreach (XElement element in searchFoldersIDList.Elements())
             {
                 string val = element.Attributes().Single(att => att.Name == "ID").Value;
-                // Items are appended to the existing lists, not replacing them. Loading into an
-                // object that already holds IDs keeps the old ones as well.
+                // Items are appended to fresh lists, so loading into an object that already holds
+                // IDs does not keep the old ones.
                 SearchFoldersIDList .Add(Convert.ToInt32(val));
             }
 
             var myFoldersIDList = elements.SingleOrDefault(el => el.Name == "mMyFoldersIDList");
+            MyFoldersIDList = new ArrayList();
             foreach (XElement element in myFoldersIDList.Elements())
             {
                 string val = element.Attributes().Single(att => att.Name == "ID").Value;
