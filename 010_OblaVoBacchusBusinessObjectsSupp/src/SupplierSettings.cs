@@ -257,14 +257,15 @@ namespace OblaVo.Bacchus.BusinessObjects.Suppliers
 			
 			if ( wizards != null )
 			{
+				mWizardsIDList = new ArrayList();
 				foreach ( XElement wizard in wizards.Elements() )
 				{
 					// Single throws if a child element has no ID attribute or more than one.
 					// Convert.ToInt32 throws on text that is not a number.
 					string stringID = wizard.Attributes().Single(att => att.Name == "ID").Value;
 					
-					// IDs are appended to the current list without clearing it, so deserializing
-					// twice into the same object duplicates the entries.
+					// IDs are appended to a fresh list, so deserializing twice into the same object
+					// does not duplicate the entries.
 					mWizardsIDList.Add(Convert.ToInt32(stringID));
 				}
 			}
@@ -275,6 +276,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Suppliers
 			
 			if ( templates != null )
 			{
+				mTemplatesIDList = new ArrayList();
 				foreach ( XElement template in templates.Elements() )
 				{
 					string stringID = template.Attributes().Single(att => att.Name == "ID").Value;
