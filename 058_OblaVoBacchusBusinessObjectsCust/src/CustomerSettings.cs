@@ -140,7 +140,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Customers
 
         /// <summary>
         /// Both the mWizardsIDList and mTemplatesIDList elements must be present, or the loop below
-        /// fails on null. IDs are added to the lists already held, not put in their place.
+        /// fails on null. The IDs replace the lists already held.
         /// </summary>
         private void DeserializeSettings(XDocument document)
         {
@@ -153,6 +153,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Customers
             // SingleOrDefault throws if the element occurs twice, while the templates lookup below
             // takes the first.
             XElement wizardElement = children.SingleOrDefault<XElement>(delegate(XElement el) { return el.Name == "mWizardsIDList"; });
+            mWizardsIDList = new ArrayList();
             foreach (XElement el in wizardElement.Elements())
             {
 
@@ -162,6 +163,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Customers
             }
 
             XElement templateElement = children.FirstOrDefault<XElement>(delegate(XElement el) { return el.Name == "mTemplatesIDList"; });
+            mTemplatesIDList = new ArrayList();
             foreach (XElement el in templateElement.Elements())
             {
                 String gridLayoutStr = el.Attributes().Single<XAttribute>(att => att.Name == "ID").Value;
