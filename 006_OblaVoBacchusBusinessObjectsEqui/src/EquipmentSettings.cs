@@ -235,7 +235,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Equipment
 		}
 
 		/// <summary>
-		/// IDs are appended to the current lists, not used to replace them. If a list element is
+		/// IDs replace the current lists. If a list element is
 		/// missing, that list is left as it is. An entry without exactly one ID attribute throws
 		/// from Single, and a non-numeric ID throws from Convert.ToInt32.
 		/// </summary>
@@ -249,6 +249,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Equipment
 			XElement elWizards = settings.SingleOrDefault(el => el.Name == "mWizardsIDList");
 			if(elWizards != null)
 			{
+				mWizardsIDList = new System.Collections.ArrayList();
 				foreach (XElement element in elWizards.Elements())
 				{
 					string value = element.Attributes().Single(att => att.Name == "ID").Value;
@@ -258,6 +259,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Equipment
 			XElement elTemplates = settings.FirstOrDefault(el => el.Name == "mTemplatesIDList");
 			if(elTemplates != null)
 			{
+				mTemplatesIDList = new System.Collections.ArrayList();
 				foreach (XElement element in elTemplates.Elements())
 				{
 					string value = element.Attributes().Single(att => att.Name == "ID").Value;
