@@ -31,6 +31,7 @@ namespace OblaVo.Bacchus.BusinessObjects.CoreCommon.Tests
     public class Stage : BusinessBase<Stage>
     {
         public int StageTypeID { get; set; }
+        public string TargetDate { get; set; }
         protected override void AddBusinessRules()
         {
             ValidationRules.AddRule(CommonRuleFactory.ForeignKeyRequired, new RuleArgs("StageTypeID", "Stage Type"));
@@ -119,6 +120,11 @@ namespace OblaVo.Bacchus.BusinessObjects.CoreCommon.Tests
             stage.Check(CommonRuleFactory.GetAssertErrorRule("ObjectConcurrency", "Changed by {0}"));
             Assert.Equal(1, stage.BrokenRulesCollection.ErrorCount);
             Assert.Equal("Changed by {0}", stage.BrokenRulesCollection.GetFirstBrokenRule("ObjectConcurrency").Description);
+
+            // A warning's {0} shows the value of its property, as 007's overdue warning expects.
+            stage.TargetDate = "01/05/2020";
+            stage.Check(CommonRuleFactory.AssertWarning("TargetDate", "Overdue since {0}"));
+            Assert.Contains(stage.BrokenRulesCollection, rule => rule.Description == "Overdue since 01/05/2020");
         }
 
         [Fact]
