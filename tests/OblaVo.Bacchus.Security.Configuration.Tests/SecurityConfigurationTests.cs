@@ -117,6 +117,7 @@ namespace OblaVo.Bacchus.Security.Configuration.Tests
             Assert.Null(second.InvalidatedPersonId);
             Assert.Equal(42, first.InvalidatedRecordId);
             Assert.Equal(first, second);
+            Assert.Single(new[] { first, second }.Distinct());
             second.InvalidatedRecordId = 43;
             Assert.NotEqual(first, second);
             second.Id = 3;
