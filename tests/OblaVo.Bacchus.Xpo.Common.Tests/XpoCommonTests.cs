@@ -103,8 +103,14 @@ namespace OblaVo.Bacchus.Xpo.Common.Tests
 		{
 			using (var session = XpoClientSession.CreateSession())
 				Assert.Throws<EndpointNotFoundException>(() => session.GetObjects(session.GetClassInfo<Item>(), null, null, 0, 0, false, false));
+			IClientChannel channel;
 			using (var session = CustomSession.CreateSession())
+			{
+				channel = (IClientChannel)((DataLayerProxy)((CustomDataLayer)session.DataLayer).ConnectionProvider).Channel;
 				Assert.Throws<EndpointNotFoundException>(() => session.GetObjects(session.GetClassInfo<Item>(), null, null, 0, 0, false, false));
+			}
+			// A custom session's own channel closes with it.
+			Assert.Equal(CommunicationState.Closed, channel.State);
 		}
 
 		[Fact]
