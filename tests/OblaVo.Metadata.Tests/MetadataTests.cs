@@ -76,6 +76,31 @@ namespace OblaVo.Metadata.Tests
 			store.AddClassInfo(new ClassInfo("Site", "Sites", "SiteID"));
 
 			Assert.Equal(new object[] { "Changed Summary", "Added Site", "Removed OccurrenceAction in ClassInfo/Occurrence", "Added Site in " }, seen.ToArray());
+
+			// A child added with members of its own brings them into the store with it.
+			ClassInfo visit = new ClassInfo("Visit", "Visits", "VisitID");
+			visit.AddMember(Member("Visitor", "Visits", "VisitorID"));
+			occurrence.AddClassInfo(visit);
+			visit.GetMember("Visitor").Name = "Guest";
+			Assert.Equal("Changed Guest", seen[seen.Count - 1]);
+		}
+
+		[Fact]
+		public void LookupsFollowMetadataAddedAndRemovedAfterThem()
+		{
+			MetadataStore store = LoadedStore();
+			ClassInfo occurrence = store.GetClassInfo("Occurrence");
+			Assert.Null(store.GetClassInfo("Site"));
+			Assert.Null(occurrence.GetMember("Site"));
+			Assert.NotNull(occurrence.GetClassInfo("OccurrenceAction"));
+
+			store.AddClassInfo(new ClassInfo("Site", "Sites", "SiteID"));
+			occurrence.AddMember(Member("Site", "Occurrences", "SiteID"));
+			occurrence.RemoveClassInfo(occurrence.GetClassInfo("OccurrenceAction"));
+
+			Assert.Equal("Sites", store.GetClassInfo("Site").MappingTable);
+			Assert.Equal("SiteID", occurrence.GetMember("Site").DbColumn);
+			Assert.Null(occurrence.GetClassInfo("OccurrenceAction"));
 		}
 
 		[Fact]
