@@ -176,6 +176,11 @@ namespace Velnozo.SQL.Tests
 			Assert.Equal("T1.[Flags] - (T1.[ID] + 1)", Where(q => new Difference(q["Incident.Flags"], new Sum(q["Incident.ID"], 1))));
 			Assert.Equal("T1.[Flags] + T1.[ID] - 1", Where(q => new Sum(q["Incident.Flags"], new Difference(q["Incident.ID"], 1))));
 			Assert.Equal("-T1.[Flags]", Where(q => new Difference(q["Incident.Flags"])));
+			// Subtraction, division and modulo neither associate nor drop below multiplication.
+			Assert.Equal("T1.[Flags] - (T1.[ID] - 1)", Where(q => new Difference(q["Incident.Flags"], new Difference(q["Incident.ID"], 1))));
+			Assert.Equal("(T1.[Flags] - 1) * 2", Where(q => new Product(new Difference(q["Incident.Flags"], 1), 2)));
+			Assert.Equal("T1.[Flags] * (T1.[ID] / 2)", Where(q => new Product(q["Incident.Flags"], new Quotient(q["Incident.ID"], 2))));
+			Assert.Equal("T1.[Flags] % (T1.[ID] % 3)", Where(q => new Expression(q["Incident.Flags"], Operator.Modulo, new Expression(q["Incident.ID"], Operator.Modulo, 3))));
 		}
 
 		[Fact]
