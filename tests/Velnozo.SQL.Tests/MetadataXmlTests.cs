@@ -15,9 +15,12 @@ namespace Velnozo.SQL.Tests
 			incident.AddForeignKey("Dept", "DeptID");
 			incident["Raised"].DataKind = DataKind.Date;
 			incident["DeptID"].IsMultiSelect = true;
+			// A table without columns writes its column dictionary as an empty element.
+			md.Tables.AddNewTable("Audit", "tblAudit");
 
 			var copy = new MetadataBase { AsXml = md.AsXml };
 
+			Assert.Empty(copy.Tables["Audit"].Columns);
 			var table = copy.Tables["Incident"];
 			Assert.Equal("tblIncident", table.TableName);
 			Assert.Equal(DataKind.DateTime, table["Raised"].DataKind);
