@@ -149,6 +149,8 @@ namespace Velnozo.SQL.Tests
 				return new Expression(q["Incident.Raised"], Operator.Equal, new Constant(new Period(Period.ThisEra, 5)));
 			}));
 			Assert.Equal("T1.[Flags] IN (1, 2)", Where(q => new Expression(q["Incident.Flags"], Operator.Within, 1, 2)));
+			// An enum constant is written as its number, whatever its underlying type.
+			Assert.Equal("T1.[Flags] = 3", Where(q => Eq(q["Incident.Flags"], new Constant(Level.High))));
 			// Keywords: every word or quoted phrase must occur.
 			Assert.Equal("(T1.[Status] LIKE '%fire%') AND (T1.[Status] LIKE '%gas leak%')",
 				Where(q => new Expression(q["Incident.Status"], Operator.Containing, "fire \"gas leak\"")));
@@ -160,6 +162,8 @@ namespace Velnozo.SQL.Tests
 			Assert.Equal("NOT CONTAINS(T1.[Title], 'fire')", Where(q => !Function.Contains(q["Incident.Title"], "fire")));
 			Assert.Equal("T1.[Flags] NOT BETWEEN 1 AND 9", Where(q => !new Expression(q["Incident.Flags"], Operator.Between, 1, 9)));
 		}
+
+		enum Level : short { High = 3 }
 
 		static Expression Eq(Term lhs, Term rhs)
 		{
