@@ -18,6 +18,13 @@ public class IISTests
     }
 
     [Fact]
+    public void DetectIISVersion_SucceedsWhereIISIsNotInstalled()
+    {
+        // This machine has no IIS, hence no InetStp registry key.
+        Assert.Equal(ActionResult.Success, IIS.DetectIISVersion(new Session()));
+    }
+
+    [Fact]
     public void TestPortInUse_BusyPortIsRefused_FreePortIsOk()
     {
         TcpListener busy = new TcpListener(IPAddress.Loopback, 0);
