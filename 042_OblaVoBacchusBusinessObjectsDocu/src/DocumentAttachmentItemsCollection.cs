@@ -80,7 +80,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents
                 // The extension is swapped only when the display name lacks the real one. For
                 // example, "plan.pdf" with Extension ".docx" and ReadOnlyFileExtension ".pdf"
                 // becomes "plan.docx", while a name that already holds ".docx" is left as it is.
-                item.DisplayFileName = !item.DisplayFileName.Contains(item.Extension) ? item.DisplayFileName.Replace(item.ReadOnlyFileExtension, item.Extension) : item.DisplayFileName;
+                item.DisplayFileName = !item.DisplayFileName.Contains(item.Extension) && !string.IsNullOrEmpty(item.ReadOnlyFileExtension) ? item.DisplayFileName.Replace(item.ReadOnlyFileExtension, item.Extension) : item.DisplayFileName;
                 item.ReadOnlyFileExtension = String.Empty;
             }
         }
