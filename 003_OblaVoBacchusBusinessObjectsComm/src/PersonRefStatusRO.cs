@@ -30,6 +30,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
       }
     }
 
+    [Serializable()]
     private class CriteriaList : CriteriaBase
     {
       public ArrayList mIDList;
