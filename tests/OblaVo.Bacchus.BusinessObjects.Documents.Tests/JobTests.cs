@@ -121,6 +121,19 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents.Tests
 		}
 
 		[Fact]
+		public void ApprovalTemplate_Copied_KeepsEachOfItsDocumentActions()
+		{
+			ApprovalTemplate template = ApprovalTemplate.NewApprovalTemplate();
+			template.DocumentActionTemplatesCollection.AddNewDocumentActionTemplate().Details = "Review the risk assessment";
+			template.DocumentActionTemplatesCollection.AddNewDocumentActionTemplate().Details = "Brief the staff";
+
+			ApprovalTemplate copy = ApprovalTemplate.NewApprovalTemplate(template);
+
+			Assert.Equal(new[] { "Review the risk assessment", "Brief the staff" },
+				copy.DocumentActionTemplatesCollection.Cast<DocumentActionTemplate>().Select(a => a.Details));
+		}
+
+		[Fact]
 		public void TagMerge_OnWordAndPdfAttachments_IsRefusedByTheLicence()
 		{
 			Document doc = Document.NewDocument();
