@@ -134,6 +134,20 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents.Tests
 		}
 
 		[Fact]
+		public void Attachment_WithoutReadOnlyCopy_IsAppliedAndClearedKeepingItsDisplayName()
+		{
+			Document source = Document.NewDocument();
+			source.DocumentAttachment.AttachmentItems.AddNewAttachmentItem(Path.Combine("work", "Fire plan.docx"), "Fire plan", "", 10, DateTime.Now);
+			Document target = Document.NewDocument();
+
+			target.DocumentAttachment.ApplyAttachment(source.DocumentAttachment);
+			source.DocumentAttachment.ClearReadOnlyFileData();
+
+			Assert.Equal("Fire plan", target.DocumentAttachment.AttachmentItems[0].DisplayFileName);
+			Assert.Equal("Fire plan", source.DocumentAttachment.AttachmentItems[0].DisplayFileName);
+		}
+
+		[Fact]
 		public void TagMerge_OnWordAndPdfAttachments_IsRefusedByTheLicence()
 		{
 			Document doc = Document.NewDocument();
