@@ -121,6 +121,19 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents.Tests
 		}
 
 		[Fact]
+		public void Approver_RecordingAResponse_ShowsTheApproverHasResponded()
+		{
+			Document doc = Document.NewDocument();
+			ApprovalCycle cycle = doc.ApprovalCyclesCollection.AddNewApprovalCycle();
+			ApprovalItem approver = cycle.ApprovalItemsCollection.AddNewApprovalItem(Me, "Dana Reyes");
+			Assert.NotEqual(ApprovalWorkflowStatus.HasResponded, approver.ApprovalStatus);
+
+			approver.ResponseID = (int)ApprovalResponse.Accepted;
+
+			Assert.Equal(ApprovalWorkflowStatus.HasResponded, approver.ApprovalStatus);
+		}
+
+		[Fact]
 		public void ApprovalTemplate_Copied_KeepsEachOfItsDocumentActions()
 		{
 			ApprovalTemplate template = ApprovalTemplate.NewApprovalTemplate();
