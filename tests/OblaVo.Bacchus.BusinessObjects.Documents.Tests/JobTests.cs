@@ -7,6 +7,7 @@ using System.Runtime.Serialization;
 using CSLA;
 using OblaVo.Bacchus.BusinessObjects.Common;
 using OblaVo.CSLAUtils.Session;
+using OblaVo.Filters.Conditions;
 using Xunit;
 using Bacchus.Tests;
 using OblaVo.Bacchus.Server;
@@ -118,6 +119,18 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents.Tests
 			request.StatusID = (int)status;
 			doc.ChangeRequestsCollection.Add(request);
 			return request;
+		}
+
+		[Fact]
+		public void DocumentSearch_OnTheStatusAlone_IsStrippedToThatStatus()
+		{
+			int status = -1;
+
+			Condition rest = DocumentBOUtils.GetStrippedCondition(
+				new SimpleCondition("Document.Revision.StatusID", Operator.Equals, (int)DocumentStatus.Active), ref status);
+
+			Assert.True(Condition.Null(rest));
+			Assert.Equal((int)DocumentStatus.Active, status);
 		}
 
 		[Fact]
