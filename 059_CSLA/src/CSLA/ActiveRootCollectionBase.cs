@@ -7,7 +7,7 @@ namespace CSLA
   /// Makes a RootBusinessCollection able to subscribe or publish events
   /// </summary>
   [Serializable()]
-  public class ActiveRootCollectionBase : RootCollectionBase, Observer.IObserver, Observer.ISubscriber, Observer.IPublisher, Observer.IObservable
+  public class ActiveRootCollectionBase : RootCollectionBase, Observer.IObserver, Observer.ISubscriber, Observer.IPublisher, Observer.IObservable, IDisposable
   {
     [NotUndoable]
     protected EventsManager mEventsManager = new EventsManager();
