@@ -126,6 +126,18 @@ namespace OblaVo.Bacchus.BusinessObjects.XPO.Incidents.Tests
 		}
 
 		[Fact]
+		public void Entities_WithoutAuditStatusOrIncident_ReadTheirAliasesAsEmpty()
+		{
+			using (var session = new Session(db))
+			{
+				var n2 = session.FindObject<Incident>(new DevExpress.Data.Filtering.BinaryOperator("Number", "N2"));
+				Assert.Equal(0, n2.AuditStatus);
+				Assert.Equal(0, new Audit(session) { Title = "Site audit" }.AuditStatus);
+				Assert.Null(new IncidentStage(session) { Summary = "Loose" }.IncidentTargetDate);
+			}
+		}
+
+		[Fact]
 		public void Incidents_VisibleToOwnerCreatorRaiserAndStageOrActionPeople()
 		{
 			Assert.Equal("N1", Incidents("Ann"));
