@@ -176,6 +176,15 @@ namespace OblaVo.Bacchus.Messaging.Generation.Tests
 		}
 
 		[Fact]
+		public void CalendarDates_TimedStartWithoutEndOrDurationFields_IsAllDay()
+		{
+			string ics = ICalendarAttachmentGenerator.GenerateICalendarAttachment(
+				Mappings(m => { m.StartDateDeltaField = null; m.StartDateDeltaDurationField = null; }), Document(), GotoInclude.None, null, null, null, null)
+				.GetFileData().ReadAll();
+			Assert.Contains("\nDTSTART;VALUE=DATE:20300506\nDTEND;VALUE=DATE:20300507\n", ics);
+		}
+
+		[Fact]
 		public void GotoLinks_FollowTheSettingsModuleAndSite()
 		{
 			var nc = new SettingRow("NCRaised", ModuleKey.NC, DBNull.Value, 3, false, "");
