@@ -120,6 +120,26 @@ namespace OblaVo.Filters.Conditions.Tests
         }
 
         [Fact]
+        public void SharedBaseConditionCombinedTwiceStaysAsItWas()
+        {
+            Condition shared = new Conjunction(new SimpleCondition("Employee.Active", Operator.True), new SimpleCondition("Employee.Age", '>', 30));
+            Condition annOnly = shared & new SimpleCondition("Employee.Name", Operator.StartingWith, "A");
+            Condition carlOnly = shared & new SimpleCondition("Employee.Name", Operator.StartingWith, "C");
+
+            Assert.Equal("Employee.Active is true AND Employee.Age greater than 30", shared.ToString());
+            Assert.Equal(new[] { "Ann" }, Select(annOnly));
+            Assert.Equal(new[] { "Carl" }, Select(carlOnly));
+        }
+
+        [Fact]
+        public void NumberContainingSelectsTheValuesWithThoseBitsSet()
+        {
+            Condition eightSet = new SimpleCondition("Employee.Age", Operator.Containing, 8);
+            Assert.Equal(new[] { "Alan", "Bob" }, Select(eightSet));
+            Assert.Equal(new[] { "Ann", "Carl" }, Select(!eightSet));
+        }
+
+        [Fact]
         public void DatesMeanWholeDaysAndPeriodsResolveFromToday()
         {
             var cases = new Dictionary<SimpleCondition, string[]>
