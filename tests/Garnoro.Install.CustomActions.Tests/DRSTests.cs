@@ -78,4 +78,35 @@ public class DRSTests
         Assert.Equal("pw", Setting(newDir, "//add[@key='AnonymousPassword']/@value"));
         Assert.False(Directory.Exists(oldDir));
     }
+
+    [Fact]
+    public void Install_PasswordWithSemicolon_KeepsEveryField()
+    {
+        string dir = NewSite();
+        Session install = new Session();
+        install["INSTALLDIR"] = dir;
+        install["GQ_APPSERVER"] = "localhost";
+        install["GQ_SERVERPORT"] = "8080";
+        install["GQ_ANONYMOUSUSER"] = "guest";
+        install["GQ_ANONYMOUSPASSWORD"] = "p;w";
+        install["GQ_DATABASEDISPLAYNAME"] = "Bacchus";
+        DRS.AfterInstallFilesOnInstall_ImmediateExecution(install);
+        Assert.Equal(ActionResult.Success, DRS.AfterInstallFilesOnInstall_DeferredExecution(Deferred(install, "AfterInstallFilesOnInstall_DeferredExecution")));
+        Assert.Equal("p;w", Setting(dir, "//add[@key='AnonymousPassword']/@value"));
+        Assert.Equal("Bacchus", Setting(dir, "//add[@key='Database']/@value"));
+    }
+
+    [Fact]
+    public void MajorUpgrade_IntoTheSameFolderWithTrailingSeparator_KeepsIt()
+    {
+        string dir = NewSite();
+        Session upgrade = new Session();
+        upgrade["INSTALLDIR"] = dir + Path.DirectorySeparatorChar;
+        upgrade["PREVINSTALLDIR"] = dir;
+        upgrade["GQ_APPSERVER"] = "localhost";
+        upgrade["GQ_SERVERPORT"] = "8080";
+        DRS.AfterInstallFilesOnMajorUpgrade_ImmediateExecution(upgrade);
+        Assert.Equal(ActionResult.Success, DRS.AfterInstallFilesOnMajorUpgrade_DeferredExecution(Deferred(upgrade, "AfterInstallFilesOnMajorUpgrade_DeferredExecution")));
+        Assert.Equal("localhost:8080", Setting(dir, "//add[@key='ServiceEndpoint']/@value"));
+    }
 }
