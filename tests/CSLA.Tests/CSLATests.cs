@@ -79,6 +79,41 @@ namespace CSLA.Tests
             Assert.Equal(1, changed);
         }
 
+        private class TrackedReadOnlyList : ActiveReadOnlyCollectionBase
+        {
+            public bool Disposed;
+            protected override void Dispose(bool disposing) { Disposed = true; base.Dispose(disposing); }
+        }
+
+        private class TrackedRootList : ActiveRootCollectionBase
+        {
+            public bool Disposed;
+            protected override void Dispose(bool disposing) { Disposed = true; base.Dispose(disposing); }
+        }
+
+        private class TrackedList : ActiveBusinessCollectionBase
+        {
+            public bool Disposed;
+            protected override void Dispose(bool disposing) { Disposed = true; base.Dispose(disposing); }
+        }
+
+        private class Holder : ActiveBusinessBase
+        {
+            [AutoDispose] public readonly TrackedReadOnlyList ReadOnlyList = new TrackedReadOnlyList();
+            [AutoDispose] public readonly TrackedRootList RootList = new TrackedRootList();
+            [AutoObserve] public readonly TrackedList Observed = new TrackedList();
+        }
+
+        [Fact]
+        public void Dispose_Disposes_AutoDispose_Lists_Not_Merely_Observed_Ones()
+        {
+            Holder holder = new Holder();
+            holder.Dispose();
+            Assert.True(holder.ReadOnlyList.Disposed);
+            Assert.True(holder.RootList.Disposed);
+            Assert.False(holder.Observed.Disposed);
+        }
+
         [Fact]
         public void ReadOnly_List_Filtered_By_FilterableCollectionBase()
         {
