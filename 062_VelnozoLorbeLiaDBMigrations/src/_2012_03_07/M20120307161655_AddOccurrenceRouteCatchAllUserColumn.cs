@@ -18,6 +18,7 @@ namespace Velnozo.LorbeLia.DBMigrations._2012_03_07
 
         public override void Down()
         {
+            Database.RemoveForeignKey("AccountTemplate", "AccountTemplate_Person");
             Database.RemoveColumn("AccountTemplate", "OccurrenceRoutingCatchAllRecipientUserID");
         }
     }
