@@ -134,6 +134,22 @@ namespace Observer.Tests
         }
 
         [Fact]
+        public void ThrowingSubscriber_DoesNotStopDeliveryToTheOthers()
+        {
+            Subscriber thrower = new Subscriber { Throws = true }, later = new Subscriber(), all = new Subscriber();
+            EventChannels.Register("throw.A", thrower);
+            EventChannels.Register("throw.A", later);
+            EventChannels.RegisterForAllChannels(all);
+            try
+            {
+                EventChannels.Publish(new Publisher(), "throw.A", "x", 1);
+            }
+            finally { EventChannels.UnregisterFromAllChannels(all); }
+            Assert.Single(later.Got);
+            Assert.Single(all.Got);
+        }
+
+        [Fact]
         public void Faults_DoubleRegister_ThrowingSubscriber_NullChannel_WrongArgs()
         {
             // A second Register of the same subscriber is ignored: one notification per event.
