@@ -3,10 +3,12 @@ using System.Collections.Specialized;
 using System.Data.SqlClient;
 using System.IO;
 using System.Reflection;
+using System.Runtime.Serialization;
 using System.ServiceModel;
 using System.Threading;
 using System.Web;
 using AuthenticationType = IxteLin.Contracts.Data.AuthenticationType;
+using DocumentFolder = IxteLin.Contracts.Data.DocumentFolder;
 using IxteLin.Contracts.Fault;
 using IxteLin.Core.Utils;
 using Svc = IxteLin.Services;
@@ -66,6 +68,17 @@ namespace IxteLin.Tests
 			Assert.IsType<SqlException>(Assert.ThrowsAny<Exception>(() => new Svc.Document().GetDocument(Token, 1)).GetBaseException());
 			Assert.IsType<SqlException>(Assert.ThrowsAny<Exception>(() => new Svc.NonConformance().GetNonConformance(Token, 1)).GetBaseException());
 			Assert.Equal(ServiceFaultCode.InvalidTokenFault, Assert.Throws<FaultException<ServiceFault>>(() => new Svc.Incident().GetIncident("not a token", 1, false)).Detail.FaultCode);
+		}
+
+		[Fact]
+		public void DocumentFolder_KeepsItsCreationDate_OverTheWire()
+		{
+			var serializer = new DataContractSerializer(typeof(DocumentFolder));
+			var stream = new MemoryStream();
+			serializer.WriteObject(stream, new DocumentFolder { Name = "Policies", DateCreated = "01/07/2012" });
+			stream.Position = 0;
+
+			Assert.Equal("01/07/2012", ((DocumentFolder)serializer.ReadObject(stream)).DateCreated);
 		}
 
 		[Fact]
