@@ -24,13 +24,13 @@ namespace IxteLin.Core.XpoEntity.Documents
         {
             get
             {
-                return fCreatedByPerson;
+                return GetDelayedPropertyValue<Person>("CreatedByPerson");
             }
             set
             {
                 // The string must match the property name, or XPO change tracking and
                 // notifications go to the wrong member.
-                SetPropertyValue("CreatedByPerson", ref fCreatedByPerson, value);
+                SetDelayedPropertyValue("CreatedByPerson", value);
             }
         }
 
