@@ -96,5 +96,18 @@ namespace IxteLin.Tests
 			Assert.Equal("ObjectID not specified", fault.Message);
 			Assert.Equal(400, context.Response.StatusCode);
 		}
+
+		[Fact]
+		public void ReportFormLayout_AnEmptyProperty_KeepsTheNextOne()
+		{
+			var layout = IxteLin.Core.Utils.FormLayout.LayoutXmlReader.ParseXml(
+				"<XtraSerializer version=\"1.0\" application=\"DataLayoutControl\"><property name=\"Items\" iskey=\"true\">" +
+				"<property name=\"Item1\" iskey=\"true\"><property name=\"Name\">Notes</property><property name=\"TextVisible\" />" +
+				"<property name=\"ParentName\">Root</property></property></property></XtraSerializer>");
+
+			Assert.Equal("Notes", layout[0].Name);
+			Assert.False(layout[0].TextVisible);
+			Assert.Equal("Root", layout[0].ParentName);
+		}
 	}
 }
