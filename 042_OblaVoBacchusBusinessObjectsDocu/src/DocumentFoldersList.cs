@@ -75,6 +75,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents {
             if (ar.AsyncState is GQ.FolderType) {
                 list.mFolderType = (OblaVo.Bacchus.BusinessObjects.Common.FolderType)ar.AsyncState;
             }
+            list.RegisterToChannel("DocumentFolder");
             return list;
         }
         #endregion
