@@ -111,7 +111,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents
             {
                 col.mFolderType = (FolderType)ar.AsyncState;
             }
-            // No channel registration is made on this path.
+            col.RegisterToChannel("ChangeRequestFolder");
             return col;
         }
 
