@@ -40,8 +40,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents
             // All factories set the folder type themselves, because the value is not carried
             // through the session fetch.
             returnValue.mFolderType = FolderType.DocumentVirtualFolder;
-            // The new list registers on both channels, while the fetched list registers only on
-            // "ChangeRequestFolder".
+            // The new list registers on both channels, as the fetched list does.
             returnValue.RegisterToChannel("DocumentFolder");
             returnValue.RegisterToChannel("ChangeRequestFolder");
             return returnValue;
@@ -51,6 +50,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents
 		{
             DocumentVirtualFolderCombinedList returnValue = Session2.Instance().GetList(new FolderCriteria(type, new SimpleCondition(), typeof(DocumentVirtualFolderCombinedList))) as DocumentVirtualFolderCombinedList;
             returnValue.mFolderType = FolderType.DocumentVirtualFolder;
+            returnValue.RegisterToChannel("DocumentFolder");
             returnValue.RegisterToChannel("ChangeRequestFolder");
             return returnValue;
 		}
@@ -66,6 +66,8 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents
             // instead of returning null.
             var returnValue = (DocumentVirtualFolderCombinedList)Session2.Instance().EndGetList(ar);
             returnValue.mFolderType = FolderType.DocumentVirtualFolder;
+            returnValue.RegisterToChannel("DocumentFolder");
+            returnValue.RegisterToChannel("ChangeRequestFolder");
             return returnValue;
         }
 
