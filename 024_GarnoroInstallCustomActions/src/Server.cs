@@ -51,6 +51,7 @@ namespace Garnoro.Install.CustomActions
             {
                 try
                 {
+                    view.Execute();
                     string serverName = string.Empty;
                     // Passing true limits the search to local instances.
                     DataTable servers = SmoApplication.EnumAvailableSqlServers(true);
@@ -317,7 +318,10 @@ namespace Garnoro.Install.CustomActions
             Record message = new Record(1);
             // W3SVC is the service name of the World Wide Web Publishing service.
             ServiceController iisAdmin = new ServiceController("W3SVC");
-            if (iisAdmin.Status != ServiceControllerStatus.Running)
+            bool isRunning;
+            try { isRunning = iisAdmin.Status == ServiceControllerStatus.Running; }
+            catch (InvalidOperationException) { isRunning = false; }
+            if (!isRunning)
             {
                 session["IsIISRunning"] = "No";
                 message.SetString(1, string.Format(CIISErrorMessage));
@@ -344,9 +348,11 @@ namespace Garnoro.Install.CustomActions
         [CustomAction]
         public static ActionResult DetectIISVersion(Session session)
         {
-            // Throws if the InetStp key or its MajorVersion value is absent, since neither is
-            // checked before the cast.
-            int majorVer = (int)Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Microsoft\InetStp").GetValue("MajorVersion");
+            // Without IIS the InetStp key is absent and GQ_IISVersion is left unset.
+            RegistryKey iisKey = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Microsoft\InetStp");
+            if (iisKey == null)
+                return ActionResult.Success;
+            int majorVer = (int)iisKey.GetValue("MajorVersion");
             // GQ_IISVersion is set only for version 7 and above, and then always to "7"; older
             // versions leave it unchanged.
             if (majorVer >= 7)
