@@ -114,4 +114,13 @@ public class ServerTests
         }
         Assert.Equal("7", session["GQ_IISVersion"]);
     }
+
+    [Fact]
+    public void DetectIISVersion_SucceedsWhereIISIsNotInstalled()
+    {
+        // No InetStp registry key without IIS: the version stays unset.
+        Session session = new Session();
+        Assert.Equal(ActionResult.Success, Server.DetectIISVersion(session));
+        Assert.Equal("", session["GQ_IISVersion"]);
+    }
 }
