@@ -1,7 +1,3 @@
-using System;
-using System.Collections.Generic;
-using System.Linq;
-using System.Windows.Forms;
 using Microsoft.Deployment.WindowsInstaller;
 using Xunit;
 using Actions = Garnoro.Install.CustomActions.Database.Database;
@@ -18,21 +14,6 @@ public class DatabaseTests
         session["IS_SQLSERVER_DATABASE"] = "Bacchus";
         session["IS_SQLSERVER_AUTHENTICATION"] = "1";
         return session;
-    }
-
-    // Runs the action, closing each message box it shows; returns the boxes' captions.
-    static List<string> Boxes(Func<Session, ActionResult> action, Session session)
-    {
-        List<string> boxes = new List<string>();
-        Timer timer = new Timer { Interval = 100 };
-        timer.Tick += delegate
-        {
-            foreach (Form box in Application.OpenForms.Cast<Form>().ToArray()) { boxes.Add(box.Text); box.Close(); }
-        };
-        timer.Start();
-        Assert.Equal(ActionResult.Success, action(session));
-        timer.Stop();
-        return boxes;
     }
 
     [Fact]
@@ -92,7 +73,7 @@ public class DatabaseTests
 
         // The connection error is reported and shown as a warning; the action does not crash.
         session = SqlSettings();
-        Assert.Equal(new[] { "Warning" }, Boxes(Actions.ValidateAuditSqlServer, session));
+        Assert.Equal(new[] { "Warning" }, MessageBoxes.Boxes(Actions.ValidateAuditSqlServer, session));
         Assert.Equal(new[] { "Error: ValidateAuditSqlServer: Exception occurred, message: Failed to connect to server localhost." }, session.Messages);
         Assert.Equal("No", session["gq_servernameempty"]);
     }

@@ -1,8 +1,5 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
-using System.Linq;
-using System.Windows.Forms;
 using System.Xml;
 using Garnoro.Install.CustomActions.WebServices;
 using Microsoft.Deployment.WindowsInstaller;
@@ -31,21 +28,6 @@ public class WebServicesTests
         XmlDocument doc = new XmlDocument();
         doc.Load(Path.Combine(dir, "Web.config"));
         return doc.SelectSingleNode(xpath).Value;
-    }
-
-    // Runs the action, closing each message box it shows; returns the boxes' captions.
-    static List<string> Boxes(Func<Session, ActionResult> action, Session session)
-    {
-        List<string> boxes = new List<string>();
-        Timer timer = new Timer { Interval = 100 };
-        timer.Tick += delegate
-        {
-            foreach (Form box in Application.OpenForms.Cast<Form>().ToArray()) { boxes.Add(box.Text); box.Close(); }
-        };
-        timer.Start();
-        Assert.Equal(ActionResult.Success, action(session));
-        timer.Stop();
-        return boxes;
     }
 
     [Fact]
@@ -118,14 +100,14 @@ public class WebServicesTests
     {
         Session session = new Session();
         session["GQ_QPULSEUSERNAME"] = "admin";
-        Assert.Equal(new[] { "Error" }, Boxes(WebServices.ValidateServer, session));
+        Assert.Equal(new[] { "Error" }, MessageBoxes.Boxes(WebServices.ValidateServer, session));
         Assert.Equal("", session["GQ_SERVEROK"]);
-        Assert.Single(Boxes(WebServices.ValidateLorbeLiaUser, session));
+        Assert.Single(MessageBoxes.Boxes(WebServices.ValidateLorbeLiaUser, session));
 
         session["GQ_APPSERVER"] = "localhost";
         session["GQ_QPULSEPASSWORD"] = "secret";
-        Assert.Empty(Boxes(WebServices.ValidateServer, session));
+        Assert.Empty(MessageBoxes.Boxes(WebServices.ValidateServer, session));
         Assert.Equal("Yes", session["GQ_SERVEROK"]);
-        Assert.Empty(Boxes(WebServices.ValidateLorbeLiaUser, session));
+        Assert.Empty(MessageBoxes.Boxes(WebServices.ValidateLorbeLiaUser, session));
     }
 }
