@@ -1,9 +1,5 @@
 using System;
-using System.Threading;
-using OblaVo.Observer;
 using Xunit;
-using Bacchus.Tests;
-using OblaVo.Bacchus.Server;
 
 namespace OblaVo.Bacchus.BusinessObjects.Core.Tests
 {
@@ -56,21 +52,8 @@ namespace OblaVo.Bacchus.BusinessObjects.Core.Tests
 		protected override void ReFetch() { }
 	}
 
-	public class BacchusBusinessBaseTests
+	public class BacchusBusinessBaseTests : StandInTests
 	{
-		static BacchusBusinessBaseTests()
-		{
-			var t = new Thread(() => new WeakMulticastDelegate());
-			t.Start();
-			t.Join();
-		}
-
-		public BacchusBusinessBaseTests()
-		{
-			ApplicationServer.DbType = "Sql";
-			StandIn.Start();
-		}
-
 		[Fact]
 		public void CopyFrom_OwnedChildOnlyOnTheServerObject_IsCopiedIntoThisObject()
 		{

@@ -103,15 +103,10 @@ namespace OblaVo.Bacchus.BusinessObjects.Core.Tests
 		public override IAssignedReferenceItemsCollection ReferencedItems { get { return null; } }
 	}
 
-	public class JobTests
+	/// <summary>What each test class here starts from: the application server's stand-in and the observer's purge loop.</summary>
+	public abstract class StandInTests
 	{
-		private class Recorder : IObserver
-		{
-			public readonly List<string> Events = new List<string>();
-			public void Notification(IObservable sender, ObserverEventArgs e) { Events.Add(e.Name + "=" + e.Value); }
-		}
-
-		static JobTests()
+		static StandInTests()
 		{
 			// The first weak delegate starts the observer's purge loop; started on a plain thread,
 			// without xunit's SynchronizationContext that would wait for the endless worker.
@@ -120,10 +115,19 @@ namespace OblaVo.Bacchus.BusinessObjects.Core.Tests
 			t.Join();
 		}
 
-		public JobTests()
+		protected StandInTests()
 		{
 			ApplicationServer.DbType = "Sql";
 			StandIn.Start();
+		}
+	}
+
+	public class JobTests : StandInTests
+	{
+		private class Recorder : IObserver
+		{
+			public readonly List<string> Events = new List<string>();
+			public void Notification(IObservable sender, ObserverEventArgs e) { Events.Add(e.Name + "=" + e.Value); }
 		}
 
 		[Fact]

@@ -1,12 +1,8 @@
 using System;
 using System.Data;
 using System.Linq;
-using System.Threading;
 using Csla.Data;
-using OblaVo.Observer;
 using Xunit;
-using Bacchus.Tests;
-using OblaVo.Bacchus.Server;
 
 namespace OblaVo.Bacchus.BusinessObjects.Core.Tests
 {
@@ -35,21 +31,8 @@ namespace OblaVo.Bacchus.BusinessObjects.Core.Tests
 		}
 	}
 
-	public class ModuleSettingsBaseTests
+	public class ModuleSettingsBaseTests : StandInTests
 	{
-		static ModuleSettingsBaseTests()
-		{
-			var t = new Thread(() => new WeakMulticastDelegate());
-			t.Start();
-			t.Join();
-		}
-
-		public ModuleSettingsBaseTests()
-		{
-			ApplicationServer.DbType = "Sql";
-			StandIn.Start();
-		}
-
 		[Fact]
 		public void KeywordSearchFields_AreKeptThroughSaveAndFetch()
 		{

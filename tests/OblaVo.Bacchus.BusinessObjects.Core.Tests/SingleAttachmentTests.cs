@@ -1,29 +1,12 @@
 using System.Collections;
 using System.Data;
 using System.Linq;
-using System.Threading;
-using OblaVo.Observer;
 using Xunit;
-using Bacchus.Tests;
-using OblaVo.Bacchus.Server;
 
 namespace OblaVo.Bacchus.BusinessObjects.Core.Tests
 {
-	public class SingleAttachmentTests
+	public class SingleAttachmentTests : StandInTests
 	{
-		static SingleAttachmentTests()
-		{
-			var t = new Thread(() => new WeakMulticastDelegate());
-			t.Start();
-			t.Join();
-		}
-
-		public SingleAttachmentTests()
-		{
-			ApplicationServer.DbType = "Sql";
-			StandIn.Start();
-		}
-
 		[Fact]
 		public void NewAttachment_WithColumnPrefix_SavesToThePrefixedColumns()
 		{

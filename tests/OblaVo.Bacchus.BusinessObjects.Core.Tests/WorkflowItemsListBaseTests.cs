@@ -1,11 +1,7 @@
 using System;
 using System.Linq;
-using System.Threading;
 using OblaVo.Bacchus.BusinessObjects.Core.Workflow;
-using OblaVo.Observer;
 using Xunit;
-using Bacchus.Tests;
-using OblaVo.Bacchus.Server;
 
 namespace OblaVo.Bacchus.BusinessObjects.Core.Tests
 {
@@ -51,21 +47,8 @@ namespace OblaVo.Bacchus.BusinessObjects.Core.Tests
 		internal string Layout { get { return string.Join(" ", this.OrderBy(w => w.WorkflowSortOrder).Select(w => w.DisplayValue)); } }
 	}
 
-	public class WorkflowItemsListBaseTests
+	public class WorkflowItemsListBaseTests : StandInTests
 	{
-		static WorkflowItemsListBaseTests()
-		{
-			var t = new Thread(() => new WeakMulticastDelegate());
-			t.Start();
-			t.Join();
-		}
-
-		public WorkflowItemsListBaseTests()
-		{
-			ApplicationServer.DbType = "Sql";
-			StandIn.Start();
-		}
-
 		private static StageWorkflows ThreeStagesInOneStep()
 		{
 			StageWorkflows workflows = StageWorkflows.NewStageWorkflows();

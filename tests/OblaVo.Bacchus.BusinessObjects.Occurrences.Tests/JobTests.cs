@@ -42,9 +42,10 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences.Tests
 		public ClientType ClientType => default(ClientType);
 	}
 
-	public class JobTests
+	/// <summary>What each test class here starts from: the application server's stand-in and the observer's purge loop.</summary>
+	public abstract class StandInTests
 	{
-		static JobTests()
+		static StandInTests()
 		{
 			// The first weak delegate starts the observer's purge loop; started on a plain thread,
 			// without xunit's SynchronizationContext that would wait for the endless worker.
@@ -53,14 +54,17 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences.Tests
 			t.Join();
 		}
 
-		public JobTests()
+		protected StandInTests()
 		{
 			ApplicationServer.DbType = "Sql";
 			StandIn.Start();
 			IdentityUtils.Setidentity(new TestIdentity());
 			Session.Instance().SetOnline(true);
 		}
+	}
 
+	public class JobTests : StandInTests
+	{
 		[Fact]
 		public void Incident_StagesFollowTheirWorkflow_ClosingAStepStartsTheNext()
 		{

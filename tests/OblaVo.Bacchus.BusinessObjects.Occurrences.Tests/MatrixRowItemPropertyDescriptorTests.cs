@@ -1,32 +1,11 @@
 using System.ComponentModel;
 using System.Linq;
-using System.Threading;
-using Bacchus.Tests;
-using OblaVo.Bacchus.BusinessObjects.Common;
-using OblaVo.Bacchus.Core.Components;
-using OblaVo.Bacchus.Server;
-using OblaVo.Observer;
 using Xunit;
 
 namespace OblaVo.Bacchus.BusinessObjects.Occurrences.Tests
 {
-	public class MatrixRowItemPropertyDescriptorTests
+	public class MatrixRowItemPropertyDescriptorTests : StandInTests
 	{
-		static MatrixRowItemPropertyDescriptorTests()
-		{
-			var t = new Thread(() => new WeakMulticastDelegate());
-			t.Start();
-			t.Join();
-		}
-
-		public MatrixRowItemPropertyDescriptorTests()
-		{
-			ApplicationServer.DbType = "Sql";
-			StandIn.Start();
-			IdentityUtils.Setidentity(new TestIdentity());
-			Session.Instance().SetOnline(true);
-		}
-
 		[Fact]
 		public void SetValue_ColumnWhoseRowHasNoCell_IsIgnored()
 		{

@@ -1,31 +1,11 @@
 using System.Linq;
-using System.Threading;
-using Bacchus.Tests;
-using OblaVo.Bacchus.BusinessObjects.Common;
-using OblaVo.Bacchus.Core.Components;
-using OblaVo.Bacchus.Server;
 using OblaVo.Observer;
 using Xunit;
 
 namespace OblaVo.Bacchus.BusinessObjects.Occurrences.Tests
 {
-	public class UIElementListTests
+	public class UIElementListTests : StandInTests
 	{
-		static UIElementListTests()
-		{
-			var t = new Thread(() => new WeakMulticastDelegate());
-			t.Start();
-			t.Join();
-		}
-
-		public UIElementListTests()
-		{
-			ApplicationServer.DbType = "Sql";
-			StandIn.Start();
-			IdentityUtils.Setidentity(new TestIdentity());
-			Session.Instance().SetOnline(true);
-		}
-
 		[Fact]
 		public void AddedEventRepeatingAName_IndexesTheLaterElement()
 		{
