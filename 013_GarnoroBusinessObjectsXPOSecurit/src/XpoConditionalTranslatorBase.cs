@@ -63,6 +63,15 @@ namespace Garnoro.BusinessObjects.XPO.Security
         public DynamicStateDefinition StateDefinition { get; private set; }
 
         /// <summary>
+        /// An always-false operand, for a rule that can match nothing, such as one on the user's
+        /// department when that department is not in the lookup.
+        /// </summary>
+        protected static CriteriaOperator NothingMatches
+        {
+            get { return new BinaryOperator(new OperandValue(1), new OperandValue(0), BinaryOperatorType.Equal); }
+        }
+
+        /// <summary>
         /// Uses the first condition for the property. A missing condition or a non-integer value
         /// gives null; for example "12" gives 12 but "abc" gives null.
         /// </summary>

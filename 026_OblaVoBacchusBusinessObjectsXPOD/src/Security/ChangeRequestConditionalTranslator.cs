@@ -59,8 +59,7 @@ namespace OblaVo.Bacchus.BusinessObjects.XPO.Documents.Security
                         new ContainsOperator("RaisedAgainstRevision.Document.RelatedDepartments",
                                             new InOperator("Department.ID", userDept.GetIds())));
                 else
-                    criteria.Operands.Add(
-                        new BinaryOperator(new OperandValue(1), new OperandValue(0), BinaryOperatorType.Equal));
+                    criteria.Operands.Add(NothingMatches);
             }
 
             if (MatchDocumentRelatedDepartment.HasValue)

@@ -72,8 +72,7 @@ namespace OblaVo.Bacchus.BusinessObjects.XPO.Documents.Security
                         new InOperator("Department.ID", dept.GetIds()))
                         );
                 else
-                    filters.Operands.Add(
-                        new BinaryOperator(new OperandValue(1), new OperandValue(0), BinaryOperatorType.Equal));
+                    filters.Operands.Add(NothingMatches);
             }
 
             if(MatchDocumentRelatedDepartment.HasValue)

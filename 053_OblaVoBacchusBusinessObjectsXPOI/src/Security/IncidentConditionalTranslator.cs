@@ -41,7 +41,7 @@ namespace OblaVo.Bacchus.BusinessObjects.XPO.Incidents.Security
                 // This uses the current user's department at the time the criteria are built.
                 var department = LookupHelper.Departments.FirstOrDefault(d => d.ID == IdentityUtils.GetCurrentUserDepartmentID());
                 if (department != null) operator_.Operands.Add(new InOperator("RaisedAgainstDepartment.ID", department.GetIds()));
-                else operator_.Operands.Add(new BinaryOperator(new OperandValue(1), new OperandValue(0), BinaryOperatorType.Equal));
+                else operator_.Operands.Add(NothingMatches);
             }
 
             if (MatchRecordDepartmentID.HasValue)

@@ -44,7 +44,7 @@ namespace OblaVo.Bacchus.BusinessObjects.XPO.Incidents.Security
                 // fixed one from the definition.
                 var department = LookupHelper.Departments.FirstOrDefault(d => d.ID == IdentityUtils.GetCurrentUserDepartmentID());
                 if (department != null) operator_.Operands.Add(new InOperator("IncidentStage.Incident.RaisedAgainstDepartment.ID", department.GetIds()));
-                else operator_.Operands.Add(new BinaryOperator(new OperandValue(1), new OperandValue(0), BinaryOperatorType.Equal));
+                else operator_.Operands.Add(NothingMatches);
             }
 
             if (MatchRecordDepartmentID.HasValue)

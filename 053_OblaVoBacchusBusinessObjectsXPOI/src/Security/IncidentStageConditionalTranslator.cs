@@ -43,7 +43,7 @@ namespace OblaVo.Bacchus.BusinessObjects.XPO.Incidents.Security
                 if (department != null)
                     criteriaOperator.Operands.Add(new InOperator("Incident.RaisedAgainstDepartment.ID", department.GetIds()));
                 else
-                    criteriaOperator.Operands.Add(new BinaryOperator(new OperandValue(1), new OperandValue(0), BinaryOperatorType.Equal));
+                    criteriaOperator.Operands.Add(NothingMatches);
             }
 
             // Can stack with the user-department filter on the same field. If both are set, a
