@@ -64,8 +64,7 @@ namespace Garnoro.BusinessObjects.OccurrencesCommon
         public object Evaluate(params object[] operands)
         {
             // A non-string operand makes the cast throw; a null operand gives an empty title.
-            string sourceLink = (string)operands[0];
-            return GetSourceTitle(sourceLink);
+            return GetSourceTitle((string)operands[0]);
         }
 
         public string Name
