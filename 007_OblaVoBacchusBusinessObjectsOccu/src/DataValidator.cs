@@ -137,7 +137,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
             {
                 // Looks up a resource whose key is the validator name followed by "FriendlyName",
                 // for example "MinValueFriendlyName".
-                return (string)(Strings.ResourceManager.GetString(this.mValidatorName + "FriendlyName"));
+                return Strings.ResourceManager.GetString(this.mValidatorName + "FriendlyName");
             }
         }
 

@@ -787,7 +787,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
 		protected override void AddClientSideRules()
 		{
 			// Number may be at most 200 characters.
-			ValidationRules.AddRule(CommonRules.StringMaxLength, new CommonRules.MaxLengthRuleArgs("Number", string.Empty, (int)200));
+			ValidationRules.AddRule(CommonRules.StringMaxLength, new CommonRules.MaxLengthRuleArgs("Number", string.Empty, 200));
 			// A stage type must be chosen. New stages start with StageTypeID -1, so they fail this
 			// rule until the type is set.
 			ValidationRules.AddRule(CommonRuleFactory.ForeignKeyRequired, new RuleArgs("StageTypeID", string.Empty));
