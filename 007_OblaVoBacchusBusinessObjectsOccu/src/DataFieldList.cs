@@ -159,8 +159,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
         {
             if (mListHashTable.ContainsKey(fieldName))
             {
-                object o = mListHashTable[fieldName];
-                return (BaseDataField)o;
+                return (BaseDataField)mListHashTable[fieldName];
             }
             return null;
         }

@@ -108,8 +108,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
         public string GetParsedDateValue()
         {
             DateTime dt = DateTime.Parse(mValue.ToString());
-            string parsedDt = dt.ToString("yyyy-MM-ddTHH:mm:ssZ"); 
-            return parsedDt;
+            return dt.ToString("yyyy-MM-ddTHH:mm:ssZ");
         }
     }
 }

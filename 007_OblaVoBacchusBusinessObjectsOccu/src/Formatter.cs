@@ -46,8 +46,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
         {
             // arg must not be null. For example, Prefix "$", Suffix " kg" and arg 5 give "$5 kg".
             string result = arg.ToString();
-            string newFormat = string.Format("{0}{1}{2}", Prefix, result, Suffix);
-            return newFormat;
+            return string.Format("{0}{1}{2}", Prefix, result, Suffix);
         }
     }
 }

@@ -36,8 +36,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
         {
             // The component must be an OccurrenceProxy; any other type throws an
             // InvalidCastException here.
-            var value = mPropertyDescriptor.GetValue(((OccurrenceProxy)component).Occurrence);
-            return value;
+            return mPropertyDescriptor.GetValue(((OccurrenceProxy)component).Occurrence);
         }
 
         public override void SetValue(object component, object value)

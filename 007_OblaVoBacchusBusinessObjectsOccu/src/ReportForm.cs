@@ -166,8 +166,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
         static byte[] StringToUTF8ByteArray(string xmlString)
         {
             UTF8Encoding encoding = new UTF8Encoding();
-            byte[] byteArray = encoding.GetBytes(xmlString);
-            return byteArray;
+            return encoding.GetBytes(xmlString);
         }
 
         protected override void DoBeforeUpdate(UpdateEventArgs args)

@@ -205,8 +205,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences.NumberSequences
         {
             // The parent must be an OccurrenceNumberSequence; the matching server object is found
             // by this item's ID in its assigned report types.
-            OccurrenceNumberSequenceReportType occList = (parentServerObject as OccurrenceNumberSequence).AssignedReportTypes.ItemByID(ID);
-            return occList;
+            return (parentServerObject as OccurrenceNumberSequence).AssignedReportTypes.ItemByID(ID);
         }
 
         #endregion

@@ -413,8 +413,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences.NumberSequences
         {
             // The parent must be an OccurrenceIncidentNumberSequence; the matching server object
             // is found by this item's ID in its assigned report types.
-            OccurrenceIncidentNumberSequenceReportType occList = (parentServerObject as OccurrenceIncidentNumberSequence).AssignedReportTypes.ItemByID(ID);
-            return occList;
+            return (parentServerObject as OccurrenceIncidentNumberSequence).AssignedReportTypes.ItemByID(ID);
         }
 
         #endregion
