@@ -126,14 +126,14 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
                 case ChannelEventConstants.DisassociatedFromOccNoSequence:
                     // This cast assumes both sequence events always carry an
                     // OccurrenceNumberSequenceReportType; any other value throws here.
-                    OccurrenceNumberSequenceReportType type2 = (OccurrenceNumberSequenceReportType)e.Value;
-                    ROReportType item2 = ItemByID(type2.ID);
+                    OccurrenceNumberSequenceReportType occurrenceSequenceType = (OccurrenceNumberSequenceReportType)e.Value;
+                    ROReportType occurrenceSequenceItem = ItemByID(occurrenceSequenceType.ID);
 
-                    if (item2 != null)
+                    if (occurrenceSequenceItem != null)
                     {
                         // Disassociation clears the occurrence number sequence to -1; association
                         // takes ParentID from the event value.
-                        item2.UpdateOccurrenceNumberSequence(e.Name == ChannelEventConstants.AssociatedToOccNoSequence ? type2.ParentID : -1);
+                        occurrenceSequenceItem.UpdateOccurrenceNumberSequence(e.Name == ChannelEventConstants.AssociatedToOccNoSequence ? occurrenceSequenceType.ParentID : -1);
                     }
 
                     break;
@@ -142,20 +142,20 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
                 case ChannelEventConstants.DisassociatedFromIncNoSequence:
                     // Both incident sequence events are expected to carry an
                     // OccurrenceIncidentNumberSequenceReportType; the cast throws otherwise.
-                    OccurrenceIncidentNumberSequenceReportType type4 = (OccurrenceIncidentNumberSequenceReportType)e.Value;
-                    ROReportType item4 = ItemByID(type4.ID);
+                    OccurrenceIncidentNumberSequenceReportType incidentSequenceType = (OccurrenceIncidentNumberSequenceReportType)e.Value;
+                    ROReportType incidentSequenceItem = ItemByID(incidentSequenceType.ID);
 
-                    if (item4 != null)
+                    if (incidentSequenceItem != null)
                     {
-                        item4.UpdateIncidentNumberSequence(e.Name == ChannelEventConstants.AssociatedToIncNoSequence ? type4.ParentID : -1);
+                        incidentSequenceItem.UpdateIncidentNumberSequence(e.Name == ChannelEventConstants.AssociatedToIncNoSequence ? incidentSequenceType.ParentID : -1);
                     }
 
                     break;
 
 				case ChannelEventConstants.AssociatedToTemplate:
 				case ChannelEventConstants.DisassociatedFromTemplate:
-					ROReportType item5 = null;
-					int id2 = -1;
+					ROReportType templateItem = null;
+					int templateReportTypeID = -1;
 					int templateID = -1;
 
 					// Template events may carry a template-assignment record, whose ParentID is
@@ -163,23 +163,23 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
 					if (e.Value is OccurrenceIncidentTemplateAssignedType)
 					{
 						OccurrenceIncidentTemplateAssignedType type = (OccurrenceIncidentTemplateAssignedType)e.Value;
-						id2 = type.ID;
+						templateReportTypeID = type.ID;
 						templateID = type.ParentID;
 					}
 					else if (e.Value is ReportType)
 					{
 						ReportType type = (ReportType)e.Value;
-						id2 = type.ID;
+						templateReportTypeID = type.ID;
 						templateID = type.IncidentTemplateID;
 					}
 
-					item5 = ItemByID(id2);
+					templateItem = ItemByID(templateReportTypeID);
 
-					if (item5 != null)
+					if (templateItem != null)
                     {
 						// Disassociation clears the incident template to -1 whatever template the
 						// event named.
-						item5.UpdateIncidentTemplate(e.Name == ChannelEventConstants.AssociatedToTemplate ? templateID : -1);
+						templateItem.UpdateIncidentTemplate(e.Name == ChannelEventConstants.AssociatedToTemplate ? templateID : -1);
                     }
 
 					break;
