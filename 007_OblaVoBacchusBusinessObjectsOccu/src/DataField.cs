@@ -701,9 +701,9 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
 
         public static UIElement GetUIElement(IUIElement element)
         {
-            UIElement element2 = new UIElement();
-            element2.CopyValuesFrom(element);
-            return element2;
+            UIElement copy = new UIElement();
+            copy.CopyValuesFrom(element);
+            return copy;
         }
 
         /// <summary>

@@ -17,8 +17,8 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
         public bool ValidateMandatoryValue(object target, RuleArgs e)
         {
             BaseDataField theField = target as BaseDataField;
-            string typeName2 = theField.GetType().Name;
-            switch (typeName2)
+            string typeName = theField.GetType().Name;
+            switch (typeName)
             {
                 case "StringDataField":
                     StringDataField sf = theField as StringDataField;

@@ -66,8 +66,8 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
       string columns = dr.GetString("SearchableColumns");
       // Splits the comma-separated list as stored, with no trimming. An empty string gives one
       // empty entry, and "A, B" gives "A" and " B".
-      string[] l = columns.Split(",".ToCharArray());
-      foreach (string s in l)
+      string[] columnNames = columns.Split(",".ToCharArray());
+      foreach (string s in columnNames)
       {
         mSearchableColumns.Add(s);
       }

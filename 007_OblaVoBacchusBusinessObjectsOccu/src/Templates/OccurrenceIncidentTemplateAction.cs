@@ -143,13 +143,13 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences.Templates
 
     internal static OccurrenceIncidentTemplateAction GetOccurrenceIncidentTemplateAction (SafeDataReader reader)
     {
-      OccurrenceIncidentTemplateAction i = NewOccurrenceIncidentTemplateAction();
+      OccurrenceIncidentTemplateAction action = NewOccurrenceIncidentTemplateAction();
 
       // Set before Fetch, so GetServerObject later matches this item by its database ID and not by
       // its temp ID.
-      i.mFetchedFromDB = true;
-      i.Fetch (reader, true);
-      return i;
+      action.mFetchedFromDB = true;
+      action.Fetch (reader, true);
+      return action;
     }
 
     #endregion
