@@ -615,7 +615,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
             {
                 return !mClosedDate.IsEmpty &&
                     mClosedByPersonID != -1 &&
-                    mStatusID == 2;
+                    mStatusID == (int)SystemOccurrenceIncidentStatus.Closed;
             }
         }
 
@@ -667,7 +667,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
                 ClosedDate = DateTime.Now.ToString();
             }
 
-            StatusID = 2;
+            StatusID = (int)SystemOccurrenceIncidentStatus.Closed;
         }
 
         /// <summary>
@@ -680,7 +680,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
             ClosedByPersonID = -1;
             ClosedDate = "";
 
-            StatusID = 1;
+            StatusID = (int)SystemOccurrenceIncidentStatus.Open;
         }
 
         #region - Target date/reaction time
@@ -706,7 +706,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
                     return "";
                 }
 
-                return string.Format("{0} {1}", mIncidentReactionTime, mIncidentReactionTimeDurationUnit == 2 ? Strings.SDurationUnitDays : Strings.SDurationUnitHours);
+                return string.Format("{0} {1}", mIncidentReactionTime, mIncidentReactionTimeDurationUnit == (int)TimeUOMType.Days ? Strings.SDurationUnitDays : Strings.SDurationUnitHours);
             }
         }
 
@@ -720,7 +720,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
         private string GetTargetSubmissionDate()
         {
             int hoursAfterEvent = mIncidentReactionTime;
-            if (mIncidentReactionTimeDurationUnit == 2)
+            if (mIncidentReactionTimeDurationUnit == (int)TimeUOMType.Days)
             {
                 hoursAfterEvent *= 24;
             }
@@ -883,7 +883,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
 
             if (incident != null && incident.StatusID == -1)
             {
-                incident.StatusID = 1;
+                incident.StatusID = (int)SystemOccurrenceIncidentStatus.Open;
             }
 
             return incident;
@@ -900,7 +900,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
 
             if (incident != null && incident.StatusID == -1)
             {
-                incident.StatusID = 1;
+                incident.StatusID = (int)SystemOccurrenceIncidentStatus.Open;
             }
 
             incident.RaisedWithoutOccurrence = true;
@@ -928,7 +928,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
 
                 if (retVal.StatusID == -1)
                 {
-                    retVal.StatusID = 1;
+                    retVal.StatusID = (int)SystemOccurrenceIncidentStatus.Open;
                 }
             }
 
@@ -1176,7 +1176,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
             OccurrenceIncident incident = (OccurrenceIncident) target;
 
             bool hasClosedDate = !string.IsNullOrEmpty(incident.ClosedDate);
-            bool closing = incident.StatusID == 2;
+            bool closing = incident.StatusID == (int)SystemOccurrenceIncidentStatus.Closed;
 
             if (hasClosedDate && closing && !incident.CanCloseIncident)
             {
@@ -1198,7 +1198,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
 
             bool hasClosedDate = !string.IsNullOrEmpty(incident.ClosedDate);
             bool hasClosedByUser = incident.ClosedByPersonID != -1;
-            bool closing = incident.StatusID == 2;
+            bool closing = incident.StatusID == (int)SystemOccurrenceIncidentStatus.Closed;
             bool ret = true;
 
             switch (e.PropertyName)

@@ -75,7 +75,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences.Templates
         {
             SetID(NewID);
 
-            mStatusID = 1;
+            mStatusID = (int)SystemOccurrenceIncidentStatus.Open;
 
             RegisterAndSubscribe();
         }
