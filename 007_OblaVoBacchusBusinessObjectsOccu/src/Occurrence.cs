@@ -1236,12 +1236,12 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
             {
                 // Bit 1 marks acceptance and bit 2 marks rejection. They are combined into
                 // ActionSubTypes without clearing other bits.
-                logEntry.ActionSubTypes |= 1;
+                logEntry.ActionSubTypes |= (int)OccurrenceActionSubTypes.OccurrenceAccepted;
             }
 
             if (this.Status == Strings.SOccurrenceStatusRejected)
             {
-                logEntry.ActionSubTypes |= 2;
+                logEntry.ActionSubTypes |= (int)OccurrenceActionSubTypes.OccurrenceRejected;
             }
         }
         #endregion Auditing
