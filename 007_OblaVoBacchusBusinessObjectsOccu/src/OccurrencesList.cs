@@ -182,7 +182,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
                     {
                         // New means no incident yet and not rejected; the negated form is the De
                         // Morgan inverse, incident set or rejected.
-                        case 0://New
+                        case (int)OccurrenceStatus.New:
                             {
                                 if (simpleCondition.Code == OblaVo.Filters.Conditions.Operator.Is)
                                 {
@@ -205,7 +205,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
                             }
                         // Accepted is taken as having an incident: Is gives IncidentID not null,
                         // any other operator gives IncidentID null.
-                        case 1://Accepted
+                        case (int)OccurrenceStatus.Accepted:
                             {
                                 newCondition = new OblaVo.Filters.Conditions.SimpleCondition
                                         ("Occurrence.IncidentID");
@@ -215,7 +215,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
                             }
                         // Rejected maps onto the IsRejected flag, checked for Is and not checked
                         // otherwise.
-                        case 2://Rejected
+                        case (int)OccurrenceStatus.Rejected:
                             {
                                 newCondition = new OblaVo.Filters.Conditions.SimpleCondition
                                         ("Occurrence.IsRejected");
