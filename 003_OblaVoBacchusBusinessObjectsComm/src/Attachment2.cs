@@ -160,7 +160,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
 
         public override string FriendlyName
         {
-            get { return (string)this.Name; }
+            get { return this.Name; }
         }
         #endregion
 

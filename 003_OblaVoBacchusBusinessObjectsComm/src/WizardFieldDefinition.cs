@@ -72,8 +72,8 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
             
             // The combined Required value is what was stored. SystemRequired is not stored, so a
             // system-required field comes back with Required true and SystemRequired false.
-            Required = (bool)info.GetBoolean("Required");
-            FieldName = (string)info.GetString("FieldName");
+            Required = info.GetBoolean("Required");
+            FieldName = info.GetString("FieldName");
             DefaultValue = info.GetValue("DefaultValue", typeof(object));
             Context = info.GetString("Context");
             
