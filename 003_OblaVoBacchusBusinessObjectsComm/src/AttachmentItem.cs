@@ -520,13 +520,12 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
 
 			var module = attachment.Module;
 			var objectType = attachment.ObjectType;
-			var displayFileName1 = fileName;
 
 			// The file must be prepared again here; a missing source throws instead of setting a
 			// broken rule.
 			if (uploader.PrepareFile(mSourceLocation))
 			{
-				uploader.UploadLargeFile(parentId, module, objectType, displayFileName1);
+				uploader.UploadLargeFile(parentId, module, objectType, fileName);
 				// The source is deleted only after the upload call returns, and only when the
 				// attachment is set to remove files.
 				if(attachment.RemoveFiles)

@@ -355,8 +355,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
 		/// </summary>
 		public static GlobalSettings GetGlobalSettings(int id, ArrayList moduleList)
 		{					
-			GlobalSettings ret=OblaVo.CSLAUtils.Session.Session2.Instance().GetObject(new Criteria(id,moduleList)) as GlobalSettings;
-			return ret;
+			return OblaVo.CSLAUtils.Session.Session2.Instance().GetObject(new Criteria(id,moduleList)) as GlobalSettings;
 		}
 
 		#endregion

@@ -237,8 +237,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
 		{
             BacchusBusinessBase2.DefaultCriteria criteria =
                 new BacchusBusinessBase2.DefaultCriteria(ID, typeof(WizardTemplate));
-            object obj = Session2.Instance().GetObject(criteria);
-            return obj as WizardTemplate;
+            return Session2.Instance().GetObject(criteria) as WizardTemplate;
 		}
         /// <summary>
         /// Instantiates a <see cref="WizardTemplate"/> instance from a data reader

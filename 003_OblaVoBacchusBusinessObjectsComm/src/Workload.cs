@@ -269,8 +269,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
 
         public static WorkloadSettings NewWorkloadSettings(int personID)
         {
-            WorkloadSettings lSetting = new WorkloadSettings(personID);            
-            return lSetting;
+            return new WorkloadSettings(personID);
         }
 
         public static WorkloadSettings GetWorkloadSettings(int id)

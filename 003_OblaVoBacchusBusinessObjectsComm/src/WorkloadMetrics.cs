@@ -231,8 +231,6 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
                                                                     OblaVo.Filters.Conditions.Condition searchCriteria,
                                                                     WorkloadMetricType metricType)
         {
-            WorkloadMetricResultList ret;
-
 			CriteriaBase criteria= new WorkloadMetricResultList.Criteria(null, 
                                                                 workloadMetricIDs, 
                                                                 personFilterValue,
@@ -242,9 +240,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
                                                                 searchCriteria,
                                                                 metricType);
 
-			ret = CSLAUtils.Session.Session2.Instance().GetList(criteria) as WorkloadMetricResultList;
-            
-            return ret;
+			return CSLAUtils.Session.Session2.Instance().GetList(criteria) as WorkloadMetricResultList;
 		}
 
         public static WorkloadMetricResultList GetWorkloadMetricResultList(OblaVo.Utilities.IProgress progress, 
@@ -256,8 +252,6 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
 																		   OblaVo.Filters.Conditions.Condition searchCriteria,
 																		   WorkloadMetricType metricType)
 		{
-			WorkloadMetricResultList ret;
-
 			CriteriaBase criteria= new WorkloadMetricResultList.Criteria(progress, 
                                                                     workloadMetricIDs, 
                                                                     personFilterValue,
@@ -267,9 +261,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
                                                                     searchCriteria,
                                                                     metricType);
 
-			ret = CSLAUtils.Session.Session2.Instance().GetList(criteria) as WorkloadMetricResultList;
-            
-			return ret;
+			return CSLAUtils.Session.Session2.Instance().GetList(criteria) as WorkloadMetricResultList;
 		}
 
 		public static WorkloadMetricResultList GetWorkloadMetricResultList2(OblaVo.Utilities.IProgress progress,
