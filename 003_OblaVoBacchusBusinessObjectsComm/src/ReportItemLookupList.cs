@@ -80,19 +80,19 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
 		{
 			ROReportItem report = ROReportItem.NewROReportItem((ReportItem)quickAddedObject);
 			
-			int kI = -1;
+			int insertIndex = -1;
 			for (int i=0; i<List.Count; i++)
 			{
 				ROReportItem temp = List[i] as ROReportItem;
                 if (report.FullName.CompareTo(temp.FullName) < 0)
 				{
-					kI = i;
+					insertIndex = i;
 					break;
 				}
 			}
 			// The list is locked to outside changes, so it is unlocked just for this insert.
 			Locked = false;
-			List.Insert( kI == -1 ? List.Count : kI, report);
+			List.Insert( insertIndex == -1 ? List.Count : insertIndex, report);
 			Locked = true;
 		}
 
@@ -186,12 +186,12 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
 	public class ReportEnumerator : IEnumerator
 	{
 	
-		private ReportItemLookupList r;
+		private ReportItemLookupList list;
 		private int position = -1;
 	
-		public ReportEnumerator(ReportItemLookupList report) 
+		public ReportEnumerator(ReportItemLookupList list) 
 		{
-			this.r=report;
+			this.list=list;
 		}
 	
 		/// <summary>
@@ -201,13 +201,13 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
 		/// </summary>
 		public bool MoveNext() 
 		{
-			ReportType listType = r.ListType;
-			int dataContext = r.DataContext;
+			ReportType listType = list.ListType;
+			int dataContext = list.DataContext;
 			position++;
 			ROReportItem report;
-			while(position<r.Count)
+			while(position<list.Count)
 			{
-				report = r[position];
+				report = list[position];
 				if (listType == Common.ReportType.All || (report.ReportType & listType) != 0)
 				{
 					if (dataContext <= 0 || report.DataContext == dataContext)
@@ -227,8 +227,8 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
 		{
 			get 
 			{
-				if (position < r.Count)
-					return r[position];
+				if (position < list.Count)
+					return list[position];
 				else
 					return null;
 			}
