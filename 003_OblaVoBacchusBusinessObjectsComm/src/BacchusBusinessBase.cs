@@ -1456,7 +1456,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
                         }
                     } // end of object is valid
                 }
-                catch (Exception leadToCore)
+                catch (Exception ex)
                 {
                     if (args.mTransaction != null && updateInTransaction == false)
                     {
@@ -1471,10 +1471,10 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
                     // Only the top level wraps the error into the session's ConcurrencyException,
                     // carrying its own server state. Nested levels rethrow so that the error is
                     // wrapped only once.
-                    if (updateInTransaction == false && leadToCore is BacchusConcurrencyException)
+                    if (updateInTransaction == false && ex is BacchusConcurrencyException)
                     {
                         throw new CSLASessionNamespace.ConcurrencyException(
-                            "Concurrency error occurred", leadToCore, serverObject);
+                            "Concurrency error occurred", ex, serverObject);
                     }
                     else
                     {

@@ -156,14 +156,14 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
 		protected virtual void Update(BacchusBusinessBase updatedObject)
 		{
 			int index = this.IndexOf(updatedObject.ID);
-			ManagedListItemBase borc = updatedObject as ManagedListItemBase;
+			ManagedListItemBase listItem = updatedObject as ManagedListItemBase;
 			if (index > -1)
 			{
 				//The object was already in the list.
 				//Get the existing object.
 				ReferenceItem updatedItem = this.ObjectByIndex(index) as ReferenceItem;
 				//If it is not visible, remove it.
-				if (!borc.IsVisible)
+				if (!listItem.IsVisible)
 				{
 					this.Locked = false;
 					try
@@ -178,13 +178,13 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
 				else
 				{
 					//It is visible, the IReferenceitem received will have the new values
-					updatedItem.ApplyValues(borc);
+					updatedItem.ApplyValues(listItem);
 				}
 			}
 			else //This update relates to an object that is *not* already in the list
 			{
 				//Check whether it now should be.
-				if (borc.IsVisible)
+				if (listItem.IsVisible)
 					this.Add(updatedObject);
 			}
 

@@ -132,10 +132,10 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
         /// <returns>Returns a read only HierarchicalItem.</returns>
         internal static HierarchicalItem GetHierarchicalItem(HierarchicalItem parent, SafeDataReader reader, string objectName)
         {
-            HierarchicalItem fic = new HierarchicalItem(parent);
-            fic.Fetch(reader,
+            HierarchicalItem item = new HierarchicalItem(parent);
+            item.Fetch(reader,
                 String.Format("Select{0}sByParentID", objectName), objectName);
-            return fic;
+            return item;
         }
         #endregion
 

@@ -54,9 +54,9 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
             if (DataPortal.IsRemotePortal && CodeRunning.OnClient())
                 return null;
 
-            IncidentDeleter fd = new IncidentDeleter(incidentID, number, trans);
-            fd.DeleteIncident();
-            return fd.IncidentBrokenRules;
+            IncidentDeleter deleter = new IncidentDeleter(incidentID, number, trans);
+            deleter.DeleteIncident();
+            return deleter.IncidentBrokenRules;
         }
         #endregion
 
@@ -221,15 +221,15 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
         {
             // SortedList drops nothing silently: a repeated path makes Add throw. Keys come out in
             // ascending order.
-            SortedList oddStatusMap = new SortedList();
+            SortedList pathStatusMap = new SortedList();
             
             while (attachmentPathsReader.Read())
-                oddStatusMap.Add(attachmentPathsReader.GetString(0), true);
+                pathStatusMap.Add(attachmentPathsReader.GetString(0), true);
 
             ArrayList thisPathStatusList = new ArrayList();
             // Inserting at 0 reverses the sorted order, so each incident's paths end up in
             // descending order.
-            foreach (System.Collections.DictionaryEntry manAttachment in oddStatusMap)
+            foreach (System.Collections.DictionaryEntry manAttachment in pathStatusMap)
                 thisPathStatusList.Insert(0, new PathDeleteInfo((string)manAttachment.Key, (bool)manAttachment.Value));
             
             mPathsCount += thisPathStatusList.Count;

@@ -191,14 +191,14 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
 
         protected override void OnNotification(EventBase evt)
         {
-            SimpleEvent evtStmp = evt as SimpleEvent;
+            SimpleEvent simpleEvent = evt as SimpleEvent;
             // Assumes every notification is a SimpleEvent; any other event type gives null and
             // throws. Only EndUpdate is acted on, to re-raise IsDirty and refresh the changed
             // item.
-            if (evtStmp.Name.Equals("EndUpdate"))
+            if (simpleEvent.Name.Equals("EndUpdate"))
             {
                 NotifyEvent("IsDirty", IsDirty);
-                OnListChanged(new System.ComponentModel.ListChangedEventArgs(System.ComponentModel.ListChangedType.ItemChanged, List.IndexOf(evtStmp.Value )));
+                OnListChanged(new System.ComponentModel.ListChangedEventArgs(System.ComponentModel.ListChangedType.ItemChanged, List.IndexOf(simpleEvent.Value )));
             }
 
             

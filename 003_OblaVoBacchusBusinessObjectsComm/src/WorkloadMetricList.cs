@@ -146,12 +146,12 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
         /// </summary>
         protected override void OnNotification(EventBase evt)
         {
-            SimpleEvent evtt = evt as SimpleEvent;
-            if (evtt.Name.Equals("EndUpdate"))
+            SimpleEvent simpleEvent = evt as SimpleEvent;
+            if (simpleEvent.Name.Equals("EndUpdate"))
             {
                 // IndexOf returns -1 when the updated item is no longer in the list, and that
                 // value is passed on unchanged as the changed index.
-                OnListChanged(new ListChangedEventArgs(ListChangedType.ItemChanged, List.IndexOf(evtt.Value)));
+                OnListChanged(new ListChangedEventArgs(ListChangedType.ItemChanged, List.IndexOf(simpleEvent.Value)));
             }
         }
 
