@@ -53,8 +53,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Common.Ownership_Reassignment
 
         protected override string[] CreateRootFields()
         {
-            var anonymousType = new List<string> { "Audit.Number", "Audit.Title" };
-            return anonymousType.ToArray();
+            return new List<string> { "Audit.Number", "Audit.Title" }.ToArray();
         }
 
         /// <summary>

@@ -48,8 +48,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Common.Ownership_Reassignment
 
         protected override string[] CreateRootFields()
         {
-            var anonymousType = new List<string> { "Incident.Number" };
-            return anonymousType.ToArray();
+            return new List<string> { "Incident.Number" }.ToArray();
         }
 
         protected override Condition CreateLeafFilter()
@@ -105,8 +104,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Common.Ownership_Reassignment
 
         protected override string[] CreateLeafFields()
         {
-            var anonymousType = new List<string> { "IncidentStageAction.Number", "IncidentStageAction.IncidentStageID.IncidentStageTypeID.Name" };
-            return anonymousType.ToArray();
+            return new List<string> { "IncidentStageAction.Number", "IncidentStageAction.IncidentStageID.IncidentStageTypeID.Name" }.ToArray();
         }
     }
 
@@ -147,8 +145,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Common.Ownership_Reassignment
 
         protected override string[] CreateLeafFields()
         {
-            var anonymousType = new List<string> { "IncidentStage.IncidentStageTypeID.Name" };
-            return anonymousType.ToArray();
+            return new List<string> { "IncidentStage.IncidentStageTypeID.Name" }.ToArray();
         }
     }
 }

@@ -48,8 +48,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Common.Ownership_Reassignment
 
         protected override string[] CreateRootFields()
         {
-            var anonymousType = new List<string> { "Customer.Name" };
-            return anonymousType.ToArray();
+            return new List<string> { "Customer.Name" }.ToArray();
         }
 
         /// <summary>

@@ -56,8 +56,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Common.Ownership_Reassignment
 
 		protected override string[] CreateLeafFields()
 		{
-			var anonymousType = new List<string> { "ChangeRequest.Number" };
-			return anonymousType.ToArray();
+			return new List<string> { "ChangeRequest.Number" }.ToArray();
 		}
 
 		protected override Condition CreateRootFilter()
@@ -73,8 +72,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Common.Ownership_Reassignment
 
 		protected override string[] CreateRootFields()
 		{
-			var anonymousType = new List<string> { "ChangeRequest.DocumentID.Number", "ChangeRequest.RaisedAgainstRevisionID.RevisionReference" };
-			return anonymousType.ToArray();
+			return new List<string> { "ChangeRequest.DocumentID.Number", "ChangeRequest.RaisedAgainstRevisionID.RevisionReference" }.ToArray();
 		}
 	}
 }

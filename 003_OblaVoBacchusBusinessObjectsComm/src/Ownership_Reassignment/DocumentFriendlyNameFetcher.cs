@@ -68,8 +68,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Common.Ownership_Reassignment
 
         protected override string[] CreateRootFields()
         {
-            var anonymousType = new List<string> { "Document.Number", "Document.Revision.RevisionReference" };
-            return anonymousType.ToArray();
+            return new List<string> { "Document.Number", "Document.Revision.RevisionReference" }.ToArray();
         }
 
         protected override Condition CreateLeafFilter()

@@ -52,8 +52,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Common.Ownership_Reassignment
 
         protected override string[] CreateRootFields()
         {
-            var anonymousType = new List<string> { "OccurrenceIncident.Number", "OccurrenceIncident.ReportTypeID.Name" };
-            return anonymousType.ToArray();
+            return new List<string> { "OccurrenceIncident.Number", "OccurrenceIncident.ReportTypeID.Name" }.ToArray();
         }
 
         protected override Condition CreateLeafFilter()
@@ -102,8 +101,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Common.Ownership_Reassignment
 
         protected override string[] CreateLeafFields()
         {
-            var anonymousType = new List<string> { "OccurrenceIncident.OccurrenceIncidentRiskAssessment.Title", "OccurrenceIncident.OccurrenceIncidentRiskAssessment.IncidentID.Number" };
-            return anonymousType.ToArray();
+            return new List<string> { "OccurrenceIncident.OccurrenceIncidentRiskAssessment.Title", "OccurrenceIncident.OccurrenceIncidentRiskAssessment.IncidentID.Number" }.ToArray();
         }
     }
 
@@ -150,8 +148,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Common.Ownership_Reassignment
 
         protected override string[] CreateLeafFields()
         {
-            var anonymousType = new List<string> { "OccurrenceIncidentAction.Number", "OccurrenceIncidentAction.StageID.StageTypeID.Name" };
-            return anonymousType.ToArray();
+            return new List<string> { "OccurrenceIncidentAction.Number", "OccurrenceIncidentAction.StageID.StageTypeID.Name" }.ToArray();
         }
     }
 }
