@@ -76,9 +76,8 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
         /// </summary>
         public static DefaultSettings GetDefaultSettings(ArrayList moduleList)
         {
-            DefaultSettings defSettings = Session2.Instance()
+            return Session2.Instance()
                 .GetObject(new Criteria(moduleList)) as DefaultSettings;
-            return defSettings;
         }
 
         #region Upate and delete semantics

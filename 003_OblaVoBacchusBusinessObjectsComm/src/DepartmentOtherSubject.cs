@@ -179,8 +179,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
             if (parentServerObject != null)
             {
                 Department serverParent = (Department)parentServerObject;
-                DepartmentOtherSubject serverObject = (DepartmentOtherSubject)serverParent.DepartmentOtherSubjectsCollection.ItemByID(this.ID);
-                return serverObject;
+                return (DepartmentOtherSubject)serverParent.DepartmentOtherSubjectsCollection.ItemByID(this.ID);
             }
             else
             {

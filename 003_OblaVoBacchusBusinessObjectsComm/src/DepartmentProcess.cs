@@ -177,8 +177,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
             if (parentServerObject != null)
             {
                 Department serverParent = (Department)parentServerObject;
-                DepartmentProcess serverObject = (DepartmentProcess)serverParent.DepartmentProcessesCollection.ItemByID(this.ID);
-                return serverObject;
+                return (DepartmentProcess)serverParent.DepartmentProcessesCollection.ItemByID(this.ID);
             }
             else
             {

@@ -184,8 +184,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
 
         public static WizardPageDefinition NewWizardPageDefinition()
         {
-            WizardPageDefinition wPage = new WizardPageDefinition();
-            return wPage;
+            return new WizardPageDefinition();
         }
 
         public bool ContainsFieldInGroup(string groupName)

@@ -192,9 +192,8 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
         }
         public override bool Equals(object obj)
         {
-            bool rv = (null != obj && null != (obj as WizardTemplate)) ?
+            return (null != obj && null != (obj as WizardTemplate)) ?
                 (this.ID.Equals((obj as WizardTemplate).ID)) : false;
-            return rv;
         }
         public static bool operator ==(WizardTemplate itemA, WizardTemplate itemB)
         {

@@ -124,8 +124,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
 
         public static WorkloadMetricResult NewWorkloadMetricResult(string dim1, string dim2, float summary, int dimension1ID, int dimension2ID)
         {
-            WorkloadMetricResult workloadResult = new WorkloadMetricResult();
-            return workloadResult;
+            return new WorkloadMetricResult();
         }
 
         /// <summary>
