@@ -14,8 +14,8 @@ namespace OblaVo.Bacchus.BusinessObjects.XPOTranslators
         {
             var contract = new ApprovalNote
             {
-                ApprovalCycleID = (int)approvalNote.ApprovalCycle.ID,
-                CreatedByPersonID = (int)approvalNote.CreatedByPerson.ID,
+                ApprovalCycleID = approvalNote.ApprovalCycle.ID,
+                CreatedByPersonID = approvalNote.CreatedByPerson.ID,
                 CreatedByPersonName = approvalNote.CreatedByPersonName,
                 DateCreated = approvalNote.DateCreated.ToSmartDateCompatibleString(),
                 NoteSubject = approvalNote.NoteSubject,

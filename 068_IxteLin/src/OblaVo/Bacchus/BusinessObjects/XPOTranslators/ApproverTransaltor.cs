@@ -13,12 +13,12 @@ namespace OblaVo.Bacchus.BusinessObjects.XPOTranslators
             var contract = new Approver
             {
                 ApproverPersonID = approvalItem.NotifiedPerson != null ? 
-                                   (int)approvalItem.NotifiedPerson.ID : -1,
+                                   approvalItem.NotifiedPerson.ID : -1,
                 ApproverPersonName = approvalItem.NotifiedPersonName,
-                ResponseID = approvalItem.Response != null ? (int)approvalItem.Response.ID : -1,
+                ResponseID = approvalItem.Response != null ? approvalItem.Response.ID : -1,
                 Response = approvalItem.ResponseName,
                 ResponseDate = approvalItem.ResponseDate.ToSmartDateCompatibleString(),
-                RespondedByPersonID = approvalItem.RespondedByPerson != null ? (int)approvalItem.RespondedByPerson.ID : -1,
+                RespondedByPersonID = approvalItem.RespondedByPerson != null ? approvalItem.RespondedByPerson.ID : -1,
                 RespondedByPersonName = approvalItem.RespondedByPerson != null ? approvalItem.RespondedByPerson.FullName : string.Empty
             };
             // ResponseDateTime is copied only when set, leaving the contract's default in place

@@ -20,33 +20,33 @@ namespace OblaVo.Bacchus.BusinessObjects.XPOTranslators
             var contract = new ChangeRequest
                 {
                     CreatedByPersonID =
-                        changeRequest.CreatedByPerson != null ? (int)changeRequest.CreatedByPerson.ID : -1,
+                        changeRequest.CreatedByPerson != null ? changeRequest.CreatedByPerson.ID : -1,
                     Details = changeRequest.Details,
-                    DocumentID = (int)changeRequest.Document.ID,
+                    DocumentID = changeRequest.Document.ID,
                     DocumentNumber = changeRequest.Document.Number, 
                     DocumentTitle = changeRequest.RaisedAgainstRevisionTitle,
                     DocumentTypeDescription = changeRequest.DocumentTypeDescription,
                     FriendlyName = changeRequest.FriendlyName,
-                    ID = (int)changeRequest.ID,
+                    ID = changeRequest.ID,
                     ImplementedInRevisionID =
-                        changeRequest.ImplementedInRevision != null ? (int)changeRequest.ImplementedInRevision.ID : -1,
+                        changeRequest.ImplementedInRevision != null ? changeRequest.ImplementedInRevision.ID : -1,
                     ImplementedInRevisionReference = changeRequest.ImplementedInRevisionReference,
                     ImplementedInStatusID = changeRequest.ImplementedInRevision != null ? changeRequest.ImplementedInRevision.StatusID : -1,
                     ImplementedInStatusName = changeRequest.ImplementedInRevision != null ? changeRequest.ImplementedInRevision.StatusName : string.Empty,
                     Number = changeRequest.Number,
-                    OwnerPersonID = changeRequest.OwnerPerson != null ? (int)changeRequest.OwnerPerson.ID : -1,
+                    OwnerPersonID = changeRequest.OwnerPerson != null ? changeRequest.OwnerPerson.ID : -1,
                     OwnerPersonName = changeRequest.OwnerPersonName,
                     RaisedAgainstRevisionID =
-                        changeRequest.RaisedAgainstRevision != null ? (int)changeRequest.RaisedAgainstRevision.ID : -1,
+                        changeRequest.RaisedAgainstRevision != null ? changeRequest.RaisedAgainstRevision.ID : -1,
                     RaisedAgainstRevisionReference = changeRequest.RaisedAgainstRevisionReference,
-                    RaisedByPersonID = changeRequest.RaisedByPerson != null ? (int)changeRequest.RaisedByPerson.ID : -1,
+                    RaisedByPersonID = changeRequest.RaisedByPerson != null ? changeRequest.RaisedByPerson.ID : -1,
                     RaisedByPersonName = changeRequest.RaisedByPersonName,
                     RaisedDate = changeRequest.RaisedDateTime.ToSmartDateCompatibleString(),
                     ResponseComment = changeRequest.ResponseComment, 
                     ResponseDateTime = changeRequest.ResponseDateTime,
-                    SeverityID = changeRequest.Severity != null ? (int)changeRequest.Severity.ID : -1,
+                    SeverityID = changeRequest.Severity != null ? changeRequest.Severity.ID : -1,
                     SeverityName = changeRequest.SeverityName,
-                    StatusID = changeRequest.Status != null ? (int)changeRequest.Status.ID : -1,
+                    StatusID = changeRequest.Status != null ? changeRequest.Status.ID : -1,
                     StatusName = changeRequest.StatusName,
                     TargetDate = changeRequest.TargetDateTime.ToSmartDateCompatibleString() 
                 };

@@ -17,24 +17,24 @@ namespace OblaVo.Bacchus.BusinessObjects.XPOTranslators
         {
             var contract = new CopyHolder
                 {
-                    AcknowledgedByPersonID = copyHolder.AcknowledgedByPerson != null ? (int)copyHolder.AcknowledgedByPerson.ID : -1,
+                    AcknowledgedByPersonID = copyHolder.AcknowledgedByPerson != null ? copyHolder.AcknowledgedByPerson.ID : -1,
                     AcknowledgedByPersonName = copyHolder.AcknowledgedByPersonName,
                     AcknowledgedDate = copyHolder.AcknowledgedDate.ToSmartDateCompatibleString(),
                     CanAcknowledge = copyHolder.CanAcknowledge,
                     Comment = copyHolder.Comment,
                     CopyNumber = copyHolder.CopyNumber,
-                    CopyTypeID = copyHolder.CopyType != null ? (int)copyHolder.CopyType.ID : -1,
+                    CopyTypeID = copyHolder.CopyType != null ? copyHolder.CopyType.ID : -1,
                     CopyTypeName = copyHolder.CopyTypeName,
-                    CreatedByPersonID = copyHolder.CreatedByPerson != null ? (int)copyHolder.CreatedByPerson.ID : -1,
+                    CreatedByPersonID = copyHolder.CreatedByPerson != null ? copyHolder.CreatedByPerson.ID : -1,
                     FriendlyName = copyHolder.FriendlyName, 
                     HasAcknowledged = copyHolder.HasAcknowledged,
-                    ID = (int)copyHolder.ID,
+                    ID = copyHolder.ID,
                     IsNotified = copyHolder.IsNotified,
                     NotifiedDate = copyHolder.NotifiedDate.ToSmartDateCompatibleString(),
                     PersonDepartmentOrganisation = copyHolder.PersonDepartmentOrganisation,
-                    PersonID = copyHolder.Person != null ? (int)copyHolder.Person.ID : -1,
+                    PersonID = copyHolder.Person != null ? copyHolder.Person.ID : -1,
                     PersonName = copyHolder.PersonName,
-                    RevisionID = (int)copyHolder.Revision.ID
+                    RevisionID = copyHolder.Revision.ID
                 };
             // The acknowledged and notified timestamps are assigned only when present, so a copy
             // not yet acknowledged or notified keeps the contract default.

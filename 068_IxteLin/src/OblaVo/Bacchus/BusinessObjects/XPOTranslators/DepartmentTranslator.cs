@@ -22,10 +22,10 @@ namespace OblaVo.Bacchus.BusinessObjects.XPOTranslators
                     DepartmentName = dept.Department != null ? dept.Department.Name : string.Empty,
                     Description = dept.Department != null ? dept.Department.CalculatedPath : string.Empty,
                     FriendlyName = dept.Department != null ? dept.Department.CalculatedPath : string.Empty,
-                    ID = dept.Department != null ? (int)dept.Department.ID : -1,
-                    ParentID = dept.Department != null && dept.Department.Parent != null ? (int)dept.Department.Parent.ID : -1,
-                    SourceID = dept.Document != null ? (int)dept.Document.ID : -1,
-                    TargetID = dept.Department != null ? (int)dept.Department.ID : -1
+                    ID = dept.Department != null ? dept.Department.ID : -1,
+                    ParentID = dept.Department != null && dept.Department.Parent != null ? dept.Department.Parent.ID : -1,
+                    SourceID = dept.Document != null ? dept.Document.ID : -1,
+                    TargetID = dept.Department != null ? dept.Department.ID : -1
                 };
             return storageDepartment;
         }

@@ -16,15 +16,15 @@ namespace OblaVo.Bacchus.BusinessObjects.XPOTranslators
             return new DocumentAction
                 {
                     CompletedDateTime = action.CompletedDateTime,
-                    CreatedByPersonID = action.CreatedByPerson != null ? (int)action.CreatedByPerson.ID : -1,
+                    CreatedByPersonID = action.CreatedByPerson != null ? action.CreatedByPerson.ID : -1,
                     CreatedByPersonName = action.CreatedByPersonName,
                     Details = action.Details,
-                    ID = (int)action.ID,
+                    ID = action.ID,
                     Number = action.Number,
-                    OwnerPersonID = action.OwnerPerson != null ? (int)action.OwnerPerson.ID : -1,
+                    OwnerPersonID = action.OwnerPerson != null ? action.OwnerPerson.ID : -1,
                     OwnerPersonName = action.OwnerPersonName,
                     Response = action.Response,
-                    RevisionID = (int)action.Revision.ID,
+                    RevisionID = action.Revision.ID,
                     TargetDateTime = action.TargetDateTime
                 };
         }

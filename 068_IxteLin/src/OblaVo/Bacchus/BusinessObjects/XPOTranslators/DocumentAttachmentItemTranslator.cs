@@ -19,7 +19,7 @@ namespace OblaVo.Bacchus.BusinessObjects.XPOTranslators
             // ".pdf".
             var to = new DocumentAttachmentItem
                                {
-                                   RevisionID = (int) from.Revision.ID,
+                                   RevisionID = from.Revision.ID,
                                    AbsolutePath = from.AbsolutePath ?? string.Empty,
                                    DisplayFileName = from.ReadOnlyFileSize > 0 ? from.DisplayFileName.Replace(from.Extension, from.ReadOnlyFileExtension) : from.DisplayFileName ?? string.Empty,
                                    FileSize = from.ReadOnlyFileSize > 0 ? from.ReadOnlyFileSize : from.FileSize,

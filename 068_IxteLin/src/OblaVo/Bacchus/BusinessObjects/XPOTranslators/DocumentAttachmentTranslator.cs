@@ -17,7 +17,7 @@ namespace OblaVo.Bacchus.BusinessObjects.XPOTranslators
         {
             var to = new DocumentAttachment
                          {
-                             ID = (int) from.ID,
+                             ID = from.ID,
                              Name = from.AttachmentName,
                              StorageType = GetStorageType((FileStorageType) from.AttachmentStorageType)
                          };

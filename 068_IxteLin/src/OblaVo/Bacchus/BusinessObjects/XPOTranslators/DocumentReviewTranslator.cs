@@ -18,15 +18,15 @@ namespace OblaVo.Bacchus.BusinessObjects.XPOTranslators
             var contract = new DocumentReview
                 {
                     Comment = review.Comment,
-                    CreatedByPersonID = review.CreatedByPerson != null ? (int)review.CreatedByPerson.ID : -1,
+                    CreatedByPersonID = review.CreatedByPerson != null ? review.CreatedByPerson.ID : -1,
                     DateCreatedTime = review.CreatedDateTime,
-                    DocumentID = (int)review.Document.ID,
+                    DocumentID = review.Document.ID,
                     FriendlyName = review.FriendlyName,
-                    ID = (int)review.ID,
-                    OutcomeID = (review.Outcome != null ? (int)review.Outcome.ID : -1),
+                    ID = review.ID,
+                    OutcomeID = (review.Outcome != null ? review.Outcome.ID : -1),
                     OutcomeName = review.OutcomeName,
                     ReviewedByPersonID =
-                        (review.ReviewedByPerson != null ? (int)review.ReviewedByPerson.ID : -1),
+                        (review.ReviewedByPerson != null ? review.ReviewedByPerson.ID : -1),
                     ReviewedByPersonName = review.ReviewedByPersonName,
                     ReviewedDate = review.ReviewedDate.ToSmartDateCompatibleString(),
                     RevisionReference = review.RevisionReference,

@@ -16,13 +16,13 @@ namespace OblaVo.Bacchus.BusinessObjects.XPOTranslators
             var standard = new DocumentStandard
                 {
                     Description = xpoStandard.AreaOfStandard.CalculatedPath,
-                    DocumentID = (int)xpoStandard.Document.ID,
+                    DocumentID = xpoStandard.Document.ID,
                     FriendlyName = xpoStandard.AreaOfStandard.CalculatedPath,
-                    ID = (int)xpoStandard.AreaOfStandard.ID,
-                    SourceID = (int)xpoStandard.Document.ID,
+                    ID = xpoStandard.AreaOfStandard.ID,
+                    SourceID = xpoStandard.Document.ID,
                     StandardDescription = xpoStandard.AreaOfStandard.CalculatedPath,
                     StandardName = xpoStandard.AreaOfStandard.Name,
-                    TargetID = (int)xpoStandard.AreaOfStandard.ID
+                    TargetID = xpoStandard.AreaOfStandard.ID
                 };
             return standard;
         }

@@ -20,15 +20,15 @@ namespace OblaVo.Bacchus.BusinessObjects.XPOTranslators
             // stored flag, so the two always agree in the contract.
             var contract  = new NotifiedOnly
             {
-                CreatedByPersonID = xpoCopyHolder.CreatedByPerson != null ? (int)xpoCopyHolder.CreatedByPerson.ID : -1,
-                ID = (int)xpoCopyHolder.ID,
+                CreatedByPersonID = xpoCopyHolder.CreatedByPerson != null ? xpoCopyHolder.CreatedByPerson.ID : -1,
+                ID = xpoCopyHolder.ID,
                 IsNotified = xpoCopyHolder.NotifiedDateTime.HasValue,
                 NotifiedDate = xpoCopyHolder.NotifiedDateTime.ToSmartDateCompatibleString(),
                 NotifiedDateTime = xpoCopyHolder.NotifiedDateTime,
                 PersonDepartmentOrganisation = xpoCopyHolder.PersonDepartmentOrganisation,
-                PersonID = xpoCopyHolder.Person != null ? (int)xpoCopyHolder.Person.ID : -1,
+                PersonID = xpoCopyHolder.Person != null ? xpoCopyHolder.Person.ID : -1,
                 PersonName = xpoCopyHolder.PersonName,
-                RevisionID = (int)xpoCopyHolder.Revision.ID
+                RevisionID = xpoCopyHolder.Revision.ID
             };
           
             return contract;

@@ -20,8 +20,8 @@ namespace OblaVo.Bacchus.BusinessObjects.XPOTranslators {
 				, ParentID = bo.Process.ParentID
                 , ProcessDescription = bo.Process.CalculatedPath
 				, ProcessName = bo.Process.Name
-				, SourceID = (int)bo.Document.ID
-                , TargetID = (int)bo.Process.ID
+				, SourceID = bo.Document.ID
+                , TargetID = bo.Process.ID
 
             };
             }
