@@ -1107,7 +1107,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Suppliers
 				{
 					DateTime targetDate = incidentSummary.TargetDateTime;
 					targetDate = targetDate.Date;
-					if (targetDate.CompareTo(DateTime.Today) < 0 && incidentSummary.StatusID != 2)
+					if (targetDate.CompareTo(DateTime.Today) < 0 && incidentSummary.StatusID != (int)SystemIncidentStatus.Closed)
 					{
 						mCountOfOverdueIncidents++;
 					}
@@ -1177,7 +1177,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Suppliers
 
 			foreach (SupplierIncidentSummary incidentSummary in SupplierIncidentSummaryCollection)
 			{
-				if (incidentSummary.StatusID != 2)
+				if (incidentSummary.StatusID != (int)SystemIncidentStatus.Closed)
 				{
 					mCountOfOpenIncidents++;
 				}
