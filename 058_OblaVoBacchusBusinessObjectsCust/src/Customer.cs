@@ -777,7 +777,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Customers
 					// Overdue means a non-blank target date strictly before today, compared by
 					// date only, with status other than 2. A target date of today does not count.
 					// Blank target dates are never overdue.
-					if (targetDateTimeNoTime.CompareTo(DateTime.Today) < 0 && cis.StatusID != 2)
+					if (targetDateTimeNoTime.CompareTo(DateTime.Today) < 0 && cis.StatusID != (int)SystemIncidentStatus.Closed)
 					{
 						mCountOfOverdueIncidents++;
 					}
@@ -792,7 +792,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Customers
 			foreach (CustomerIncidentSummary cis in CustomerIncidentSummaryCollection)
 			{
 				// Every summary whose status is not 2 counts as open, whatever its target date.
-				if (cis.StatusID != 2)
+				if (cis.StatusID != (int)SystemIncidentStatus.Closed)
 				{
 					mCountOfOpenIncidents++;
 				}
