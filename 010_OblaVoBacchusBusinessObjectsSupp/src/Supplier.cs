@@ -612,8 +612,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Suppliers
 				const int ParentCompanyDetailsLength = 50;
 				if (mParentCompanyDetails.Length > ParentCompanyDetailsLength)
 				{
-					string truncatedString = mParentCompanyDetails.Substring(0, ParentCompanyDetailsLength) + "...";
-					return truncatedString;
+					return mParentCompanyDetails.Substring(0, ParentCompanyDetailsLength) + "...";
 				}
 				else
 					return ParentCompanyDetails;

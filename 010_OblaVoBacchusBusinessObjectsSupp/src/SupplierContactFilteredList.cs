@@ -27,8 +27,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Suppliers {
       /// empty.
       /// </summary>
       public PropertyDescriptorCollection GetItemProperties(PropertyDescriptor[] listAccessors) {
-         PropertyDescriptorCollection pdc = TypeDescriptor.GetProperties(typeof(SupplierContact));
-         return pdc;
+         return TypeDescriptor.GetProperties(typeof(SupplierContact));
       }
 
       public string GetListName(PropertyDescriptor[] listAccessors) {

@@ -115,8 +115,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Suppliers {
          for (int i = 0; i < resultSetCount; i++) {
             while (attachmentPathsReader.Read()) {
                string filePath = attachmentPathsReader.GetString(0);
-               Boolean exists = true;
-               filePathsList[filePath] = exists;
+               filePathsList[filePath] = true;
             }
             attachmentPathsReader.NextResult();
          }

@@ -108,8 +108,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Suppliers
         /// </summary>
 		public static SupplierSettings NewSupplierSettings(int personID)
 		{
-			SupplierSettings settings = new SupplierSettings(personID);
-			return settings;
+			return new SupplierSettings(personID);
 		}
 
         /// <summary>

@@ -180,8 +180,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Suppliers
         public override ManagedListItemBase AddNew()
         {
             // The new supplier is not added to this list. The caller has to add it.
-            Supplier supplier = Supplier.NewSupplier();
-            return supplier;
+            return Supplier.NewSupplier();
         }
 
         /// <summary>
