@@ -157,9 +157,9 @@ namespace OblaVo.Bacchus.BusinessObjects.Suppliers
 
         internal static SupplierNote GetSupplierNote(SafeDataReader reader)
         {
-            SupplierNote obj = new SupplierNote();
-            obj.Fetch(reader);
-            return obj;
+            SupplierNote note = new SupplierNote();
+            note.Fetch(reader);
+            return note;
         }
 
 

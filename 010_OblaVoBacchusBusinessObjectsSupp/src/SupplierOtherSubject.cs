@@ -101,9 +101,9 @@ namespace OblaVo.Bacchus.BusinessObjects.Suppliers
         internal static SupplierOtherSubject GetSupplierOtherSubject(
             SafeDataReader reader)
         {
-            SupplierOtherSubject obj = new SupplierOtherSubject();
-            obj.Fetch(reader);
-            return obj;
+            SupplierOtherSubject otherSubject = new SupplierOtherSubject();
+            otherSubject.Fetch(reader);
+            return otherSubject;
         }
 
         #region Data Access
