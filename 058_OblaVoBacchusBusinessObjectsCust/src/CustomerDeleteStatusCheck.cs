@@ -211,9 +211,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Customers
 				{
 					string path = attachmentPathsReader.GetString(0);
 
-					bool value = true;
-					
-					attachmentPaths[path] = value;
+					attachmentPaths[path] = true;
 				}
 
 				attachmentPathsReader.NextResult();

@@ -44,8 +44,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Customers
         /// </summary>
         public static CustomerRefStatusRO GetConflictStatus(int customerID)
         {
-            CustomerRefStatusRO customerRefStatus = Session2.Instance().GetObject(new Criteria(customerID)) as CustomerRefStatusRO;
-            return customerRefStatus;
+            return Session2.Instance().GetObject(new Criteria(customerID)) as CustomerRefStatusRO;
         }
 
         #endregion
