@@ -826,9 +826,9 @@ namespace OblaVo.Bacchus.BusinessObjects.Customers
 			PropertyInfo pi = incident.GetType().GetProperty(CustomerID);
 			if (pi != null)
 			{
-				Object obj = pi.GetValue(incident, null);
+				Object value = pi.GetValue(incident, null);
                 
-				if ((int)obj == ParentCustomer.ID)
+				if ((int)value == ParentCustomer.ID)
 				{
 					// AddNewIncident goes through Add, which already sends a notification, so a
 					// matching incident produces two count notifications.

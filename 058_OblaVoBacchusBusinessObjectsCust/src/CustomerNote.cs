@@ -85,9 +85,9 @@ namespace OblaVo.Bacchus.BusinessObjects.Customers
 
 		internal static CustomerNote GetCustomerNote(SafeDataReader reader)
 		{
-			CustomerNote obj = new CustomerNote();
-			obj.Fetch(reader);
-			return obj;
+			CustomerNote note = new CustomerNote();
+			note.Fetch(reader);
+			return note;
 		}	
 
 		#endregion	

@@ -49,13 +49,13 @@ namespace OblaVo.Bacchus.BusinessObjects.Customers
         /// </summary>
         public CustomerNote AddNewCustomerNote(string noteSubject, string noteText)
         {
-            CustomerNote cs = CustomerNote.NewCustomerNote();
-            cs.NoteText = noteText;
-            cs.CreatedByPersonID = IdentityUtils.GetCurrentUserID();
-            cs.CreatedByPersonName = IdentityUtils.GetCurrentUserFullName();
-            cs.NoteSubject = noteSubject;
-			this.Add(cs);
-			return cs;
+            CustomerNote note = CustomerNote.NewCustomerNote();
+            note.NoteText = noteText;
+            note.CreatedByPersonID = IdentityUtils.GetCurrentUserID();
+            note.CreatedByPersonName = IdentityUtils.GetCurrentUserFullName();
+            note.NoteSubject = noteSubject;
+			this.Add(note);
+			return note;
             
 		}
 
