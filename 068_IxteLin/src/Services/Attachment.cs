@@ -709,8 +709,7 @@ namespace IxteLin.Services
         /// <returns>The file name.</returns>
         private static string ProcessFileName(string name)
         {
-            string fileName = name.Substring(name.LastIndexOf("\\") + 1);
-            return fileName;
+            return name.Substring(name.LastIndexOf("\\") + 1);
         }
 
         #endregion

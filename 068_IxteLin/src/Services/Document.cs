@@ -389,8 +389,7 @@ namespace IxteLin.Services
 			criteria.Operands.Add(idCriteria);
 			criteria.Operands.Add(new BinaryOperator("StatusID", (int)status));
 
-			var docList = docHelper.Search(criteria, sortCol);
-			return docList;
+			return docHelper.Search(criteria, sortCol);
 		}
 
 		/// <summary>
@@ -419,8 +418,7 @@ namespace IxteLin.Services
 			criteria.Operands.Add(idCriteria);
 			criteria.Operands.Add(new BinaryOperator("StatusID", (int)status));
 
-			var docList = sumHelper.Search(criteria, sortCol);
-			return docList;
+			return sumHelper.Search(criteria, sortCol);
 		}
 
 

@@ -634,8 +634,7 @@ namespace IxteLin.Services
                     session.VerifyPermission(SecurableCommandID.ServicesOCListAll, toReturn.ExtendedSecurityInfo);
 
                     var translator = new OccurrenceTranslator();
-                    var result = translator.ObjectToContract(toReturn);
-                    return result;
+                    return translator.ObjectToContract(toReturn);
                 }
             }
         }
