@@ -515,11 +515,11 @@ namespace IxteLin.Services
                 return list;
             }
             var resolver = new ReferenceListItemResolver();
-            var temp = FetchFactory.FetchManagedListInfo(ManagedListType.CustomReferenceLists, referenceListName, resolver);
+            var listInfo = FetchFactory.FetchManagedListInfo(ManagedListType.CustomReferenceLists, referenceListName, resolver);
 
-            var rv = ManagedListTranslatorFactory.GetManagedListTranslator(ManagedListType.CustomReferenceLists, temp.Item2, temp.Item3).ContractFromBusinessObject(temp.Item1);
+            var rv = ManagedListTranslatorFactory.GetManagedListTranslator(ManagedListType.CustomReferenceLists, listInfo.Item2, listInfo.Item3).ContractFromBusinessObject(listInfo.Item1);
             rv.ReferenceListName = referenceListName;
-            rv.IsHierarchy = temp.Item3;
+            rv.IsHierarchy = listInfo.Item3;
             return rv;
         }
 
