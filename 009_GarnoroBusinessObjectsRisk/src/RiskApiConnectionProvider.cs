@@ -91,11 +91,11 @@ namespace Garnoro.BusinessObjects.Risk
                     return;
                 }
 
-                var requestAsync = (HttpWebRequest)WebRequest.Create(ApiUrl);
+                var request = (HttpWebRequest)WebRequest.Create(ApiUrl);
 
-                requestAsync.Timeout = 5000;
+                request.Timeout = 5000;
 
-                using (var response = (HttpWebResponse)requestAsync.GetResponse())
+                using (var response = (HttpWebResponse)request.GetResponse())
                 {
                     if (response.StatusCode == HttpStatusCode.OK)
                         SetOnline();
