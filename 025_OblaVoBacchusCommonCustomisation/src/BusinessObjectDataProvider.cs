@@ -55,9 +55,7 @@ namespace OblaVo.Bacchus.Common.Customisation
         public virtual string GetFieldCaption(string path)
         {
                 // Set Client labels
-                string ret = ClientCustomisationCache.Instance.GetLabel(path, true, true);
-            
-            return ret;
+                return ClientCustomisationCache.Instance.GetLabel(path, true, true);
         }
 
         /// <summary>
@@ -97,9 +95,9 @@ namespace OblaVo.Bacchus.Common.Customisation
 
         public virtual string GetReferenceTypeName(string path)
         {
-            string tmp1;
-            string tmp2;
-            return GetReferenceTypeInfo(path, out tmp1, out tmp2);
+            string objectPath;
+            string fieldName;
+            return GetReferenceTypeInfo(path, out objectPath, out fieldName);
         }
 
 
@@ -340,9 +338,9 @@ namespace OblaVo.Bacchus.Common.Customisation
 
         private OblaVo.Bacchus.BusinessObjects.CommonTypes.ClientMetadata.BusinessObjectFieldDescriptor LookupFieldDescriptor(string path)
         {
-            string tmp1;
-            string tmp2;
-            return LookupFieldDescriptor(path, out tmp1, out tmp2);
+            string objectPath;
+            string fieldName;
+            return LookupFieldDescriptor(path, out objectPath, out fieldName);
         }
 
         /// <summary>
