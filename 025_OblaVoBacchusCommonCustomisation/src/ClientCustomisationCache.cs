@@ -112,8 +112,7 @@ namespace OblaVo.Bacchus.Common.Customisation
                 path = "Incident.RaisedAgainstProductServiceID";
             }
 
-            string ret = this.GetLabelEx(path, isMetadataPath, qualifyPath);
-            return ret;
+            return this.GetLabelEx(path, isMetadataPath, qualifyPath);
         }
 
         /// <summary>
