@@ -15,9 +15,7 @@ namespace OblaVo.Bacchus.Core.Versioning
         {
             get
             {
-                HotfixManifest returnResult = new HotfixManifest(0);
-
-                return returnResult;
+                return new HotfixManifest(0);
             }
         }
     }
