@@ -31,8 +31,7 @@ namespace LorbeLiaRestService.Documents.Helpers
         /// <returns></returns>
         public DocumentContract[] GetDocuments(string status)
         {
-            DocumentContract[] book = QueryDocumentsList(status, null);
-            return book;
+            return QueryDocumentsList(status, null);
         }
 
         /// <summary>
@@ -304,8 +303,7 @@ namespace LorbeLiaRestService.Documents.Helpers
         /// <returns>matching document list</returns>
         private static DocumentsList GetDocumentsList(DocumentStatus status, string number, string keywords)
         {
-            DocumentsList ret = GetDocumentsList(DocumentConditionBuilder.GetDocumentCondition(status, number, keywords));
-            return ret;
+            return GetDocumentsList(DocumentConditionBuilder.GetDocumentCondition(status, number, keywords));
         }
 
 
