@@ -322,8 +322,7 @@ namespace OblaVo.Bacchus.ServiceClient
             perms = perms.Distinct().ToList();
 
             // Evaluate all conditions to see which of these Unconditional permissions are restricted
-            DynamicStateDefinition[] temp = GetConditionalInstanceSpecificPermissions_Cached(sessionID, userID, objectType, dynamicRoleIDs, instanceID);
-            List<DynamicStateDefinition> conditionalDefs = new List<DynamicStateDefinition>(temp);
+            List<DynamicStateDefinition> conditionalDefs = new List<DynamicStateDefinition>(GetConditionalInstanceSpecificPermissions_Cached(sessionID, userID, objectType, dynamicRoleIDs, instanceID));
 
             // A conditional definition adds its command only if its conditions hold against this
             // object. Duplicates are skipped.
@@ -1399,9 +1398,9 @@ namespace OblaVo.Bacchus.ServiceClient
                 perms = perms.Union(instancePerms).Distinct().ToArray();
 
                 // Also get all Instance specific permissions from children of parent, filtered to return only parent SecurableObjectType relevant cmds
-                SecurableCommandID[] temp = GetPermissionsFromChildren(sessionID, sci.ConnectionString, objToExamine, userID, new SecurableCommandID[0]);
+                SecurableCommandID[] childPerms = GetPermissionsFromChildren(sessionID, sci.ConnectionString, objToExamine, userID, new SecurableCommandID[0]);
                 List<SecurableCommandID> InstancePermsFromChildren = new List<SecurableCommandID>();
-                foreach (SecurableCommandID cmd in temp)
+                foreach (SecurableCommandID cmd in childPerms)
                 {
                     // From the parent's children, only commands that belong to the parent's own
                     // object type are kept.
