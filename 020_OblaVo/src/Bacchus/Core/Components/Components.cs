@@ -129,13 +129,13 @@ namespace OblaVo.Bacchus.Core.Components
 				{
 					for (int i = 0; i < list.Count; i++)
 					{
-						ICachableObject temp = list[i] as ICachableObject;
-						if (temp != null)
+						ICachableObject cachable = list[i] as ICachableObject;
+						if (cachable != null)
 						{
 							// Writes the canonical cached instance back into the caller's list, so
 							// every holder of this key shares one object after the merge.
-							list[i] = Add(temp);
-                            this.ProcessUpdatedObjectList(temp);
+							list[i] = Add(cachable);
+                            this.ProcessUpdatedObjectList(cachable);
 						}
 					}
 				}
