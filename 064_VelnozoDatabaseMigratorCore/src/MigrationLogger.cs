@@ -142,10 +142,10 @@ namespace Velnozo.DatabaseMigrator.Core
         {
             // Copying the delegate first means a handler removed on another thread cannot leave a
             // null reference between the check and the call.
-            var tmp = MigrationMessageLogged;
-            if (tmp != null)
+            var handler = MigrationMessageLogged;
+            if (handler != null)
             {
-                tmp(this, new LogMessageEventArgs { LogMessage = message });
+                handler(this, new LogMessageEventArgs { LogMessage = message });
             }
         }
 
