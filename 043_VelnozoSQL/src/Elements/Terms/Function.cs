@@ -193,10 +193,10 @@ namespace Velnozo.SQL.Elements.Terms
 
         protected virtual SqlBuilder WriteParameters(SqlBuilder s)
         {
-            // min is the last index, so the separator goes only between arguments. For zero
+            // last is the last index, so the separator goes only between arguments. For zero
             // arguments it is -1 and the loop does not run.
-            int min = Parameters.Length - 1;
-            for (int i = 0; i <= min; i++)
+            int last = Parameters.Length - 1;
+            for (int i = 0; i <= last; i++)
             {
                 object p = Parameters[i];
                 Element e = p as Element;
@@ -204,12 +204,12 @@ namespace Velnozo.SQL.Elements.Terms
                 {
                     // Subqueries get an extra Begin/End pair of their own so they stand apart
                     // inside the argument list. Other elements are written as they are.
-                    bool b = e is Query;
-                    e.WriteSQL(s.Begin(b)).End(b);
+                    bool isQuery = e is Query;
+                    e.WriteSQL(s.Begin(isQuery)).End(isQuery);
                 }
                 else
                     s.Add(p.ToString());
-                if (i < min)
+                if (i < last)
                     s.Add(", ");
             }
             return s;
