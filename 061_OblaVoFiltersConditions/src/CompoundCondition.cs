@@ -227,14 +227,14 @@ namespace OblaVo.Filters.Conditions
 
         public override bool Evaluate(IDictionary data)
         {
-            bool y = ((Junction & ~Junction.Not) == Junction.And);
-            bool n = ((Junction & Junction.Not) != 0);
-            bool result = (y != n);
+            bool isAnd = ((Junction & ~Junction.Not) == Junction.And);
+            bool negated = ((Junction & Junction.Not) != 0);
+            bool result = (isAnd != negated);
             if (mConditions != null)
             {
                 foreach (Condition condition in this.Conditions)
                 {
-                    if (! Condition.Null(condition) && (condition.Evaluate(data) != y))
+                    if (! Condition.Null(condition) && (condition.Evaluate(data) != isAnd))
                     {
                         return !result;
                     }

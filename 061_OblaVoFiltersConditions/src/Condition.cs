@@ -124,14 +124,14 @@ namespace OblaVo.Filters.Conditions {
         {
             get
             {
-                Condition root = this, temp = null;
+                Condition node = this, root = null;
                 do
                 {
-                    temp = root;
-                    root = root.Parent;
-                } while (root != null);
+                    root = node;
+                    node = node.Parent;
+                } while (node != null);
                     
-                return temp;
+                return root;
             }
         }
 

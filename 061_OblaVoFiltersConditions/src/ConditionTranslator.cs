@@ -1747,10 +1747,10 @@ namespace OblaVo.Filters.Conditions
                         throw new NotSupportedException();
                 }
 				
-                var temp = source.FullClone();
-                temp.Code = op;
+                var clone = source.FullClone();
+                clone.Code = op;
 					
-                source = temp;
+                source = clone;
             }
 
             var baseOperator = op & ~Operator.Boxed;
