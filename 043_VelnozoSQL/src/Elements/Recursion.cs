@@ -80,8 +80,8 @@ namespace Velnozo.SQL.Elements
 				// as "ID".
 				_qb.Tables.Add(Table.TableName, Table);
 				var _sq = new SelectQuery(_qb);
-				var _cp = _qb.MakePath(Table.TableName, "ID");
-				_sq.SelectPath(_cp);
+				var _idPath = _qb.MakePath(Table.TableName, "ID");
+				_sq.SelectPath(_idPath);
 				return _sq;
 			}
 		}
@@ -103,37 +103,37 @@ namespace Velnozo.SQL.Elements
 			// The CTE table has exactly one column, ID, which the join and the outer select both
 			// refer to.
 			Table = new Table(_alias, new string[] { "ID" });
-			var _ct1 = ColumnTerm;
+			var _columnTerm = ColumnTerm;
 			// The second builder shares the caller's table map, so the key looked up for the
 			// referenced table matches the caller's key.
 			var _qb2 = new QueryBuilder() { Tables = QueryBuilder.Tables };
-			var _col = _ct1.Column;
-			var _tab = _col.ReferenceTable;
-			var _tp = _qb2.Tables.GetKey(_tab);
-			var _cnt = Terms.Count;
-			var _a1 = new Term[_cnt];
+			var _col = _columnTerm.Column;
+			var _refTable = _col.ReferenceTable;
+			var _tableKey = _qb2.Tables.GetKey(_refTable);
+			var _count = Terms.Count;
+			var _members = new Term[_count];
 			var _sq = new SelectQuery(_qb2);
-			var _sc = new Source(_qb2.Sources, Table, _alias);
-			var _ct2 = new ColumnTerm(_sc, "ID");
+			var _cteSource = new Source(_qb2.Sources, Table, _alias);
+			var _cteId = new ColumnTerm(_cteSource, "ID");
 			// The recursive step joins the CTE's ID to the child table's ParentID, which walks
 			// from each parent row down to its children.
-			var _ct3 = _sq[_qb2.MakePath(_tp, "ParentID")];
-			_sq.FromClause.List.Add(new Join(_ct2, _ct3));
+			var _parentId = _sq[_qb2.MakePath(_tableKey, "ParentID")];
+			_sq.FromClause.List.Add(new Join(_cteId, _parentId));
 			// Only the first primary key column is selected, so the tree table is assumed to have
 			// a single-column key.
-			_sq.SelectPath(_qb2.MakePath(_tp, _tab.PrimaryKey[0]));
+			_sq.SelectPath(_qb2.MakePath(_tableKey, _refTable.PrimaryKey[0]));
 			// The recursive member goes last in the union, after the anchor members built from
 			// Terms[1..]. With 3 terms the array holds [select T1, select T2, recursive].
-			_a1[_cnt - 1] = _sq;
-			for (var _x = 1; _x < _cnt; _x++)
+			_members[_count - 1] = _sq;
+			for (var _x = 1; _x < _count; _x++)
 			{
 				_sq = new SelectQuery(_qb2);
 				_sq.Select(Terms[_x]);
-				_a1[_x - 1] = _sq;
+				_members[_x - 1] = _sq;
 			}
 			// The members are joined with UNION ALL, and the comment records the table key so the
 			// generated CTE can be identified.
-			Term = new Expression(Operator.UnionAll, _a1) { Comment = string.Format("{0} CTE", _tp) };
+			Term = new Expression(Operator.UnionAll, _members) { Comment = string.Format("{0} CTE", _tableKey) };
 		}
 	}
 }
