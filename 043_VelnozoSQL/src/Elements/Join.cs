@@ -164,7 +164,7 @@ namespace Velnozo.SQL.Elements
 			var _join = RightRelation as Join;
 			// A nested right-hand join is parenthesised unless both joins are inner. The Begin/End
 			// pair wraps the right relation's text.
-			var _by = _join != null && !AssociatesWith(_join.JoinKind);
+			var _parenthesise = _join != null && !AssociatesWith(_join.JoinKind);
 			// The output order is: left side, join keyword, right side, ON, condition.
 			return Condition.WriteSQL(
 				RightRelation.WriteSQL(
@@ -172,9 +172,9 @@ namespace Velnozo.SQL.Elements
 						.Spc()
 						.AddRes(JoinString)
 						.Spc()
-						.Begin(_by)
+						.Begin(_parenthesise)
 						.Newline()
-				).End(_by).Spc().AddRes("ON").Spc()
+				).End(_parenthesise).Spc().AddRes("ON").Spc()
 			);
 		}
 	}
