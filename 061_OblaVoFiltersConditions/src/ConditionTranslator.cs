@@ -2027,17 +2027,17 @@ namespace OblaVo.Filters.Conditions
 					break;
 			}
 
-			string t = source.TargetPath();
+			string path = source.TargetPath();
 
-			if (!t.IsDynamic())
+			if (!path.IsDynamic())
 			{
 				return result;
 			}
 
-			var args2 = new TranslateTargetPathEventArgs(source, t);
-			OnTranslatingPath(args2);
+			var pathArgs = new TranslateTargetPathEventArgs(source, path);
+			OnTranslatingPath(pathArgs);
 
-			t = args2.TargetPath;
+			path = pathArgs.TargetPath;
 
 			var op = source.Code;
 			var baseOperator = op & ~Operator.Boxed;
@@ -2047,7 +2047,7 @@ namespace OblaVo.Filters.Conditions
 				new FunctionOperator(
 					FunctionOperatorType.CustomNonDeterministic,
 					new OperandValue("DynamicFieldExists"),
-					new ConstantValue(t));
+					new ConstantValue(path));
 
 			// Empty on a user-defined field is also satisfied when the field does not exist, so
 			// the existence test is negated and joined with Or.
