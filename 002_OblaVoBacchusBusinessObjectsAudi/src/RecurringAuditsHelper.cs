@@ -313,7 +313,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Audits
         [CLSCompliant(false)]
         public static DateCollection GenerateAdjustedOccurrences(RecurrencePattern pattern, DateTime startDate, DateTime endDate)
         {
-            //#12855: we have to fix the count cause DateCollection.FromByCount always generate one more occurrence than specified in the rule
+            //we have to fix the count cause DateCollection.FromByCount always generate one more occurrence than specified in the rule
             pattern.RRules.OfType<RecurrenceRule>().ForEach(rrule =>
             {
                 // Mutates the pattern passed in; calling this twice on the same pattern reduces
@@ -328,7 +328,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Audits
         [CLSCompliant(false)]
         public static DateCollection GenerateAdjustedOccurrences(RecurrencePattern pattern)
         {
-            //#12855: we have to fix the count cause DateCollection.FromByCount always generate one more occurrence than specified in the rule
+            //we have to fix the count cause DateCollection.FromByCount always generate one more occurrence than specified in the rule
             pattern.RRules.OfType<RecurrenceRule>().ForEach(rrule =>
             {
                 if (rrule.EndType == EndType.AfterCount && rrule.Count > 0)
