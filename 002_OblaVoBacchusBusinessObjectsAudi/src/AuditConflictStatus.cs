@@ -144,14 +144,12 @@ namespace OblaVo.Bacchus.BusinessObjects.Audits
             // compares ScheduledEndDate against StartDate, not EndDate. For example, a request
             // from the 10th to the 12th matches an audit from the 11th to the 20th, because that
             // audit starts on or before the 12th and ends on or after the 10th.
-            Condition mcondition = new Disjunction(new Conjunction(
+            return new Disjunction(new Conjunction(
                     new SimpleCondition("Audit.ScheduledStartDate", Operator.LessThanOrEqual, requestInfo.StartDate)
                     , new SimpleCondition("Audit.ScheduledEndDate", Operator.GreaterThanOrEqual, requestInfo.StartDate))
                     , new Conjunction(
                     new SimpleCondition("Audit.ScheduledStartDate", Operator.LessThanOrEqual, requestInfo.EndDate)
                     , new SimpleCondition("Audit.ScheduledEndDate", Operator.GreaterThanOrEqual, requestInfo.StartDate)));
-
-            return mcondition;
 
         }
         /// <summary>
@@ -177,13 +175,11 @@ namespace OblaVo.Bacchus.BusinessObjects.Audits
         /// </summary>
         private Condition PrepareStandardCondition(AuditConflictRequestInfo requestInfo, string personFieldName)
         {
-            Condition mcondition = new Conjunction(
+            return new Conjunction(
                 new SimpleCondition("Audit.ID", Operator.NotEqual, requestInfo.AuditID)
                 , PrepareAuditDateCondition(requestInfo)
                 , PrepareAuditPeopleCondition(requestInfo,personFieldName)
                 , new SimpleCondition("Audit.SeriesInfo",Operator.IsNull));                      
-
-            return mcondition;
         }
 
 
@@ -195,12 +191,10 @@ namespace OblaVo.Bacchus.BusinessObjects.Audits
         /// </summary>
         private Condition PrepareRecurringCondition(AuditConflictRequestInfo requestInfo, string personFieldName)
         {
-            Condition mcondition = new Conjunction(new SimpleCondition("Audit.ID", Operator.NotEqual, requestInfo.AuditID)
+            return new Conjunction(new SimpleCondition("Audit.ID", Operator.NotEqual, requestInfo.AuditID)
                 , PrepareAuditDateCondition(requestInfo)
                 , PrepareAuditPeopleCondition(requestInfo,personFieldName)
                 , new SimpleCondition("Audit.SeriesInfo", Operator.IsNotNull));
-
-            return mcondition;
         }
 
         /// <summary>
