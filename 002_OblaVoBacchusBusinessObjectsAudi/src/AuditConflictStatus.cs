@@ -48,13 +48,13 @@ namespace OblaVo.Bacchus.BusinessObjects.Audits
         /// </summary>
         public static AuditConflictStatus GetConflictStatus(AuditConflictRequestInfo requestInfo)
         {
-            AuditConflictStatus mStatus = DataPortal.Fetch(new Criteria(requestInfo)) as AuditConflictStatus;
+            AuditConflictStatus status = DataPortal.Fetch(new Criteria(requestInfo)) as AuditConflictStatus;
 
-            if (mStatus != null)
+            if (status != null)
             {
-                mStatus.Reset = requestInfo.Reset;
+                status.Reset = requestInfo.Reset;
             }
-            return mStatus;
+            return status;
         }
 
         public System.Collections.ArrayList ConflictList
@@ -158,14 +158,14 @@ namespace OblaVo.Bacchus.BusinessObjects.Audits
         /// </summary>
         private Condition PrepareAuditPeopleCondition(AuditConflictRequestInfo requestInfo, string personFieldName)
         {
-            Disjunction mDisjunction = new Disjunction();
+            Disjunction disjunction = new Disjunction();
 
             foreach (int currPersonID in requestInfo.PersonIDList)
             {
-                mDisjunction.Add(new SimpleCondition( personFieldName, Operator.Equal, currPersonID));
+                disjunction.Add(new SimpleCondition( personFieldName, Operator.Equal, currPersonID));
             }
             
-            return mDisjunction;
+            return disjunction;
 
         }
 
@@ -284,40 +284,40 @@ namespace OblaVo.Bacchus.BusinessObjects.Audits
         /// </summary>
         private void Fetch(IDbConnection conn, Criteria criteria)
         {
-            var mRequestInfo = criteria.RequestInfo;
+            var requestInfo = criteria.RequestInfo;
            AdoHelper adoHelper=AdoHelper.CreateHelper(Provider);
-           string mSQL = string.Empty;
+           string sql = string.Empty;
         
-           mSQL = SQLBuilder.BuildSql("Audit", this.PrepareStandardCondition(mRequestInfo,"Audit.Auditor.PersonID"), new string[] {    "Audit.Auditor.PersonID" } );
+           sql = SQLBuilder.BuildSql("Audit", this.PrepareStandardCondition(requestInfo,"Audit.Auditor.PersonID"), new string[] {    "Audit.Auditor.PersonID" } );
 
-           this.MergeResults(conn, adoHelper, mSQL);
+           this.MergeResults(conn, adoHelper, sql);
 
-           mSQL = SQLBuilder.BuildSql("Audit", this.PrepareStandardCondition(mRequestInfo, "Audit.Auditee.PersonID"), new string[] { "Audit.Auditee.PersonID" });
+           sql = SQLBuilder.BuildSql("Audit", this.PrepareStandardCondition(requestInfo, "Audit.Auditee.PersonID"), new string[] { "Audit.Auditee.PersonID" });
 
-           this.MergeResults(conn, adoHelper, mSQL);
+           this.MergeResults(conn, adoHelper, sql);
 
 
-           FieldCollection mFieldCollection = new FieldCollection( 3 );
-              mFieldCollection.Add("Audit.ID");
-              mFieldCollection.Add("Audit.SeriesInfo");
-              mFieldCollection.Add("Audit.Auditor.PersonID");
-              mFieldCollection.Add("Audit.SeriesBehaviour");
+           FieldCollection fields = new FieldCollection( 3 );
+              fields.Add("Audit.ID");
+              fields.Add("Audit.SeriesInfo");
+              fields.Add("Audit.Auditor.PersonID");
+              fields.Add("Audit.SeriesBehaviour");
 
-              mSQL = SQLBuilder.BuildSql("Audit", this.PrepareRecurringCondition(mRequestInfo, "Audit.Auditor.PersonID"), mFieldCollection);
+              sql = SQLBuilder.BuildSql("Audit", this.PrepareRecurringCondition(requestInfo, "Audit.Auditor.PersonID"), fields);
 
-              this.MergeRecurringResults(conn, adoHelper, mSQL);
+              this.MergeRecurringResults(conn, adoHelper, sql);
 
               // Replaces the third field, the auditor person ID, with the auditee person ID and
               // keeps SeriesBehaviour fourth, so the column order matches what
               // MergeRecurringResults reads.
-              mFieldCollection.RemoveAt( mFieldCollection.Count-1);
-              mFieldCollection.RemoveAt( mFieldCollection.Count-1);
-              mFieldCollection.Add("Audit.Auditee.PersonID");
-              mFieldCollection.Add("Audit.SeriesBehaviour");
+              fields.RemoveAt( fields.Count-1);
+              fields.RemoveAt( fields.Count-1);
+              fields.Add("Audit.Auditee.PersonID");
+              fields.Add("Audit.SeriesBehaviour");
 
-              mSQL = SQLBuilder.BuildSql("Audit", this.PrepareRecurringCondition(mRequestInfo, "Audit.Auditee.PersonID"), mFieldCollection);
+              sql = SQLBuilder.BuildSql("Audit", this.PrepareRecurringCondition(requestInfo, "Audit.Auditee.PersonID"), fields);
 
-              this.MergeRecurringResults(conn, adoHelper, mSQL);
+              this.MergeRecurringResults(conn, adoHelper, sql);
 
         
                          
