@@ -33,7 +33,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Audits
         /// </summary>
         public void Process(AuditChecklist checklist)
         {
-            var audit = ((AuditChecklist)checklist).ParentCollection.Parent as Audit;
+            var audit = checklist.ParentCollection.Parent as Audit;
             // Findings updates are batched, and EndUpdate in the finally block runs even if
             // processing a question throws.
             audit.AuditFindingsCollection.BeginUpdate();

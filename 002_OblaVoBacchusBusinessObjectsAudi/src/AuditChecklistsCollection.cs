@@ -205,7 +205,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Audits
         protected override void DataPortal_Fetch(object criteria)
         {
             var c = (criteria as AuditChecklistsCollection.Criteria);
-            Fetch((int)c.mParentID);
+            Fetch(c.mParentID);
         }
 
         /// <summary>
