@@ -255,7 +255,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Audits
                     {
                         if (!fI.IsDeleted)
                             hasIncidents = true;
-                        if ((fI.StatusID != 2) /*Closed*/)
+                        if (fI.StatusID != (int)SystemIncidentStatus.Closed)
                         {
                             allResolved = false;
                             break;
@@ -266,7 +266,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Audits
                     {
                         if (!fO.IsDeleted)
                             hasIncidents = true;
-                        if ((fO.StatusID != 2) /*Closed*/)
+                        if (fO.StatusID != (int)SystemIncidentStatus.Closed)
                         {
                             allResolved = false;
                             break;
