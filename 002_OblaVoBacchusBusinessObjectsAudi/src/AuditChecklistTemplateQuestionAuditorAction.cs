@@ -149,9 +149,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Audits
         /// </summary>
         protected override CriteriaBase NewCriteria()
         {
-            Criteria crit = new Criteria(this.ID);
-
-            return crit;
+            return new Criteria(this.ID);
         }
 
         #endregion

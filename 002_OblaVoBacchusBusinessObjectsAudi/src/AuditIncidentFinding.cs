@@ -1071,8 +1071,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Audits
         {
             // This overload does not call MarkOld, and it copies only number, details, status,
             // close flag and owner; all other fields keep their defaults.
-            AuditIncidentFinding result = new AuditIncidentFinding(incident);
-            return result;
+            return new AuditIncidentFinding(incident);
         }
 
         /// <summary>

@@ -40,9 +40,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Audits
 
         protected override CSLA.CriteriaBase NewCriteria()
         {
-            Criteria crit = new Criteria(this.ID);
-
-            return crit;
+            return new Criteria(this.ID);
         }
 
         #endregion

@@ -25,8 +25,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Audits
 		{
 			// The table alias is the class name, so renaming the class changes the field paths it
 			// selects.
-			QueryBuilder.FieldCollection flds = ManagedListItemBase.GetSelectProperties(typeof(AuditQuestionSecondaryAssessment).Name, false);
-			return flds;
+			return ManagedListItemBase.GetSelectProperties(typeof(AuditQuestionSecondaryAssessment).Name, false);
 		}
 
 		#endregion

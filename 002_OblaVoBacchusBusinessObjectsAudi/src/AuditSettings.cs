@@ -145,8 +145,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Audits
         /// </summary>
         public static AuditSettings NewAuditSettings(int personID)
         {
-            AuditSettings result = new AuditSettings(personID);
-            return result;
+            return new AuditSettings(personID);
         }
 
         /// <summary>
@@ -154,8 +153,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Audits
         /// </summary>
         public static AuditSettings GetAuditSettings(int id)
         {
-            AuditSettings result = Session2.Instance().GetObject(new Criteria(id)) as AuditSettings;
-            return result;
+            return Session2.Instance().GetObject(new Criteria(id)) as AuditSettings;
         }
 
 
