@@ -47,14 +47,14 @@ namespace OblaVo.Bacchus.BusinessObjects.Audits
 
 		internal static ROAuditUserDefinedField1 GetROAuditUserDefinedField1(SafeDataReader reader, bool textBased)
 		{
-			ROAuditUserDefinedField1 user1 = new ROAuditUserDefinedField1();
-			user1.Fetch(reader, textBased);
-			return user1;
+			ROAuditUserDefinedField1 result = new ROAuditUserDefinedField1();
+			result.Fetch(reader, textBased);
+			return result;
 		}
 
-		internal static ROAuditUserDefinedField1 NewROAuditUserDefinedField1(AuditUserDefinedField1 user1)
+		internal static ROAuditUserDefinedField1 NewROAuditUserDefinedField1(AuditUserDefinedField1 fromItem)
 		{
-			return new ROAuditUserDefinedField1(user1);
+			return new ROAuditUserDefinedField1(fromItem);
 		}
 
 		#endregion

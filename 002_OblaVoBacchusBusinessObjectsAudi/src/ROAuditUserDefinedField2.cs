@@ -43,9 +43,9 @@ namespace OblaVo.Bacchus.BusinessObjects.Audits
 			return result;
 		}		
 
-		internal static ROAuditUserDefinedField2 NewROAuditUserDefinedField2(AuditUserDefinedField2 user2)
+		internal static ROAuditUserDefinedField2 NewROAuditUserDefinedField2(AuditUserDefinedField2 fromItem)
 		{
-			return new ROAuditUserDefinedField2(user2);
+			return new ROAuditUserDefinedField2(fromItem);
 		}		
 		#endregion
 
