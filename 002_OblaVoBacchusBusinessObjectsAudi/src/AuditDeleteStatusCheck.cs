@@ -48,10 +48,10 @@ namespace OblaVo.Bacchus.BusinessObjects.Audits
 		/// </summary>
 		public static AuditDeleteStatusCheck GetAuditDeleteStatusCheck(int auditID, bool deleteFindings)
 		{
-			Session2 mSession = Session2.Instance();
+			Session2 session = Session2.Instance();
 			CriteriaBase criteria = new Criteria(auditID, deleteFindings);
 
-			return mSession.GetObject(criteria) as AuditDeleteStatusCheck;
+			return session.GetObject(criteria) as AuditDeleteStatusCheck;
 		}
 
 		#endregion
@@ -77,10 +77,10 @@ namespace OblaVo.Bacchus.BusinessObjects.Audits
 		/// <param name="criteria">Criteria identifying the audit</param>
 		protected override void DataPortal_Fetch(object criteria)
 		{
-			Criteria mCriteria = (Criteria)criteria;
+			Criteria crit = (Criteria)criteria;
 			
 			
-			Fetch(mCriteria.mAuditID, mCriteria.mDeleteFindings );
+			Fetch(crit.mAuditID, crit.mDeleteFindings );
 		}
 
 
@@ -131,9 +131,9 @@ namespace OblaVo.Bacchus.BusinessObjects.Audits
 
             // Inserting at index 0 reverses the sorted order, so the final list is in descending
             // path order.
-            foreach (DictionaryEntry mDictionaryEntry in attachmentToDelete)
+            foreach (DictionaryEntry entry in attachmentToDelete)
             {
-                mManageAttachmentsToDelete.Insert(0, new PathDeleteInfo((string)mDictionaryEntry.Key, (bool)mDictionaryEntry.Value));
+                mManageAttachmentsToDelete.Insert(0, new PathDeleteInfo((string)entry.Key, (bool)entry.Value));
             }
         }
 	    #region Managed attachments

@@ -275,9 +275,9 @@ namespace OblaVo.Bacchus.BusinessObjects.Audits
 		internal static AuditeesCollection GetAuditeesCollection(Audit parent)
 		{
 		    CriteriaBase criteria = new Criteria(parent.ID);
-			Session2 mSession=Session2.Instance();
+			Session2 session=Session2.Instance();
 
-			return mSession.GetList(criteria) as AuditeesCollection;
+			return session.GetList(criteria) as AuditeesCollection;
 		}
 
 
