@@ -102,8 +102,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Core
                         memStream.Write(data,0,data.Length);
                         ReportProgress(data.Length);
                     }
-                    byte[] returnedData = memStream.ToArray();
-                    return returnedData;
+                    return memStream.ToArray();
                 }
             }
             finally

@@ -65,10 +65,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Core
 		/// </summary>
 		public static ImageDataContainer GetImageDataContainer(Int32 id, String tableName)
 		{
-			ImageDataContainer container = 
-				(ImageDataContainer)Session.Instance().GetObject(new ImageDataFetchCriteria(tableName, id, typeof(ImageDataContainer)));
-
-			return container;
+			return (ImageDataContainer)Session.Instance().GetObject(new ImageDataFetchCriteria(tableName, id, typeof(ImageDataContainer)));
 		}
      
 		public override void Update(IBacchusGenericBusinessBase parent, UpdateEventArgs updateArgs)

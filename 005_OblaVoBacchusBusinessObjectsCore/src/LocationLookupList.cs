@@ -43,11 +43,8 @@ namespace OblaVo.Bacchus.BusinessObjects.Core
 
 		public static LocationLookupList GetLocationLookupList()
 		{
-			LocationLookupList items =
-				(LocationLookupList)Session.Instance().GetList(new DefaultCriteria(
+			return (LocationLookupList)Session.Instance().GetList(new DefaultCriteria(
 					typeof(LocationLookupList)));
-
-			return items;
 		}
 
 		/// <summary>

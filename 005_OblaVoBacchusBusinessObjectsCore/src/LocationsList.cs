@@ -52,8 +52,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Core
 
 		public static LocationsList NewLocationsList()
 		{
-			LocationsList _tmp = new LocationsList();
-			return _tmp;
+			return new LocationsList();
 		}
 
 		public static LocationsList GetLocationsList()
@@ -66,10 +65,8 @@ namespace OblaVo.Bacchus.BusinessObjects.Core
 		/// </summary>
 		public static LocationsList GetLocationsList(Condition condition)
 		{
-			LocationsList items =
-				Session.Instance().GetList(
+			return Session.Instance().GetList(
 				new DefaultCriteria(condition, typeof(LocationsList))) as LocationsList;
-			return items;
 		}
 
 		#endregion
@@ -98,8 +95,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Core
 
 		public override Location AddNewItem()
 		{
-			Location item = Location.NewLocation();
-			return item;
+			return Location.NewLocation();
 		}
 
 		protected override IList<Location> DoFetchChildren(IReferenceItem parentItem)

@@ -150,8 +150,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Core
                 }
                 result = ms.ToArray();
             }
-            string tempSettings = Encoding.UTF8.GetString(result);
-            return tempSettings;
+            return Encoding.UTF8.GetString(result);
         }
 
         #endregion
