@@ -327,11 +327,11 @@ namespace OblaVo.Bacchus.BusinessObjects.Core
 
         public static bool NameNotUniqueRule(object target, RuleArgs e)
         {
-            UserViewInfo target1 = (UserViewInfo)target;
+            UserViewInfo userView = (UserViewInfo)target;
             Collection<IDataParameter> parameters = new Collection<IDataParameter>();
-            parameters.Add(ConnectionFactory.GetParameter("ID", target1.ID, -1, "Sql"));
-            parameters.Add(ConnectionFactory.GetParameter("Name", target1.Name, string.Empty, "Sql"));
-            parameters.Add(ConnectionFactory.GetParameter("ModuleKey", (int)target1.ModuleKey, -1, "Sql"));
+            parameters.Add(ConnectionFactory.GetParameter("ID", userView.ID, -1, "Sql"));
+            parameters.Add(ConnectionFactory.GetParameter("Name", userView.Name, string.Empty, "Sql"));
+            parameters.Add(ConnectionFactory.GetParameter("ModuleKey", (int)userView.ModuleKey, -1, "Sql"));
             using (Csla.Data.SafeDataReader reader = new Csla.Data.SafeDataReader(DatabaseHelper.ExecuteReader("SelectUserViewWithSameName", parameters, IdentityUtils.GetCurrentUserConnectionID())))
             {
                 if (reader.Read())
@@ -343,7 +343,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Core
                     int existingViewKey = int.Parse(existingViewInfo[existingViewInfo.Count - 1] as string);
                     // A same-named view only conflicts if it has the same view key and is not the
                     // view being overwritten.
-                    if (existingViewKey == target1.ViewKey && existingViewID != target1.mOverwriteID)
+                    if (existingViewKey == userView.ViewKey && existingViewID != userView.mOverwriteID)
                     {
                         e.Description = Strings.SViewNameNotUnique;
                         return false;
@@ -355,8 +355,8 @@ namespace OblaVo.Bacchus.BusinessObjects.Core
 
         public static bool ViewInfoRequired(object target, RuleArgs e)
         {
-            UserViewInfo target1 = (UserViewInfo)target;
-            if (target1.ViewInfo == null)
+            UserViewInfo userView = (UserViewInfo)target;
+            if (userView.ViewInfo == null)
             {
                 e.Description = Strings.SViewInfoRequired;
                 return false;
