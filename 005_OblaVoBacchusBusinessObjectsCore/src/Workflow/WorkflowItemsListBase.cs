@@ -211,16 +211,16 @@ namespace OblaVo.Bacchus.BusinessObjects.Core.Workflow
                 {
                     for (int i = 0; i < this.Count; i++)
                     {
-                        C item2 = this[i];
+                        C existing = this[i];
 
-                        if (item2.RelatedItemID == relatedItemID)
+                        if (existing.RelatedItemID == relatedItemID)
                         {
-                            item.WorkflowOrder = item2.WorkflowOrder;
-                            item.SortOrder = item2.SortOrder;
-                            foreach (C item3 in this)
+                            item.WorkflowOrder = existing.WorkflowOrder;
+                            item.SortOrder = existing.SortOrder;
+                            foreach (C other in this)
                             {
-                                if (item3.WorkflowOrder == item.WorkflowOrder && item3.SortOrder >= item.SortOrder)
-                                    item3.SortOrder++;
+                                if (other.WorkflowOrder == item.WorkflowOrder && other.SortOrder >= item.SortOrder)
+                                    other.SortOrder++;
                             }
 
                             this.Insert(i, item);
@@ -253,15 +253,15 @@ namespace OblaVo.Bacchus.BusinessObjects.Core.Workflow
 
                     if (Count > 0)
                     {
-                        foreach (C item2 in this)
+                        foreach (C other in this)
                         {
-                            if (item2.WorkflowOrder > workflowOrder)
+                            if (other.WorkflowOrder > workflowOrder)
                             {
-                                workflowOrder = item2.WorkflowOrder;
-                                sortOrder = item2.SortOrder;
+                                workflowOrder = other.WorkflowOrder;
+                                sortOrder = other.SortOrder;
                             }
-                            else if (item2.WorkflowOrder == workflowOrder)
-                                sortOrder = (item2.SortOrder > sortOrder) ? item2.SortOrder : sortOrder;
+                            else if (other.WorkflowOrder == workflowOrder)
+                                sortOrder = (other.SortOrder > sortOrder) ? other.SortOrder : sortOrder;
                         }
                     }
 
