@@ -117,11 +117,11 @@ namespace OblaVo.Bacchus.BusinessObjects.Core
         {
 
             string sql = SQLBuilder.BuildSql(GetFetchContext(), crit.SearchCondition, GetSelectFields());
-            DataTable mT = new DataTable();
+            DataTable table = new DataTable();
             // Loading every row into a DataTable first frees the database reader before the items
             // are built from the in-memory copy.
-            mT.Load(DatabaseHelper.ExecuteReader(CommandType.Text, sql, ConnectionID));
-            using (SafeDataReader reader = new SafeDataReader(mT.CreateDataReader()))
+            table.Load(DatabaseHelper.ExecuteReader(CommandType.Text, sql, ConnectionID));
+            using (SafeDataReader reader = new SafeDataReader(table.CreateDataReader()))
             {
                 if (crit.PagingCallbackObject != null)
                 {

@@ -708,8 +708,8 @@ namespace OblaVo.Bacchus.BusinessObjects.Core.ReferenceLists
 
             // With a list type of -1 no list filter is added and only the caller's condition
             // applies.
-            Condition rt_cond = new Conjunction(dynamicCriteria.Condition, dynamicCriteria.ListTypeID == -1 ? null : new SimpleCondition(string.Format("{0}.ListTypeID", ReferenceListItem.UserDefinedListItemName), Operator.Equal, dynamicCriteria.ListTypeID));
-            string selectSql = SQLBuilder.BuildSql(FetchContext, rt_cond, GetSelectFields());
+            Condition condition = new Conjunction(dynamicCriteria.Condition, dynamicCriteria.ListTypeID == -1 ? null : new SimpleCondition(string.Format("{0}.ListTypeID", ReferenceListItem.UserDefinedListItemName), Operator.Equal, dynamicCriteria.ListTypeID));
+            string selectSql = SQLBuilder.BuildSql(FetchContext, condition, GetSelectFields());
 
             using (SafeDataReader reader = new SafeDataReader(DatabaseHelper.ExecuteReader(CommandType.Text, selectSql, ConnectionID)))
             {
