@@ -298,19 +298,19 @@ namespace OblaVo.Bacchus.BusinessObjects.Audits
 
         protected override void CopyValuesTo(Common.BacchusBusinessBase dbObj)
         {
-            AuditObservation aco = dbObj as AuditObservation;
-            if (aco != null)
+            AuditObservation observation = dbObj as AuditObservation;
+            if (observation != null)
             {
 
-                mRaisedByPersonID = aco.RaisedByPersonID;
-                mRaisedByPersonName = aco.RaisedByPersonName;
-                mDateRaised.Text = aco.DateRaised;
+                mRaisedByPersonID = observation.RaisedByPersonID;
+                mRaisedByPersonName = observation.RaisedByPersonName;
+                mDateRaised.Text = observation.DateRaised;
                 // The number is copied as well, so the client receives the one assigned by the
                 // server.
-                mNumber = aco.mNumber;
-                mDetails = aco.Details;
-                mRaisedFromQuestionID = aco.mRaisedFromQuestionID;
-                mRaisedByQuestionDescription = aco.mRaisedByQuestionDescription;
+                mNumber = observation.mNumber;
+                mDetails = observation.Details;
+                mRaisedFromQuestionID = observation.mRaisedFromQuestionID;
+                mRaisedByQuestionDescription = observation.mRaisedByQuestionDescription;
 
             }
         }

@@ -55,9 +55,9 @@ namespace OblaVo.Bacchus.BusinessObjects.Audits
         /// </summary>
         internal static AuditUserDefinedField1 GetAuditUserDefinedField1(SafeDataReader reader)
         {
-            AuditUserDefinedField1 the = new AuditUserDefinedField1();
-            the.Fetch(reader, false);
-            return the;
+            AuditUserDefinedField1 result = new AuditUserDefinedField1();
+            result.Fetch(reader, false);
+            return result;
         }
         #endregion
         #region Abstract members of base class

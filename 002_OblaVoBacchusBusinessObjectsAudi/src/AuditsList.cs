@@ -298,11 +298,11 @@ namespace OblaVo.Bacchus.BusinessObjects.Audits
 		{
 			// The search condition is not applied here; Fetch stores it in mSearchCondition after
 			// loading.
-			AuditsList the = Session2.Instance().GetList(new Criteria(condition)) as AuditsList;
-            the.RegisterToChannel("Audit");
+			AuditsList list = Session2.Instance().GetList(new Criteria(condition)) as AuditsList;
+            list.RegisterToChannel("Audit");
             // Null is passed for the number list, unlike ApplyList and OnNotification.
-            RecurringAuditsHelper.GenerateOccurrences(the, the.mSearchCondition, null);
-			return the;
+            RecurringAuditsHelper.GenerateOccurrences(list, list.mSearchCondition, null);
+			return list;
 		}
 
         /// <summary>
