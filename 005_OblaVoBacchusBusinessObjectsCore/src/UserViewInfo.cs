@@ -200,9 +200,9 @@ namespace OblaVo.Bacchus.BusinessObjects.Core
 
         internal static UserViewInfo GetUserViewInfo(Csla.Data.SafeDataReader reader)
         {
-            UserViewInfo ue = new UserViewInfo();
-            ue.Fetch(reader, false);
-            return ue;
+            UserViewInfo result = new UserViewInfo();
+            result.Fetch(reader, false);
+            return result;
         }
 
         #endregion
