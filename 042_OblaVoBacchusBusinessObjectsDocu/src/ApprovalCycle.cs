@@ -669,7 +669,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents
 		protected override void CopyValuesTo(BacchusBusinessBase dbObj)
 		{
 			ApprovalCycle dbObject = dbObj as ApprovalCycle;
-			if (dbObject != (BacchusBusinessBase)null)
+			if (dbObject != null)
 			{
 				mInitiatorPersonID = dbObject.InitiatorPersonID;
 				mInitiatorPersonName = dbObject.InitiatorPersonName;

@@ -101,7 +101,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents
 		protected override void CopyValuesTo(BacchusBusinessBase dbObj)
 		{
 			ApprovalCycleNote dbObject = dbObj as ApprovalCycleNote;
-			if (dbObject != (BacchusBusinessBase)null)
+			if (dbObject != null)
 			{
 				mNoteSubject = dbObject.NoteSubject;
 				mNoteText = dbObject.NoteText;

@@ -319,7 +319,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents
         public void RemoveFromCollection()
         {
             if (Parent != null)
-                ((ApprovalItemsCollection)Parent).Remove((IWorkflow)this);
+                ((ApprovalItemsCollection)Parent).Remove(this);
         }
 
         #endregion

@@ -38,7 +38,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents
         {
             // Each source item is rebuilt as a new ApprovalItem carrying only the person, workflow
             // order and sort order, so responses and IDs from the source are not carried over.
-            foreach(ApprovalItem item in  (ApprovalItemsCollection)approvalItems)
+            foreach(ApprovalItem item in  approvalItems)
             {
                 ApprovalItem newApprovalItem = ApprovalItem.NewApprovalItem(item.NotifiedPersonID,  item.NotifiedPersonName, item.NotifiedPersonIsArchived);
                 newApprovalItem.WorkflowOrder = item.WorkflowOrder;
@@ -54,7 +54,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents
             // Unlike the overload above, this replaces the whole list: applying a template
             // discards any approvers already present.
             Clear();
-            foreach(ApproverTemplate item in (ApproverTemplatesCollection)approverTemplates)
+            foreach(ApproverTemplate item in approverTemplates)
             {
                 ApprovalItem newApprovalItem = ApprovalItem.NewApprovalItem( item.ApproverPersonID, item.ApproverPersonName, item.ApproverIsArchived);
                 newApprovalItem.WorkflowOrder = item.WorkflowOrder;

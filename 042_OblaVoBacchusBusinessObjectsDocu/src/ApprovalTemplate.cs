@@ -397,7 +397,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents
             // changed to write.
             if (mApproverTemplatesCollection != null)
             {
-                ((BacchusBusinessCollectionBase)mApproverTemplatesCollection).Update(this, args);
+                mApproverTemplatesCollection.Update(this, args);
             }
             if (mDocumentActionTemplatesCollection != null)
             {
@@ -405,7 +405,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents
             }
             if (mApprovalTemplateAssignedTypesCollection != null)
             {
-                ((BacchusBusinessCollectionBase)mApprovalTemplateAssignedTypesCollection).Update(this, args);
+                mApprovalTemplateAssignedTypesCollection.Update(this, args);
             }
         }
 

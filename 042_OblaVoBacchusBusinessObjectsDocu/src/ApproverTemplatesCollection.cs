@@ -275,7 +275,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents
 										// 3, a step-2 row gets SortOrder 4.
 										if (child.WorkflowOrder > currWorkflow)
 										{
-											currWorkflow = (int)child.WorkflowOrder;
+											currWorkflow = child.WorkflowOrder;
 											// incrementing currWorkflow gives us a new Work Flow Order - reset SortOrder
 											currSort = child.SortOrder;
 										}

@@ -127,7 +127,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents
                                 {
                                     // Today must be on or after the day after the target, so the
                                     // target day itself is not overdue.
-                                    if (DateTime.Today.CompareTo(item.TargetDateTime.AddDays((double)1)) > -1)
+                                    if (DateTime.Today.CompareTo(item.TargetDateTime.AddDays(1)) > -1)
                                     {
                                         count++;
                                     }

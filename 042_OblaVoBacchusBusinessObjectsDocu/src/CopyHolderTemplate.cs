@@ -446,7 +446,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents
 		protected override void AssignServerDefaults ()
 		{
 			if (mCreatedByPersonID == -1)
-				mCreatedByPersonID = (int)IdentityUtils.GetCurrentUserID();
+				mCreatedByPersonID = IdentityUtils.GetCurrentUserID();
 
 			base.AssignServerDefaults();
 		}

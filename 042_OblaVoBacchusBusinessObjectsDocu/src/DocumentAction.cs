@@ -592,14 +592,14 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents
         {
             // The parent must be a Document, or the cast fails with a null reference. A revision
             // ID is taken from the Document's own ID.
-            SetParentID(((args.Parent as Document) as BacchusBusinessBase).ID);
+            SetParentID((args.Parent as Document).ID);
             //save the object to the database
             base.DoInsertUpdate(helper, args);
         }
 
         protected override void DoModifyUpdate(AdoHelper helper, UpdateEventArgs args)
         {
-            SetParentID(((args.Parent as Document) as BacchusBusinessBase).ID);
+            SetParentID((args.Parent as Document).ID);
             //save the object to the database
             base.DoModifyUpdate(helper, args);
         }

@@ -518,7 +518,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents
                 return ConversionResult.FormatNotSupported;
             }
 
-            bool successful = converter.ConvertToPDF(this, (MemoryStream)null);
+            bool successful = converter.ConvertToPDF(this, null);
             mReadOnlyFileExtension = ".pdf";
             if (!successful)
             {

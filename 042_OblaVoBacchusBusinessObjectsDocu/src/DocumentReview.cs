@@ -485,7 +485,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents
 			// keeps the original values.
 			if (mCreatedByPersonID == -1)
 			{
-				mCreatedByPersonID = (int)IdentityUtils.GetCurrentUserID();
+				mCreatedByPersonID = IdentityUtils.GetCurrentUserID();
 			}
 
 			if (mDateCreated.IsEmpty)

@@ -57,7 +57,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents {
         /// <returns>A collection of DocumentReviewOutcome objects.</returns>
         public static DocumentReviewOutcomeList NewDocumentReviewOutcomeList() {
             DocumentReviewOutcomeList col = new DocumentReviewOutcomeList();
-            ((ActiveRootCollectionBase)col).RegisterToChannel("DocumentReviewOutcome");
+            col.RegisterToChannel("DocumentReviewOutcome");
             return col;
         }
 
@@ -78,7 +78,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents {
         /// <returns>A collection of DocumentReviewOutcome objects.</returns>
         public static DocumentReviewOutcomeList GetDocumentReviewOutcomeList(Condition searchCondition) {
             DocumentReviewOutcomeList returnValue = Session2.Instance().GetList(new DocumentReviewOutcomeList.DefaultCriteria(searchCondition, typeof(DocumentReviewOutcomeList))) as DocumentReviewOutcomeList;
-            ((ActiveRootCollectionBase)returnValue).RegisterToChannel("DocumentReviewOutcome");
+            returnValue.RegisterToChannel("DocumentReviewOutcome");
             return returnValue;
         }
 
