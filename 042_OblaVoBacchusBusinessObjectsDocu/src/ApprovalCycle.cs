@@ -660,8 +660,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents
 			{
 				// The server-side counterpart is found by ID in the parent document's cycles. The
 				// result is null when the parent is not a Document or the ID is not found.
-				ApprovalCycle objSvr = (parentServerObject as Document).ApprovalCyclesCollection.ItemByID(ID) as ApprovalCycle;
-				return objSvr;
+				return (parentServerObject as Document).ApprovalCyclesCollection.ItemByID(ID) as ApprovalCycle;
 			}
 			return null;
 		}

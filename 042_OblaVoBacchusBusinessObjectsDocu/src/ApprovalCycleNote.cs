@@ -92,8 +92,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents
 		{
 			if (parentServerObject != null)
 			{
-				ApprovalCycleNote objSvr = (parentServerObject as ApprovalCycle).ApprovalCycleNotesCollection.ItemByID(ID) as ApprovalCycleNote;
-				return objSvr;
+				return (parentServerObject as ApprovalCycle).ApprovalCycleNotesCollection.ItemByID(ID) as ApprovalCycleNote;
 			}
 			return null;
 		}

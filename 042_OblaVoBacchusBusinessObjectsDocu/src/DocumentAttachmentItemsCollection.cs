@@ -194,8 +194,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents
             // Methods are hidden to facilitate     //
             // navigation through the object graph. //
             //////////////////////////////////////////
-            DocumentAttachmentItemsCollection collection = new DocumentAttachmentItemsCollection();
-            return collection;
+            return new DocumentAttachmentItemsCollection();
         }
 
         #region Containment Methods

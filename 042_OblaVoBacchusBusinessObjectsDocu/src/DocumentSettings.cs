@@ -132,8 +132,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents
 		#region Public Common Methods
 		public static DocumentSettings NewDocumentSettings(int personID)
 		{
-			DocumentSettings obj = new DocumentSettings(personID);
-			return obj;
+			return new DocumentSettings(personID);
 		}
 
 		public static DocumentSettings GetDocumentSettings(int id)

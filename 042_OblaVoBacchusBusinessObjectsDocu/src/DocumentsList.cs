@@ -380,8 +380,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents
 		//construction using the server for data access
 		public static DocumentsList NewDocumentsList()
 		{
-			DocumentsList obj = new DocumentsList();
-			return obj;
+			return new DocumentsList();
 		}
 		
 		public static DocumentsList NewDocumentsList(DocumentStatus status)

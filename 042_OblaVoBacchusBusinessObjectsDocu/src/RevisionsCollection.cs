@@ -151,8 +151,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents
         /// <returns>A reference to the created <see cref="RevisionsCollection">RevisionsCollection</see> collection.</returns>
         internal static RevisionsCollection NewRevisionsCollection()
         {
-            RevisionsCollection returnValue = new RevisionsCollection();
-            return returnValue;
+            return new RevisionsCollection();
         }
 
         /// <summary>
