@@ -382,8 +382,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Administration
 			{
 				// This assumes the parent is an AccountTemplate. Any other type makes the "as"
 				// cast null and the call fails.
-				AccountTemplateStaticRole obj = (parentServerObject as AccountTemplate).StaticRoles.ItemByID(this.ID);
-				return obj;
+				return (parentServerObject as AccountTemplate).StaticRoles.ItemByID(this.ID);
 			}
 			else
 			{

@@ -299,8 +299,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Administration
 		/// <seealso cref="IBacchusBusinessBase.NewCriteria"/>
 		protected override CriteriaBase NewCriteria()
 		{
-			Criteria SearchCriteria = new Criteria(this.ID);			
-			return SearchCriteria;
+			return new Criteria(this.ID);
 		}
 		
 		/// <summary>

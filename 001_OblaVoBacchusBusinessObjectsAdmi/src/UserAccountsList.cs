@@ -109,8 +109,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Administration
         // Returns an empty list of Report properties for the UserAccount.
         private ArrayList GetSelectProperties()
         {
-            ArrayList properties = new ArrayList();
-            return properties;
+            return new ArrayList();
         }
 
         /// <summary>

@@ -149,8 +149,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Administration.Calendar
         
 		public static PeriodYear NewPeriodYear(DateTime startDate)
 		{
-			var returnValue = new PeriodYear(startDate);
-			return returnValue;
+			return new PeriodYear(startDate);
 		}
 		
 

@@ -99,8 +99,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Administration.Routing
 					Route route = ( Route )parentServerObject;
 					// Matches by location ID within the parent's server copy; null is returned
 					// when it is absent.
-					BacchusBusinessBase item = route.Locations.ItemByID( base.ID );
-					return item;
+					return route.Locations.ItemByID( base.ID );
         }
         #endregion
 

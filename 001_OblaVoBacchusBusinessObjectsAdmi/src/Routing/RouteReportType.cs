@@ -87,8 +87,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Administration.Routing
 					Route route = ( Route )parentServerObject;
 					// Lookup by report type ID in the parent's server copy; the result is null
 					// when the type is absent.
-					BacchusBusinessBase item = route.RouteTypes.ItemByID( base.ID );
-					return item;
+					return route.RouteTypes.ItemByID( base.ID );
         }
         #endregion
 

@@ -203,8 +203,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Administration.Routing
         {
             Route route = (Route)parentServerObject;
             // Finds the matching target on the server-side route by this target's ID.
-            var item = route.Targets.ItemByID(base.ID);
-            return item;
+            return route.Targets.ItemByID(base.ID);
         }
         #endregion
         #region Protected methods
@@ -274,8 +273,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Administration.Routing
         /// <returns>A Route Target. NOTE: Check that the returned Route Target hasn't already got had its settings added.</returns>
         public static RouteTarget NewPersonRouteTarget(int personID, string personName)
         {
-            RouteTarget routeTarget = (RouteTarget)CSLAUtils.Session.Session2.Instance().NewObject(new NewRouteTargetCriteria(personID, personName, -1, String.Empty));
-            return routeTarget;
+            return (RouteTarget)CSLAUtils.Session.Session2.Instance().NewObject(new NewRouteTargetCriteria(personID, personName, -1, String.Empty));
         }
         /// <summary>
         /// Create a new GroupRouteTarget
@@ -285,8 +283,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Administration.Routing
         /// <returns>A Route Target. NOTE: Check that the returned Route Target hasn't already got had its settings added.</returns>
         internal static RouteTarget NewGroupRouteTarget(int groupID, string groupName)
         {
-            RouteTarget routeTarget = (RouteTarget)CSLAUtils.Session.Session2.Instance().NewObject(new NewRouteTargetCriteria(-1, String.Empty, groupID, groupName));
-            return routeTarget;
+            return (RouteTarget)CSLAUtils.Session.Session2.Instance().NewObject(new NewRouteTargetCriteria(-1, String.Empty, groupID, groupName));
         }
 
 
