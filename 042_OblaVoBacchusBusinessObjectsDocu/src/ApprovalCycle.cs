@@ -146,9 +146,9 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents
 					// This goes through the StatusID setter rather than the field, so its side
 					// effects run. A move from 3 to 2 recalculates the level before line 144 sets
 					// it back to 1.
-					if (mStatusID != 2)
+					if (mStatusID != (int)ApprovalCycleStatus.Submitted)
 					{
-						StatusID = 2;
+						StatusID = (int)ApprovalCycleStatus.Submitted;
 					}
 					mCurrentApprovalLevel = 1;
 					MarkDirtyNotify("StartDate", mStartDate);
@@ -194,7 +194,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents
 				{
 					// Only a move from status 3 to status 2 counts as continuing. Every other
 					// transition leaves CurrentApprovalLevel unchanged.
-					bool continuingApproval = ((mStatusID == 3) && (value == 2)); //continuing from suspension
+					bool continuingApproval = ((mStatusID == (int)ApprovalCycleStatus.Stopped) && (value == (int)ApprovalCycleStatus.Submitted)); //continuing from suspension
 					mStatusID = value;
 					if (continuingApproval)
 					{
@@ -328,7 +328,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents
 		internal bool CanRespond(ApprovalItem approver)
 		{
 			//handles historical data where started by is not recorded.
-			if (mStatusID < 2)	
+			if (mStatusID < (int)ApprovalCycleStatus.Submitted)	
 			{
 				return false;
 			}
@@ -413,7 +413,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents
 					// Any response other than 1 counts as outstanding here, including responses
 					// that have been given. HasOutstandingResponses counts only missing responses
 					// (-1).
-					if (item.ResponseID != 1)
+					if (item.ResponseID != (int)ApprovalResponse.Accepted)
 					{
 						return true;
 					}
@@ -623,7 +623,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents
 		protected override void DoBeforeUpdate(UpdateEventArgs args)
 		{
 			//intialise notify and complete date when saving
-			if (mStatusID == 2)	//approval in progress
+			if (mStatusID == (int)ApprovalCycleStatus.Submitted)	//approval in progress
 			{
 				// The sort runs before the loop because WaitingOnApproval may depend on workflow
 				// order. Items that are waiting and not yet notified get today's date as their
@@ -688,7 +688,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents
 		{
 			if (mStatusID == -1)
 			{
-				mStatusID = 1;
+				mStatusID = (int)ApprovalCycleStatus.Unsubmitted;
 			}
 		}
 
@@ -700,7 +700,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents
 				mCreatedByPersonID = IdentityUtils.GetCurrentUserID();
 			}
 
-			if (mStatusID == 2)
+			if (mStatusID == (int)ApprovalCycleStatus.Submitted)
 			{
 				if (mStartDate.IsEmpty)
 				{
@@ -780,7 +780,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents
 				int outstanding = 0;
 				// Cycles that have not started, with status below 2, report zero outstanding
 				// approvals.
-				if (StatusID < 2)
+				if (StatusID < (int)ApprovalCycleStatus.Submitted)
 				{
 					return outstanding;
 				}

@@ -22,7 +22,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents
         private void SetupFilters()
         {
             // Only approval cycles whose StatusID falls in the range 2 to 4 appear in this list.
-            Filters.Add(new CSLA.LongInRangeComparer("StatusID", (long)2, (long)4));
+            Filters.Add(new CSLA.LongInRangeComparer("StatusID", (long)ApprovalCycleStatus.Submitted, (long)ApprovalCycleStatus.Completed));
         }
 
         #region ITypedList
