@@ -839,7 +839,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents
             if (mSeverityID == -1)
             {
                 // Severity defaults to ID 2.
-                mSeverityID = 2;
+                mSeverityID = (int)SystemChangeRequestSeverity.Normal;
             }
             if (mRaisedDate.IsEmpty)
             {

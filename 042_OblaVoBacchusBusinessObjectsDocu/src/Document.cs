@@ -4012,7 +4012,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents
         {
             // Warnings are checked only for the lower-numbered statuses and for DraftApproved; the
             // other statuses raise none.
-            if ((int)StatusID < 3 || StatusID == DocumentStatus.DraftApproved)
+            if ((int)StatusID < (int)DocumentStatus.Inactive || StatusID == DocumentStatus.DraftApproved)
             {
                 this.ApprovalCyclesCollection.CheckWarnings(base.Warnings);
 

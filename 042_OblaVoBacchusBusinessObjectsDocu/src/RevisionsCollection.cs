@@ -77,7 +77,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents
         public bool HasDraftRevision()
         {
             foreach (RORevision revision in List)
-                if (revision.StatusID == 1) return true;
+                if (revision.StatusID == (int)DocumentStatus.Draft) return true;
             return false;
         }
         /// <summary>
@@ -87,7 +87,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents
         public bool HasDraftApprovedRevision()
         {
             foreach (RORevision revision in List)
-                if (revision.StatusID == 5) return true;
+                if (revision.StatusID == (int)DocumentStatus.DraftApproved) return true;
             return false;
         }
 
@@ -97,7 +97,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents
         public bool HasActiveRevision()
         {
             foreach (RORevision revision in List)
-                if (revision.StatusID == 2) return true;
+                if (revision.StatusID == (int)DocumentStatus.Active) return true;
             return false;
         }
 
