@@ -68,7 +68,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Administration
         protected override void PopulateAuditLogEntry(UpdateEventArgs args, AuditLogEntry logEntry)
         {
             base.PopulateAuditLogEntry(args, logEntry);
-            logEntry.ActionSubTypes |= 32;
+            logEntry.ActionSubTypes |= (int)AdminActionSubTypes.SignatureConfigurationChanged;
         }
 
         #endregion
