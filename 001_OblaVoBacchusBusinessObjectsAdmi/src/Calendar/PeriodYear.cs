@@ -101,8 +101,8 @@ namespace OblaVo.Bacchus.BusinessObjects.Administration.Calendar
             mPeriod1StartDate = new SmartDate(startDate);
             mStartingYear = mPeriod1StartDate.Date.Year;
 
-            DateTime t = mPeriod1StartDate.Add(TimeSpan.FromDays(27));
-            mPeriod1EndDate = new SmartDate(t);
+            DateTime period1End = mPeriod1StartDate.Add(TimeSpan.FromDays(27));
+            mPeriod1EndDate = new SmartDate(period1End);
 
             CalculatePeriods();
         }
@@ -346,18 +346,18 @@ namespace OblaVo.Bacchus.BusinessObjects.Administration.Calendar
 
             periodItems.ReplacePeriod(1, period1StartDate.Date, period1EndDate.Date);
 
-            var t = period1EndDate.Add(TimeSpan.FromDays(1));
-            for (int dd = 2; dd < 13; dd++)
+            var periodStart = period1EndDate.Add(TimeSpan.FromDays(1));
+            for (int period = 2; period < 13; period++)
             {
-                DateTime ttt = t.Add(TimeSpan.FromDays(27));
-                periodItems.ReplacePeriod(dd, t, ttt);
-                t = ttt.AddDays(1);
+                DateTime periodEnd = periodStart.Add(TimeSpan.FromDays(27));
+                periodItems.ReplacePeriod(period, periodStart, periodEnd);
+                periodStart = periodEnd.AddDays(1);
             }
             DateTime end = period1StartDate.Date;
             end = end.AddYears(1);
 
-            var p = end.Subtract(TimeSpan.FromDays(1));
-            periodItems.ReplacePeriod(13, t, p);
+            var lastPeriodEnd = end.Subtract(TimeSpan.FromDays(1));
+            periodItems.ReplacePeriod(13, periodStart, lastPeriodEnd);
         }
         #endregion Methods
         
