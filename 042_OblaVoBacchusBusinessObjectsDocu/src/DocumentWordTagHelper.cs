@@ -510,10 +510,10 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents
                         table.Rows.Add(tempRow);
                     }
 
-                    // bAllBlank becomes true once at least one data row is added. While it stays
+                    // rowAdded becomes true once at least one data row is added. While it stays
                     // false, a "<NO DATA>" row is added so the section never ends up with only a
                     // heading.
-                    bool bAllBlank = false;
+                    bool rowAdded = false;
 
                     // find the documentreviews and reviewers
                     var lastReview = documentBO.DocumentReviewsCollection.Cast<DocumentReview>().OrderByDescending(r => r.ReviewedDateTime).FirstOrDefault();
@@ -527,12 +527,12 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents
                             AddRowCell(ref doc, resultRow, item.IndividualOutcomeName);
                             AddRowCell(ref doc, resultRow, item.Comment);
                             table.Rows.Add(resultRow);
-                            bAllBlank = true;
+                            rowAdded = true;
                         }
                     }
                     // The placeholder row has three cells, matching the default
                     // Reviewer/Outcome/Comment heading.
-                    if (bAllBlank == false)
+                    if (rowAdded == false)
                     {
                         var tempRow = new Aspose.Words.Tables.Row(doc);
                         AddRowCell(ref doc, tempRow, NO_DATA);
@@ -573,7 +573,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents
                         table.Rows.Add(tempRow);
                     }
 
-                    bool bAllBlank = false;
+                    bool rowAdded = false;
                     // populate the approval items
                     var lastApprovalCycle = documentBO.ApprovalCyclesCollection.GetLastCycle();
                     if (lastApprovalCycle != null)
@@ -585,12 +585,12 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents
                             AddRowCell(ref doc, resultRow, approvalItem.ResponseDate);
                             AddRowCell(ref doc, resultRow, approvalItem.ResponseName);
                             table.Rows.Add(resultRow);
-                            bAllBlank = true;
+                            rowAdded = true;
                         }
                     }
 
                     // Three placeholder cells match the default Approver/Date/Response heading.
-                    if (bAllBlank == false)
+                    if (rowAdded == false)
                     {
                         var tempRow = new Aspose.Words.Tables.Row(doc);
                         AddRowCell(ref doc, tempRow, NO_DATA);
@@ -631,7 +631,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents
                         table.Rows.Add(tempRow);
                     }
 
-                    bool bAllBlank = false;
+                    bool rowAdded = false;
                     // populate the related documents
                     foreach (DocumentRelatedDocument relDoc in documentBO.DocumentRelatedDocumentsCollection)
                     {
@@ -640,10 +640,10 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents
                         AddRowCell(ref doc, resultRow, relDoc.DocumentType);
                         AddRowCell(ref doc, resultRow, relDoc.DocumentTitle);
                         table.Rows.Add(resultRow);
-                        bAllBlank = true;
+                        rowAdded = true;
                     }
                     // Three placeholder cells match the default Number/Type/Title heading.
-                    if (bAllBlank == false)
+                    if (rowAdded == false)
                     {
                         var tempRow = new Aspose.Words.Tables.Row(doc);
                         AddRowCell(ref doc, tempRow, NO_DATA);
@@ -682,17 +682,17 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents
                         table.Rows.Add(tempRow);
                     }
 
-                    bool bAllBlank = false;
+                    bool rowAdded = false;
                     // populate the related departments
                     foreach (DocumentRelatedDepartment relDoc in documentBO.DocumentRelatedDepartmentsCollection)
                     {
                         var resultRow = new Aspose.Words.Tables.Row(doc);
                         AddRowCell(ref doc, resultRow, relDoc.FriendlyName);
                         table.Rows.Add(resultRow);
-                        bAllBlank = true;
+                        rowAdded = true;
                     }
                     // Single-column table: one placeholder cell.
-                    if (bAllBlank == false)
+                    if (rowAdded == false)
                     {
                         var tempRow = new Aspose.Words.Tables.Row(doc);
                         AddRowCell(ref doc, tempRow, NO_DATA);
@@ -729,17 +729,17 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents
                         table.Rows.Add(tempRow);
                     }
 
-                    bool bAllBlank = false;
+                    bool rowAdded = false;
                     // populate the related processes
                     foreach (DocumentRelatedProcess relDoc in documentBO.DocumentRelatedProcessesCollection)
                     {
                         var resultRow = new Aspose.Words.Tables.Row(doc);
                         AddRowCell(ref doc, resultRow, relDoc.FriendlyName);
                         table.Rows.Add(resultRow);
-                        bAllBlank = true;
+                        rowAdded = true;
                     }
                     // Single-column table: one placeholder cell.
-                    if (bAllBlank == false)
+                    if (rowAdded == false)
                     {
                         var tempRow = new Aspose.Words.Tables.Row(doc);
                         AddRowCell(ref doc, tempRow, NO_DATA);
@@ -776,17 +776,17 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents
                         table.Rows.Add(tempRow);
                     }
 
-                    bool bAllBlank = false;
+                    bool rowAdded = false;
                     // populate the related areas of standard
                     foreach (DocumentRelatedStandard relDoc in documentBO.DocumentRelatedStandardsCollection)
                     {
                         var resultRow = new Aspose.Words.Tables.Row(doc);
                         AddRowCell(ref doc, resultRow, relDoc.FriendlyName);
                         table.Rows.Add(resultRow);
-                        bAllBlank = true;
+                        rowAdded = true;
                     }
                     // Single-column table: one placeholder cell.
-                    if (bAllBlank == false)
+                    if (rowAdded == false)
                     {
                         var tempRow = new Aspose.Words.Tables.Row(doc);
                         AddRowCell(ref doc, tempRow, NO_DATA);
@@ -827,7 +827,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents
                         table.Rows.Add(tempRow);
                     }
 
-                    bool bAllBlank = false;
+                    bool rowAdded = false;
                     // populate the change requests
                     foreach (ChangeRequest cr in documentBO.ChangeRequestsCollection)
                     {
@@ -842,12 +842,12 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents
                             AddRowCell(ref doc, resultRow, cr.RaisedByPersonName);
                             AddRowCell(ref doc, resultRow, cr.Details);
                             table.Rows.Add(resultRow);
-                            bAllBlank = true;
+                            rowAdded = true;
                         }
                     }
 
                     // Five placeholder cells match the five default change-request columns.
-                    if (bAllBlank == false)
+                    if (rowAdded == false)
                     {
                         var tempRow = new Aspose.Words.Tables.Row(doc);
                         AddRowCell(ref doc, tempRow, NO_DATA);
@@ -892,7 +892,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents
                         table.Rows.Add(tempRow);
                     }
 
-                    bool bAllBlank = false;
+                    bool rowAdded = false;
                     // populate the change requests
                     foreach (ChangeRequest cr in documentBO.ChangeRequestsCollection)
                     {
@@ -906,12 +906,12 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents
                             AddRowCell(ref doc, resultRow, cr.RaisedByPersonName);
                             AddRowCell(ref doc, resultRow, cr.Details);
                             table.Rows.Add(resultRow);
-                            bAllBlank = true;
+                            rowAdded = true;
                         }
                     }
 
                     // Five placeholder cells match the five default change-request columns.
-                    if (bAllBlank == false)
+                    if (rowAdded == false)
                     {
                         var tempRow = new Aspose.Words.Tables.Row(doc);
                         AddRowCell(ref doc, tempRow, NO_DATA);
