@@ -281,16 +281,16 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents
 		protected override void CopyValuesTo(BacchusBusinessBase dbObj)
 		{
 			// update specifics in DB because of possible server-side updates
-			ApproverTemplate item1 = dbObj as ApproverTemplate;
-			if (item1 != null)
+			ApproverTemplate dbObject = dbObj as ApproverTemplate;
+			if (dbObject != null)
 			{
 				// client-side updateable fields, others are server-side changes not yet known on client
-				mApproverPersonID = item1.ApproverPersonID;
-				mApproverPersonName = item1.ApproverPersonName;
-				mApproverGroupID = item1.ApproverGroupID;
-				mApproverGroupName = item1.ApproverGroupName;
-				mWorkflowOrder = item1.WorkflowOrder;
-				mSortOrder = item1.SortOrder;
+				mApproverPersonID = dbObject.ApproverPersonID;
+				mApproverPersonName = dbObject.ApproverPersonName;
+				mApproverGroupID = dbObject.ApproverGroupID;
+				mApproverGroupName = dbObject.ApproverGroupName;
+				mWorkflowOrder = dbObject.WorkflowOrder;
+				mSortOrder = dbObject.SortOrder;
 			}		
 		}
 		#endregion

@@ -2182,13 +2182,13 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents
             // The new document is built through the data portal with approver template criteria.
             // Approvers from the document type template are applied only when the new document is
             // not active.
-            Document newDocumnet = (Document)Session2.Instance().NewObject( new ApproverTemplateCriteria( existing.DocumentTypeID, Session2.NewID, isActive, !isActive ) );
+            Document newDocument = (Document)Session2.Instance().NewObject( new ApproverTemplateCriteria( existing.DocumentTypeID, Session2.NewID, isActive, !isActive ) );
             // The status is set directly, bypassing the StatusID setter, so no StatusChanged side
             // effects run on creation.
-            newDocumnet.mStatusID = isActive ? DocumentStatus.Active : DocumentStatus.Draft;
-            newDocumnet.CopyFromExisting( existing );
-            if( isActive ){ newDocumnet.mActiveDate.Date = DateTime.Today; }
-            return newDocumnet;
+            newDocument.mStatusID = isActive ? DocumentStatus.Active : DocumentStatus.Draft;
+            newDocument.CopyFromExisting( existing );
+            if( isActive ){ newDocument.mActiveDate.Date = DateTime.Today; }
+            return newDocument;
         }
 
         /// <summary>
@@ -2216,10 +2216,10 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents
         {
             // The new revision keeps the document ID, loads the sibling revisions and does not
             // take a fresh document number (isNew false in DataPortal_Create).
-            Document newDocumnet = (Document)Session2.Instance().NewObject( new NewRevisionCriteria( existing.DocumentID, existing.DocumentTypeID, Session2.NewID, active ) );
-            if( active ){ newDocumnet.mStatusID = DocumentStatus.Active; }
-            newDocumnet.ReviseDocument(existing, includeApprovers, includeCopyHolders, includeNotifiedOnlys);
-            return newDocumnet;
+            Document newDocument = (Document)Session2.Instance().NewObject( new NewRevisionCriteria( existing.DocumentID, existing.DocumentTypeID, Session2.NewID, active ) );
+            if( active ){ newDocument.mStatusID = DocumentStatus.Active; }
+            newDocument.ReviseDocument(existing, includeApprovers, includeCopyHolders, includeNotifiedOnlys);
+            return newDocument;
         }
 
         #endregion

@@ -264,11 +264,11 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents
 
         public void CheckWarnings(Warnings warnings)
         {
-            int num = OutstandingReviewsCount;
+            int outstandingCount = OutstandingReviewsCount;
             // The warning is raised only when the count is greater than zero, and the message
             // shows that count.
-            warnings.Assert("OutstandingReviews", string.Format("This document has {0} outstanding reviews", num),
-                 "DocumentReviewAction", num > 0);
+            warnings.Assert("OutstandingReviews", string.Format("This document has {0} outstanding reviews", outstandingCount),
+                 "DocumentReviewAction", outstandingCount > 0);
         }
 
         public int OutstandingReviewsCount
@@ -276,7 +276,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents
             get
             {
                 //Overdue, beyond the target date without response
-                int num = 0;
+                int overdueCount = 0;
                 foreach (DocumentReviewAction ra in List)
                 {
                     if (!ra.IsReviewed)
@@ -285,10 +285,10 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents
                         // comparing UTC dates. For example, with a target of the 10th, it is not
                         // counted on the 10th and is counted from the 11th onward. An unset target
                         // of MinValue always counts.
-                        if (DateTime.UtcNow.Date > ra.TargetDateTime.Date) num++;
+                        if (DateTime.UtcNow.Date > ra.TargetDateTime.Date) overdueCount++;
                     }
                 }
-                return num;
+                return overdueCount;
 
             }
 
