@@ -68,8 +68,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Equipment
         public static IAsyncResult BeginGetList(FolderType type, Condition searchCondition, AsyncCallback callback, object state)
         {
             searchCondition = UpdateCriteria(searchCondition, type, typeof(ActivityItemFolder).Name);
-            IAsyncResult result = Session2.Instance().BeginGetList(new FolderCriteria(type, searchCondition, typeof(ActivityItemFoldersList)), callback, state);
-            return result;
+            return Session2.Instance().BeginGetList(new FolderCriteria(type, searchCondition, typeof(ActivityItemFoldersList)), callback, state);
         }
 
         public static ActivityItemFoldersList EndGetList(IAsyncResult ar)

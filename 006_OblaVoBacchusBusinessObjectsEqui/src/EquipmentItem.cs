@@ -473,17 +473,13 @@ namespace OblaVo.Bacchus.BusinessObjects.Equipment
 
         public static EquipmentItem NewEquipmentItem()
         {
-            EquipmentItem newobj;
-
-            newobj = new EquipmentItem(Session2.NewID);
-            return newobj;
+            return new EquipmentItem(Session2.NewID);
         }
 
 
         public static EquipmentItem NewEquipmentItem(EquipmentItem existing)
         {
-            EquipmentItem newobj = new EquipmentItem(existing);
-            return newobj;
+            return new EquipmentItem(existing);
         }
         /// <summary>
         /// Factory method. Loads a <see cref="EquipmentItem"/> object, based on given parameters.

@@ -146,8 +146,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Equipment
 		/// <returns>A new EquipmentSettings business object.</returns>
 		public static EquipmentSettings NewEquipmentSettings(int ID)
 		{
-			EquipmentSettings settings = new EquipmentSettings(ID);
-			return settings;
+			return new EquipmentSettings(ID);
 		}
 
 		/// <summary>
@@ -158,8 +157,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Equipment
 		public static EquipmentSettings GetEquipmentSettings(int ID)
 		{
 			// Fetched through the Session2 instance, keyed by a Criteria holding the ID.
-			EquipmentSettings settings = Session2.Instance().GetObject(new Criteria(ID)) as EquipmentSettings;
-			return settings;
+			return Session2.Instance().GetObject(new Criteria(ID)) as EquipmentSettings;
 		}
 
 		#endregion
