@@ -764,10 +764,10 @@ namespace OblaVo.Bacchus.BusinessObjects.Equipment
         protected override void CopyValuesTo(BacchusBusinessBase dbObj)
         {
             base.CopyValuesTo(dbObj);
-            ActivityDefinition dest = dbObj as ActivityDefinition;
-            if(dest != null)
+            ActivityDefinition source = dbObj as ActivityDefinition;
+            if(source != null)
             {
-                DocumentStatus = dest.DocumentStatus;
+                DocumentStatus = source.DocumentStatus;
             }
         }
 

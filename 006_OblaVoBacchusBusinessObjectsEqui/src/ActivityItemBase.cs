@@ -569,30 +569,30 @@ namespace OblaVo.Bacchus.BusinessObjects.Equipment
 		{
 			// A failed cast gives null, so an object of another type is ignored instead of
 			// throwing.
-			ActivityItemBase X = dbObj as ActivityItemBase;
+			ActivityItemBase source = dbObj as ActivityItemBase;
 
-			if (X != null)
+			if (source != null)
 			{
 				// Fields are written directly, so no dirty marking and no change notification take
 				// place while copying.
-				mCertificateNumber = X.CertificateNumber;
-				mComment = X.Comment;
+				mCertificateNumber = source.CertificateNumber;
+				mComment = source.Comment;
 				// Dates are copied as formatted text through the other object's getters, so the
 				// date goes through a format-and-parse round trip.
-				mDueDate.Text = X.DueDate;
-				mIsEstimate = X.IsEstimate;
-				mOutcomeID = X.OutcomeID;
-				mOutcomeDescription = X.OutcomeDescription;
-				mOwnerPersonID = X.OwnerPersonID;
-				mOwnerPersonName = X.OwnerPersonName;
-				mPerformedDate.Text = X.PerformedDate;
-				mPerformedByPersonID = X.PerformedByPersonID;
-				mPerformedByPersonName = X.PerformedByPersonName;
-				mPerformedBySupplierID = X.PerformedBySupplierID;
-				mPerformedBySupplierName = X.PerformedBySupplierName;
-				mStandardCertificateNumber = X.StandardCertificateNumber;
-				mStandardItemDescription = X.StandardItemDescription;
-				mStandardItemID = X.StandardItemID;
+				mDueDate.Text = source.DueDate;
+				mIsEstimate = source.IsEstimate;
+				mOutcomeID = source.OutcomeID;
+				mOutcomeDescription = source.OutcomeDescription;
+				mOwnerPersonID = source.OwnerPersonID;
+				mOwnerPersonName = source.OwnerPersonName;
+				mPerformedDate.Text = source.PerformedDate;
+				mPerformedByPersonID = source.PerformedByPersonID;
+				mPerformedByPersonName = source.PerformedByPersonName;
+				mPerformedBySupplierID = source.PerformedBySupplierID;
+				mPerformedBySupplierName = source.PerformedBySupplierName;
+				mStandardCertificateNumber = source.StandardCertificateNumber;
+				mStandardItemDescription = source.StandardItemDescription;
+				mStandardItemID = source.StandardItemID;
 			}
 
 		}
