@@ -36,8 +36,7 @@ namespace OblaVo.Bacchus.BusinessObjects.People
 		{
 			// The result is cast with as, so a list of another type comes back as null rather than
 			// throwing.
-			JobRoleLookupList returnObject = Session2.Instance().GetList(new DefaultCriteria(typeof(JobRoleLookupList))) as JobRoleLookupList;
-			return returnObject;
+			return Session2.Instance().GetList(new DefaultCriteria(typeof(JobRoleLookupList))) as JobRoleLookupList;
 		}
 
 
@@ -45,8 +44,7 @@ namespace OblaVo.Bacchus.BusinessObjects.People
 		{
 			// The search condition goes into the criteria unchanged, so the stored procedure sees
 			// the same filter.
-			JobRoleLookupList returnObject = Session2.Instance().GetList(new DynamicCriteria(searchCondition, typeof(JobRoleLookupList))) as JobRoleLookupList;
-			return returnObject;
+			return Session2.Instance().GetList(new DynamicCriteria(searchCondition, typeof(JobRoleLookupList))) as JobRoleLookupList;
 		}
 
 

@@ -76,9 +76,7 @@ namespace OblaVo.Bacchus.BusinessObjects.People
         /// </summary>
         public static PeopleSettings NewPeopleSettings(int personID)
         {
-            PeopleSettings newSettings = new PeopleSettings(personID);
-
-            return newSettings;
+            return new PeopleSettings(personID);
         }
 
         public static PeopleSettings GetPeopleSettings(int id)

@@ -134,8 +134,7 @@ namespace OblaVo.Bacchus.BusinessObjects.People
 		
 		public static Person NewPerson()
 		{
-			Person objPerson = new Person(CSLAUtils.Session.Session2.NewID);
-			return objPerson;
+			return new Person(CSLAUtils.Session.Session2.NewID);
 		}	
 
 		static Person()

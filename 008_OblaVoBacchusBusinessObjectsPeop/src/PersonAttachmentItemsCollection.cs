@@ -145,8 +145,7 @@ namespace OblaVo.Bacchus.BusinessObjects.People {
         /// DataPortal_Fetch.
         /// </summary>
         internal static PersonAttachmentItemsCollection GetPersonAttachmentItemsCollection( PersonAttachment parent ) {
-            PersonAttachmentItemsCollection rtn = Session2.Instance().GetList(new PersonAttachmentItemsCollection.Criteria(parent.ID)) as PersonAttachmentItemsCollection;
-            return rtn;
+            return Session2.Instance().GetList(new PersonAttachmentItemsCollection.Criteria(parent.ID)) as PersonAttachmentItemsCollection;
         }
 
         protected override void DataPortal_Fetch( object criteria ) {

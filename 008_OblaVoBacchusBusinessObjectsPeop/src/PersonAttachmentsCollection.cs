@@ -115,8 +115,7 @@ namespace OblaVo.Bacchus.BusinessObjects.People {
         /// for each attachment to load lazily.
         /// </summary>
         internal static PersonAttachmentsCollection GetPersonAttachmentsCollection( Person parent ) {
-            PersonAttachmentsCollection rtn = Session2.Instance().GetList(new PersonAttachmentsCollection.Criteria(parent.ID)) as PersonAttachmentsCollection;
-            return rtn;
+            return Session2.Instance().GetList(new PersonAttachmentsCollection.Criteria(parent.ID)) as PersonAttachmentsCollection;
         }
 
         protected override void DataPortal_Fetch( object criteria ) {

@@ -50,8 +50,7 @@ namespace OblaVo.Bacchus.BusinessObjects.People {
         }
 
         internal static PersonCompetenciesCollection GetPersonCompetenciesCollection(PersonBase parent) {
-            PersonCompetenciesCollection rtn = Session2.Instance().GetList(new DefaultCriteria(parent.ID, typeof(PersonCompetenciesCollection))) as PersonCompetenciesCollection;
-            return rtn;
+            return Session2.Instance().GetList(new DefaultCriteria(parent.ID, typeof(PersonCompetenciesCollection))) as PersonCompetenciesCollection;
         }
 
         #endregion

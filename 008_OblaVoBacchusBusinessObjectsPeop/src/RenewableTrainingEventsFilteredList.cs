@@ -95,8 +95,7 @@ namespace OblaVo.Bacchus.BusinessObjects.People
             // Example: with a limit of midnight on a given day, a value at 10:00 that same day
             // fails, and a value on the next day passes. A value that is not a DateTime throws on
             // the cast.
-            bool result = ((DateTime)GetFieldValue(obj)).Date > this.mValue;
-            return result;
+            return ((DateTime)GetFieldValue(obj)).Date > this.mValue;
         }
     }
 }

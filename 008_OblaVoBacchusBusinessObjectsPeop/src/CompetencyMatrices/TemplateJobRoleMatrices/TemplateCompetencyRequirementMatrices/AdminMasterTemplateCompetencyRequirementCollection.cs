@@ -39,8 +39,7 @@ namespace OblaVo.Bacchus.BusinessObjects.People.CompetencyMatrices.TemplateJobRo
         public static AdminMasterTemplateCompetencyRequirementCollection GetAdminMasterTemplateCompetencyRequirementCollection(CriteriaBase criteria)
         {
             var session = Session2.Instance();
-            var matrix = session.GetList(criteria) as AdminMasterTemplateCompetencyRequirementCollection;
-            return matrix;
+            return session.GetList(criteria) as AdminMasterTemplateCompetencyRequirementCollection;
         }
 
         #endregion

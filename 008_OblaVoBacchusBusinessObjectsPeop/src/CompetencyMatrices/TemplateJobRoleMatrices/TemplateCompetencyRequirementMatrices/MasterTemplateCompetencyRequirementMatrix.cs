@@ -42,8 +42,7 @@ namespace OblaVo.Bacchus.BusinessObjects.People.CompetencyMatrices.TemplateJobRo
         public static MasterTemplateCompetencyRequirementCollection GetMasterTemplateCompetencyRequirementCollection(CriteriaBase criteria)
         {
             var session = Session2.Instance();
-            var matrix = session.GetList(criteria) as MasterTemplateCompetencyRequirementCollection;
-            return matrix;
+            return session.GetList(criteria) as MasterTemplateCompetencyRequirementCollection;
         }
 
         protected override void DataPortal_Fetch(object criteria)
