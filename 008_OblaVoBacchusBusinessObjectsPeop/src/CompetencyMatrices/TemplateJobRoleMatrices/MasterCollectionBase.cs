@@ -31,7 +31,7 @@ namespace OblaVo.Bacchus.BusinessObjects.People.CompetencyMatrices.TemplateJobRo
             var incompleteMultiplier = totalRequirementsForPerson + 1;
             // With these weights one completed item outweighs any mix of the others. With 4 items,
             // 4 incomplete score 4, one expired scores 5, and one completed scores 21.
-            var expiredMultiplier = (int)incompleteMultiplier * totalRequirementsForPerson + 1;
+            var expiredMultiplier = incompleteMultiplier * totalRequirementsForPerson + 1;
 
             foreach (var groupOfItems in groupedByPersonItems)
             {
