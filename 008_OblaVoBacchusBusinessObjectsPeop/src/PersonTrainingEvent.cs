@@ -433,7 +433,7 @@ namespace OblaVo.Bacchus.BusinessObjects.People {
 		{
 			get
 			{
-				if (base._DurationMeasure == 0)
+				if (base._DurationMeasure == (int)TrainingEventDurationMeasure.Undefined)
 					return String.Empty;
 				else
 					return DurationMeasureLabel(DurationMeasure);
@@ -463,7 +463,7 @@ namespace OblaVo.Bacchus.BusinessObjects.People {
 		{
 			get
 			{
-				if (_RenewMeasure == 0)
+				if (_RenewMeasure == (int)TrainingEventRenewMeasure.Undefined)
 					return String.Empty;
 				else
 					return RenewMeasureLabel(RenewMeasure);
