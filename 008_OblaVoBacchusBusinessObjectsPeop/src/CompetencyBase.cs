@@ -177,14 +177,14 @@ namespace OblaVo.Bacchus.BusinessObjects.People
         {
             // Despite the name, values are copied from dbObj into this instance; a
             // non-CompetencyBase argument changes nothing.
-            var to = dbObj as CompetencyBase;
+            var source = dbObj as CompetencyBase;
 
-            if (to != null)
+            if (source != null)
             {
-                mTitle = to.Title;
-                mDescription = to.Description;
-                mLevelID = to.LevelID;
-                mLevelDescription = to.LevelDescription;
+                mTitle = source.Title;
+                mDescription = source.Description;
+                mLevelID = source.LevelID;
+                mLevelDescription = source.LevelDescription;
             }
         }
 

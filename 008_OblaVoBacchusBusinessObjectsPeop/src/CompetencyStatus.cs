@@ -154,9 +154,9 @@ namespace OblaVo.Bacchus.BusinessObjects.People
     {
       base.CopyValuesTo(dbObj);
 
-      CompetencyStatus Tmp = dbObj as CompetencyStatus;
-      if(Tmp != null)
-        this.mColor = Tmp.Color;
+      CompetencyStatus source = dbObj as CompetencyStatus;
+      if(source != null)
+        this.mColor = source.Color;
     }
     #endregion
   }

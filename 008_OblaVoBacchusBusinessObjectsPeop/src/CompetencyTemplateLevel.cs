@@ -116,11 +116,11 @@ namespace OblaVo.Bacchus.BusinessObjects.People
 
     protected override void CopyValuesTo(BacchusBusinessBase dbObj)
     {
-      CompetencyTemplateLevel Tmp = dbObj as CompetencyTemplateLevel;
-      if(Tmp != null)
+      CompetencyTemplateLevel source = dbObj as CompetencyTemplateLevel;
+      if(source != null)
       {
-        this.mLevelID   = Tmp.LevelID;
-        this.mLevelName = Tmp.LevelName;
+        this.mLevelID   = source.LevelID;
+        this.mLevelName = source.LevelName;
       }
     }
 
