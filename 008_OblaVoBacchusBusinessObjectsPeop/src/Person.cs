@@ -714,9 +714,9 @@ namespace OblaVo.Bacchus.BusinessObjects.People
 		{
 			get
 			{
-				var pcList = new TrainingEventsFilteredList(TrainingEvents);
-				pcList.ApplyFilter();
-				return pcList;
+				var recentEvents = new TrainingEventsFilteredList(TrainingEvents);
+				recentEvents.ApplyFilter();
+				return recentEvents;
 			}
 		}
 
@@ -737,9 +737,9 @@ namespace OblaVo.Bacchus.BusinessObjects.People
 		{
 			get
 			{
-				var res = new RenewableTrainingEventsFilteredList(AllTrainingEvents);
-				res.ApplyFilter();
-				return res;
+				var renewableEvents = new RenewableTrainingEventsFilteredList(AllTrainingEvents);
+				renewableEvents.ApplyFilter();
+				return renewableEvents;
 			}
 		}
 

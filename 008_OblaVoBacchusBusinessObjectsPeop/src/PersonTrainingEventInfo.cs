@@ -527,9 +527,9 @@ namespace OblaVo.Bacchus.BusinessObjects.People
       mTrainingEventIsRenewable = reader.GetBoolean(7);
       mTrainingEventScheduledDate = reader.GetSmartDate(8, mTrainingEventScheduledDate.EmptyIsMin);
       string trainerName = reader.GetString(9);
-      string trainerent = reader.GetString(10);
+      string trainerSupplierName = reader.GetString(10);
       // A trainer person's name wins over a trainer supplier; with neither the trainer is empty.
-      mTrainingEventTrainer = (string.IsNullOrEmpty(trainerName) ? trainerent : trainerName);
+      mTrainingEventTrainer = (string.IsNullOrEmpty(trainerName) ? trainerSupplierName : trainerName);
       mTrainingEventTemplateID = reader.GetInt32(11);
       mTrainingEventIsRenewed = reader.GetBoolean(12);
       mTrainingEventRenewByDate = reader.GetSmartDate(13, mTrainingEventRenewByDate.EmptyIsMin);

@@ -46,8 +46,8 @@ namespace OblaVo.Bacchus.BusinessObjects.People
     {
       // Notes are keyed on the training event, so every person training event for the same event
       // gets the same notes.
-      int ldID = (parent as PersonTrainingEvent).TrainingEventID;
-      DefaultCriteria crit = new DefaultCriteria(ldID, typeof(PersonTrainingEventNotesCollection));
+      int trainingEventID = (parent as PersonTrainingEvent).TrainingEventID;
+      DefaultCriteria crit = new DefaultCriteria(trainingEventID, typeof(PersonTrainingEventNotesCollection));
       return Session2.Instance().GetList(crit) as PersonTrainingEventNotesCollection;
 
     }
