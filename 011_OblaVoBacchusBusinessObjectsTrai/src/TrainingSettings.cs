@@ -55,8 +55,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Training
         public static TrainingSettings NewTrainingSettings(int ID)
 		{
             // No data portal call is made, so the object has only its ID until it is fetched.
-            TrainingSettings obj = new TrainingSettings(ID);
-            return obj;
+            return new TrainingSettings(ID);
 		}
 
 		/// <summary>
@@ -66,8 +65,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Training
         public static TrainingSettings GetTrainingSettings(int ID)
 		{
             // The cast uses as, so a wrong result type from the session gives null.
-            TrainingSettings obj = Session2.Instance().GetObject(new Criteria(ID)) as TrainingSettings;
-			return obj;
+            return Session2.Instance().GetObject(new Criteria(ID)) as TrainingSettings;
 		}
 
         #endregion Factory Code
