@@ -877,10 +877,10 @@ namespace OblaVo.Bacchus.BusinessObjects.Training
         {
           // The array is grown by one slot so CompleteMyEvaluation is appended to the event's own
           // permissions.
-          Bacchus.Security.Common.SecurableCommandID[] ee = new Bacchus.Security.Common.SecurableCommandID[this.ExtendedSecurityInfo.Length + 1];
-          this.ExtendedSecurityInfo.CopyTo(ee, 0);
-          ee.SetValue(Bacchus.Security.Common.SecurableCommandID.CompleteMyEvaluation, ee.Length - 1);
-          this.ExtendedSecurityInfo = ee;
+          Bacchus.Security.Common.SecurableCommandID[] extendedInfo = new Bacchus.Security.Common.SecurableCommandID[this.ExtendedSecurityInfo.Length + 1];
+          this.ExtendedSecurityInfo.CopyTo(extendedInfo, 0);
+          extendedInfo.SetValue(Bacchus.Security.Common.SecurableCommandID.CompleteMyEvaluation, extendedInfo.Length - 1);
+          this.ExtendedSecurityInfo = extendedInfo;
         }
         // Attendees loaded only to gather permissions are dropped again, so the collection is
         // still lazy-loaded later.
@@ -888,15 +888,15 @@ namespace OblaVo.Bacchus.BusinessObjects.Training
       }
 
       // Add only SubordinateType secuirty commands
-      ArrayList lccI = new ArrayList();
+      ArrayList trainingEventCommands = new ArrayList();
       // Only commands whose object type is TrainingEvent are merged from attendee permissions.
       // Other child commands are ignored.
       foreach (Bacchus.Security.Common.SecurableCommandID s in secChildI)
       {
         if (BDAD.SecurableCommandUIInfo.GetSecurableObjectType(s) == Bacchus.Security.Common.SecurableObjectType.TrainingEvent)
-          lccI.Add(s);
+          trainingEventCommands.Add(s);
       }
-      this.ExtendedSecurityInfo = ssC.AddChildPermissions(this.ExtendedSecurityInfo, (Bacchus.Security.Common.SecurableCommandID[])lccI.ToArray(typeof(Bacchus.Security.Common.SecurableCommandID)));
+      this.ExtendedSecurityInfo = ssC.AddChildPermissions(this.ExtendedSecurityInfo, (Bacchus.Security.Common.SecurableCommandID[])trainingEventCommands.ToArray(typeof(Bacchus.Security.Common.SecurableCommandID)));
 
     }
     #region "Data Access - Update - Children"
