@@ -128,8 +128,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Incidents
 
 		public static IncidentSettings NewIncidentSettings(int personID)
 		{
-			IncidentSettings IncidentSettings = new IncidentSettings(personID);
-			return IncidentSettings;
+			return new IncidentSettings(personID);
 		}
 
 

@@ -582,8 +582,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Incidents
 
         internal static IncidentStage NewIncidentStage()
         {
-            var icoll = new IncidentStage();
-            return icoll;
+            return new IncidentStage();
         }
 
         internal static IncidentStage NewIncidentStage(int stageTypeID)

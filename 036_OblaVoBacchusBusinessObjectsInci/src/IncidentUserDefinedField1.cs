@@ -46,9 +46,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Incidents
         {
             DefaultCriteria crit = new DefaultCriteria(id, typeof(IncidentUserDefinedField1));
 
-            IncidentUserDefinedField1 newObj = (IncidentUserDefinedField1)Session2.Instance().GetObject(crit);
-
-            return newObj;
+            return (IncidentUserDefinedField1)Session2.Instance().GetObject(crit);
         }
 
 
@@ -85,8 +83,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Incidents
 
             // The select fields are derived from the class name, so renaming the class changes the
             // fields that are queried.
-            QueryBuilder.FieldCollection listFields = GetSelectProperties(typeof(IncidentUserDefinedField1).Name, true);
-            return listFields;
+            return GetSelectProperties(typeof(IncidentUserDefinedField1).Name, true);
 
         }
 

@@ -44,9 +44,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Incidents
         {
             DefaultCriteria crit = new DefaultCriteria(id, typeof(IncidentUserDefinedField2));
 
-            IncidentUserDefinedField2 newObj = (IncidentUserDefinedField2)Session2.Instance().GetObject(crit);
-
-            return newObj;
+            return (IncidentUserDefinedField2)Session2.Instance().GetObject(crit);
         }
 
 
@@ -83,8 +81,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Incidents
 
             // The select fields are derived from the class name, so renaming the class changes the
             // fields that are queried.
-            QueryBuilder.FieldCollection listFields = GetSelectProperties(typeof(IncidentUserDefinedField2).Name, true);
-            return listFields;
+            return GetSelectProperties(typeof(IncidentUserDefinedField2).Name, true);
 
         }
 

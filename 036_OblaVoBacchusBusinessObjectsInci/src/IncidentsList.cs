@@ -324,8 +324,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Incidents
 		{
 			
 			// run asynchronously
-			IAsyncResult ar = Session2.Instance().BeginPageList(new Criteria(condition), listPaged, completed, state);
-			return ar;
+			return Session2.Instance().BeginPageList(new Criteria(condition), listPaged, completed, state);
 		}
 
 		public static void EndPageIncidentsList(IAsyncResult ar)

@@ -51,13 +51,11 @@ namespace OblaVo.Bacchus.BusinessObjects.Incidents.MandatoryFields
         public static IncidentMandatoryFieldsCollection GetIncidentMandatoryFieldsCollection(IncidentMandatoryFieldSet parent)
         {
             // Loads the fields assigned to the parent set, keyed by the parent's ID.
-            IncidentMandatoryFieldsCollection coll = Session.Instance().GetList
+            return Session.Instance().GetList
                 (
                     new Criteria(parent.ID)
                 ) 
                 as IncidentMandatoryFieldsCollection;
-
-            return coll;
         }
 
 		#endregion // Constructors
