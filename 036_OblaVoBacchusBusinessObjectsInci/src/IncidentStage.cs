@@ -730,27 +730,27 @@ namespace OblaVo.Bacchus.BusinessObjects.Incidents
 
 		protected override void CopyValuesTo(BacchusBusinessBase dbObj)
 		{
-			IncidentStage tmp = dbObj as IncidentStage;
-			if (tmp != null)
+			IncidentStage source = dbObj as IncidentStage;
+			if (source != null)
 			{
-                mOwnerPersonID = tmp.OwnerPersonID;
-				mOwnerPersonName = tmp.OwnerPersonName;
-				mSummary = tmp.Summary;
+                mOwnerPersonID = source.OwnerPersonID;
+				mOwnerPersonName = source.OwnerPersonName;
+				mSummary = source.Summary;
 				// Dates are copied through their Text, which carries them over in the formatted
 				// form rather than as the raw SmartDate.
-				mTargetDate.Text = tmp.TargetDate;
-				mClosedDate.Text = tmp.ClosedDate;
-				mClosedByPersonID = tmp.ClosedByPersonID;
-				mClosedByPersonName = tmp.ClosedByPersonName;
-				mWorkflowOrder = tmp.WorkflowOrder;
-				mSortOrder = tmp.SortOrder;
-				mCostOfStage = tmp.CostOfStage;
-				mIncidentStageTypeID = tmp.IncidentStageTypeID;
-				mIncidentStageTypeName = tmp.IncidentStageTypeName;
-				mShowActionsWhenEmpty = tmp.ShowActionsWhenEmpty;
+				mTargetDate.Text = source.TargetDate;
+				mClosedDate.Text = source.ClosedDate;
+				mClosedByPersonID = source.ClosedByPersonID;
+				mClosedByPersonName = source.ClosedByPersonName;
+				mWorkflowOrder = source.WorkflowOrder;
+				mSortOrder = source.SortOrder;
+				mCostOfStage = source.CostOfStage;
+				mIncidentStageTypeID = source.IncidentStageTypeID;
+				mIncidentStageTypeName = source.IncidentStageTypeName;
+				mShowActionsWhenEmpty = source.ShowActionsWhenEmpty;
                 // CanStartDate is copied by reference, unlike the other dates. TimeForStage,
                 // CreatedByPersonID and the version are not copied.
-                mCanStartDate = tmp.mCanStartDate;
+                mCanStartDate = source.mCanStartDate;
 
             }
 		}
