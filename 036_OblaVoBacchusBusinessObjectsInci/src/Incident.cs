@@ -3263,14 +3263,14 @@ namespace OblaVo.Bacchus.BusinessObjects.Incidents
         /// </summary>
         protected override void ApplySecurity()
         {
-            var mSec = SecurityClient.GetInstance();
+            var securityClient = SecurityClient.GetInstance();
             BacchusIdentity principalIdentity = (BacchusIdentity) Thread.CurrentPrincipal.Identity;
 
             SecurableCommandID[] stageCommands = {};
             SecurableCommandID[] noteCommands = {};
 
-            ExtendedSecurityInfo = mSec.GetInstanceSpecificPermissions(principalIdentity.SessionID, this, SecurableObjectType.Incident, principalIdentity.UserID, ID);
-            this.mCanView = mSec.CanView(principalIdentity.SessionID, this, SecurableCommandID.CanView);
+            ExtendedSecurityInfo = securityClient.GetInstanceSpecificPermissions(principalIdentity.SessionID, this, SecurableObjectType.Incident, principalIdentity.UserID, ID);
+            this.mCanView = securityClient.CanView(principalIdentity.SessionID, this, SecurableCommandID.CanView);
 
             //It is quite possible that a user has segrated permissions to children and not the parent.
             //create the child collections if they do not exist and evaluate the permissions.
@@ -3284,9 +3284,9 @@ namespace OblaVo.Bacchus.BusinessObjects.Incidents
                     stageCommands =
                         this.mIncidentStagesCollection.Cast<IncidentStage>().Aggregate(stageCommands,
                               (current, stage) =>
-                              mSec.AddChildPermissions(current,
+                              securityClient.AddChildPermissions(current,
                                                        stage.ExtendedSecurityInfo));
-                    this.mCanView = mSec.CanView(principalIdentity.SessionID, this, SecurableCommandID.CanView);
+                    this.mCanView = securityClient.CanView(principalIdentity.SessionID, this, SecurableCommandID.CanView);
                 }
             }
 
@@ -3299,9 +3299,9 @@ namespace OblaVo.Bacchus.BusinessObjects.Incidents
                     noteCommands =
                         this.mIncidentNotesCollection.Cast<IncidentNote>().Aggregate(noteCommands,
                               (current, note) =>
-                              mSec.AddChildPermissions(current,
+                              securityClient.AddChildPermissions(current,
                                                        note.ExtendedSecurityInfo));
-                    this.mCanView = mSec.CanView(principalIdentity.SessionID, this, SecurableCommandID.CanView);
+                    this.mCanView = securityClient.CanView(principalIdentity.SessionID, this, SecurableCommandID.CanView);
                 }
             }
 
@@ -3316,10 +3316,10 @@ namespace OblaVo.Bacchus.BusinessObjects.Incidents
             {
                 if (SecurableCommandUIInfo.GetSecurableObjectType(commandID) == SecurableObjectType.Incident) embeddedObjects.Add(commandID);
             }
-            ExtendedSecurityInfo = mSec.AddChildPermissions(ExtendedSecurityInfo, (SecurableCommandID[])embeddedObjects.ToArray(typeof(SecurableCommandID)));
+            ExtendedSecurityInfo = securityClient.AddChildPermissions(ExtendedSecurityInfo, (SecurableCommandID[])embeddedObjects.ToArray(typeof(SecurableCommandID)));
             // View is re-evaluated after the merge. The value set here is what Fetch tests before
             // loading the children.
-            this.mCanView = mSec.CanView(principalIdentity.SessionID, this, SecurableCommandID.CanView);
+            this.mCanView = securityClient.CanView(principalIdentity.SessionID, this, SecurableCommandID.CanView);
         }
 
         /// <summary>
