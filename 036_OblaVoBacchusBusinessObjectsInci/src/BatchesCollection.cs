@@ -168,17 +168,17 @@ namespace OblaVo.Bacchus.BusinessObjects.Incidents
 
                 try
                 {
-                    GotDotNet.ApplicationBlocks.Data.AdoHelper l = GotDotNet.ApplicationBlocks.Data.AdoHelper.CreateHelper(Provider);
+                    GotDotNet.ApplicationBlocks.Data.AdoHelper helper = GotDotNet.ApplicationBlocks.Data.AdoHelper.CreateHelper(Provider);
 
                     object[] paramValues = new object[1];
                     paramValues[0] = incidentID;
 
-                    using (CSLA.Data.SafeDataReader r = new CSLA.Data.SafeDataReader(l.ExecuteReader(connection, "SelectBatchsByIncidentIDOnIncidentID",
+                    using (CSLA.Data.SafeDataReader reader = new CSLA.Data.SafeDataReader(helper.ExecuteReader(connection, "SelectBatchsByIncidentIDOnIncidentID",
                         paramValues)))
                     {
-                        while (r.Read())
-                            List.Add(Batch.GetBatch(r));
-                        r.Close();
+                        while (reader.Read())
+                            List.Add(Batch.GetBatch(reader));
+                        reader.Close();
                     }
                 }
                 finally

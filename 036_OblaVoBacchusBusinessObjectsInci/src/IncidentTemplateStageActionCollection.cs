@@ -63,21 +63,21 @@ namespace OblaVo.Bacchus.BusinessObjects.Incidents
 
                 try
                 {
-                    GotDotNet.ApplicationBlocks.Data.AdoHelper l = GotDotNet.ApplicationBlocks.Data.AdoHelper.CreateHelper(this.Provider);
+                    GotDotNet.ApplicationBlocks.Data.AdoHelper helper = GotDotNet.ApplicationBlocks.Data.AdoHelper.CreateHelper(this.Provider);
 
                     object[] paramValues = new object[1];
                     paramValues[0] = templateStageID;
 
-                    using (CSLA.Data.SafeDataReader r = new CSLA.Data.SafeDataReader(l.ExecuteReader(connection, "SelectIncidentTemplateStageActionByIncidentTemplateStageID", paramValues)))
+                    using (CSLA.Data.SafeDataReader reader = new CSLA.Data.SafeDataReader(helper.ExecuteReader(connection, "SelectIncidentTemplateStageActionByIncidentTemplateStageID", paramValues)))
                     {
                         try
                         {
-                            while (r.Read())
-                                List.Add(IncidentTemplateStageAction.GetIncidentTemplateStageAction(r));
+                            while (reader.Read())
+                                List.Add(IncidentTemplateStageAction.GetIncidentTemplateStageAction(reader));
                         }
                         finally
                         {
-                            r.Close();
+                            reader.Close();
                         }
                     }
                 }

@@ -133,17 +133,17 @@ namespace OblaVo.Bacchus.BusinessObjects.Incidents
 
                 try
                 {
-                    GotDotNet.ApplicationBlocks.Data.AdoHelper l = GotDotNet.ApplicationBlocks.Data.AdoHelper.CreateHelper(this.Provider);
+                    GotDotNet.ApplicationBlocks.Data.AdoHelper helper = GotDotNet.ApplicationBlocks.Data.AdoHelper.CreateHelper(this.Provider);
 
                     object[] paramValues = new object[1];
                     paramValues[0] = templateID;
 
-                    using (CSLA.Data.SafeDataReader r = new CSLA.Data.SafeDataReader(l.ExecuteReader(connection, "SelectIncidentTemplateStageByIncidentTemplateID",
+                    using (CSLA.Data.SafeDataReader reader = new CSLA.Data.SafeDataReader(helper.ExecuteReader(connection, "SelectIncidentTemplateStageByIncidentTemplateID",
                         paramValues)))
                     {
-                        while (r.Read())
-                            List.Add(IncidentTemplateStage.GetIncidentTemplateStage(r));
-                        r.Close();
+                        while (reader.Read())
+                            List.Add(IncidentTemplateStage.GetIncidentTemplateStage(reader));
+                        reader.Close();
                     }
                 }
                 finally
