@@ -28,9 +28,7 @@ namespace OblaVo.Bacchus.Security.Common
             if (currentCult != culture)
                 Thread.CurrentThread.CurrentUICulture = CultureInfo.CreateSpecificCulture(culture);
 
-            string str1 = rm.GetString(name);
-
-            return str1 ?? string.Empty;
+            return rm.GetString(name) ?? string.Empty;
         }
 
         /// <summary>
@@ -50,7 +48,7 @@ namespace OblaVo.Bacchus.Security.Common
                 // Make sure there were at least two parts
                 if (last > 1)
                 {
-                    text = (string)parts[last - 1];
+                    text = parts[last - 1];
                     if (text.StartsWith(parts[last - 2]))  // the part before the last is a substring of the last part
                                         // hence must be a rule name         
 
