@@ -11,9 +11,7 @@ namespace OblaVo.Bacchus.Security.Common
 
         public static SecurableCommandID[] GetImpliedPermissions(SecurableCommandID cmd)
         {
-            var impliedPermissions = new SecurableCommandID[0];
-
-            return impliedPermissions;
+            return new SecurableCommandID[0];
         }
         
         private SecurableCommandID[] GetImpliedPermissions(SecurableCommandID cmd, ref bool complete, ref ArrayList impliedPermissions)
