@@ -98,11 +98,10 @@ namespace OblaVo.Bacchus.Messaging.Common
 				// A null assignment leaves the current items as they are instead of clearing them.
 				if(value == null) 
 					return  ;
-				ModuleTriggerSetRegistrationItem[] v = value;
 				// Assigning replaces all items rather than appending; duplicates in the array are
 				// kept.
 				mModules.Clear() ;
-				foreach( ModuleTriggerSetRegistrationItem inst in v)
+				foreach( ModuleTriggerSetRegistrationItem inst in value)
 					Add(inst);
 			}
 		}

@@ -401,8 +401,7 @@ namespace OblaVo.Bacchus.Messaging.Common
 							// MessageRecipient, so it lands in the same To, CC or BCC list, and
 							// the original recipient stays in results.
 							ResolvedMessageRecipient recipient = (ResolvedMessageRecipient)recipientsByPerson[personID];
-							ResolvedMessageRecipient toResolve = new ResolvedMessageRecipient(recipient.Recipient, reader);						
-							results.Add(toResolve);
+							results.Add(new ResolvedMessageRecipient(recipient.Recipient, reader));
 						}
 					}
 				}
