@@ -64,7 +64,7 @@ namespace OblaVo.Bacchus.Xpo.Common
 				return (NestedParentGuidMap)obj;
 			// A weak identity map gets a weak map so cached entries do not keep objects alive; any
 			// other behavior gets the strong map.
-			obj = (object)(session.GetIdentityMapBehavior() != IdentityMapBehavior.Weak ? (NestedParentGuidMap)new StrongNestedParentGuidMap(session) : (NestedParentGuidMap)new WeakNestedParentGuidMap(session));
+			obj = session.GetIdentityMapBehavior() != IdentityMapBehavior.Weak ? (NestedParentGuidMap)new StrongNestedParentGuidMap(session) : (NestedParentGuidMap)new WeakNestedParentGuidMap(session);
 			((IWideDataStorage)session).SetWideDataItem(XpoExtensions.nestedParentGuidMapKeyObject, obj);
 			return (NestedParentGuidMap)obj;
 		}
@@ -76,9 +76,9 @@ namespace OblaVo.Bacchus.Xpo.Common
 		{
 			NestedGuidParentMap nestedGuidParentMap;
 			if (session.GetIdentityMapBehavior() != IdentityMapBehavior.Weak)
-				nestedGuidParentMap = (NestedGuidParentMap)new StrongNestedGuidParentMap();
+				nestedGuidParentMap = new StrongNestedGuidParentMap();
 			else
-				nestedGuidParentMap = (NestedGuidParentMap)new WeakNestedGuidParentMap();
+				nestedGuidParentMap = new WeakNestedGuidParentMap();
 			return nestedGuidParentMap;
 		}
 
@@ -104,7 +104,7 @@ namespace OblaVo.Bacchus.Xpo.Common
 			// delegate held through that variable.
 			loadOperation = (AsyncLoadObjectsCallback)((collections, exception) =>
 			{
-				loadOperation = (AsyncLoadObjectsCallback)null;
+				loadOperation = null;
 				if (exception != null)
 					results.SetException(exception);
 				else
@@ -117,7 +117,7 @@ namespace OblaVo.Bacchus.Xpo.Common
 		public static Task<TClassType> FindObjectByKeyAsync<TClassType>(this Session session, object id, CriteriaOperator criteria = null)
 		{
 			string name = session.GetClassInfo<TClassType>().KeyProperty.Name;
-			CriteriaOperator binaryOperator = (CriteriaOperator)new BinaryOperator(name, id);
+			CriteriaOperator binaryOperator = new BinaryOperator(name, id);
 			// An extra criteria is grouped with the key match, which XPO combines with And by
 			// default, so both must hold.
 			criteria = criteria != null ? (CriteriaOperator)new GroupOperator(new CriteriaOperator[] { binaryOperator, criteria }) : binaryOperator;
@@ -134,13 +134,12 @@ namespace OblaVo.Bacchus.Xpo.Common
 			AsyncFindObjectCallback loadOperation = null;
 			loadOperation = (AsyncFindObjectCallback)((o, exception) =>
 			{
-				loadOperation = (AsyncFindObjectCallback)null;
+				loadOperation = null;
 				if (exception != null)
 					results.SetException(exception);
 				else
 				{
-					TClassType result = (TClassType)o;
-					results.SetResult(result);
+					results.SetResult((TClassType)o);
 				}
 			});
 			session.FindObjectAsync<TClassType>(criteriaOperator, loadOperation);
