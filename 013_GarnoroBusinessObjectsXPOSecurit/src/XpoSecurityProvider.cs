@@ -226,8 +226,7 @@ namespace Garnoro.BusinessObjects.XPO.Security
         {
             // Each provider owns a private in-memory data store used as the memory session for
             // permission loading and dynamic role criteria.
-            SimpleDataLayer dataLayer = new SimpleDataLayer(new InMemoryDataStore());
-            mInMemoryDataLayer = dataLayer;
+            mInMemoryDataLayer = new SimpleDataLayer(new InMemoryDataStore());
 
             DataLayer = dbDataLayer;
             mPermissionProvider = permissionProvider;
