@@ -153,14 +153,14 @@ namespace Garnoro.BusinessObjects.XPO.Security
 
 		private IEnumerable<int> GetPersonStaticRoleIds(Session databaseSession)
 		{
-			var pIDs = new List<int>();
+			var roleIDs = new List<int>();
 			CriteriaOperator criteria = new BinaryOperator("Person.ID", CurrentUserID);
 			using (var roles = new XPCollection<PersonStaticRole>(databaseSession, criteria))
 			{
-				roles.Select(r => r.StaticRole.ID).ForEach(pIDs.Add);
+				roles.Select(r => r.StaticRole.ID).ForEach(roleIDs.Add);
 			}
 
-			return pIDs;
+			return roleIDs;
 		}
 		private IEnumerable<int> GetPersonStaticRoleIdsFromStaticGroup(Session databaseSession)
 		{
