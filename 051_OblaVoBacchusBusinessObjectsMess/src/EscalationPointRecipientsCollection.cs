@@ -80,29 +80,29 @@ namespace OblaVo.Bacchus.BusinessObjects.Messaging
 
                     // Four kinds of recipient are loaded in turn over one open connection; the
                     // list order follows these calls.
-                    InternalFetch((int)parentID,
-                        (IDbConnection)conn,
-                        (AdoHelper)helper,
+                    InternalFetch(parentID,
+                        conn,
+                        helper,
                         "SelectInLineEscalationPointRecipientsByEscalationPointConditionID",
                         parentParams);
 
 
-                    InternalFetch((int)parentID,
-                        (IDbConnection)conn,
-                        (AdoHelper)helper,
+                    InternalFetch(parentID,
+                        conn,
+                        helper,
                         "SelectPersonEscalationPointRecipientsByEscalationPointConditionID",
                         parentParams);
 
                     // The group and dynamic queries are called without the extra parameters and
                     // rely on InternalFetch's parent ID alone.
-                    InternalFetch((int)parentID,
-                        (IDbConnection)conn,
-                        (AdoHelper)helper,
+                    InternalFetch(parentID,
+                        conn,
+                        helper,
                         "SelectUnExpandedGroupEscalationPointRecipientByEscalationPointConditionID");
 
-                    InternalFetch((int)parentID,
-                        (IDbConnection)conn,
-                        (AdoHelper)helper,
+                    InternalFetch(parentID,
+                        conn,
+                        helper,
                         "SelectDynamicEscalationPointRecipientsByEscalationPointConditionID");
                 }
                 finally

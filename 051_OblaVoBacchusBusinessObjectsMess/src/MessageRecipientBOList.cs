@@ -74,24 +74,24 @@ namespace OblaVo.Bacchus.BusinessObjects.Messaging
                     AdoHelper helper = GotDotNet.ApplicationBlocks.Data.AdoHelper.CreateHelper(Provider);
                         // Four recipient kinds are read in turn on one connection; item order
                         // follows these calls.
-                        InternalFetch((int)parent.ID,
-                        (IDbConnection)conn,
-                        (AdoHelper)helper,
+                        InternalFetch(parent.ID,
+                        conn,
+                        helper,
                         "SelectInlineMessageRecipientsByMessageSettingConditionID");
 
-                        InternalFetch((int)parent.ID,
-                            (IDbConnection)conn,
-                            (AdoHelper)helper,
+                        InternalFetch(parent.ID,
+                            conn,
+                            helper,
                             "SelectPersonMessageRecipientsByMessageSettingConditionID");
 
-                        InternalFetch((int)parent.ID,
-                            (IDbConnection)conn,
-                            (AdoHelper)helper,
+                        InternalFetch(parent.ID,
+                            conn,
+                            helper,
                             "SelectUnExpandedGroupMessageRecipientByMessageSettingConditionID");
 
-                        InternalFetch((int)parent.ID,
-                            (IDbConnection)conn,
-                            (AdoHelper)helper,
+                        InternalFetch(parent.ID,
+                            conn,
+                            helper,
                             "SelectDynamicMessageRecipientsByMessageSettingConditionID");
 
                 }
