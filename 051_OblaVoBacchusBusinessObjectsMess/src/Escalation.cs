@@ -496,7 +496,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Messaging
 			{
                 if (value != m_EscalationType)
                 {
-					m_EscalationType = (int)value;
+					m_EscalationType = value;
 					MarkDirtyNotify("EscalationType",(object)m_EscalationType);
 				}
 			} //  end of method Set EscalationType
