@@ -100,9 +100,9 @@ namespace OblaVo.Bacchus.BusinessObjects.TrainingCommon
 
 		#region Fetch
 
-		protected override string FetchContext { get { return (string)"TrainingEventCategory"; } }
+		protected override string FetchContext { get { return "TrainingEventCategory"; } }
 
-		protected override string FetchSprocName { get { return (string)"SelectTrainingEventCategorys"; } }
+		protected override string FetchSprocName { get { return "SelectTrainingEventCategorys"; } }
 
 		#endregion
 
