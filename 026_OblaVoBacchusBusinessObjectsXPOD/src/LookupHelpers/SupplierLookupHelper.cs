@@ -25,8 +25,8 @@ namespace OblaVo.Bacchus.BusinessObjects.XPO.Documents.LookupHelpers
         {
             // Only the first value is used and it must be a boxed int; an empty Values list
             // throws, and a boxed long or string fails the cast.
-            var conditionToQuery = (int)condition.Values[0];
-            return LookupProvider.GetCalculatedPath(condition.FieldName, conditionToQuery);
+            var id = (int)condition.Values[0];
+            return LookupProvider.GetCalculatedPath(condition.FieldName, id);
         }
 
         public override string GetFieldName()

@@ -25,8 +25,8 @@ namespace OblaVo.Bacchus.BusinessObjects.XPO.Documents.LookupHelpers
         {
             // The first condition value must be a boxed int; an empty Values list throws, and any
             // further values are ignored.
-            var conditionToQuery = (int)condition.Values[0];
-            return LookupProvider.GetCalculatedPath(condition.FieldName, conditionToQuery);
+            var id = (int)condition.Values[0];
+            return LookupProvider.GetCalculatedPath(condition.FieldName, id);
         }
 
         public override string GetFieldName()
