@@ -740,10 +740,10 @@ namespace OblaVo.Bacchus.BusinessObjects.XPO.Documents
         /// </summary>
         private Boolean GetCanDistribute()
         {
-            var xpq = new XPQuery<CopyHolder>(Session);
-            var xpq2 = new XPQuery<NotifiedOnly>(Session);
+            var copyHolders = new XPQuery<CopyHolder>(Session);
+            var notifiedOnlys = new XPQuery<NotifiedOnly>(Session);
 
-            return xpq.Any(c => c.Revision.ID == this.ID && !c.IsNotified) || xpq2.Any(n => n.Revision.ID == this.ID && !n.IsNotified);
+            return copyHolders.Any(c => c.Revision.ID == this.ID && !c.IsNotified) || notifiedOnlys.Any(n => n.Revision.ID == this.ID && !n.IsNotified);
         }
 
         /// <summary>
