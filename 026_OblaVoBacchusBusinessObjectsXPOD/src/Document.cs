@@ -351,7 +351,7 @@ namespace OblaVo.Bacchus.BusinessObjects.XPO.Documents
                     return mRelatedDepartmentsClientSide;
                 else
                 {
-                    var superKeys =
+                    var relatedDepartments =
                         from dept in new XPQuery<Department>(Session)
                             join keys in new XPQuery<DocumentDepartment>(Session) on dept.ID equals keys.Department.ID
                         where keys.Document.ID == this.ID
@@ -359,7 +359,7 @@ namespace OblaVo.Bacchus.BusinessObjects.XPO.Documents
                     // Each link object is new in the session with a key built from the loaded
                     // department and this document. These objects exist only for display and would
                     // be treated as new if the session were committed.
-                    List<DocumentDepartment> result = superKeys.ToList().Select(dept => new DocumentDepartment(Session) { Key = new DocumentDepartmentKey() { Department = dept, Document = this } }).ToList();
+                    List<DocumentDepartment> result = relatedDepartments.ToList().Select(dept => new DocumentDepartment(Session) { Key = new DocumentDepartmentKey() { Department = dept, Document = this } }).ToList();
                     // The second argument false keeps the collection from loading from the
                     // database, so it holds only the objects added below.
                     mRelatedDepartmentsClientSide = new XPCollection<DocumentDepartment>(Session, false);
@@ -381,12 +381,12 @@ namespace OblaVo.Bacchus.BusinessObjects.XPO.Documents
                     return mRelatedAreaOfStandardsClientSide;
                 else
                 {
-                    var superKeys =
+                    var relatedAreasOfStandard =
                         from aos in new XPQuery<AreaOfStandard>(Session)
                             join keys in new XPQuery<DocumentAreaOfStandard>(Session) on aos.ID equals keys.AreaOfStandard.ID
                         where keys.Document.ID == this.ID
                         select aos;
-                    List<DocumentAreaOfStandard> result = superKeys.ToList().Select(aos => new DocumentAreaOfStandard(Session) { Key = new DocumentAreaOfStandardKey() { AreaOfStandard = aos, Document = this } }).ToList();
+                    List<DocumentAreaOfStandard> result = relatedAreasOfStandard.ToList().Select(aos => new DocumentAreaOfStandard(Session) { Key = new DocumentAreaOfStandardKey() { AreaOfStandard = aos, Document = this } }).ToList();
                     mRelatedAreaOfStandardsClientSide = new XPCollection<DocumentAreaOfStandard>(Session, false);
                     if (result.Any())
                         mRelatedAreaOfStandardsClientSide.AddRange(result);
@@ -404,12 +404,12 @@ namespace OblaVo.Bacchus.BusinessObjects.XPO.Documents
                     return mRelatedProcessesClientSide;
                 else
                 {
-                    var superKeys =
+                    var relatedProcesses =
                         from process in new XPQuery<Process>(Session)
                             join keys in new XPQuery<ProcessDocument>(Session) on process.ID equals keys.Process.ID
                         where keys.Document.ID == this.ID
                         select process;
-                    List<ProcessDocument> result = superKeys.ToList().Select(process => new ProcessDocument(Session) { Key = new ProcessDocumentKey() { Process = process, Document = this } }).ToList();
+                    List<ProcessDocument> result = relatedProcesses.ToList().Select(process => new ProcessDocument(Session) { Key = new ProcessDocumentKey() { Process = process, Document = this } }).ToList();
                     mRelatedProcessesClientSide = new XPCollection<ProcessDocument>(Session, false);
                     if (result.Any())
                         mRelatedProcessesClientSide.AddRange(result);
@@ -427,12 +427,12 @@ namespace OblaVo.Bacchus.BusinessObjects.XPO.Documents
                     return mRelatedDocumentsClientSide;
                 else
                 {
-                    var superKeys =
+                    var relatedDocuments =
                         from doc in new XPQuery<Document>(Session)
                             join keys in new XPQuery<DocumentRelatedDocument>(Session) on doc.ID equals keys.RelatedDocument.ID
                         where keys.Document.ID == this.ID
                         select doc;
-                    List<DocumentRelatedDocument> result = superKeys.ToList().Select(doc => new DocumentRelatedDocument(Session) { Key = new DocumentRelatedDocumentKey() { RelatedDocument = doc, Document = this } }).ToList();
+                    List<DocumentRelatedDocument> result = relatedDocuments.ToList().Select(doc => new DocumentRelatedDocument(Session) { Key = new DocumentRelatedDocumentKey() { RelatedDocument = doc, Document = this } }).ToList();
                     mRelatedDocumentsClientSide = new XPCollection<DocumentRelatedDocument>(Session, false);
                     if (result.Any())
                         mRelatedDocumentsClientSide.AddRange(result);
@@ -450,12 +450,12 @@ namespace OblaVo.Bacchus.BusinessObjects.XPO.Documents
                     return mDocumentFoldersClientSide;
                 else
                 {
-                    var superKeys =
+                    var documentFolders =
                         from folder in new XPQuery<DocumentFolder>(Session)
                             join keys in new XPQuery<DocumentFolderDocument>(Session) on folder.ID equals keys.DocumentFolder.ID
                         where keys.Document.ID == this.ID
                         select folder;
-                    List<DocumentFolderDocument> result = superKeys.ToList().Select(folder => new DocumentFolderDocument(Session) { Key = new DocumentFolderDocumentKey() { DocumentFolder = folder, Document = this } }).ToList();
+                    List<DocumentFolderDocument> result = documentFolders.ToList().Select(folder => new DocumentFolderDocument(Session) { Key = new DocumentFolderDocumentKey() { DocumentFolder = folder, Document = this } }).ToList();
                     mDocumentFoldersClientSide = new XPCollection<DocumentFolderDocument>(Session, false);
                     if (result.Any())
                         mDocumentFoldersClientSide.AddRange(result);
