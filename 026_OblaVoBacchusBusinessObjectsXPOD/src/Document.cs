@@ -500,7 +500,7 @@ namespace OblaVo.Bacchus.BusinessObjects.XPO.Documents
                     where d.ID == this.ID
                     select new
                     {
-                        HasDraft = d.Revisions.Any(r => r.StatusID == 1),
+                        HasDraft = d.Revisions.Any(r => r.StatusID == (int)DocumentRevisionStatus.Draft),
                         HasDraftApproved = d.Revisions.Any(r => r.StatusID == 5),
                         HasActive = d.Revisions.Any(r => r.StatusID == 2),
                         UserReview = d.Reviews.Any(r => r.ReviewedDate == null)
