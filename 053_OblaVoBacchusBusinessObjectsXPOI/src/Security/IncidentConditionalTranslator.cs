@@ -26,31 +26,31 @@ namespace OblaVo.Bacchus.BusinessObjects.XPO.Incidents.Security
         /// </summary>
         protected override CriteriaOperator GetCriteria()
         {
-            var operator_ = new GroupOperator(GroupOperatorType.Or);
+            var criteriaOperator = new GroupOperator(GroupOperatorType.Or);
 
             if (MatchSourceTypeID.HasValue)
             {
                 var sourceType = LookupHelper.IncidentSourceType.FirstOrDefault(t => t.ID == MatchSourceTypeID.Value);
                 // A source type ID missing from the lookup adds nothing. GetIds supplies the set
                 // of IDs the lookup gives for that entry.
-                if (sourceType != null) operator_.Operands.Add(new InOperator("IncidentSourceType.ID", sourceType.GetIds()));
+                if (sourceType != null) criteriaOperator.Operands.Add(new InOperator("IncidentSourceType.ID", sourceType.GetIds()));
             }
 
             if (MatchUserDepartment)
             {
                 // This uses the current user's department at the time the criteria are built.
                 var department = LookupHelper.Departments.FirstOrDefault(d => d.ID == IdentityUtils.GetCurrentUserDepartmentID());
-                if (department != null) operator_.Operands.Add(new InOperator("RaisedAgainstDepartment.ID", department.GetIds()));
-                else operator_.Operands.Add(NothingMatches);
+                if (department != null) criteriaOperator.Operands.Add(new InOperator("RaisedAgainstDepartment.ID", department.GetIds()));
+                else criteriaOperator.Operands.Add(NothingMatches);
             }
 
             if (MatchRecordDepartmentID.HasValue)
             {
                 var department = LookupHelper.Departments.FirstOrDefault(d => d.ID == MatchRecordDepartmentID.Value);
-                if (department != null) operator_.Operands.Add(new InOperator("RaisedAgainstDepartment.ID", department.GetIds()));
+                if (department != null) criteriaOperator.Operands.Add(new InOperator("RaisedAgainstDepartment.ID", department.GetIds()));
             }
 
-            return operator_.Operands.Count > 0 ? operator_ : null;
+            return criteriaOperator.Operands.Count > 0 ? criteriaOperator : null;
         }
 
         private int? MatchSourceTypeID

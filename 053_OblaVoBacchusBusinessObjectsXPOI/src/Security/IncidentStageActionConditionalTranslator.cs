@@ -28,14 +28,14 @@ namespace OblaVo.Bacchus.BusinessObjects.XPO.Incidents.Security
         /// </summary>
         protected override CriteriaOperator GetCriteria()
         {
-            var operator_ = new GroupOperator(GroupOperatorType.Or);
+            var criteriaOperator = new GroupOperator(GroupOperatorType.Or);
 
             if (MatchSourceTypeID.HasValue)
             {
                 var sourceType = LookupHelper.IncidentSourceType.FirstOrDefault(t => t.ID == MatchSourceTypeID.Value);
                 // An unknown source type ID adds no operand. GetIds supplies the IDs the lookup
                 // returns for that entry rather than the single ID.
-                if (sourceType != null) operator_.Operands.Add(new InOperator("IncidentStage.Incident.IncidentSourceType.ID", sourceType.GetIds()));
+                if (sourceType != null) criteriaOperator.Operands.Add(new InOperator("IncidentStage.Incident.IncidentSourceType.ID", sourceType.GetIds()));
             }
 
             if (MatchUserDepartment)
@@ -43,17 +43,17 @@ namespace OblaVo.Bacchus.BusinessObjects.XPO.Incidents.Security
                 // The department is the current user's at the time the criteria are built, not a
                 // fixed one from the definition.
                 var department = LookupHelper.Departments.FirstOrDefault(d => d.ID == IdentityUtils.GetCurrentUserDepartmentID());
-                if (department != null) operator_.Operands.Add(new InOperator("IncidentStage.Incident.RaisedAgainstDepartment.ID", department.GetIds()));
-                else operator_.Operands.Add(NothingMatches);
+                if (department != null) criteriaOperator.Operands.Add(new InOperator("IncidentStage.Incident.RaisedAgainstDepartment.ID", department.GetIds()));
+                else criteriaOperator.Operands.Add(NothingMatches);
             }
 
             if (MatchRecordDepartmentID.HasValue)
             {
                 var department = LookupHelper.Departments.FirstOrDefault(d => d.ID == MatchRecordDepartmentID.Value);
-                if (department != null) operator_.Operands.Add(new InOperator("IncidentStage.Incident.RaisedAgainstDepartment.ID", department.GetIds()));
+                if (department != null) criteriaOperator.Operands.Add(new InOperator("IncidentStage.Incident.RaisedAgainstDepartment.ID", department.GetIds()));
             }
 
-            return operator_.Operands.Count > 0 ? operator_ : null;
+            return criteriaOperator.Operands.Count > 0 ? criteriaOperator : null;
         }
 
         private int? MatchSourceTypeID
