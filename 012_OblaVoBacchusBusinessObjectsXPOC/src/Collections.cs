@@ -234,7 +234,7 @@ namespace OblaVo.Bacchus.BusinessObjects.XPO.Common
 		/// </summary>
 		private static bool GetMemberVisible(XPTypeInfo memberInfo)
 		{
-			var inverse = memberInfo.Attributes.OfType<KeyAttribute>().FirstOrDefault() == null;
+			var isNotKey = memberInfo.Attributes.OfType<KeyAttribute>().FirstOrDefault() == null;
 
 			var browsableAttribute = memberInfo.Attributes.OfType<
 				BrowsableAttribute>().FirstOrDefault();
@@ -242,7 +242,7 @@ namespace OblaVo.Bacchus.BusinessObjects.XPO.Common
 			var reportBrowsableAttribute = memberInfo.Attributes.OfType<
 				ReportBrowsableAttribute>().FirstOrDefault();
 
-			return inverse &&
+			return isNotKey &&
 				(browsableAttribute == null || browsableAttribute.Browsable) &&
 				(reportBrowsableAttribute == null || reportBrowsableAttribute.Browsable);
 		}
