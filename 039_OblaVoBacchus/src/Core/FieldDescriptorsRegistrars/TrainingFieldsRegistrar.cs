@@ -32,9 +32,8 @@ namespace OblaVo.Bacchus.Core.FieldDescriptorsRegistrars
             // The event descriptor is fetched back by name so that more fields can be added after
             // the ones passed to the constructor.
             var trainingEvent = ObjectDescriptorStore.Instance.GetObjectDescriptor("TrainingEvent");
-            // Both bod and bod1 refer to the TrainingEvent descriptor, which is the parent of
-            // attendees, folder published-to items and event notes.
-            BusinessObjectDescriptor bod = trainingEvent;
+            // The TrainingEvent descriptor is the parent of attendees, folder published-to items
+            // and event notes.
             trainingEvent.Fields.Add("EventTemplateID", new BusinessObjectFieldDescriptor("TrainingEventTemplate", FieldDataType.ReferenceCombo, FieldDataSubType.Read, "TrainingEventTemplate"));
             trainingEvent.Fields.Add("TrainerPersonID", new BusinessObjectFieldDescriptor("Trainer", FieldDataType.ReferenceCombo, FieldDataSubType.ReadWrite, "Person"));
             // A trainer may be either a person or a supplier; only the supplier reference allows
@@ -74,9 +73,6 @@ namespace OblaVo.Bacchus.Core.FieldDescriptorsRegistrars
 
             ObjectDescriptorStore.Instance.Add("TrainingEventFolder", new BusinessObjectDescriptor("TrainingEventFolder", false));
             var trainingEventFolder = ObjectDescriptorStore.Instance.GetObjectDescriptor("TrainingEventFolder");
-            // This alias points to the event descriptor, not to the folder fetched on the line
-            // above.
-            BusinessObjectDescriptor bod1 = bod;
             trainingEventFolder.Fields.Add("FolderCategoryID", new BusinessObjectFieldDescriptor("FolderCategoryID", FieldDataType.ReferenceCombo, FieldDataSubType.Read, "FolderCategory"));
 
             // CreatedByPersonID is not added to the folder here, so this call names a key that the
@@ -91,20 +87,16 @@ namespace OblaVo.Bacchus.Core.FieldDescriptorsRegistrars
 					{
 						new BusinessObjectFieldDescriptor("PersonID"){DisplayFieldName = "PersonName"},
 						new BusinessObjectFieldDescriptor("GroupID"){DisplayFieldName = "GroupName"},
-					}){ Parent = bod1 });
+					}){ Parent = trainingEvent });
 
 		    ObjectDescriptorStore.Instance.Add("Attendee", new BusinessObjectDescriptor("Attendee", false));
-            // The trainingEvent variable is reused for other descriptors; bod still holds the
-            // event descriptor, so this parent assignment is correct.
-            trainingEvent = ObjectDescriptorStore.Instance.GetObjectDescriptor("Attendee");
-            trainingEvent.Parent = bod;
-            // The attendee is kept as the parent of AttendeeNote.
-            BusinessObjectDescriptor bod2 = trainingEvent;
-            trainingEvent.Fields.Add("PersonID", new BusinessObjectFieldDescriptor("Person", FieldDataType.ReferenceCombo, FieldDataSubType.ReadWrite, "Person"));
+            var attendee = ObjectDescriptorStore.Instance.GetObjectDescriptor("Attendee");
+            attendee.Parent = trainingEvent;
+            attendee.Fields.Add("PersonID", new BusinessObjectFieldDescriptor("Person", FieldDataType.ReferenceCombo, FieldDataSubType.ReadWrite, "Person"));
 			
 		    ObjectDescriptorStore.Instance.Add("AttendeeNote", new BusinessObjectDescriptor("AttendeeNote", false));
             var attendeeNote = ObjectDescriptorStore.Instance.GetObjectDescriptor("AttendeeNote");
-            attendeeNote.Parent = bod2;
+            attendeeNote.Parent = attendee;
 		    attendeeNote.Fields.Add("CreatedByPersonID", new BusinessObjectFieldDescriptor("CreatedByPerson",FieldDataType.ReferenceCombo, FieldDataSubType.ReadWrite, "Person")
                                                                     { DisplayFieldName = "CreatedByPersonName" }
                                                );
@@ -117,10 +109,8 @@ namespace OblaVo.Bacchus.Core.FieldDescriptorsRegistrars
                         new BusinessObjectReferenceListFieldDescriptor("CreatedByPersonID", "Person", FieldDataSubType.ReadWrite)
                             { DisplayFieldName = "CreatedByPersonName" }
                     }));
-            // The variable now refers to the note descriptor, and the event descriptor is set as
-            // its parent.
-            trainingEvent = ObjectDescriptorStore.Instance.GetObjectDescriptor("TrainingEventNote");
-            trainingEvent.Parent = bod1;
+            var trainingEventNote = ObjectDescriptorStore.Instance.GetObjectDescriptor("TrainingEventNote");
+            trainingEventNote.Parent = trainingEvent;
             // end generated FieldDescriptors code for TrainingEvent
         }
     }
