@@ -60,7 +60,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Audits
         public static AuditAttachmentFileData GetAttachmentFileData( ArrayList fetchList, IContentReceiver contentReceiver )
         {
             // fetchList and contentReceiver are passed on to the base criteria unchanged.
-            return ( Session2.Instance().GetObject( new AuditCriteria( fetchList, contentReceiver ) as CriteriaBase ) as AuditAttachmentFileData );
+            return ( Session2.Instance().GetObject( new AuditCriteria( fetchList, contentReceiver ) ) as AuditAttachmentFileData );
         }
         #endregion
     #region Constructor

@@ -96,7 +96,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Audits
 
         public static AuditCategory GetAuditCategory( int ID )
         {
-            return Session2.Instance().GetObject( new DefaultCriteria( ID, typeof( AuditCategory ) ) as CriteriaBase ) as AuditCategory;
+            return Session2.Instance().GetObject( new DefaultCriteria( ID, typeof( AuditCategory ) ) ) as AuditCategory;
         }
 
         internal static AuditCategory GetAuditCategory( SafeDataReader reader )

@@ -280,7 +280,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Audits
         {
             mTitle = existing.Title;
             mDescription = existing.Description;
-            mAuditChecklistTemplateQuestionsCollection.Add((QuestionsCollection)existing.AuditChecklistTemplateQuestionsCollection);
+            mAuditChecklistTemplateQuestionsCollection.Add(existing.AuditChecklistTemplateQuestionsCollection);
         }
 
         public static AuditChecklistTemplate NewAuditChecklistTemplate()

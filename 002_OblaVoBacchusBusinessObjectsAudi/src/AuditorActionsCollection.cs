@@ -124,7 +124,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Audits
 		{
 			foreach (AuditorAction auditorAction in this.List)
 			{
-				if (((BacchusBusinessBase)auditorAction).ID.Equals(ID))
+				if (auditorAction.ID.Equals(ID))
 				{
 					Remove(auditorAction);
 					return;
@@ -136,7 +136,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Audits
 		{
 			foreach (AuditorAction auditorAction in this.List)
 			{
-				if (((BacchusBusinessBase)auditorAction).ID.Equals(ID))
+				if (auditorAction.ID.Equals(ID))
 				{
 					return auditorAction;
 				}
@@ -192,7 +192,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Audits
 		{
 			foreach (AuditorAction aa in this.List)
 			{
-				if (!((BacchusBusinessBase)aa).ID.Equals(((BacchusBusinessBase)a).ID) && aa.Reference.Equals(a.Reference))
+				if (!aa.ID.Equals(a.ID) && aa.Reference.Equals(a.Reference))
 				{
 					return true;
 				}

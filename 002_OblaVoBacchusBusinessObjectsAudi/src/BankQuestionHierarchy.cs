@@ -290,7 +290,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Audits
 				{
 					// A blank instance is passed next to this one, so every field is logged as a
 					// change from its defaults.
-					al.PopulateLogEntry(SessionID, ID, (CommonTypes.ModuleKey)OblaVo.Bacchus.BusinessObjects.CommonTypes.ModuleKey.Audit, ID.ToString(), OblaVo.Bacchus.Security.Common.SecurableObjectType.BankQuestion,new HierarchicalBankQuestion(), this, new Traceability.XmlChangeSetGenerator());
+					al.PopulateLogEntry(SessionID, ID, OblaVo.Bacchus.BusinessObjects.CommonTypes.ModuleKey.Audit, ID.ToString(), OblaVo.Bacchus.Security.Common.SecurableObjectType.BankQuestion,new HierarchicalBankQuestion(), this, new Traceability.XmlChangeSetGenerator());
 					al.CommitTransaction( ); 
 				}
 			}
