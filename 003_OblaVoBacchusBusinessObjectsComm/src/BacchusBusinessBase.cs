@@ -1594,7 +1594,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
         protected virtual void ProcessUnitOfWork(BacchusBusinessBaseUnitOfWork unitOfWork)
         {
             OblaVo.Bacchus.Messaging.ServerInterface.ConnectionInfo connectionInfo = GetMessagingConnectionInfo();
-            ((MessageTriggerServerInterface)MessageTriggerClient.Instance()).ProcessUnitOfWork(
+            MessageTriggerClient.Instance().ProcessUnitOfWork(
                 Thread.CurrentPrincipal, connectionInfo, unitOfWork);
         }
 

@@ -143,7 +143,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
         protected virtual void ProcessUnitOfWork(BacchusBusinessBaseUnitOfWork unitOfWork, string connectionID = null)
         {
             OblaVo.Bacchus.Messaging.ServerInterface.ConnectionInfo ci = GetMessagingConnectionInfo(connectionID);
-            MessageTriggerServerInterface msgTrigger = (MessageTriggerServerInterface)MessageTriggerClient.Instance();
+            MessageTriggerServerInterface msgTrigger = MessageTriggerClient.Instance();
             msgTrigger.ProcessUnitOfWork(System.Threading.Thread.CurrentPrincipal, ci, unitOfWork);
         }
 

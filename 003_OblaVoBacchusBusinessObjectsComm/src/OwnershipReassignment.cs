@@ -215,7 +215,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
                                    connInfo.Provider,
                                    connInfo.DBType, IdentityUtils.GetCurrentuserCulture());
 
-            ((MessageTriggerServerInterface)Messaging.ServiceClient.MessageTriggerClient.Instance()).ProcessUnitOfWork(
+            Messaging.ServiceClient.MessageTriggerClient.Instance().ProcessUnitOfWork(
                 System.Threading.Thread.CurrentPrincipal, conn, unitOfWork);
         }
 

@@ -186,7 +186,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
             for (int i = 0; i < Count; i++)
             {
                 ret += "\r\n";
-                WorkloadMetricResult wmr = (WorkloadMetricResult)this[i];
+                WorkloadMetricResult wmr = this[i];
 
             }
 
@@ -377,7 +377,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
 				Metric metric = RunWorkloadMetric(conn, helper, workloadMetric, criteria, routingEnabled, unroutedUserID);
 				foreach (WorkloadMetricResult result in List)
 				{
-					WorkloadMetricResultType metricResultType = (WorkloadMetricResultType) result.MetricResultType;
+					WorkloadMetricResultType metricResultType = result.MetricResultType;
 					switch(metricResultType)
 					{
 						case WorkloadMetricResultType.Simple:

@@ -33,7 +33,7 @@ namespace OblaVo.Bacchus.BusinessObjects
                 // the parent stays in step; a level of 0 does nothing.
                 for (int i = 1; i <= currentEditLevel; i++)
 				{
-                    ((BusinessCollectionBase)lazyLoadedCollection).BeginEdit();
+                    lazyLoadedCollection.BeginEdit();
                 }
 			}
 		}
