@@ -1628,7 +1628,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Core
         protected virtual void ProcessUnitOfWork(BacchusBusinessBaseUnitOfWork unitOfWork)
         //=============================================================================
         {
-            MessageTriggerServerInterface messageTrigger = (MessageTriggerServerInterface)MessageTriggerClient.Instance();
+            MessageTriggerServerInterface messageTrigger = MessageTriggerClient.Instance();
             OblaVo.Bacchus.Messaging.ServerInterface.ConnectionInfo connInfo = GetMessagingConnectionInfo();
             messageTrigger.ProcessUnitOfWork(Thread.CurrentPrincipal, connInfo, unitOfWork);
         }

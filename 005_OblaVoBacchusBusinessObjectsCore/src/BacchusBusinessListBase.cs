@@ -493,7 +493,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Core
             if (updateArgs.CheckConcurrency)
             {
                 // Check the parent. Was it edited?
-                T serverCollection = GetServerCollection((IBacchusGenericBusinessBase)newUpdateArgs.mParentServerObject);
+                T serverCollection = GetServerCollection(newUpdateArgs.mParentServerObject);
                 // The concurrency check is skipped when no server collection is found, which is
                 // the base behaviour.
                 if (serverCollection != null)

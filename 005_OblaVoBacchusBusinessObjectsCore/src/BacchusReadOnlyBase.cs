@@ -109,7 +109,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Core
             // Sends the culture's name along with the connection data, so the server sees
             // the caller's culture.
             var connectionInfo = new ConnectionInfo(info.DisplayName, info.ConnectionString, info.Provider, info.DBType, System.Threading.Thread.CurrentThread.CurrentCulture.Name);
-            ((MessageTriggerServerInterface)MessageTriggerClient.Instance()).ProcessUnitOfWork(System.Threading.Thread.CurrentPrincipal, connectionInfo, unitOfWork);
+            MessageTriggerClient.Instance().ProcessUnitOfWork(System.Threading.Thread.CurrentPrincipal, connectionInfo, unitOfWork);
         }
 
         protected string ConnectionID

@@ -151,7 +151,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Core
                 if (!this.Contains(dbItem))
                 {
                     IsReadOnly = false;
-                    Add((C)dbItem.Clone());
+                    Add(dbItem.Clone());
                     IsReadOnly = true;
                 }
                 else
@@ -295,7 +295,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Core
                 if (!this.Contains(item))
                 {
                     IsReadOnly = false;
-                    Add((C)item.Clone());
+                    Add(item.Clone());
                     IsReadOnly = true;
                     changed = true;
                 }

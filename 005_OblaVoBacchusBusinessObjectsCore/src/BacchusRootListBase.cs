@@ -87,7 +87,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Core
         /// </summary>
         protected virtual void Fetch(DefaultCriteria crit)
         {
-            Condition fetchCondition = (Condition)crit.SearchCondition;
+            Condition fetchCondition = crit.SearchCondition;
 
             if (!CanViewAllConfidentialRecords())
             {

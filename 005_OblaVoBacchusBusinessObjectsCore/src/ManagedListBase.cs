@@ -28,7 +28,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Core
 
 		IBacchusManagedListBase IBacchusManagedListBase.FetchChildren(int parentID)
 		{
-			return (IBacchusManagedListBase)FetchChildren(parentID);
+			return FetchChildren(parentID);
 		}
 
 		IEditableReferenceItem IBacchusManagedListBase.AddNewItem()
@@ -137,7 +137,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Core
 			//If this is a simple condition then just test it
 			if ((condition) is SimpleCondition)
 			{
-				return ((SimpleCondition)(condition)).FieldName == objectType + ".IsVisible" && (Operator)((SimpleCondition)(condition)).Code == Operator.IsTrue;
+				return ((SimpleCondition)(condition)).FieldName == objectType + ".IsVisible" && ((SimpleCondition)(condition)).Code == Operator.IsTrue;
 			}
 			else
 			{
