@@ -534,7 +534,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Equipment
             if (load)
             {
 
-                mAttachments = (AttachmentsCollection2)AttachmentsCollection2.GetAttachmentsCollection(this);
+                mAttachments = AttachmentsCollection2.GetAttachmentsCollection(this);
                 mIncidents = EquipmentItemIncidentSummaryCollection.GetEquipmentItemIncidentSummaryCollection(this);
             }
             else
@@ -828,7 +828,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Equipment
             {
                 if (this.mAttachments == null)
                 {
-                    this.mAttachments = (AttachmentsCollection2)AttachmentsCollection2.GetAttachmentsCollection(this);
+                    this.mAttachments = AttachmentsCollection2.GetAttachmentsCollection(this);
                     // The newly fetched collection is brought up to this object's EditLevel, so
                     // that undo and cancel stay in step with edits made before the load.
                     LazyLoadManager.CompleteLazyLoad(this, mAttachments, this.EditLevel);

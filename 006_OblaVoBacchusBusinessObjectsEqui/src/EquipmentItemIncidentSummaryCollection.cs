@@ -171,7 +171,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Equipment
 			{
                 if (!incident.EquipmentItems.Contains(((IEquipmentItemSummary)Parent).ID))
                 {
-                    Remove(incident as IIncidentSummary);
+                    Remove(incident);
                 }
                 else
                 {
@@ -179,7 +179,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Equipment
                     if (incidentSummary != null)
                     {
                         incidentSummary.BeginUpdate();
-                        incidentSummary.CopyValues((IIncidentSummary)incident);
+                        incidentSummary.CopyValues(incident);
                         incidentSummary.EndUpdate();
                     }
                 }

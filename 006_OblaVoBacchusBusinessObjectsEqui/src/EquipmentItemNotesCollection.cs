@@ -60,7 +60,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Equipment
         /// </summary>
         internal static EquipmentItemNotesCollection GetEquipmentItemNotesCollection(BacchusBusinessBase2 parent)
         {
-            return Session2.Instance().GetList(new DefaultCriteria(((BacchusBusinessBase)parent).ID, typeof(EquipmentItemNotesCollection))) as EquipmentItemNotesCollection;
+            return Session2.Instance().GetList(new DefaultCriteria(parent.ID, typeof(EquipmentItemNotesCollection))) as EquipmentItemNotesCollection;
         }
 
         internal static EquipmentItemNotesCollection NewEquipmentItemNotesCollection()
