@@ -1569,7 +1569,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
                     {
                         try
                         {
-                            objAuditLogger.PopulateLogEntry(IdentityUtils.GetCurrentUserSessionID(), newState.ID, ModuleKey.Occurrence, newState.FriendlyName, SecurableObjectType.Occurrence, oldState == null ? (object)new OccurrenceProxy(Occurrence.NewOccurrence()) : new OccurrenceProxy(oldState), new OccurrenceProxy(newState), CreateXmlChangeSetGenerator());
+                            objAuditLogger.PopulateLogEntry(IdentityUtils.GetCurrentUserSessionID(), newState.ID, ModuleKey.Occurrence, newState.FriendlyName, SecurableObjectType.Occurrence, oldState == null ? new OccurrenceProxy(Occurrence.NewOccurrence()) : new OccurrenceProxy(oldState), new OccurrenceProxy(newState), CreateXmlChangeSetGenerator());
 
                             // Add action sub types for approved and rejected occurrences
                             ApplyOccurrenceActionSubTypes(objAuditLogger.LogEntry, newState, oldState);
@@ -2732,7 +2732,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
                 {
                     subUnit = new BacchusBusinessBaseUnitOfWork(mAcceptedTransferredOccurrences[transferedOccIndex]);
                     subUnit.RegisterModifiedState(occurrence);
-                    ((MessageTriggerServerInterface)MessageTriggerClient.Instance()).ProcessUnitOfWork(Thread.CurrentPrincipal, thisAppInfo, subUnit);
+                    MessageTriggerClient.Instance().ProcessUnitOfWork(Thread.CurrentPrincipal, thisAppInfo, subUnit);
                 }
                 else // destination changes
                 {
@@ -2742,13 +2742,13 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
                     {
                         subUnit = new BacchusBusinessBaseUnitOfWork(mChangedOccurrences[transferedOccIndex]);
                         subUnit.RegisterModifiedState(occurrence);
-                        ((MessageTriggerServerInterface)MessageTriggerClient.Instance()).ProcessUnitOfWork(Thread.CurrentPrincipal, thisAppInfo, subUnit);
+                        MessageTriggerClient.Instance().ProcessUnitOfWork(Thread.CurrentPrincipal, thisAppInfo, subUnit);
                     }
                 }
             }
 
             // notify the occurrence collection has changed
-            ((MessageTriggerServerInterface)MessageTriggerClient.Instance()).ProcessUnitOfWork(Thread.CurrentPrincipal, thisAppInfo, unitOfWork);
+            MessageTriggerClient.Instance().ProcessUnitOfWork(Thread.CurrentPrincipal, thisAppInfo, unitOfWork);
         }
 
 

@@ -215,7 +215,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
         public void DeleteFinding(bool deleteNC)
         {
             mDeleteNonConformance = deleteNC;
-            ((IList)ParentCollection).Remove(this);
+            ParentCollection.Remove(this);
         }
 
         #endregion

@@ -110,7 +110,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
       // object is added to an incident.
       if (Parent != null && Parent is OccurrenceIncidentRiskAssessmentsCollection)
       {
-        return (((OccurrenceIncidentRiskAssessmentsCollection)Parent).GetParentIncident() as OccurrenceIncident);
+        return ((OccurrenceIncidentRiskAssessmentsCollection)Parent).GetParentIncident();
       }
 
       return null;

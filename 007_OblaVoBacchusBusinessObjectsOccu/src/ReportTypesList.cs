@@ -78,7 +78,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
         {
             // Children of a reference item are fetched by equality on its ID; unlike the int
             // overload there is no -1 case here.
-            return (ReportTypesList)GetReportTypesList(new SimpleCondition(
+            return GetReportTypesList(new SimpleCondition(
                 GetParentIDPath(), "=", parentItem.ID));
         }
 
@@ -87,10 +87,10 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
             // A parent ID of -1 stands for no parent, so it is queried with IS NULL; matching with
             // "=" against -1 would not find root types.
             if (parentID == -1)
-                return (ReportTypesList)GetReportTypesList(new SimpleCondition(
+                return GetReportTypesList(new SimpleCondition(
                     GetParentIDPath(), Operator.IsNull));
             else
-                return (ReportTypesList)GetReportTypesList(new SimpleCondition(
+                return GetReportTypesList(new SimpleCondition(
                     GetParentIDPath(), "=", parentID));
         }
 

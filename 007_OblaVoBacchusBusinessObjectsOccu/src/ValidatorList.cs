@@ -40,7 +40,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
         /// </summary>
         public static ValidatorList GetValidatorList(string UIElementName)
         {
-            return (ValidatorList)DataPortal.Fetch<ValidatorList>(new Criteria(UIElementName));
+            return DataPortal.Fetch<ValidatorList>(new Criteria(UIElementName));
         }
 
         public static ValidatorList GetValidatorList(IBacchusGenericBusinessBase parent)
@@ -48,7 +48,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
             UIElement element = parent as UIElement;
             if (element != null)
             {
-                return (ValidatorList)DataPortal.Fetch<ValidatorList>(new Criteria(element.ElementName));
+                return DataPortal.Fetch<ValidatorList>(new Criteria(element.ElementName));
             }
             else
                 return null;

@@ -83,7 +83,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences.Classification
 		{
 			// A null condition with no report types; the fetch ANDs in the list type filter unless
 			// the ID is -1.
-			return ClassificationItemsList.GetClassificationItemsList((Condition)null, listTypeID, false);
+			return ClassificationItemsList.GetClassificationItemsList(null, listTypeID, false);
 		}
 
 		public static ClassificationItemsList GetClassificationItemsList(Condition searchCondition, int listTypeID, bool fetchReportTypes)

@@ -187,9 +187,9 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences.Folders
 			IFolder itemToBeDeleted = null;
 			//Find the deleted folder
 			foreach (IFolder folder in mCombinedList)
-				if (folder.GetType() == folderType && !(foldersList as IList).Contains(folder))
+				if (folder.GetType() == folderType && !foldersList.Contains(folder))
 				{
-					itemToBeDeleted = folder as IFolder;
+					itemToBeDeleted = folder;
 					break;
 				}
 			if (itemToBeDeleted != null)

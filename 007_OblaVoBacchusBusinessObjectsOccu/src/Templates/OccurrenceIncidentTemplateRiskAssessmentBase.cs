@@ -352,18 +352,18 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences.Templates
 				return;
 
 			//Strings
-			mTitle           = ((OccurrenceIncidentTemplateRiskAssessmentBase<T>)refreshed).Title;
-			mMatrixUsed      = ((OccurrenceIncidentTemplateRiskAssessmentBase<T>)refreshed).MatrixUsed;
-			mMatrixXValue    = ((OccurrenceIncidentTemplateRiskAssessmentBase<T>)refreshed).MatrixXValue;
-			mMatrixYValue    = ((OccurrenceIncidentTemplateRiskAssessmentBase<T>)refreshed).MatrixYValue;
-			mRiskValue       = ((OccurrenceIncidentTemplateRiskAssessmentBase<T>)refreshed).RiskValue;
-			mComment         = ((OccurrenceIncidentTemplateRiskAssessmentBase<T>)refreshed).Comment;
-			mOwnerPersonID   = ((OccurrenceIncidentTemplateRiskAssessmentBase<T>)refreshed).OwnerPersonID;
-			mDefaultActionID = ((OccurrenceIncidentTemplateRiskAssessmentBase<T>)refreshed).DefaultActionID;
-			mMatrixXAxisTitle= ((OccurrenceIncidentTemplateRiskAssessmentBase<T>)refreshed).MatrixXAxisTitle;
-			mMatrixYAxisTitle= ((OccurrenceIncidentTemplateRiskAssessmentBase<T>)refreshed).MatrixYAxisTitle;
-			mStatus = ((OccurrenceIncidentTemplateRiskAssessmentBase<T>)refreshed).Status;
-            mRiskAssessmentMatrixID = ((OccurrenceIncidentTemplateRiskAssessmentBase<T>)refreshed).RiskAssessmentMatrixID;
+			mTitle           = refreshed.Title;
+			mMatrixUsed      = refreshed.MatrixUsed;
+			mMatrixXValue    = refreshed.MatrixXValue;
+			mMatrixYValue    = refreshed.MatrixYValue;
+			mRiskValue       = refreshed.RiskValue;
+			mComment         = refreshed.Comment;
+			mOwnerPersonID   = refreshed.OwnerPersonID;
+			mDefaultActionID = refreshed.DefaultActionID;
+			mMatrixXAxisTitle= refreshed.MatrixXAxisTitle;
+			mMatrixYAxisTitle= refreshed.MatrixYAxisTitle;
+			mStatus = refreshed.Status;
+            mRiskAssessmentMatrixID = refreshed.RiskAssessmentMatrixID;
         }
 
 		#endregion

@@ -159,10 +159,10 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences.Templates
 			
       if (refreshed != null)
       {
-        mStageTypeID = ((OccurrenceIncidentTemplateStageBase<T>)refreshed).StageTypeID;
-        mDescription = ((OccurrenceIncidentTemplateStageBase<T>)refreshed).Description;
-        mOwnerPersonID = ((OccurrenceIncidentTemplateStageBase<T>)refreshed).OwnerPersonID;
-        mTargetDateDuration = ((OccurrenceIncidentTemplateStageBase<T>)refreshed).TargetDateDuration;
+        mStageTypeID = refreshed.StageTypeID;
+        mDescription = refreshed.Description;
+        mOwnerPersonID = refreshed.OwnerPersonID;
+        mTargetDateDuration = refreshed.TargetDateDuration;
       }
     }
     #endregion
