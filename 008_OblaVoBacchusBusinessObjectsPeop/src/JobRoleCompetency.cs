@@ -180,7 +180,7 @@ namespace OblaVo.Bacchus.BusinessObjects.People
         {
             if (parentServerObject != null)
             {
-                return (parentServerObject as JobRole).Competencies.ItemByID(ID) as BacchusBusinessBase;
+                return (parentServerObject as JobRole).Competencies.ItemByID(ID);
             }
             return null;
         }

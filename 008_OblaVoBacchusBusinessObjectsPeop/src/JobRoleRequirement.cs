@@ -261,7 +261,7 @@ namespace OblaVo.Bacchus.BusinessObjects.People
         {
             JobRoleRequirement lNewReqt = JobRoleRequirement.NewJobRoleRequirement(reqTitle);
 
-            this.Add((RequirementBase)lNewReqt);
+            this.Add(lNewReqt);
 
             return lNewReqt;
         }

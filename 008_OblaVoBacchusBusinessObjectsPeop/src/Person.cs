@@ -1045,7 +1045,7 @@ namespace OblaVo.Bacchus.BusinessObjects.People
 				{
 					foreach (PersonNote note in mPersonNotesCollection)
 					{
-						ExtendedSecurityInfo = securityClient.AddChildPermissions(ExtendedSecurityInfo, ((PersonNote) note).ExtendedSecurityInfo);						
+						ExtendedSecurityInfo = securityClient.AddChildPermissions(ExtendedSecurityInfo, note.ExtendedSecurityInfo);						
 					}
 					mCanView = securityClient.CanView(identity.SessionID, this, SecurableCommandID.ViewPerson);
 					checkedNotes = true;
@@ -1075,7 +1075,7 @@ namespace OblaVo.Bacchus.BusinessObjects.People
 				{
 					foreach (PersonReview review in mReviews)
 					{
-						ExtendedSecurityInfo = securityClient.AddChildPermissions(ExtendedSecurityInfo, ((PersonReview) review).ExtendedSecurityInfo);						
+						ExtendedSecurityInfo = securityClient.AddChildPermissions(ExtendedSecurityInfo, review.ExtendedSecurityInfo);						
 					}
 					mCanView = securityClient.CanView(identity.SessionID, this, SecurableCommandID.ViewPerson);
 					checkedReviews = true;
@@ -1108,7 +1108,7 @@ namespace OblaVo.Bacchus.BusinessObjects.People
 					{
 						foreach (PersonNote note in mPersonNotesCollection)
 						{
-							ExtendedSecurityInfo = securityClient.AddChildPermissions(ExtendedSecurityInfo, ((PersonNote) note).ExtendedSecurityInfo);						
+							ExtendedSecurityInfo = securityClient.AddChildPermissions(ExtendedSecurityInfo, note.ExtendedSecurityInfo);						
 						}
 						mCanViewPersonalInfo = securityClient.CanView(identity.SessionID, this, SecurableCommandID.ViewPersonalInformation);
 					}
@@ -1121,7 +1121,7 @@ namespace OblaVo.Bacchus.BusinessObjects.People
 					{
 						foreach (PersonReview review in mReviews)
 						{
-							ExtendedSecurityInfo = securityClient.AddChildPermissions(ExtendedSecurityInfo, ((PersonReview) review).ExtendedSecurityInfo);						
+							ExtendedSecurityInfo = securityClient.AddChildPermissions(ExtendedSecurityInfo, review.ExtendedSecurityInfo);						
 						}
 						mCanViewPersonalInfo = securityClient.CanView(identity.SessionID, this, SecurableCommandID.ViewPersonalInformation);
 					}

@@ -160,12 +160,12 @@ namespace OblaVo.Bacchus.BusinessObjects.People {
         protected override void DoInsertUpdate(AdoHelper helper, UpdateEventArgs args) {
             // The parent person may have been inserted in the same save with a new ID, so the
             // parent ID is reread from the parent just before writing.
-            this.SetParentID(((BacchusBusinessBase)args.Parent as Person).ID);
+            this.SetParentID((args.Parent as Person).ID);
             base.DoInsertUpdate(helper, args);
         }
 
         protected override void DoModifyUpdate(AdoHelper helper, UpdateEventArgs args) {
-            this.SetParentID(((BacchusBusinessBase)args.Parent as Person).ID);
+            this.SetParentID((args.Parent as Person).ID);
             base.DoModifyUpdate(helper, args);
         }
 

@@ -71,12 +71,12 @@ namespace OblaVo.Bacchus.BusinessObjects.People {
         protected override void DoInsertUpdate(AdoHelper helper, UpdateEventArgs args) {
             // The owning attachment may have been inserted in the same save, so its current ID is
             // taken just before writing.
-            this.SetParentID(((BacchusBusinessBase)args.Parent as PersonAttachment).ID);
+            this.SetParentID((args.Parent as PersonAttachment).ID);
             base.DoInsertUpdate(helper, args);
         }
 
         protected override void DoModifyUpdate(AdoHelper helper, UpdateEventArgs args) {
-            this.SetParentID(((BacchusBusinessBase)args.Parent as PersonAttachment).ID);
+            this.SetParentID((args.Parent as PersonAttachment).ID);
             base.DoModifyUpdate(helper, args);
         }
 

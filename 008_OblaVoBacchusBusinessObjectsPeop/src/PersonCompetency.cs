@@ -387,7 +387,7 @@ public class PersonCompetency : CompetencyBase, ISupportRequirements
     {
         get
         {
-            return mRequirements as RequirementsCollectionBase;
+            return mRequirements;
         }
     }
 
