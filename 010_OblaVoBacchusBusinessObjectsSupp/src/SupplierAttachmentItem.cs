@@ -90,13 +90,13 @@ namespace OblaVo.Bacchus.BusinessObjects.Suppliers
             // The parent ID is set from the parent attachment at save time, so a parent saved
             // first with a new ID is still linked correctly; a parent that is not a
             // SupplierAttachment gives a null reference here.
-            SetParentID(((BacchusBusinessBase)args.Parent as SupplierAttachment).ID);
+            SetParentID((args.Parent as SupplierAttachment).ID);
             base.DoInsertUpdate(helper, args);
         }
 
         protected override void DoModifyUpdate(AdoHelper helper, UpdateEventArgs args)
         {
-            SetParentID(((BacchusBusinessBase)args.Parent as SupplierAttachment).ID);
+            SetParentID((args.Parent as SupplierAttachment).ID);
             base.DoModifyUpdate(helper, args);
         }
 

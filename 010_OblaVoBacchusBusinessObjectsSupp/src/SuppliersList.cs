@@ -208,7 +208,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Suppliers
         {
 			// Create an instance
             SuppliersList collection =
-                (SuppliersList)NewSuppliersList();
+                NewSuppliersList();
 
             // Copy over any information required that it hasn't overloaded
             collection._onlyShowVisible = this._onlyShowVisible;
