@@ -513,7 +513,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Training
             {
                 // The matching server object is found by ID inside the parent event's Attendees
                 // collection.
-                return ((AttendeesCollection)(((TrainingEvent)parentServerObject).Attendees)).ItemByID(ID);
+                return ((TrainingEvent)parentServerObject).Attendees.ItemByID(ID);
             }
             return null;
         }

@@ -412,7 +412,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Training
       {
         if (mAttachments == null)
         {
-          mAttachments = (BDCE.AttachmentsCollection2)BDCE.AttachmentsCollection2.GetAttachmentsCollection(this);
+          mAttachments = BDCE.AttachmentsCollection2.GetAttachmentsCollection(this);
           LazyLoadManager.CompleteLazyLoad(this, mAttachments, EditLevel);
         }
         return mAttachments;
@@ -708,7 +708,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Training
       {
         // Load child objects.
 
-        mAttachments = (BDCE.AttachmentsCollection2)BDCE.AttachmentsCollection2.GetAttachmentsCollection(this);
+        mAttachments = BDCE.AttachmentsCollection2.GetAttachmentsCollection(this);
 
         mAttendees = AttendeesCollection.GetAttendeesCollection(this);
 

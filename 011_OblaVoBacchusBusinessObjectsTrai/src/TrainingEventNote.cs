@@ -46,7 +46,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Training
 		protected override BacchusBusinessBase GetServerObject(BacchusBusinessBase parentServerObject)
 		{	
 			if (parentServerObject != null)
-				return ((BacchusBusinessCollectionBase)(parentServerObject as TrainingEvent).Notes).ItemByID(this.ID);
+				return (parentServerObject as TrainingEvent).Notes.ItemByID(this.ID);
 			else
 				return null;
 		}

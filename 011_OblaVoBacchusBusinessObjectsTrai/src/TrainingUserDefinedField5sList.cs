@@ -95,7 +95,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Training
         public static TrainingUserDefinedField5sList GetTrainingUserDefinedField5sList()
         {
         	// A null condition fetches without a filter.
-        	return GetTrainingUserDefinedField5sList((Condition)null);
+        	return GetTrainingUserDefinedField5sList(null);
         }
 
         /// <summary>

@@ -95,7 +95,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Training
         public static TrainingUserDefinedField6sList GetTrainingUserDefinedField6sList()
         {
         	// A null condition fetches without a filter.
-        	return GetTrainingUserDefinedField6sList((Condition)null);
+        	return GetTrainingUserDefinedField6sList(null);
         }
 
         /// <summary>
