@@ -30,8 +30,8 @@ namespace Garnoro.Install.CustomActions.WebServices
             Record record1 = new Record(1);
   
             string UserName, PassWord;
-            UserName = (string)session["GQ_QPULSEUSERNAME"];
-            PassWord = (string)session["GQ_QPULSEPASSWORD"];
+            UserName = session["GQ_QPULSEUSERNAME"];
+            PassWord = session["GQ_QPULSEPASSWORD"];
             // Only shows a message; no property is set and the action still succeeds.
             if (UserName.Length == 0 || PassWord.Length == 0)
             {
@@ -46,7 +46,7 @@ namespace Garnoro.Install.CustomActions.WebServices
             Record record1 = new Record(1);
 
             string appPoolName;
-            appPoolName = (string)session["GQ_APPPOOLNAME"];
+            appPoolName = session["GQ_APPPOOLNAME"];
             Process p = new Process();
             p.StartInfo.FileName = System.Environment.SystemDirectory + @"\inetsrv\appcmd.exe"; ;
             // Quotes are stripped from the pool name so it cannot close the quoted argument early.
