@@ -37,7 +37,7 @@ namespace OblaVo.Bacchus.Messaging.Common
 			mID = fromCondition.mID;
 			mName = fromCondition.mName;
 			mPriority = fromCondition.mPriority;
-			mRootCondition = (Conjunction) ((Condition)fromCondition.mRootCondition).Clone();
+			mRootCondition = (Conjunction) fromCondition.mRootCondition.Clone();
 		}
 
 		public MessageSettingCondition()

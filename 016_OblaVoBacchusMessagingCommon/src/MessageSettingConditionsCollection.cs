@@ -99,7 +99,7 @@ namespace OblaVo.Bacchus.Messaging.Common
 		public MessageSettingCondition this[int index]
 		{
 			get	{ return (MessageSettingCondition)this.mList[index];}
-			set	{ this.mList[index] = (MessageSettingCondition)value;}
+			set	{ this.mList[index] = value;}
 		}
 
 		object IList.this[int index]
