@@ -34,7 +34,7 @@ namespace OblaVo.Bacchus.Core.Components
             {
                 if (value != null)
                 {
-                    mReference = new WeakReference((object)value);
+                    mReference = new WeakReference(value);
                     if (value is ICachableObject)
                     {
                         mKey = ((ICachableObject)value).Key;
