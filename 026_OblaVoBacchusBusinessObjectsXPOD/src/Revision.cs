@@ -562,27 +562,27 @@ namespace OblaVo.Bacchus.BusinessObjects.XPO.Documents
         {
             var filter = new GroupOperator(GroupOperatorType.Or);
 
-            filter.Operands.Add(new BinaryOperator("Status.ID", (int)ChangeRequestStatus.Rejected));
+            filter.Operands.Add(new BinaryOperator("Status.ID", ChangeRequestStatus.Rejected));
 
             filter.Operands.Add(new GroupOperator(GroupOperatorType.And,
                 new CriteriaOperator[] { 
-                    new BinaryOperator("Status.ID", (int)ChangeRequestStatus.Implemented), 
+                    new BinaryOperator("Status.ID", ChangeRequestStatus.Implemented), 
                     new NullOperator("ImplementedInRevision") 
                 }
             ));
 
             filter.Operands.Add(new GroupOperator(GroupOperatorType.And,
-                new BinaryOperator("Status.ID", (int)ChangeRequestStatus.Implemented), 
+                new BinaryOperator("Status.ID", ChangeRequestStatus.Implemented), 
                 new BinaryOperator("ImplementedInRevision.ID", this.ID)
             ));
 
             filter.Operands.Add(new GroupOperator(GroupOperatorType.And,
-                new BinaryOperator("Status.ID", (int)ChangeRequestStatus.Implemented), 
+                new BinaryOperator("Status.ID", ChangeRequestStatus.Implemented), 
                 new BinaryOperator("ImplementedInRevision.StatusID", (int)DocumentRevisionStatus.Draft)
             ));
 
             filter.Operands.Add(new GroupOperator(GroupOperatorType.And,
-                new BinaryOperator("Status.ID", (int)ChangeRequestStatus.Reviewed), 
+                new BinaryOperator("Status.ID", ChangeRequestStatus.Reviewed), 
                 new BinaryOperator("RaisedAgainstRevision.ID", this.ID)
             ));
 
