@@ -30,7 +30,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Incidents
             // Registers with the IncidentFolder channel so that changes to folders reach this
             // list.
             folderList.mFolderType = type;
-            ((ActiveRootCollectionBase)folderList).RegisterToChannel(typeof(IncidentFolder).Name);         
+            folderList.RegisterToChannel(typeof(IncidentFolder).Name);         
             return folderList;
         }
 
@@ -45,7 +45,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Incidents
             IncidentFoldersList folderList = (IncidentFoldersList)OblaVo.CSLAUtils.Session.Session2.Instance().GetList(
                 new DefaultCriteria(searchCondition, typeof(IncidentFoldersList)));
             folderList.mFolderType = type;
-            ((ActiveRootCollectionBase)folderList).RegisterToChannel(typeof(IncidentFolder).Name);
+            folderList.RegisterToChannel(typeof(IncidentFolder).Name);
             return folderList;
         }
 
@@ -84,7 +84,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Incidents
             if (ar.AsyncState is FolderType)
             {
                 folderList.mFolderType = (FolderType)ar.AsyncState;
-                ((ActiveRootCollectionBase)folderList).RegisterToChannel(typeof(IncidentFolder).Name);
+                folderList.RegisterToChannel(typeof(IncidentFolder).Name);
             }
             return folderList;
         }

@@ -39,7 +39,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Incidents {
 
             IncidentStageActionFoldersList list = new IncidentStageActionFoldersList();
             list.mFolderType = type;
-            ((ActiveRootCollectionBase) list).RegisterToChannel("IncidentStageActionFolder");
+            list.RegisterToChannel("IncidentStageActionFolder");
             return list;
         }
 
@@ -55,7 +55,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Incidents {
             searchCondition = UpdateCriteria(searchCondition, type, typeof(IncidentStageActionFolder).Name);
             IncidentStageActionFoldersList list = (IncidentStageActionFoldersList) Session2.Instance().GetList(new DefaultCriteria(searchCondition, typeof(IncidentStageActionFoldersList)));
             list.mFolderType = type;
-            ((ActiveRootCollectionBase) list).RegisterToChannel("IncidentStageActionFolder");
+            list.RegisterToChannel("IncidentStageActionFolder");
             return list;
         }
         /// <summary>
@@ -84,7 +84,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Incidents {
             if (ar.AsyncState is FolderType) {
                 list.mFolderType = (FolderType)ar.AsyncState;
             }
-            ((ActiveRootCollectionBase) list).RegisterToChannel("IncidentStageActionFolder");
+            list.RegisterToChannel("IncidentStageActionFolder");
             return list;
         }
         #endregion

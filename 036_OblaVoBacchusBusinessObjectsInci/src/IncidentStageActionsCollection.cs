@@ -41,7 +41,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Incidents
             foreach (IncidentStageAction incidentStageActions in this.List)
             {
                 if (incidentStageActions.ID == ID)
-                    return incidentStageActions as IncidentStageAction;
+                    return incidentStageActions;
             }
             return null;
         }

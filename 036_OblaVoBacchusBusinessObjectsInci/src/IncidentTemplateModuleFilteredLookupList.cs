@@ -9,7 +9,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Incidents
     public class IncidentTemplateModuleFilteredLookupList : FilterableCollectionBase
     {
         public IncidentTemplateModuleFilteredLookupList(IncidentTemplateLookupList incidentTemplates)
-            : base((IBindingList)incidentTemplates)
+            : base(incidentTemplates)
         { SetupFilters(); }
 
 

@@ -245,7 +245,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Incidents
 			} 
 			finally
 			{
-				((ActiveRootCollectionBase)otherCollection).Dispose();
+				otherCollection.Dispose();
 			}
 		}
 
