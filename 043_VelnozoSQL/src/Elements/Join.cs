@@ -16,7 +16,7 @@ namespace Velnozo.SQL.Elements
 		/// <param name="leftColumn">左列。</param>
 		/// <param name="rightColumn">右列。</param>
 		public Join(ColumnTerm leftColumn, ColumnTerm rightColumn)
-			: this((Relation)leftColumn.Source, leftColumn, (Relation)rightColumn.Source, rightColumn)
+			: this(leftColumn.Source, leftColumn, rightColumn.Source, rightColumn)
 		{
 		}
 

@@ -268,7 +268,7 @@ namespace Velnozo.SQL.Metadata
 			union.SetWithItems(withItems);
 
 			// Null is returned when no table references the target.
-			return union.IsEmpty ? (Union)null : union;
+			return union.IsEmpty ? null : union;
 		}
 
 		//----------------------------------------
@@ -426,7 +426,7 @@ namespace Velnozo.SQL.Metadata
 			DataTable dataTable = selectQuery.GetDataTable(this.SqlConnection);
 
 			// Callers enumerate the result directly, so a null here makes them throw.
-			return (dataTable == null ? (DataRowCollection)null : dataTable.Rows);
+			return (dataTable == null ? null : dataTable.Rows);
 		}
 
 		//--------------------------------------------

@@ -222,7 +222,7 @@ namespace Velnozo.SQL.Elements.Terms {
 			// A negated operator is rewritten by negating, normalizing and negating back, so each
 			// rule only handles the positive form.
 			if (Operator.IsNegation())
-				return !(!(Term)this).Norm;
+				return !(!this).Norm;
 
 			// A recursive Within becomes membership in the subquery of the WITH item registered in
 			// GetWithItems.
