@@ -49,7 +49,7 @@ namespace OblaVo.Bacchus.Xpo.Common
 
 		public DynamicSecurityInfo[] GetObjectPermissions(SecurableObjectType securableType, int[] objectIds)
 		{
-			return ((IXpoClientSessionPermissionsRequest)ObjectLayer).GetObjectPermissions(securableType, objectIds); ;
+			return ObjectLayer.GetObjectPermissions(securableType, objectIds); ;
 		}
 
 		/// <summary>
@@ -66,7 +66,7 @@ namespace OblaVo.Bacchus.Xpo.Common
 
 		public object Do(string command, object args)
 		{
-			return ((ICommandChannel)ObjectLayer).Do(command, args);
+			return ObjectLayer.Do(command, args);
 		}
 
 		public ISecurityCache SecurityCache { get; set; }

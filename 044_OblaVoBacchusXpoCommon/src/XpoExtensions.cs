@@ -64,7 +64,7 @@ namespace OblaVo.Bacchus.Xpo.Common
 				return (NestedParentGuidMap)obj;
 			// A weak identity map gets a weak map so cached entries do not keep objects alive; any
 			// other behavior gets the strong map.
-			obj = session.GetIdentityMapBehavior() != IdentityMapBehavior.Weak ? (NestedParentGuidMap)new StrongNestedParentGuidMap(session) : (NestedParentGuidMap)new WeakNestedParentGuidMap(session);
+			obj = session.GetIdentityMapBehavior() != IdentityMapBehavior.Weak ? (NestedParentGuidMap)new StrongNestedParentGuidMap(session) : new WeakNestedParentGuidMap(session);
 			((IWideDataStorage)session).SetWideDataItem(XpoExtensions.nestedParentGuidMapKeyObject, obj);
 			return (NestedParentGuidMap)obj;
 		}
@@ -86,10 +86,10 @@ namespace OblaVo.Bacchus.Xpo.Common
 		{
 			// The task is created cold and only started from the load callback, so awaiting it
 			// waits for the load to finish.
-			Task<XPCollection<TClassType>> task = new Task<XPCollection<TClassType>>((Func<object, XPCollection<TClassType>>)(obj => (XPCollection<TClassType>)obj), (object)collection);
+			Task<XPCollection<TClassType>> task = new Task<XPCollection<TClassType>>(obj => (XPCollection<TClassType>)obj, collection);
 			// If no asynchronous load was started, the cold task would never run, so an already
 			// completed task with the collection is returned instead.
-			if (collection.LoadAsync((AsyncLoadObjectsCallback)((h, i) => task.RunSynchronously())))
+			if (collection.LoadAsync((h, i) => task.RunSynchronously()))
 				return task;
 			TaskCompletionSource<XPCollection<TClassType>> source = new TaskCompletionSource<XPCollection<TClassType>>();
 			source.SetResult(collection);
@@ -102,14 +102,14 @@ namespace OblaVo.Bacchus.Xpo.Common
 			AsyncLoadObjectsCallback loadOperation = null;
 			// The callback clears its own reference when it runs, so a second call finds no
 			// delegate held through that variable.
-			loadOperation = (AsyncLoadObjectsCallback)((collections, exception) =>
+			loadOperation = (collections, exception) =>
 			{
 				loadOperation = null;
 				if (exception != null)
 					results.SetException(exception);
 				else
-					results.SetResult((ICollection<TClassType>)collections[0].OfType<TClassType>().ToArray<TClassType>());
-			});
+					results.SetResult(collections[0].OfType<TClassType>().ToArray<TClassType>());
+			};
 			session.GetObjectsAsync(session.GetClassInfo<TClassType>(), criteriaOperator, sorting, skipSelectedRecords, topSelectedRecords, selectDeleted, force, loadOperation);
 			return results.Task;
 		}
@@ -120,7 +120,7 @@ namespace OblaVo.Bacchus.Xpo.Common
 			CriteriaOperator binaryOperator = new BinaryOperator(name, id);
 			// An extra criteria is grouped with the key match, which XPO combines with And by
 			// default, so both must hold.
-			criteria = criteria != null ? (CriteriaOperator)new GroupOperator(new CriteriaOperator[] { binaryOperator, criteria }) : binaryOperator;
+			criteria = criteria != null ? new GroupOperator(new CriteriaOperator[] { binaryOperator, criteria }) : binaryOperator;
 			return session.FindObjectAsync<TClassType>(criteria);
 		}
 
@@ -132,7 +132,7 @@ namespace OblaVo.Bacchus.Xpo.Common
 		{
 			TaskCompletionSource<TClassType> results = new TaskCompletionSource<TClassType>();
 			AsyncFindObjectCallback loadOperation = null;
-			loadOperation = (AsyncFindObjectCallback)((o, exception) =>
+			loadOperation = (o, exception) =>
 			{
 				loadOperation = null;
 				if (exception != null)
@@ -141,7 +141,7 @@ namespace OblaVo.Bacchus.Xpo.Common
 				{
 					results.SetResult((TClassType)o);
 				}
-			});
+			};
 			session.FindObjectAsync<TClassType>(criteriaOperator, loadOperation);
 			return results.Task;
 		}
