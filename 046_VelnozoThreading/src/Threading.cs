@@ -1085,7 +1085,7 @@ namespace Velnozo.Threading
 
 		public void DoBackgroundWorkQueued(RequestPriority priority, ProxyContextBase workContext, Guid serviceAgentGuid, ServiceAgentContext callbackMethod, params object[] dataList)
 		{
-			DoBackgroundWorkQueued(priority, workContext, serviceAgentGuid, callbackMethod, (Type[])null, dataList);
+			DoBackgroundWorkQueued(priority, workContext, serviceAgentGuid, callbackMethod, null, dataList);
 		}
 
 		public void DoBackgroundWorkQueued( RequestPriority priority, ProxyContextBase workContext, Guid serviceAgentGuid,
