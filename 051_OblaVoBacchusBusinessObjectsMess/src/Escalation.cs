@@ -329,7 +329,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Messaging
                 if (!value.Equals(mActive))
                 {
 					mActive = value;
-					MarkDirtyNotify("Active",(object)mActive);
+					MarkDirtyNotify("Active",mActive);
 				}
 			} //  end of method Set Active
 		} //  end of property Active
@@ -366,7 +366,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Messaging
                 if (value != mBaseCondition)
                 {
 					mBaseCondition = value;
-					MarkDirtyNotify("BaseCondition",(object)mBaseCondition);
+					MarkDirtyNotify("BaseCondition",mBaseCondition);
 				}
 			} //  end of method Set BaseCondition
 		} //  end of property BaseCondition
@@ -387,7 +387,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Messaging
                 if (value != mTitle)
                 {
 					mTitle = value;
-					MarkDirtyNotify("Title",(object)mTitle);
+					MarkDirtyNotify("Title",mTitle);
 				}
 			} //  end of method Set Title
 		} //  end of property Title
@@ -408,7 +408,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Messaging
                 if (value != mDescription)
                 {
 					mDescription = value;
-					MarkDirtyNotify("Description",(object)mDescription);
+					MarkDirtyNotify("Description",mDescription);
 				}
 			} //  end of method Set Description
 		} //  end of property Description
@@ -430,7 +430,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Messaging
                 if (value != mFields)
                 {
 					mFields = value;
-					MarkDirtyNotify("Fields",(object)mFields);
+					MarkDirtyNotify("Fields",mFields);
 				}
 			} //  end of method Set Fields
 		} //  end of property Fields
@@ -454,7 +454,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Messaging
                 if (value != m_ModuleKey)
                 {
 					m_ModuleKey = value;
-					MarkDirtyNotify("ModuleKey",(object)m_ModuleKey);
+					MarkDirtyNotify("ModuleKey",m_ModuleKey);
 				}
 			} //  end of method Set ModuleKey
 		} //  end of property ModuleKey
@@ -474,7 +474,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Messaging
                 if (value != mDataTypeName)
                 {
 					mDataTypeName = value;
-					MarkDirtyNotify("DataTypeName",(object)mDataTypeName);
+					MarkDirtyNotify("DataTypeName",mDataTypeName);
 				}
 			} //  end of method Set DataTypeName
 		} //  end of property DataTypeName
@@ -497,7 +497,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Messaging
                 if (value != m_EscalationType)
                 {
 					m_EscalationType = value;
-					MarkDirtyNotify("EscalationType",(object)m_EscalationType);
+					MarkDirtyNotify("EscalationType",m_EscalationType);
 				}
 			} //  end of method Set EscalationType
 		} //  end of property EscalationType

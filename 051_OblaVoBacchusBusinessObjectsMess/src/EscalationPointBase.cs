@@ -51,7 +51,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Messaging
                 if (value != mCondition)
                 {
 					mCondition = value;
-					MarkDirtyNotify("Condition",(object)mCondition);
+					MarkDirtyNotify("Condition",mCondition);
 				}
 			} //  end of method Set Condition
 		} //  end of property Condition
@@ -71,7 +71,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Messaging
                 if (value != mLifeTime)
                 {
 					mLifeTime = value;
-					MarkDirtyNotify("LifeTime",(object)mLifeTime);
+					MarkDirtyNotify("LifeTime",mLifeTime);
 				}
 			} //  end of method Set LifeTime
 		} //  end of property LifeTime
@@ -92,7 +92,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Messaging
                 if (value != mLifeTimeActive)
                 {
 					mLifeTimeActive = value;
-					MarkDirtyNotify("LifeTimeActive",(object)mLifeTimeActive);
+					MarkDirtyNotify("LifeTimeActive",mLifeTimeActive);
 				}
 			} //  end of method Set LifeTimeActive
 		} //  end of property LifeTimeActive
@@ -112,7 +112,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Messaging
                 if (value != mMessageID)
                 {
 					mMessageID = value;
-					MarkDirtyNotify("MessageID",(object)mMessageID);
+					MarkDirtyNotify("MessageID",mMessageID);
 				}
 			} //  end of method Set MessageID
 		} //  end of property MessageID
@@ -132,7 +132,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Messaging
                 if (value != mCountThreshold)
                 {
 					mCountThreshold = value;
-					MarkDirtyNotify("CountThreshold",(object)mCountThreshold);
+					MarkDirtyNotify("CountThreshold",mCountThreshold);
 				}
 			} //  end of method Set CountThreshold
 		} //  end of property CountThreshold

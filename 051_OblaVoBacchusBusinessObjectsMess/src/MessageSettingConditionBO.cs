@@ -108,7 +108,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Messaging
             // there is no parent.
             if (parentServerObject != null)
             {
-                return (parentServerObject as MessageSettingBO).Conditions.ItemByID(this.ID) as BacchusBusinessBase;
+                return (parentServerObject as MessageSettingBO).Conditions.ItemByID(this.ID);
             }
             else
             {
