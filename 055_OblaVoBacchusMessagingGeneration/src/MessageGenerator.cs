@@ -181,7 +181,7 @@ namespace OblaVo.Bacchus.Messaging.Generation
                 throw new InvalidOperationException("ConnectionInfo has not been set");
 
             var message = new Message();
-            message.Format = (int)settings.Format;
+            message.Format = settings.Format;
             message.Subject = settings.Subject;
             message.Subject = this.SubstituteParams(message.Subject, paramValues);
 
