@@ -69,7 +69,7 @@ namespace OblaVo.Bacchus.Messaging.Dispatch
 			{
 				if (value == null) 
 					return;
-				MessageDispatcherRegistrationItem[] items = (MessageDispatcherRegistrationItem[]) value;
+				MessageDispatcherRegistrationItem[] items = value;
 				mDispatchers.Clear();
 				foreach(MessageDispatcherRegistrationItem item in items)
 					Add(item);

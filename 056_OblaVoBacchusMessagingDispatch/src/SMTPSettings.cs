@@ -141,7 +141,7 @@ namespace OblaVo.Bacchus.Messaging.Dispatch
 			{
 				if (value == null) 
 					return;
-				SMTPNamespaceItem[] items = (SMTPNamespaceItem[]) value;
+				SMTPNamespaceItem[] items = value;
 				this.mNamespaceItems.Clear();
 				foreach(SMTPNamespaceItem item in items)
 					Add(item);
