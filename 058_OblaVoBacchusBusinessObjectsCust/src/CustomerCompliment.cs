@@ -530,7 +530,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Customers
 
         protected override void DoUpdateChildCollections(UpdateEventArgs args)
         {
-            ((BacchusBusinessBase) mCustomerComplimentAttachment).Update(this, args);
+            mCustomerComplimentAttachment.Update(this, args);
         }
 
 

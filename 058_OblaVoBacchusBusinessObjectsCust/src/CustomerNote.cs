@@ -133,13 +133,13 @@ namespace OblaVo.Bacchus.BusinessObjects.Customers
         {
             // The parent ID is taken from the saving customer each time, so a note moved to
             // another customer is saved against that customer.
-            SetParentID(((Customer)(args.Parent as Customer)).ID);
+            SetParentID((args.Parent as Customer).ID);
             base.DoInsertUpdate (helper, args) ;
         }
 
         protected override void DoModifyUpdate(AdoHelper helper, UpdateEventArgs args)
         {
-            SetParentID(((Customer)(args.Parent as Customer)).ID);
+            SetParentID((args.Parent as Customer).ID);
             base.DoModifyUpdate (helper, args);
 
         }

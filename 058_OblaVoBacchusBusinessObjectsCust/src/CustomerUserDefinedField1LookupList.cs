@@ -47,7 +47,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Customers
             {
                 if (item.ID == ID)
                 {
-                    return item as ROCustomerUserDefinedField1;
+                    return item;
                 }
             }
             return null;

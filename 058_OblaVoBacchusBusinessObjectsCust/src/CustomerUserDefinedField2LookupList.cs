@@ -44,7 +44,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Customers
             {
                 if (item.ID == ID)
                 {
-                    return item as ROCustomerUserDefinedField2;
+                    return item;
                 }
             }
             return null;

@@ -44,7 +44,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Customers
             {
                 if (item.ID == ID)
                 {
-                    return item as ROCustomerUserDefinedField3;
+                    return item;
                 }
             }
             return null;
