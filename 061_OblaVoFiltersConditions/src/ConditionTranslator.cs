@@ -348,7 +348,7 @@ namespace OblaVo.Filters.Conditions
 		/// </summary>
 		private static SimpleCondition Crop(this SimpleCondition source)
 		{
-			var result = (SimpleCondition) source.FullClone();
+			var result = source.FullClone();
 			result.FieldName = source.FieldName.Split(new[] {'.'}).
 				Skip(1).
 				Aggregate((s, t) => s + "." + t);
@@ -1096,7 +1096,7 @@ namespace OblaVo.Filters.Conditions
 					}
 
 					var result = new NullOperator(GetLHS(source));
-					return positive ? (CriteriaOperator)result : !result;
+					return positive ? result : !result;
 
 				case Operator.LessThan:
 				case Operator.GreaterThan:
@@ -1254,7 +1254,7 @@ namespace OblaVo.Filters.Conditions
 
 				case Operator.Between:
 					var result = NewBetweenOperator(GetLHS(source), operands[0], operands[1]);
-					return positive ? (CriteriaOperator)result : !result;
+					return positive ? result : !result;
 			}
 
 			return null;
@@ -1408,7 +1408,7 @@ namespace OblaVo.Filters.Conditions
 							new ConstantValue(source.DataType.ToSqlDataType()),
 							new ConstantValue((source.Values[0] as string).Escape()));
 
-					return positive ? (CriteriaOperator)operand : new NotOperator(operand);
+					return positive ? operand : new NotOperator(operand);
 			}
 
 			return null;
@@ -1604,7 +1604,7 @@ namespace OblaVo.Filters.Conditions
 							new ConstantValue(source.DataType.ToSqlDataType()),
 							new ConstantValue(source.Values[0]));
 
-					return positive ? (CriteriaOperator)operand1 : new NotOperator(operand1);
+					return positive ? operand1 : new NotOperator(operand1);
 
 				case Operator.Within:
 
@@ -1618,7 +1618,7 @@ namespace OblaVo.Filters.Conditions
 							new ConstantValue(source.DataType.ToSqlDataType()),
 							new ConstantValue(source.Values[0]));
 
-					return positive ? (CriteriaOperator)operand2 : new NotOperator(operand2);
+					return positive ? operand2 : new NotOperator(operand2);
 
 				case Operator.Containing:
 
@@ -1632,7 +1632,7 @@ namespace OblaVo.Filters.Conditions
 							new ConstantValue(source.DataType.ToSqlDataType()),
 							new ConstantValue(source.Values[0]));
 
-					return positive ? (CriteriaOperator)operand3 : new NotOperator(operand3);
+					return positive ? operand3 : new NotOperator(operand3);
 			}
 
 			return null;
@@ -1663,7 +1663,7 @@ namespace OblaVo.Filters.Conditions
 							new ConstantValue(source.DataType.ToSqlDataType()),
 							new ConstantValue(source.Values[0]));
 
-					return positive ? (CriteriaOperator)operand1 : new NotOperator(operand1);
+					return positive ? operand1 : new NotOperator(operand1);
 
 				case Operator.Containing:
 
@@ -1677,7 +1677,7 @@ namespace OblaVo.Filters.Conditions
 							new ConstantValue(source.DataType.ToSqlDataType()),
 							new ConstantValue(source.Values[0]));
 
-					return positive ? (CriteriaOperator)operand2 : new NotOperator(operand2);
+					return positive ? operand2 : new NotOperator(operand2);
 
 				case Operator.StartingWith:
 
@@ -1691,7 +1691,7 @@ namespace OblaVo.Filters.Conditions
 							new ConstantValue(source.DataType.ToSqlDataType()),
 							new ConstantValue(source.Values[0]));
 
-					return positive ? (CriteriaOperator)operand3 : new NotOperator(operand3);
+					return positive ? operand3 : new NotOperator(operand3);
 
 				case Operator.EndingWith:
 
@@ -1705,7 +1705,7 @@ namespace OblaVo.Filters.Conditions
 							new ConstantValue(source.DataType.ToSqlDataType()),
 							new ConstantValue(source.Values[0]));
 
-					return positive ? (CriteriaOperator)operand4 : new NotOperator(operand4);
+					return positive ? operand4 : new NotOperator(operand4);
 
 				case Operator.Empty:
 
