@@ -533,7 +533,7 @@ namespace IxteLin.Services
 
                     if (string.IsNullOrEmpty(from))
                     {
-                        var messageSettings = ((MessageDispatchServerInterface)msgClient).Settings() as MessageDispatchServerSettings;
+                        var messageSettings = msgClient.Settings() as MessageDispatchServerSettings;
                         from = messageSettings != null ? messageSettings.DefaultFromAddress : "";
                     }
 
@@ -541,7 +541,7 @@ namespace IxteLin.Services
 
                     if (!string.IsNullOrEmpty(message.To))
                     {
-                        ((MessageDispatchServerInterface)msgClient).PostMessage(xpoConnectionInfo, message);
+                        msgClient.PostMessage(xpoConnectionInfo, message);
                     }
 
                     msgClient.Dispose();

@@ -943,7 +943,7 @@ namespace IxteLin.Services
                 if (ds != null)
                 {
 				    var futureDate = DateTime.Now;
-				    futureDate = futureDate.AddDays((double)ds.MetricLookAhead);
+				    futureDate = futureDate.AddDays(ds.MetricLookAhead);
 			        orOperator.Operands.Add(new BinaryOperator("NotifiedDateTime", (object)futureDate, BinaryOperatorType.Less));
                 }
 

@@ -198,7 +198,7 @@ namespace IxteLin.Core.Sessions
         {
             // Fetched again on every call. ToArray(typeof(SecurableCommandID)) throws
             // InvalidCastException if any element is of another type.
-            var nisPermissions = (SecurableCommandID[])((ArrayList)SecurityInfoCollection.GetNISPermissions()).ToArray(typeof(SecurableCommandID));
+            var nisPermissions = (SecurableCommandID[])SecurityInfoCollection.GetNISPermissions().ToArray(typeof(SecurableCommandID));
             return !nisPermissions.Any(item => item == command) && !objectSecurityInfo.Any(item => item == command);
         }
         #endregion
