@@ -730,7 +730,7 @@ namespace DevExpress.Data.Filtering.Helpers
             switch (type)
             {
                 case FunctionOperatorType.IsNull:
-                    return args.Length == 1 ? (object)(args[0] == null) : args[0] ?? args[1];
+                    return args.Length == 1 ? (args[0] == null) : args[0] ?? args[1];
                 case FunctionOperatorType.Trim: return args[0] == null ? null : args[0].ToString().Trim();
                 case FunctionOperatorType.Len: return args[0] == null ? null : (object)args[0].ToString().Length;
                 case FunctionOperatorType.Concat: return string.Concat(args.Select(a => a == null ? null : System.Convert.ToString(a, CultureInfo.CurrentCulture)));
@@ -1089,7 +1089,7 @@ namespace DevExpress.Data.Filtering.Helpers
                 if (end < 0) throw Error("']' expected");
                 string name = text.Substring(pos, end - pos).Trim();
                 pos = end + 1;
-                if (name.Length == 0) return new AggregateOperand((OperandProperty)null, null, Aggregate.Exists, null) { Pending = true };
+                if (name.Length == 0) return new AggregateOperand(null, null, Aggregate.Exists, null) { Pending = true };
                 return new OperandProperty(name);
             }
             if (text[pos] == '^' || char.IsLetter(c) || c == '_')
