@@ -62,8 +62,8 @@ namespace OblaVo.Bacchus.BusinessObjects.Customers.Tests
 			Assert.True(customer.CheckAllWarnings());
 			Assert.Equal("2 Complaint(s) Overdue", customer.WarningsCollection.Cast<Warning>().Single().Description);
 
-			complaints.Remove((BacchusBusinessBase)openLate);
-			complaints.Remove((BacchusBusinessBase)closedLate);
+			complaints.Remove(openLate);
+			complaints.Remove(closedLate);
 
 			Assert.Equal(3, customer.CountOfOpenIncidents);
 			Assert.Equal(1, customer.CountOfOverdueIncidents);

@@ -66,7 +66,7 @@ namespace OblaVo.Bacchus.BusinessObjects.XPO.Documents.Tests
 				new Entities.PersonStaticRole(uow) { Person = uow.GetObjectByKey<Entities.Person>(ids["Dan"]), StaticRole = readers };
 				uow.CommitChanges();
 				var view = SecurableCommandID.Module_DocumentsModule;
-				Grant(uow, view, Static, (int?)readers.ID, null, "<MatchCondition><PropertyName>DocumentRelatedDepartmentID</PropertyName><MatchValue>" + quality.ID
+				Grant(uow, view, Static, readers.ID, null, "<MatchCondition><PropertyName>DocumentRelatedDepartmentID</PropertyName><MatchValue>" + quality.ID
 					+ "</MatchValue><ValueType>int</ValueType></MatchCondition>" + Match("DocumentTypeID", procedure.ID));
 				Grant(uow, view, Dynamic, null, DynamicRoleEnum.Owner);
 				Grant(uow, view, Dynamic, null, DynamicRoleEnum.Author, Match("StatusID", 2));

@@ -68,9 +68,9 @@ namespace OblaVo.Bacchus.Security.Domain.Tests
         [Fact]
         public void HierarchicalListsFormTreesThroughParent()
         {
-            AssertTree(s => new Department(s), (n, p) => ((Department)n).Parent = (Department)p);
-            AssertTree(s => new DocumentType(s), (n, p) => ((DocumentType)n).Parent = (DocumentType)p);
-            AssertTree(s => new IncidentSourceType(s), (n, p) => ((IncidentSourceType)n).Parent = (IncidentSourceType)p);
+            AssertTree(s => new Department(s), (n, p) => n.Parent = p);
+            AssertTree(s => new DocumentType(s), (n, p) => n.Parent = p);
+            AssertTree(s => new IncidentSourceType(s), (n, p) => n.Parent = p);
         }
 
         private void AssertTree<T>(Func<Session, T> create, Action<T, T> setParent) where T : PersistentBase, IXpoHierarchicalNode
