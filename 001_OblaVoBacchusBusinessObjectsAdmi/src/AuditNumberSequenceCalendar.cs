@@ -206,7 +206,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Administration
 			if (updateType == BusinessBaseUpdateType.Insert)
 				parameterCollection.Add(ConnectionFactory.GetParameter("@AuditNumberCalendarID", this.ID, -1));
 
-			if (updateType == BusinessBaseUpdateType.Update)
+			if (updateType == BusinessBaseUpdateType.Modify)
 				parameterCollection.Add(ConnectionFactory.GetParameter("@AuditNumberCalendarID", this.ItemID, -1));
 
 			return (IDataParameter[])parameterCollection.ToArray(typeof(IDataParameter));

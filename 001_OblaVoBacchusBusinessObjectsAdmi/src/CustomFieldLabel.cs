@@ -272,7 +272,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Administration
             // A create sends the base class parameters, not the field list built below. A delete
             // sends @ID plus the same three field parameters. Any other update type sends only the
             // three field parameters, without @ID.
-            if (updateType == BusinessBaseUpdateType.Create)
+            if (updateType == BusinessBaseUpdateType.Insert)
             {
                 return base.GetParametersCollection(updateType);
             }

@@ -82,15 +82,15 @@ namespace OblaVo.Bacchus.BusinessObjects.Administration
                 // preventive-action object types below belong to this module.
                 case ModuleKey.AuditTransaction:
                     return "CA/PA";
-                case ModuleKey.Audit:
+                case ModuleKey.Audits:
                     return "Audits";
-                case ModuleKey.Document:
+                case ModuleKey.Documents:
                     return "Documents";
-                case ModuleKey.Administration:
+                case ModuleKey.Admin:
                     return "Administration";
-                case ModuleKey.Customer:
+                case ModuleKey.Customers:
                     return "Customers";
-                case ModuleKey.Supplier:
+                case ModuleKey.Suppliers:
                     return "Suppliers";
                 case ModuleKey.Contact:
                     return "People";
@@ -451,7 +451,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Administration
                 // EmailAdHoc is the only command assigned to the Administration module, which the
                 // filter helper labels "Administration".
                 case SecurableCommandID.EmailAdHoc:
-                    return ModuleKey.Administration;
+                    return ModuleKey.Admin;
 
                 // Core gathers the cross-module infrastructure commands: locks, post-operations,
                 // captions, formats and hyperlinks, together with both grade-add commands.
@@ -533,7 +533,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Administration
                 case SecurableCommandID.AuditServicesReportAccept:
                 case SecurableCommandID.AuditServicesReportReject:
                 case SecurableCommandID.AuditServicesReportStatusCheck:
-                    return ModuleKey.Audit;
+                    return ModuleKey.Audits;
 
                 // This module includes the complaint lookup tables and both the customer and
                 // supplier preventive actions, in addition to register entries.
@@ -659,7 +659,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Administration
                 case SecurableCommandID.SupplierReviewMeetUpdate:
                 case SecurableCommandID.SupplierReviewMeetDelete:
                 case SecurableCommandID.SupplierReviewMeetCheck:
-                    return ModuleKey.Supplier;
+                    return ModuleKey.Suppliers;
 
                 // The Document module also owns products, component types and templates.
                 case SecurableCommandID.DocumentRead:
@@ -725,7 +725,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Administration
                 case SecurableCommandID.DocFeedbackEmail:
                 case SecurableCommandID.RevisionAuthorisableRevise:
                 case SecurableCommandID.DocTransactionExcessiveModification:
-                    return ModuleKey.Document;
+                    return ModuleKey.Documents;
 
                 // Customer service agreements and review meetings belong here, mirroring the
                 // supplier group.
@@ -749,7 +749,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Administration
                 case SecurableCommandID.CustomerServicesReviewMeetAdd:
                 case SecurableCommandID.CustomerServicesReviewMeetUpdate:
                 case SecurableCommandID.CustomerServicesReviewMeetDelete:
-                    return ModuleKey.Customer;
+                    return ModuleKey.Customers;
 
                 // Distribution printing, export, email, reminders and transmittals are in this
                 // module but have no object type above.
@@ -813,12 +813,12 @@ namespace OblaVo.Bacchus.BusinessObjects.Administration
                 case SecurableCommandID.ReportExport:
                 case SecurableCommandID.DynamicReportFavouriteAdd:
                 case SecurableCommandID.DynamicReportFavouriteRemove:
-                    return ModuleKey.Reports;
+                    return ModuleKey.Reporting;
 
                 // EquipmentDashboardRead belongs to Dashboard, not Equipment.
                 case SecurableCommandID.DashboardUpdate:
                 case SecurableCommandID.EquipmentDashboardRead:
-                    return ModuleKey.Dashboard;
+                    return ModuleKey.Dashboards;
 
                 // Risk categories and the risk matrix are in the Risk module but resolve to the
                 // Generic object type.

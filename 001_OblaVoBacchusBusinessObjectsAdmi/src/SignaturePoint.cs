@@ -58,7 +58,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Administration
 
         protected override CommonTypes.ModuleKey Module
         {
-            get { return CommonTypes.ModuleKey.ADMINISTRATION; }
+            get { return CommonTypes.ModuleKey.Admin; }
         }
 
         /// <summary>

@@ -176,7 +176,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Administration
 			ArrayList aList = new ArrayList();
 
             // @ID is sent only on update. An insert gets its ID from the database.
-            if (updateType == BusinessBaseUpdateType.Update)
+            if (updateType == BusinessBaseUpdateType.Modify)
             {
                 aList.Add(ConnectionFactory.GetParameter("@ID", ID, -1));
             }

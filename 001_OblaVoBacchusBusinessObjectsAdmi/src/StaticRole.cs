@@ -459,7 +459,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Administration
 
             ArrayList aList = new ArrayList();
 
-            if (updateType == BusinessBaseUpdateType.Update)
+            if (updateType == BusinessBaseUpdateType.Modify)
             {
                 aList.Add(ConnectionFactory.GetParameter("@ID", ID, -1));
             }

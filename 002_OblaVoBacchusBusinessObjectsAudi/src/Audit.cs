@@ -3020,7 +3020,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Audits
 
 			helper.ExecuteNonQuery(args.Transaction, 
 				AttributeText.StoredProcNames.UpdateAuditByPK, 
-				GetParametersCollection(BusinessBaseUpdateType.Update)) ;
+				GetParametersCollection(BusinessBaseUpdateType.Modify)) ;
 		}
 
 	}
@@ -3628,7 +3628,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Audits
             System.Collections.ArrayList pl = new System.Collections.ArrayList();
 
 			//Add ID parameter if doing an update
-			if (updateType == BusinessBaseUpdateType.Update)
+			if (updateType == BusinessBaseUpdateType.Modify)
 			{
 				pl.Add(ConnectionFactory.GetParameter(ParameterNames.ID, ID,  -1, ClientTypes.Sql));
 			}
@@ -3756,7 +3756,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Audits
         /// </summary>
         protected override ModuleKey Module
         {
-            get { return ModuleKey.Audit; }
+            get { return ModuleKey.Audits; }
         }
 
         private string AuditLogFriendlyName

@@ -232,7 +232,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Audits
 				return base.GetParametersCollection( updateType );
 
 			ArrayList parameters = new ArrayList();
-			if( updateType ==  BusinessBaseUpdateType.Update )
+			if( updateType ==  BusinessBaseUpdateType.Modify )
 				parameters.Add(ConnectionFactory.GetParameter("@ID", ID, -1 ));
             parameters.Add(ConnectionFactory.GetParameter("@AuditID", AuditID, -1 ));
             // Name is trimmed before saving, so values with surrounding spaces are stored trimmed.

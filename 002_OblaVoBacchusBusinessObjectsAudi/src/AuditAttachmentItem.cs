@@ -114,7 +114,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Audits
 				return base.GetParametersCollection( updateType );
 
 			ArrayList parameters = new ArrayList();
-			if( updateType ==  BusinessBaseUpdateType.Update )
+			if( updateType ==  BusinessBaseUpdateType.Modify )
 				parameters.Add(ConnectionFactory.GetParameter("@ID", ID, -1 ));
             parameters.Add(ConnectionFactory.GetParameter("@AuditAttachmentID", AuditAttachmentID, -1 ));
             // The absolute path is saved from PersistedPath, not straight from mAbsolutePath.
@@ -126,7 +126,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Audits
             parameters.Add(ConnectionFactory.GetParameter("@ModifiedDate", mModifiedDate.DBValue, null ));
             parameters.Add(ConnectionFactory.GetParameter("@IsIndex", mIsIndex, null ));
             // @UseFileDate is sent only on update; insert has no existing file data to keep.
-            if( updateType ==  BusinessBaseUpdateType.Update )
+            if( updateType ==  BusinessBaseUpdateType.Modify )
 				parameters.Add(ConnectionFactory.GetParameter("@UseFileDate", mPersistCurrentFileData, null));
 			parameters.Add(ConnectionFactory.GetParameter("@FileData", mFileData, null ));
 			parameters.Add(ConnectionFactory.GetParameter("@IsEmbedded", mIsEmbedded, null));

@@ -162,7 +162,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Audits
 
         protected override ModuleKey Module
         {
-            get{ return ModuleKey.Audit;}
+            get{ return ModuleKey.Audits;}
         }
 
         #endregion

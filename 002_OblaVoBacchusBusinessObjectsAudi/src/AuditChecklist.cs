@@ -791,7 +791,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Audits
             {
                 ArrayList parameterList = new ArrayList();
 
-                if (updateType == BusinessBaseUpdateType.Update)
+                if (updateType == BusinessBaseUpdateType.Modify)
                 {
                     parameterList.Add(ConnectionFactory.GetParameter("@ID", ID, -1, "Sql"));
                 }
@@ -803,7 +803,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Audits
                 parameterList.Add(ConnectionFactory.GetParameter("@Description", mDescription.Trim(), string.Empty, "Sql"));
                 parameterList.Add(ConnectionFactory.GetParameter("@CompletedByPersonID", mCompletedByPersonID, -1, "Sql"));
                 parameterList.Add(ConnectionFactory.GetParameter("@CompletedDate", mCompletedDate.DBValue, null, "Sql"));
-                if (updateType == BusinessBaseUpdateType.Create)
+                if (updateType == BusinessBaseUpdateType.Insert)
                 {
                     parameterList.Add(ConnectionFactory.GetParameter("@CreatedByPersonID", mCreatedByPersonID, -1, "Sql"));
                 }

@@ -504,14 +504,14 @@ namespace OblaVo.Bacchus.BusinessObjects.Audits
 
         protected override IDataParameter[] GetParametersCollection(BusinessBaseUpdateType updateType)
         {
-            if (updateType == BusinessBaseUpdateType.DeActivate)
+            if (updateType == BusinessBaseUpdateType.Delete)
             {
                 return base.GetParametersCollection(updateType);
             }
 
             System.Collections.ArrayList collection = new System.Collections.ArrayList();
 
-            if (updateType == BusinessBaseUpdateType.Update)
+            if (updateType == BusinessBaseUpdateType.Modify)
             {
                 collection.Add(ConnectionFactory.GetParameter("@ID", this.ID, -1, "Sql"));
             }

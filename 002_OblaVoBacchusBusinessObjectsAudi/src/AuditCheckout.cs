@@ -208,7 +208,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Audits
         protected override IDataParameter[] GetParametersCollection(BusinessBaseUpdateType updateType)
         {
             //Default behaviour for updating
-            if (updateType == BusinessBaseUpdateType.Update)
+            if (updateType == BusinessBaseUpdateType.Modify)
             {
                 return base.GetParametersCollection(updateType);
             }

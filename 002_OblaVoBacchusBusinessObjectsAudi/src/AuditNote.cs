@@ -169,13 +169,13 @@ namespace OblaVo.Bacchus.BusinessObjects.Audits
 
         protected override IDataParameter[] GetParametersCollection(BusinessBaseUpdateType updateType)
         {
-            if (updateType == BusinessBaseUpdateType.None)
+            if (updateType == BusinessBaseUpdateType.Delete)
                 return base.GetParametersCollection(updateType);
 
             ArrayList sqlParameters = new ArrayList();
 
             // The ID is passed only on update; on insert the database is left to supply it.
-            if (updateType == BusinessBaseUpdateType.Update)
+            if (updateType == BusinessBaseUpdateType.Modify)
                 sqlParameters.Add(ConnectionFactory.GetParameter("@ID", base.ID));
 
             sqlParameters.Add(ConnectionFactory.GetParameter("@AuditID", AuditID));

@@ -341,12 +341,12 @@ namespace OblaVo.Bacchus.BusinessObjects.Audits
 
         protected override IDataParameter[] GetParametersCollection(Common.BusinessBaseUpdateType updateType)
         {
-            if (updateType == Common.BusinessBaseUpdateType.None)
+            if (updateType == Common.BusinessBaseUpdateType.Delete)
                 return base.GetParametersCollection(updateType);
 
             System.Collections.ArrayList sqlParameters = new System.Collections.ArrayList();
 
-            if (updateType == Common.BusinessBaseUpdateType.Update)
+            if (updateType == Common.BusinessBaseUpdateType.Modify)
                 sqlParameters.Add(DataAccess.ConnectionFactory.GetParameter("@ID", base.ID));
 
             sqlParameters.Add(DataAccess.ConnectionFactory.GetParameter("@AuditID", AuditID));

@@ -303,7 +303,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Audits
         /// </summary>
         protected override IDataParameter[] GetParametersCollection(OblaVo.Bacchus.BusinessObjects.Common.BusinessBaseUpdateType updateType)
         {
-            if (updateType == BusinessBaseUpdateType.Detach)
+            if (updateType == BusinessBaseUpdateType.Delete)
             {
                 return new IDataParameter[]
                 {

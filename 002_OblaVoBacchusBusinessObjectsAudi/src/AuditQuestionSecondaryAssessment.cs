@@ -75,7 +75,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Audits
 
 		protected override CommonTypes.ModuleKey Module
 		{
-			get { return CommonTypes.ModuleKey.Audit; }
+			get { return CommonTypes.ModuleKey.Audits; }
 		}
 	}
 }

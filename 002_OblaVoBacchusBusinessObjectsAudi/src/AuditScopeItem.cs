@@ -354,7 +354,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Audits
 
 		protected override IDataParameter[] GetParametersCollection(BusinessBaseUpdateType updateType)
 		{
-			if (updateType == BusinessBaseUpdateType.Update)
+			if (updateType == BusinessBaseUpdateType.Modify)
 				return base.GetParametersCollection(updateType);
 
 			System.Collections.ArrayList parameters = new System.Collections.ArrayList();

@@ -72,7 +72,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Audits
 
         protected override ModuleKey Module
         {
-            get { return ModuleKey.Audit; }
+            get { return ModuleKey.Audits; }
         }
 
         #endregion

@@ -336,7 +336,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Audits
         protected override IDataParameter[] GetParametersCollection(BusinessBaseUpdateType updateType)
         {
             // Only writes use the custom parameters: audit ID, person ID and note.
-            if (updateType == BusinessBaseUpdateType.Read)
+            if (updateType == BusinessBaseUpdateType.Delete)
             {
                 return base.GetParametersCollection(updateType);
             }

@@ -367,7 +367,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Audits
 		{
 			// Updates use the base parameters; only inserts and deletes need the explicit key
 			// columns listed here.
-			if (updateType == BusinessBaseUpdateType.Update)
+			if (updateType == BusinessBaseUpdateType.Modify)
 				return base.GetParametersCollection(updateType);
 
 			System.Collections.ArrayList parameters = new System.Collections.ArrayList();

@@ -170,14 +170,14 @@ namespace OblaVo.Bacchus.BusinessObjects.Audits
 
 			ArrayList parameters = new ArrayList();
 			// when update assign ID parameter
-			if (updateType == BusinessBaseUpdateType.Update)
+			if (updateType == BusinessBaseUpdateType.Modify)
 				parameters.Add(ConnectionFactory.GetParameter("@ID", ID, -1, "Sql"));
 
 			// parent
 			parameters.Add(ConnectionFactory.GetParameter("@ObjectParentID", ObjectParentID, -1, "Sql"));
 
 			// on create send created by ID parameter
-			if (updateType == BusinessBaseUpdateType.Create)
+			if (updateType == BusinessBaseUpdateType.Insert)
 				parameters.Add(ConnectionFactory.GetParameter("@CreatedByPersonID", mCreatedByPersonID, -1, "Sql"));
 
 			// common

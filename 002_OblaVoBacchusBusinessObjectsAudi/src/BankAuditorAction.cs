@@ -185,7 +185,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Audits
 			ArrayList paramCollection = new ArrayList();
 			// @ID is sent only for UpdateNewCopy, and @CreatedByPersonID only on insert, so the
 			// creator cannot be changed by an update.
-			if(updateType == BusinessBaseUpdateType.UpdateNewCopy)
+			if(updateType == BusinessBaseUpdateType.Modify)
 				paramCollection.Add(ConnectionFactory.GetParameter("@ID", ID, -1, "Sql"));
 			if(updateType == BusinessBaseUpdateType.Insert)
 				paramCollection.Add(ConnectionFactory.GetParameter("@CreatedByPersonID", this.mCreatedByPersonID, -1, "Sql"));
@@ -226,7 +226,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Audits
 
 		protected override ModuleKey Module
 		{
-			get {return ModuleKey.Audit;}
+			get {return ModuleKey.Audits;}
 		}
 
 		#region Attributes

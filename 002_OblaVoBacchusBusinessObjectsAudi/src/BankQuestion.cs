@@ -702,7 +702,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Audits
 
         protected override IDataParameter[] GetParametersCollection(BusinessBaseUpdateType updateType)
 		{
-			if(updateType == BusinessBaseUpdateType.None)
+			if(updateType == BusinessBaseUpdateType.Delete)
 				return base.GetParametersCollection(updateType);
 
 			ArrayList parms = new ArrayList();
@@ -715,7 +715,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Audits
 			parms.Add( ConnectionFactory.GetParameter("ParentID", ParentID, -1, "Sql"));
 			parms.Add( ConnectionFactory.GetParameter("@SortOrder", mSortOrder, -1, "Sql"));
 			
-			if(updateType == BusinessBaseUpdateType.Add )
+			if(updateType == BusinessBaseUpdateType.Insert )
 				parms.Add( ConnectionFactory.GetParameter("@CreatedByPersonID", mCreatedByPersonID, -1 , "Sql") );
 
 			parms.Add( ConnectionFactory.GetParameter("@Score",mScore , -1, "Sql"));

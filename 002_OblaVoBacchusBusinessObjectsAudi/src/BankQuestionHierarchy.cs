@@ -290,7 +290,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Audits
 				{
 					// A blank instance is passed next to this one, so every field is logged as a
 					// change from its defaults.
-					al.PopulateLogEntry(SessionID, ID, OblaVo.Bacchus.BusinessObjects.CommonTypes.ModuleKey.Audit, ID.ToString(), OblaVo.Bacchus.Security.Common.SecurableObjectType.BankQuestion,new HierarchicalBankQuestion(), this, new Traceability.XmlChangeSetGenerator());
+					al.PopulateLogEntry(SessionID, ID, OblaVo.Bacchus.BusinessObjects.CommonTypes.ModuleKey.Audits, ID.ToString(), OblaVo.Bacchus.Security.Common.SecurableObjectType.BankQuestion,new HierarchicalBankQuestion(), this, new Traceability.XmlChangeSetGenerator());
 					al.CommitTransaction( ); 
 				}
 			}
@@ -305,7 +305,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Audits
 		{
 			ArrayList SQLParams = new ArrayList();
 			// The ID is sent only for updates. Inserts get their ID from the database.
-			if(updateType==BusinessBaseUpdateType.Updated)
+			if(updateType==BusinessBaseUpdateType.Modify)
 				SQLParams.Add(ConnectionFactory.GetParameter("@ID",ID,-1,"Sql"));
 			SQLParams.Add(ConnectionFactory.GetParameter("@QuestionText",mQuestionText.Trim(),string.Empty,"Sql"));
 			SQLParams.Add(ConnectionFactory.GetParameter("@ParentID",ParentID,-1,"Sql"));

@@ -176,7 +176,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Audits
 		{
 			// Add uses the base parameters; every other update type sends just the parent ID and
 			// department ID as the key.
-			if (updateType == BusinessBaseUpdateType.Add)
+			if (updateType == BusinessBaseUpdateType.Insert)
 				return base.GetParametersCollection(updateType);
 			else
 			{

@@ -222,7 +222,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Audits
 		protected override IDataParameter[] GetParametersCollection(BusinessBaseUpdateType updateType)
 		{
 			// Non-Add updates send only the parent and document IDs as the key.
-			if (updateType == BusinessBaseUpdateType.Add)
+			if (updateType == BusinessBaseUpdateType.Insert)
 				return base.GetParametersCollection(updateType);
 			else
 			{

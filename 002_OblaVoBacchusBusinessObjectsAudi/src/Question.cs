@@ -1182,7 +1182,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Audits
             }
 
             ArrayList parms = new ArrayList();
-            if (updateType == BusinessBaseUpdateType.Update)
+            if (updateType == BusinessBaseUpdateType.Modify)
             {
                 // The ID is sent only on update. On create, the creator is sent instead, so a
                 // later update never changes who created the question.
@@ -1193,7 +1193,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Audits
             parms.Add(ConnectionFactory.GetParameter("@QuestionText", mQuestionText.Trim(), string.Empty, "Sql"));
             parms.Add(ConnectionFactory.GetParameter("@SortOrder", mSortOrder, -1, "Sql"));
             parms.Add(ConnectionFactory.GetParameter("@Level", mLevel, -1, "Sql"));
-            if (updateType == BusinessBaseUpdateType.Create)
+            if (updateType == BusinessBaseUpdateType.Insert)
             {
                 parms.Add(ConnectionFactory.GetParameter("@CreatedByPersonID", mCreatedByPersonID, -1, "Sql"));
             }

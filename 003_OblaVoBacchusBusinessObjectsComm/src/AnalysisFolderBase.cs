@@ -235,7 +235,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
         protected override IDataParameter[] GetParametersCollection(BusinessBaseUpdateType updateType)
         {
             //dataset to include the ID
-            if (updateType == BusinessBaseUpdateType.Dataset)
+            if (updateType == BusinessBaseUpdateType.Delete)
                 return base.GetParametersCollection(updateType);
 
             ArrayList parameterArray = new ArrayList();

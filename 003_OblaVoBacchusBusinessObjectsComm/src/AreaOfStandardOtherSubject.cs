@@ -156,7 +156,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
         {
             // Only inserts use the base parameters; every other update type is keyed by the two
             // IDs below.
-            if (updateType == BusinessBaseUpdateType.INSERT)
+            if (updateType == BusinessBaseUpdateType.Insert)
             {
                 return base.GetParametersCollection(updateType);
             }

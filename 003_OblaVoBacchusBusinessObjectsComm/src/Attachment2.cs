@@ -128,7 +128,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
         protected override IDataParameter[] GetParametersCollection(BusinessBaseUpdateType updateType)
         {
             
-            if (updateType == BusinessBaseUpdateType.None)
+            if (updateType == BusinessBaseUpdateType.Delete)
                 return base.GetParametersCollection(updateType);
 
             ArrayList parametersArray = new ArrayList();

@@ -173,7 +173,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
 		{
 			// Inserts and deletes bind just the two key IDs; updates use the base class
 			// parameters.
-			if (updateType == BusinessBaseUpdateType.Update)
+			if (updateType == BusinessBaseUpdateType.Modify)
 			{
 				return base.GetParametersCollection(updateType);
 			}

@@ -117,7 +117,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
 		protected override ModuleKey Module
 		{
 			// Categories belong to the administration module, not to the folder owners' module.
-			get { return ModuleKey.ModuleAdministration; }
+			get { return ModuleKey.Admin; }
 		}
 		#endregion
 

@@ -19,7 +19,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
 
         private void SetupFilters()
         {
-            Filters.Add(new BitwiseInComparer("WizardModule", (int)ModuleKey.Incident));
+            Filters.Add(new BitwiseInComparer("WizardModule", (int)ModuleKey.Incidents));
         }
 
         public WizardTemplate ObjectByIndex(int index)

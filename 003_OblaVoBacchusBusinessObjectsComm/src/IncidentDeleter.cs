@@ -93,7 +93,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
                 {
                     // The audit entry is written after the delete so it records only a delete that
                     // has completed.
-                    auditLogger.PopulateLogEntry(IdentityUtils.GetCurrentUserSessionID(), -1, ModuleKey.Incident,
+                    auditLogger.PopulateLogEntry(IdentityUtils.GetCurrentUserSessionID(), -1, ModuleKey.Incidents,
                         FriendlyName, SecurableObjectType.Incident, this, null, null);
                     auditLogger.CommitTransaction();
                 }

@@ -949,7 +949,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
 
         protected override IDataParameter[] GetParametersCollection(BusinessBaseUpdateType updateType)
         {
-            if (updateType == BusinessBaseUpdateType.Unknown) return base.GetParametersCollection(updateType);
+            if (updateType == BusinessBaseUpdateType.Delete) return base.GetParametersCollection(updateType);
             
             ArrayList parms = new ArrayList();
 

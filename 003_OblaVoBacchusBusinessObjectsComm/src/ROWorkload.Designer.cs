@@ -77,10 +77,10 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
             string versionned = "";
             switch (mModuleKey)
             {
-                case ModuleKey.Audit:
+                case ModuleKey.Audits:
                     versionned = "Audit";
                     break;
-                case ModuleKey.Document:
+                case ModuleKey.Documents:
                     versionned = "Document";
                     break;
                 default:

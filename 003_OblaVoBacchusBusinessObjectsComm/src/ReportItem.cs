@@ -559,7 +559,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
 
 		protected override System.Data.IDataParameter[] GetParametersCollection(BusinessBaseUpdateType updateType)
 		{
-			if (updateType == BusinessBaseUpdateType.None)
+			if (updateType == BusinessBaseUpdateType.Delete)
 			{
 				return base.GetParametersCollection(updateType);
 			}

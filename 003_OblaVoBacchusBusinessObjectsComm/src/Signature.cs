@@ -127,19 +127,19 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
                 switch (mRecordType)
                 {
                     case SignatureRecordType.Audit:
-                        return ModuleKey.Audit;
+                        return ModuleKey.Audits;
                     case SignatureRecordType.Asset:
-                        return ModuleKey.Asset;
+                        return ModuleKey.Equipment;
                     case SignatureRecordType.CAPA:
-                        return ModuleKey.CAPA;
+                        return ModuleKey.Incidents;
                     case SignatureRecordType.Document:
-                        return ModuleKey.Document;
+                        return ModuleKey.Documents;
                     case SignatureRecordType.Person:
                         return ModuleKey.People;
                     case SignatureRecordType.TrainingEvent:
                         return ModuleKey.Training;
                     case SignatureRecordType.Incident:
-                        return ModuleKey.Incident;
+                        return ModuleKey.Incidents;
                     default:
                         return ModuleKey.None;
                 }

@@ -93,13 +93,13 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
             {
                 switch (mModuleKey)
                 {
-                    case ModuleKey.Incident:
+                    case ModuleKey.Incidents:
                         return "Incident";
-                    case ModuleKey.Audit:
+                    case ModuleKey.Audits:
                         return "Audit";
-                    case ModuleKey.Customer:
+                    case ModuleKey.Customers:
                         return "Customer";
-                    case ModuleKey.Document:
+                    case ModuleKey.Documents:
                         return "Document";
                     case ModuleKey.People:
                         return "People";

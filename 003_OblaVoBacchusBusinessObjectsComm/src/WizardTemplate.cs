@@ -46,7 +46,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
         private WizardTemplate() : base()
         {
             this.mWizardData = new WizardDefinition();
-            this.mModuleKey = ModuleKey.Incident;
+            this.mModuleKey = ModuleKey.Incidents;
             this.RegisterToObjects();
         }
         /// <summary>
@@ -359,7 +359,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
         #region Data Access Helpers
         protected override IDataParameter[] GetParametersCollection(BusinessBaseUpdateType updateType)
         {
-			if (updateType == BusinessBaseUpdateType.None)
+			if (updateType == BusinessBaseUpdateType.Delete)
 				return base.GetParametersCollection(updateType);
             ArrayList inputs = new ArrayList();
 			if (updateType == BusinessBaseUpdateType.Modify)
@@ -440,7 +440,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
         {
             get
             {
-                return ModuleKey.Incident;
+                return ModuleKey.Incidents;
             }
         }
     }

@@ -151,10 +151,10 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
             string moduleName = "";
             switch (crit.mModuleKey)
             {
-                case ModuleKey.kmkAudit:
+                case ModuleKey.Audits:
                     moduleName = "Audit";
                     break;
-                case ModuleKey.kmkDocument:
+                case ModuleKey.Documents:
                     moduleName = "Document";
                     break;
                 default:

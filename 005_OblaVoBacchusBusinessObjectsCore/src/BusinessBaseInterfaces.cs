@@ -70,19 +70,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Core
 	{
 		Delete,
 		Insert,
-		Modify,
-		Remove = Delete,
-		None = Delete,
-		Fetch = Delete,
-		NA = Delete,
-		System = Delete,
-		Retrieve = Delete,
-		Add = Insert,
-		Create = Insert,
-		InsertChild = Insert,
-		Update = Modify,
-		Edit = Modify,
-		SelfUpdate = Modify
+		Modify
 	}
 
 	public enum ConcurrencyManagement

@@ -182,7 +182,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Core
         {
             // A removal uses only the base parameters. None of the note fields are sent.
             if (updateType == OblaVo.Bacchus.BusinessObjects.Core.
-                BusinessBaseUpdateType.Remove)
+                BusinessBaseUpdateType.Delete)
                 return base.GetParametersCollection(updateType);
 
             System.Collections.ObjectModel.Collection<IDataParameter> 

@@ -158,19 +158,19 @@ namespace OblaVo.Bacchus.BusinessObjects.Core
                 switch (this.mRecordType)
                 {
                     case SignatureRecordType.Audit:
-                        aReturn = ModuleKey.Audit;
+                        aReturn = ModuleKey.Audits;
                         break;
 
                     case SignatureRecordType.Asset:
-                        aReturn = ModuleKey.Asset;
+                        aReturn = ModuleKey.Equipment;
                         break;
 
                     case SignatureRecordType.CAPA:
-                        aReturn = ModuleKey.CAPA;
+                        aReturn = ModuleKey.Incidents;
                         break;
 
                     case SignatureRecordType.Document:
-                        aReturn = ModuleKey.Document;
+                        aReturn = ModuleKey.Documents;
                         break;
 
                     case SignatureRecordType.People:

@@ -406,7 +406,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Equipment
             ArrayList parameters = new ArrayList();
             // @ID is sent only on update, because on insert the key is not passed to the
             // procedure.
-            if (updateType == BusinessBaseUpdateType.Update)
+            if (updateType == BusinessBaseUpdateType.Modify)
             {
                 parameters.Add(ConnectionFactory.GetParameter("@ID", ID));
             }

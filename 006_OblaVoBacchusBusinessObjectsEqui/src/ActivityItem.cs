@@ -87,7 +87,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Equipment
 			BusinessBaseUpdateType updateType)
         {
             // Attachment parameters are added only for updates, never on create.
-            if (updateType == BusinessBaseUpdateType.Create)
+            if (updateType == BusinessBaseUpdateType.Insert)
             {
                 return base.GetParametersCollection(updateType);
             }

@@ -533,7 +533,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Equipment
 			ArrayList paramCollection = new ArrayList();
 
 			// @ID is only sent on update. For an insert the key is not passed in.
-			if (updateType == BusinessBaseUpdateType.Update)
+			if (updateType == BusinessBaseUpdateType.Modify)
 				paramCollection.Add(ConnectionFactory.GetParameter("@ID", this.ID, -1, "Sql"));
             // Each default argument acts as the marker for a database null: -1 for keys, an empty
             // string for text, and null for dates and flags.

@@ -107,7 +107,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Equipment
 
 		protected override OblaVo.Bacchus.BusinessObjects.CommonTypes.ModuleKey Module
 		{
-			get { return ModuleKey.BacchusEquipment; }
+			get { return ModuleKey.Equipment; }
 		}
 	}
 }

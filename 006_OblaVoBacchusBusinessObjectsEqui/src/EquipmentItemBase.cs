@@ -813,7 +813,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Equipment
 			if (updateType == (BusinessBaseUpdateType.Delete))
 				return base.GetParametersCollection(updateType);
 			ArrayList parameterContainer = new ArrayList();
-			if (updateType == BusinessBaseUpdateType.Update) {
+			if (updateType == BusinessBaseUpdateType.Modify) {
 				parameterContainer.Add(ConnectionFactory.GetParameter("@ID", this.ID, -1, "Sql"));
 			}
 

@@ -86,7 +86,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Equipment
 
         protected override ModuleKey Module
         {
-            get { return ModuleKey.Assets; }
+            get { return ModuleKey.Equipment; }
         }
         #endregion
 

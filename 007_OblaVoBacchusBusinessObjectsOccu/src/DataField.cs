@@ -788,7 +788,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
 
         protected override ModuleKey Module
         {
-            get { return ModuleKey.Administration; }
+            get { return ModuleKey.Admin; }
         }
 
         protected override void DoGetLazyLoadData()

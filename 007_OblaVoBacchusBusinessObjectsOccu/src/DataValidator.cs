@@ -183,7 +183,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
             parameters.Add(ConnectionFactory.GetParameter("Parameter", mParameter, null, DbType.String, "Sql"));
 
             // On update the ID comes last, after the value fields.
-            if (updateType == BusinessBaseUpdateType.Update)
+            if (updateType == BusinessBaseUpdateType.Modify)
             {
                 parameters.Add(ConnectionFactory.GetParameter("ID", ID, -1, DbType.Int32, "Sql"));
             }

@@ -74,7 +74,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
 
 		protected override ModuleKey Module
 		{
-			get { return ModuleKey.Administration; }
+			get { return ModuleKey.Admin; }
 		}
 	}
 }

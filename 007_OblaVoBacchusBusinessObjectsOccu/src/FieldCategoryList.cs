@@ -29,7 +29,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
 	[Serializable]
     [Register("___ALL_EVENTS___")]
 	[Subscribe("FieldCategory")]
-	[List("Field Category", typeof(FieldCategory), ModuleKey.Administration, true)]
+	[List("Field Category", typeof(FieldCategory), ModuleKey.Admin, true)]
     public class FieldCategoryList : ManagedListBase<FieldCategoryList, FieldCategory>
 	{
 		private FieldCategoryList()

@@ -265,7 +265,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
 			Collection<IDataParameter> parameters = new Collection<IDataParameter>();
 
             // ID is sent only on update; on insert the database assigns it.
-            if (updateType == BusinessBaseUpdateType.Update)
+            if (updateType == BusinessBaseUpdateType.Modify)
 				parameters.Add(ConnectionFactory.GetParameter("ID", this.ID, -1, "Sql"));
 
 			// Name columns are display-only and never sent. The -1 and empty-string arguments are

@@ -130,14 +130,14 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
         protected override System.Collections.ObjectModel.Collection<System.Data.IDataParameter> GetParametersCollection(BusinessBaseUpdateType updateType)
         {
             // With no update type the base class supplies the parameters unchanged.
-            if (updateType == BusinessBaseUpdateType.None)
+            if (updateType == BusinessBaseUpdateType.Delete)
             {
                 return base.GetParametersCollection(updateType);
             }
 
             System.Collections.ObjectModel.Collection<System.Data.IDataParameter> parameters = new System.Collections.ObjectModel.Collection<System.Data.IDataParameter>();
 
-            if (updateType == BusinessBaseUpdateType.Update)
+            if (updateType == BusinessBaseUpdateType.Modify)
             {
                 parameters.Add(DataAccess.ConnectionFactory.GetParameter("ID", ID, -1, "Sql"));
             }

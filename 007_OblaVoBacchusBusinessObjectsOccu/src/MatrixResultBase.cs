@@ -273,7 +273,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
             Collection<IDataParameter> parameters = new Collection<IDataParameter>();
 
             // ID is sent only on update; on insert the database assigns it.
-            if (updateType == BusinessBaseUpdateType.Update)
+            if (updateType == BusinessBaseUpdateType.Modify)
                 parameters.Add(ConnectionFactory.GetParameter("ID", ID, -1, "Sql"));
 
             parameters.Add(ConnectionFactory.GetParameter("MatrixID", ParentID, -1, "Sql"));

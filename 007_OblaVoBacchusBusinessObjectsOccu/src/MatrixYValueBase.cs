@@ -115,7 +115,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
             Collection<IDataParameter> parameters = new Collection<IDataParameter>();
 
             // ID is added only for update, because insert gets it from the database.
-            if (updateType == BusinessBaseUpdateType.Update)
+            if (updateType == BusinessBaseUpdateType.Modify)
                 parameters.Add(ConnectionFactory.GetParameter("ID", ID, -1, "Sql"));
 
             parameters.Add(ConnectionFactory.GetParameter("MatrixID", ParentID, -1, "Sql"));

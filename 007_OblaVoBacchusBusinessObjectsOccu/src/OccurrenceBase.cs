@@ -646,7 +646,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
             Collection<IDataParameter> parameters = new Collection<IDataParameter>();
 
             // ID is added only for update, because a new row has no ID yet.
-            if (updateType == BusinessBaseUpdateType.Update)
+            if (updateType == BusinessBaseUpdateType.Modify)
             {
                 parameters.Add(ConnectionFactory.GetParameter("ID", ID, -1, "Sql"));
             }
@@ -669,7 +669,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
 
             // These three are written only when the report is created and cannot be changed by a
             // later update.
-            if (updateType == BusinessBaseUpdateType.Create)
+            if (updateType == BusinessBaseUpdateType.Insert)
             {
                 parameters.Add(ConnectionFactory.GetParameter("ReportFormID", mReportFormID, -1, "Sql"));
                 parameters.Add(ConnectionFactory.GetParameter("RecordedByPersonID", mRecordedByPersonID, -1, "Sql"));

@@ -1372,7 +1372,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
         {
             get
             {
-                return ModuleKey.OccurrenceIncident;
+                return ModuleKey.OccurrenceIncidents;
             }
         }
 
@@ -1569,7 +1569,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
                     {
                         try
                         {
-                            objAuditLogger.PopulateLogEntry(IdentityUtils.GetCurrentUserSessionID(), newState.ID, ModuleKey.Occurrence, newState.FriendlyName, SecurableObjectType.Occurrence, oldState == null ? new OccurrenceProxy(Occurrence.NewOccurrence()) : new OccurrenceProxy(oldState), new OccurrenceProxy(newState), CreateXmlChangeSetGenerator());
+                            objAuditLogger.PopulateLogEntry(IdentityUtils.GetCurrentUserSessionID(), newState.ID, ModuleKey.Occurrences, newState.FriendlyName, SecurableObjectType.Occurrence, oldState == null ? new OccurrenceProxy(Occurrence.NewOccurrence()) : new OccurrenceProxy(oldState), new OccurrenceProxy(newState), CreateXmlChangeSetGenerator());
 
                             // Add action sub types for approved and rejected occurrences
                             ApplyOccurrenceActionSubTypes(objAuditLogger.LogEntry, newState, oldState);

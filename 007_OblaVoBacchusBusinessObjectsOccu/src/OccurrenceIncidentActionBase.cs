@@ -208,7 +208,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
 
             Collection<IDataParameter> aNameParams = new Collection<IDataParameter>();
             // ID is sent only on update; on insert the database supplies it.
-            if (updateType == BusinessBaseUpdateType.Update) aNameParams.Add(ConnectionFactory.GetParameter("ID", ID, -1, "Sql"));
+            if (updateType == BusinessBaseUpdateType.Modify) aNameParams.Add(ConnectionFactory.GetParameter("ID", ID, -1, "Sql"));
             aNameParams.Add(ConnectionFactory.GetParameter("Number", mNumber, string.Empty, "Sql"));
             aNameParams.Add(ConnectionFactory.GetParameter("OwnerPersonID", mOwnerPersonID, -1, "Sql"));
             aNameParams.Add(ConnectionFactory.GetParameter("TargetDate", mTargetDate.DBValue, null, "Sql"));

@@ -1141,7 +1141,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
 			System.Collections.ObjectModel.Collection<IDataParameter> parameterCollection =
 				new System.Collections.ObjectModel.Collection<IDataParameter>();
 
-			if (updateType == BusinessBaseUpdateType.Update)
+			if (updateType == BusinessBaseUpdateType.Modify)
 			{
 				// ID is sent only on update. On insert the database assigns it.
 				parameterCollection.Add(ConnectionFactory.GetParameter("ID", ID, -1));

@@ -306,13 +306,13 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
             paramsCollection.Add(ConnectionFactory.GetParameter("IncidentID", ParentID, -1, "Sql"));
             // The finding links are sent on every operation except Update, so an update can never
             // move a link to a different finding.
-            if (updateType != BusinessBaseUpdateType.Update)
+            if (updateType != BusinessBaseUpdateType.Modify)
             {
                 paramsCollection.Add(ConnectionFactory.GetParameter("FindingID", mFindingID, -1, "Sql"));
                 paramsCollection.Add(ConnectionFactory.GetParameter("NCID", mNCID, -1, "Sql"));
             }
 
-            if (updateType == BusinessBaseUpdateType.Create)
+            if (updateType == BusinessBaseUpdateType.Insert)
             {
                 paramsCollection.Add(ConnectionFactory.GetParameter("CreatedByPersonID", mCreatedByPersonID, -1, "Sql"));
                 paramsCollection.Add(ConnectionFactory.GetParameter("DateCreated", mDateCreated.DBValue, -1, "Sql"));

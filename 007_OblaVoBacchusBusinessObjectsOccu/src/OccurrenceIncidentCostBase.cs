@@ -104,12 +104,12 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
     protected override Collection<IDataParameter> GetParametersCollection(BusinessBaseUpdateType updateType)
     {
       // For retrieves, let mama do all the work
-      if (updateType == BusinessBaseUpdateType.Retrieve)
+      if (updateType == BusinessBaseUpdateType.Delete)
         return base.GetParametersCollection(updateType);
 
       var lParametersCollection = new Collection<IDataParameter>();
       // For insert, the Id param is not needed
-      if (updateType == BusinessBaseUpdateType.Update)
+      if (updateType == BusinessBaseUpdateType.Modify)
         lParametersCollection.Add(ConnectionFactory.GetParameter("ID", ID));
       // The owning incident is sent as IncidentID, taken from ParentID, which was set on fetch.
       lParametersCollection.Add(ConnectionFactory.GetParameter("IncidentID", ParentID));

@@ -351,7 +351,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
 
             Collection<IDataParameter> collection = new Collection<IDataParameter>();
 
-            if (updateType == BusinessBaseUpdateType.Update)
+            if (updateType == BusinessBaseUpdateType.Modify)
                 collection.Add(ConnectionFactory.GetParameter("ID", ID));
 
             // Empty strings are passed with string.Empty as the value treated as empty by
@@ -363,7 +363,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
             
             // Stage and creator are sent only on add; an update never moves a finding or changes
             // its creator.
-            if (updateType == BusinessBaseUpdateType.Add)
+            if (updateType == BusinessBaseUpdateType.Insert)
             {
                 collection.Add(ConnectionFactory.GetParameter("StageID", ParentID));
                 collection.Add(ConnectionFactory.GetParameter("CreatedByPersonID", mCreatedByPersonID));

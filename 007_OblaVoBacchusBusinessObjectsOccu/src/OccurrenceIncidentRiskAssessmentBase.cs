@@ -562,7 +562,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
       Collection<IDataParameter> parameterList = new Collection<IDataParameter>();
 
       // ID is passed only on update; on insert the database assigns it.
-      if (updateType == BusinessBaseUpdateType.Update)
+      if (updateType == BusinessBaseUpdateType.Modify)
         parameterList.Add(ConnectionFactory.GetParameter("ID", this.ID, -1, "Sql"));
 
       parameterList.Add(ConnectionFactory.GetParameter("Title", mTitle, string.Empty, "Sql"));

@@ -141,7 +141,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
             Collection<System.Data.IDataParameter> collection = new Collection<System.Data.IDataParameter>();
 
             // ID is sent only on update; on add the database assigns it.
-            if (updateType == BusinessBaseUpdateType.Update)
+            if (updateType == BusinessBaseUpdateType.Modify)
                 collection.Add(ConnectionFactory.GetParameter("ID", ID));
 
             collection.Add(ConnectionFactory.GetParameter("RiskAssessmentID", ParentID));

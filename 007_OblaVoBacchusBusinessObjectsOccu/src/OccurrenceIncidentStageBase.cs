@@ -704,11 +704,11 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
 		{
 			// System updates use the parameter set from the base class. None of the stage fields
 			// below are sent.
-			if ( updateType == BusinessBaseUpdateType.System )
+			if ( updateType == BusinessBaseUpdateType.Delete )
 				return base.GetParametersCollection(updateType);
 
 			Collection<IDataParameter> parameters = new Collection<IDataParameter>();
-			if ( updateType == BusinessBaseUpdateType.Update )
+			if ( updateType == BusinessBaseUpdateType.Modify )
 			{
 				// ID is sent only on Update. On Insert the row does not exist yet.
 				parameters.Add(ConnectionFactory.GetParameter("ID", ID, -1));

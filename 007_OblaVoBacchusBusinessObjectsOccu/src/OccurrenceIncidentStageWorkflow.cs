@@ -154,7 +154,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
             }
             Collection<IDataParameter> paramCollection = new Collection<IDataParameter>();
 
-            if (updateType == BusinessBaseUpdateType.Update)
+            if (updateType == BusinessBaseUpdateType.Modify)
             {
                 paramCollection.Add(ConnectionFactory.GetParameter("ID", this.ID));
             }

@@ -67,7 +67,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
 
     protected override SecurableObjectType ObjectType => SecurableObjectType.OccurrenceIncidentStatus;
 
-    protected override ModuleKey Module => ModuleKey.Occurrence;
+    protected override ModuleKey Module => ModuleKey.Occurrences;
 
     #endregion
 

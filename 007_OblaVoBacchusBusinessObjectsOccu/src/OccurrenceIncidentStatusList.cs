@@ -25,7 +25,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
   [Serializable()]
   [Subscribe("OccurrenceIncidentStatus")]
   [Register(OblaVo.Observer.Constants.CAllEvents)]
-  [List("Incident Status", typeof(OccurrenceIncidentStatus), ModuleKey.Occurrence, true)]
+  [List("Incident Status", typeof(OccurrenceIncidentStatus), ModuleKey.Occurrences, true)]
   public class OccurrenceIncidentStatusList :
     ManagedListBase<OccurrenceIncidentStatusList, OccurrenceIncidentStatus>
   {

@@ -110,7 +110,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
         {
             get
             {
-                return ModuleKey.Occurrence;
+                return ModuleKey.Occurrences;
             }
         }
 

@@ -169,7 +169,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
 
 			Collection<IDataParameter> dataParameters = new Collection<IDataParameter>();
 
-			if (updateType == BusinessBaseUpdateType.Update)
+			if (updateType == BusinessBaseUpdateType.Modify)
 			{
 				dataParameters.Add(ConnectionFactory.GetParameter("ID", this.ID));
 			}

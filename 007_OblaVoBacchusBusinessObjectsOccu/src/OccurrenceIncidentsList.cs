@@ -25,7 +25,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
   /// linked to through a dynamic role.
   /// </summary>
   [Serializable()]
-  [List("Occurrence Incident", typeof(OccurrenceIncident), ModuleKey.Occurrence, false)]
+  [List("Occurrence Incident", typeof(OccurrenceIncident), ModuleKey.Occurrences, false)]
   [Subscribe("OccurrenceIncident")]
   [Register(OblaVo.Observer.Constants.CAllEvents)]
   public class OccurrenceIncidentsList : BacchusRootListBase<OccurrenceIncidentsList, OccurrenceIncident>

@@ -19,7 +19,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
     /// users without the matching permission.
     /// </summary>
     [Serializable]
-    [OblaVo.Bacchus.BusinessObjects.Attributes.List("Occurrence", typeof(Occurrence), ModuleKey.mkOccurrences, false)]
+    [OblaVo.Bacchus.BusinessObjects.Attributes.List("Occurrence", typeof(Occurrence), ModuleKey.Occurrences, false)]
     [OblaVo.ActiveObjects.Subscribe("Occurrence")]
     [OblaVo.ActiveObjects.Register("___ALL_EVENTS___")]
     public class OccurrencesList : BacchusRootListBase<OccurrencesList, Occurrence>

@@ -402,7 +402,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
     /// </summary>
     protected override Collection<IDataParameter> GetParametersCollection(BusinessBaseUpdateType updateType)
     {
-      if (updateType == BusinessBaseUpdateType.None)
+      if (updateType == BusinessBaseUpdateType.Delete)
         return base.GetParametersCollection(updateType);
       else
       {

@@ -507,7 +507,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
       col.Add(ConnectionFactory.GetParameter("ManagedType", mManagedType, null, "Sql"));
       // Update writes ImageData only when UseImageData is true, which needs the image to have
       // changed.
-      if (updateType == BusinessBaseUpdateType.Update)
+      if (updateType == BusinessBaseUpdateType.Modify)
         col.Add(ConnectionFactory.GetParameter("UseImageData", mImageInfo.IsDirty, null, "Sql"));
       IDataParameter param = ConnectionFactory.GetParameter("ImageData", mImageInfo.ImageData, null, "Sql");
       // Set to binary explicitly so a null or empty byte array maps to a binary column.

@@ -174,7 +174,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
     {
 
       // Deletes the link row only, then raises an event on the parent report type.
-      DatabaseHelper.ExecuteNonQuery( "DeleteReportTypeJobRole", GetParametersCollection(BusinessBaseUpdateType.None), ConnectionID, null);
+      DatabaseHelper.ExecuteNonQuery( "DeleteReportTypeJobRole", GetParametersCollection(BusinessBaseUpdateType.Delete), ConnectionID, null);
       args.AddEvent("ReportType", "DisassociatedFromJobRole", this);
     }
 

@@ -562,7 +562,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
       var parameters = new Collection<IDataParameter>();
 
       // ID is sent only on update; an insert has no ID yet.
-      if ( updateType == BusinessBaseUpdateType.Update )
+      if ( updateType == BusinessBaseUpdateType.Modify )
         parameters.Add( ConnectionFactory.GetParameter( "ID", ID, -1 ) );
 
       parameters.Add( ConnectionFactory.GetParameter( "Name", mName, string.Empty ) );

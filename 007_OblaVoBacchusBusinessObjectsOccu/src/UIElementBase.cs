@@ -789,7 +789,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
 
        #region BC SQL
             // ID is sent only for updates. On insert the database assigns it.
-            if(updateType == BusinessBaseUpdateType.Update)
+            if(updateType == BusinessBaseUpdateType.Modify)
 				parameters.Add(ConnectionFactory.GetParameter("ID", ID, -1));
 		    
 

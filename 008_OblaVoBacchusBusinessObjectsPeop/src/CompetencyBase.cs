@@ -153,13 +153,13 @@ namespace OblaVo.Bacchus.BusinessObjects.People
 
         protected override IDataParameter[] GetParametersCollection(BusinessBaseUpdateType updateType)
         {
-            if (updateType == BusinessBaseUpdateType.None)
+            if (updateType == BusinessBaseUpdateType.Delete)
                 return base.GetParametersCollection(updateType);
 
             System.Collections.ArrayList parameterList = new System.Collections.ArrayList();
 
             // Only updates send @ID; inserts leave the ID to the database.
-            if (updateType == BusinessBaseUpdateType.Update)
+            if (updateType == BusinessBaseUpdateType.Modify)
                 parameterList.Add(ConnectionFactory.GetParameter("@ID", ID, -1));
 
             parameterList.Add(ConnectionFactory.GetParameter("@Title", mTitle, string.Empty));

@@ -118,12 +118,12 @@ namespace OblaVo.Bacchus.BusinessObjects.People
 
     protected override IDataParameter[] GetParametersCollection(BusinessBaseUpdateType updateType)
     {
-      if(updateType == BusinessBaseUpdateType.None)
+      if(updateType == BusinessBaseUpdateType.Delete)
         return base.GetParametersCollection(updateType);
 
       ArrayList List = new ArrayList();
 
-      if(updateType == BusinessBaseUpdateType.Update)
+      if(updateType == BusinessBaseUpdateType.Modify)
         List.Add(ConnectionFactory.GetParameter("@ID", this.ID, -1, "Sql"));
       
       // The name is trimmed before saving, so names differing only by outer whitespace are stored

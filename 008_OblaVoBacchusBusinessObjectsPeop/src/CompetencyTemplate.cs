@@ -154,7 +154,7 @@ namespace OblaVo.Bacchus.BusinessObjects.People
 
     protected override IDataParameter[] GetParametersCollection(BusinessBaseUpdateType updateType)
     {
-      if(updateType == BusinessBaseUpdateType.None)
+      if(updateType == BusinessBaseUpdateType.Delete)
         return base.GetParametersCollection(updateType);
 
       // The last base parameter is dropped; this relies on the base always putting the unwanted

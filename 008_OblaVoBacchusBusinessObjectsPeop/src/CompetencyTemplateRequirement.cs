@@ -86,7 +86,7 @@ namespace OblaVo.Bacchus.BusinessObjects.People
 
     protected override IDataParameter[] GetParametersCollection(BusinessBaseUpdateType updateType)
     {
-      if(updateType == BusinessBaseUpdateType.None)
+      if(updateType == BusinessBaseUpdateType.Delete)
         return base.GetParametersCollection(updateType);
 
       ArrayList List = new ArrayList(base.GetParametersCollection(updateType));

@@ -284,7 +284,7 @@ namespace OblaVo.Bacchus.BusinessObjects.People
 
             var parameters = new ArrayList();
             // @ID is sent only on update; an insert leaves the ID to the database.
-            if (updateType == BusinessBaseUpdateType.Update)
+            if (updateType == BusinessBaseUpdateType.Modify)
                 parameters.Add(ConnectionFactory.GetParameter("@ID", ID, -1));
             parameters.Add(ConnectionFactory.GetParameter("@Title", mTitle, string.Empty));
             parameters.Add(ConnectionFactory.GetParameter("@Description", mDescription, string.Empty));

@@ -143,7 +143,7 @@ namespace OblaVo.Bacchus.BusinessObjects.People
 
             // Only inserts and updates need the parent link; deletes and other update types keep
             // the base parameters unchanged.
-            if (updateType == BusinessBaseUpdateType.DBInsert || updateType == BusinessBaseUpdateType.DBUpdate)
+            if (updateType == BusinessBaseUpdateType.Insert || updateType == BusinessBaseUpdateType.Modify)
             {
                 System.Collections.ArrayList arrParams =
                     new System.Collections.ArrayList(ret);

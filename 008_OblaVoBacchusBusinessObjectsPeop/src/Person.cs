@@ -1494,7 +1494,7 @@ namespace OblaVo.Bacchus.BusinessObjects.People
 		{
 			// A delete that keeps its properties sends only the base parameters; the
 			// person-specific fields are left out.
-			if (updateType == BusinessBaseUpdateType.DeleteNoResetProperties)
+			if (updateType == BusinessBaseUpdateType.Delete)
 			{
 				return base.GetParametersCollection(updateType);
 			}
@@ -1571,7 +1571,7 @@ namespace OblaVo.Bacchus.BusinessObjects.People
 
 		protected override SecurableObjectType ObjectType => SecurableObjectType.Person;
 
-		protected override ModuleKey Module => ModuleKey.PeopleModule;
+		protected override ModuleKey Module => ModuleKey.People;
 		#endregion
 
 		public SignaturesList Signatures => SignaturesList.GetSignaturesList(SignatureRecordType.Person, ID);

@@ -432,7 +432,7 @@ public class PersonCompetency : CompetencyBase, ISupportRequirements
     
     protected override ModuleKey Module
     {
-        get { return ModuleKey.PeopleModule; }
+        get { return ModuleKey.People; }
     }
 
     public override string FriendlyName

@@ -424,7 +424,7 @@ namespace OblaVo.Bacchus.BusinessObjects.People
             IDataParameter[] pcoll = base.GetParametersCollection(updateType);
             // The extra requirement fields are sent only for inserts and updates; other update
             // types use the base parameters alone.
-            if (updateType == BusinessBaseUpdateType.ADD || updateType == BusinessBaseUpdateType.UPDATE)
+            if (updateType == BusinessBaseUpdateType.Insert || updateType == BusinessBaseUpdateType.Modify)
             {
                 ArrayList parameterColl = new ArrayList(pcoll);
 

@@ -324,7 +324,7 @@ namespace OblaVo.Bacchus.BusinessObjects.People
 			// The parameter order here must match the save stored procedures.
 			ArrayList list = new ArrayList();
 
-			if (updateType == BusinessBaseUpdateType.Update)
+			if (updateType == BusinessBaseUpdateType.Modify)
 			    list.Add(ConnectionFactory.GetParameter("@ID", ID, -1));
 			list.Add(ConnectionFactory.GetParameter("@PersonID", ParentID, -1));
 			list.Add(ConnectionFactory.GetParameter("@Details", mDetails, string.Empty));

@@ -722,7 +722,7 @@ namespace OblaVo.Bacchus.BusinessObjects.People {
             parms.Add(ConnectionFactory.GetParameter("@IsRenewed", mIsRenewed, null, "Sql"));
             parms.Add(ConnectionFactory.GetParameter("@AttendeeCost", mCostPerAttendee, 0.00m, "Sql"));
             parms.Add(ConnectionFactory.GetParameter("@PersonID", ParentID, string.Empty, "Sql"));
-			if( updateType == BusinessBaseUpdateType.Update )
+			if( updateType == BusinessBaseUpdateType.Modify )
 			{
                 parms.Add(ConnectionFactory.GetParameter("@TrainingEventID", mTrainingEventID, -1, "Sql"));
             }

@@ -136,7 +136,7 @@ namespace OblaVo.Bacchus.BusinessObjects.People
 
             ArrayList paramsList = new ArrayList();
 
-            if (updateType == BusinessBaseUpdateType.Update)
+            if (updateType == BusinessBaseUpdateType.Modify)
             {
                 paramsList.Add(ConnectionFactory.GetParameter("@ID", this.ID, -1, DataProviders.Sql));
             }

@@ -143,7 +143,7 @@ namespace OblaVo.Bacchus.BusinessObjects.People
 
             // Only updates add @ID. Any update type other than Insert or Update still gets the two
             // sync parameters.
-            if (updateType == BusinessBaseUpdateType.Update)
+            if (updateType == BusinessBaseUpdateType.Modify)
                 parameters.Add(ConnectionFactory.GetParameter("@ID", ID, -1));
 
             parameters.Add(ConnectionFactory.GetParameter("@AcademyID", mAcademyID, -1));

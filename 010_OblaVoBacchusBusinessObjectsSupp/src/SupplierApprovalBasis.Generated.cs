@@ -122,7 +122,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Suppliers
         protected override ModuleKey Module
 		{
 			get
-			{return ModuleKey.Administration;}
+			{return ModuleKey.Admin;}
 		}
 		
 		

@@ -121,7 +121,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Suppliers
         protected override ModuleKey Module
 		{
 			get
-			{return ModuleKey.Administration;}
+			{return ModuleKey.Admin;}
 		}
 		
 		

@@ -116,9 +116,9 @@ namespace OblaVo.Bacchus.BusinessObjects.Suppliers
 
         protected override IDataParameter[] GetParametersCollection(BusinessBaseUpdateType updateType)
         {
-            if (updateType == BusinessBaseUpdateType.NONE) return base.GetParametersCollection(updateType);
+            if (updateType == BusinessBaseUpdateType.Delete) return base.GetParametersCollection(updateType);
             System.Collections.ArrayList paramCollection = new System.Collections.ArrayList();
-            if (updateType == BusinessBaseUpdateType.MODIFY)
+            if (updateType == BusinessBaseUpdateType.Modify)
                 paramCollection.Add(ConnectionFactory.GetParameter("@ID", ID, -1));
             paramCollection.Add(ConnectionFactory.GetParameter("@AttachmentID", ParentID, -1));
             paramCollection.Add(ConnectionFactory.GetParameter("@AbsolutePath", PersistedPath.Trim(), String.Empty));
@@ -128,7 +128,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Suppliers
             paramCollection.Add(ConnectionFactory.GetParameter("@Extension", mExtension.Trim(), String.Empty));
             paramCollection.Add(ConnectionFactory.GetParameter("@ModifiedDate", mModifiedDate.DBValue));
             paramCollection.Add(ConnectionFactory.GetParameter("@IsIndex", mIsIndex));
-            if (updateType == BusinessBaseUpdateType.MODIFY)
+            if (updateType == BusinessBaseUpdateType.Modify)
                 paramCollection.Add(ConnectionFactory.GetParameter("@UseFileData", mPersistCurrentFileData));
             paramCollection.Add(ConnectionFactory.GetParameter("@FileData", mFileData));
             paramCollection.Add(ConnectionFactory.GetParameter("@IsEmbedded", mIsEmbedded));

@@ -82,7 +82,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Suppliers
 		/// module.
 		/// </summary>
 		protected override SecurableObjectType ObjectType { get {return SecurableObjectType.SUPPLIER_CATEGORY;}}
-		protected override ModuleKey Module { get {return ModuleKey.Administration;}}
+		protected override ModuleKey Module { get {return ModuleKey.Admin;}}
         #endregion	
 	}
 }

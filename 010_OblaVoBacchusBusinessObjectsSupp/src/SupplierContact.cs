@@ -290,7 +290,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Suppliers {
       /// Email1 and as the primary address.
       /// </summary>
       protected override IDataParameter[] GetParametersCollection(BusinessBaseUpdateType updateType) {
-         if (updateType == BusinessBaseUpdateType.None)
+         if (updateType == BusinessBaseUpdateType.Delete)
             return base.GetParametersCollection(updateType);
 
          ArrayList paramsArray = new ArrayList();
@@ -309,7 +309,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Suppliers {
          paramsArray.Add(ConnectionFactory.GetParameter("@PrimaryEmailAddress", mEmail1.Trim(), String.Empty, "Sql"));
          paramsArray.Add(ConnectionFactory.GetParameter("@IsUser", this.mIsUser, null, "Sql"));
 
-         if (updateType == BusinessBaseUpdateType.Add) {
+         if (updateType == BusinessBaseUpdateType.Insert) {
             paramsArray.Add(ConnectionFactory.GetParameter("@CreatedByPersonID", mCreatedByPersonID, -1, "Sql"));
          }
 

@@ -369,7 +369,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Suppliers
             // The default simply returns the version and contains nothing incremental to the 
             // existing parameters
             if (updateType ==
-                BusinessBaseUpdateType.UpdateVersion)
+                BusinessBaseUpdateType.Modify)
             {
                 // A version-only update needs only the base parameters.
                 return base.GetParametersCollection(updateType);

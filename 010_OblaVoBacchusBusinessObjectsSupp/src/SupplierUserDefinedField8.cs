@@ -97,7 +97,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Suppliers
         {
             get
             {
-                return BusinessObjects.CommonTypes.ModuleKey.Supplier;
+                return BusinessObjects.CommonTypes.ModuleKey.Suppliers;
             }
         }
 

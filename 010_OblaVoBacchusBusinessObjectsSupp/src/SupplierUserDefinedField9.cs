@@ -91,7 +91,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Suppliers
         {
             get
             {
-                return BusinessObjects.CommonTypes.ModuleKey.Supplier;
+                return BusinessObjects.CommonTypes.ModuleKey.Suppliers;
             }
         }
 

@@ -237,7 +237,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Training {
                     // the person's name as its friendly name.
                     logger.PopulateLogEntry(    SessionID,
                                                 PersonID,
-                                                ModuleKey.Administration,
+                                                ModuleKey.Admin,
                                                 this.FriendlyName,
                                                 SecurableObjectType.Person,
                                                 priot,
@@ -264,7 +264,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Training {
             ArrayList pc = new ArrayList();
             // Only updates are supported. Any attempt to insert or delete throws before a
             // parameter is built.
-            if( updateType != BusinessBaseUpdateType.Update )
+            if( updateType != BusinessBaseUpdateType.Modify )
                 throw new NotImplementedException( "Cannot insert or delete affected requirement" );
 
             // The third argument appears to be the value that is treated as null: -1 for the IDs

@@ -469,7 +469,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Training
             }
             var parameters = new ArrayList();
 
-            if (updateType == BusinessBaseUpdateType.Update)
+            if (updateType == BusinessBaseUpdateType.Modify)
             {
                 parameters.Add(ConnectionFactory.GetParameter("@ID", ID, -1));
             }

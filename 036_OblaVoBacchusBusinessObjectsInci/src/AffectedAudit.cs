@@ -189,7 +189,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Incidents
 
                 if (logger.Installed)
                 {
-                    logger.PopulateLogEntry(this.SessionID, this.ID, ModuleKey.Incident, this.FriendlyName, SecurableObjectType.IncidentAudit, oldState,
+                    logger.PopulateLogEntry(this.SessionID, this.ID, ModuleKey.Incidents, this.FriendlyName, SecurableObjectType.IncidentAudit, oldState,
                         this, new XmlChangeSetGenerator());
                     // The log is committed only after the base save succeeds. Any failure rolls
                     // the log back and rethrows.

@@ -256,7 +256,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Incidents
             else
             {
                 System.Collections.ArrayList p = new System.Collections.ArrayList();
-                if (updateType == Common.BusinessBaseUpdateType.Update)
+                if (updateType == Common.BusinessBaseUpdateType.Modify)
                 {
                     p.Add(DataAccess.ConnectionFactory.GetParameter("@ID", ID));
                 }

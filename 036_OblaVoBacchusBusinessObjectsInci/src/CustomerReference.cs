@@ -104,7 +104,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Incidents
     /// </summary>
     protected override ModuleKey Module
     {
-      get { return ModuleKey.IncidentsModule; }
+      get { return ModuleKey.Incidents; }
     }
   }
 

@@ -93,7 +93,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Incidents
     }
     protected override ModuleKey Module
     {
-      get { return ModuleKey.IncidentsModule; }
+      get { return ModuleKey.Incidents; }
     }
   }
 }

@@ -4148,7 +4148,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Incidents
 
         protected override ModuleKey Module
         {
-            get { return ModuleKey.Incident; }
+            get { return ModuleKey.Incidents; }
         }
     }
 }

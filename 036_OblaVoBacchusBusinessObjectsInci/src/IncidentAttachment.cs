@@ -200,7 +200,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Incidents
 				ArrayList pc = new ArrayList();
 				// Only updates pass @ID first; inserts start with the parent ID, so the order must
 				// match the stored procedures.
-				if (updateType == BusinessBaseUpdateType.Update) //Add the ID as the first parameter into the sproc.
+				if (updateType == BusinessBaseUpdateType.Modify) //Add the ID as the first parameter into the sproc.
 					pc.Add(ConnectionFactory.GetParameter("@ID", ID));
 				// The incident ID is sent under the @SupplierID name, which the stored procedure
 				// expects as given.

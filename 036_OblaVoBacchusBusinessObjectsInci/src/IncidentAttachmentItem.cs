@@ -111,7 +111,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Incidents
 			else
 			{
 				ArrayList pc = new ArrayList();
-				if(updateType == BusinessBaseUpdateType.Update) //Add the ID as the first parameter into the sproc.
+				if(updateType == BusinessBaseUpdateType.Modify) //Add the ID as the first parameter into the sproc.
 					pc.Add(ConnectionFactory.GetParameter("@ID", ID));
 				pc.Add(ConnectionFactory.GetParameter("@AttachmentID", ParentID));
 				// Sends PersistedPath rather than mAbsolutePath as the stored absolute path.
@@ -125,7 +125,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Incidents
 
 				// @UseFileData exists only for updates, between @IsIndex and @FileData, so
 				// parameter order differs from an insert.
-				if (updateType == BusinessBaseUpdateType.Update)
+				if (updateType == BusinessBaseUpdateType.Modify)
 					pc.Add(ConnectionFactory.GetParameter("@UseFileData", mPersistCurrentFileData, null));
 
 				pc.Add(ConnectionFactory.GetParameter("@FileData", mFileData, null));

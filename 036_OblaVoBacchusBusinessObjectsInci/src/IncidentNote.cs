@@ -157,7 +157,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Incidents
             ArrayList parameters = new ArrayList();
             // Only an update sends @ID; only an insert sends the creator and the creation date, so
             // those are never changed after the first save.
-            if (updateType == BusinessBaseUpdateType.Update)
+            if (updateType == BusinessBaseUpdateType.Modify)
             {
                 parameters.Add(ConnectionFactory.GetParameter("@ID", ID, -1, "Sql"));
             }

@@ -91,7 +91,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Incidents
                 // The parent ID is taken from the owning Incident at save time because a new
                 // incident's ID is only known then. The parent must be an Incident.
                 this.SetParentID((args.Parent as Incident).ID);
-                helper.ExecuteNonQuery(args.Transaction, "DeleteAreaOfStandardIncidentByPK", GetParametersCollection(BusinessBaseUpdateType.DELETE));
+                helper.ExecuteNonQuery(args.Transaction, "DeleteAreaOfStandardIncidentByPK", GetParametersCollection(BusinessBaseUpdateType.Delete));
             }
         }
 
@@ -100,10 +100,10 @@ namespace OblaVo.Bacchus.BusinessObjects.Incidents
             this.SetParentID((args.Parent as Incident).ID);
             // The insert happens only when no link exists yet, so a repeated save of the same
             // standard adds no duplicate row.
-            int existingRecords = (int)helper.ExecuteScalar(args.Transaction, "CountAreaOfStandardIncidents", GetParametersCollection(BusinessBaseUpdateType.INSERT));
+            int existingRecords = (int)helper.ExecuteScalar(args.Transaction, "CountAreaOfStandardIncidents", GetParametersCollection(BusinessBaseUpdateType.Insert));
             if (existingRecords == 0)
             {
-                helper.ExecuteNonQuery(args.Transaction, "InsertNewAreaOfStandardIncident", GetParametersCollection(BusinessBaseUpdateType.INSERT));
+                helper.ExecuteNonQuery(args.Transaction, "InsertNewAreaOfStandardIncident", GetParametersCollection(BusinessBaseUpdateType.Insert));
             }
         }
 

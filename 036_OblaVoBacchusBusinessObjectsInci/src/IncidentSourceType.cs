@@ -319,7 +319,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Incidents
 
 		protected override ModuleKey Module
 		{
-			get { return ModuleKey.INCIDENTS_MODULE; }
+			get { return ModuleKey.Incidents; }
 		}
 
 		private void ResetXpoSecurityCache()

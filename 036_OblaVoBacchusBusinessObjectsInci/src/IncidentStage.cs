@@ -806,13 +806,13 @@ namespace OblaVo.Bacchus.BusinessObjects.Incidents
 		protected override IDataParameter[] GetParametersCollection(BusinessBaseUpdateType updateType)
 		{
             // A soft delete uses the base parameters only.
-            if (updateType == BusinessBaseUpdateType.SoftDelete)
+            if (updateType == BusinessBaseUpdateType.Delete)
                 return base.GetParametersCollection(updateType);
 
 			ArrayList Parameters = new ArrayList();
 
 			// Only pass ID as parameter for Update type statement
-			if (updateType == BusinessBaseUpdateType.Update)
+			if (updateType == BusinessBaseUpdateType.Modify)
 				Parameters.Add(ConnectionFactory.GetParameter("@ID", ID, -1, "Sql"));
 
 			Parameters.Add(ConnectionFactory.GetParameter("@IncidentID", IncidentID, -1, "Sql"));

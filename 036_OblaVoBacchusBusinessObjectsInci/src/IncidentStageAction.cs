@@ -498,14 +498,14 @@ namespace OblaVo.Bacchus.BusinessObjects.Incidents {
         }
 
         protected override System.Data.IDataParameter[] GetParametersCollection(BusinessBaseUpdateType updateType) {
-            if (updateType == BusinessBaseUpdateType.None) {
+            if (updateType == BusinessBaseUpdateType.Delete) {
                 return base.GetParametersCollection(updateType);
             }
 
             System.Collections.ArrayList parameters = new System.Collections.ArrayList();
             // @ID is sent only on update, and @CreatedByPersonID only on insert. The creator is
             // therefore never overwritten after the first save.
-            if (updateType == BusinessBaseUpdateType.Update) {
+            if (updateType == BusinessBaseUpdateType.Modify) {
                 parameters.Add(OblaVo.Bacchus.DataAccess.ConnectionFactory.GetParameter("@ID", this.ID, -1, "Sql"));
             }
             parameters.Add(OblaVo.Bacchus.DataAccess.ConnectionFactory.GetParameter("@IncidentStageID", IncidentStageID, -1, "Sql"));

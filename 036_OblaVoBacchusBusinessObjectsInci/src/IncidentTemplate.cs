@@ -743,14 +743,14 @@ namespace OblaVo.Bacchus.BusinessObjects.Incidents
 
 		protected override IDataParameter[] GetParametersCollection(BusinessBaseUpdateType updateType)
 		{
-			if (updateType == BusinessBaseUpdateType.NoUpdate)
+			if (updateType == BusinessBaseUpdateType.Delete)
 			{
 				return base.GetParametersCollection(updateType);
 			}
 
 			ArrayList list = new ArrayList();
 
-			if (updateType == BusinessBaseUpdateType.Update)
+			if (updateType == BusinessBaseUpdateType.Modify)
 			{
 				// Only updates send @ID, and only inserts send @CreatedByPersonID, so the creator
 				// cannot be changed afterwards.
@@ -840,7 +840,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Incidents
 
 		protected override ModuleKey Module
 		{
-			get { return ModuleKey.IncidentsModuleKey; }
+			get { return ModuleKey.Incidents; }
 		}
 
 		#endregion

@@ -311,18 +311,18 @@ namespace OblaVo.Bacchus.BusinessObjects.Incidents
 
             // The ID is sent only for update and delete, since inserts receive their ID from the
             // database.
-            if (updateType == BusinessBaseUpdateType.UPDATE || updateType == BusinessBaseUpdateType.DELETE)
+            if (updateType == BusinessBaseUpdateType.Modify || updateType == BusinessBaseUpdateType.Delete)
             {
                 parameters.Add(ConnectionFactory.GetParameter("@ID", this.ID, -1, "Sql"));
             }
 
-            if (updateType == BusinessBaseUpdateType.INSERT)
+            if (updateType == BusinessBaseUpdateType.Insert)
             {
                 // The template ID is sent only on insert, because a stage is not moved between
                 // templates on update.
                 parameters.Add(ConnectionFactory.GetParameter("@IncidentTemplateID", this.ParentID, string.Empty, "Sql"));
             }
-            if (updateType != BusinessBaseUpdateType.DELETE)
+            if (updateType != BusinessBaseUpdateType.Delete)
             {
                 parameters.Add(ConnectionFactory.GetParameter("@TargetDuration", this.mTargetDuration, -1, "Sql"));
                 parameters.Add(ConnectionFactory.GetParameter("@OwnerPersonID", this.mOwnerPersonID, -1, "Sql"));

@@ -205,7 +205,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Incidents
             System.Collections.ArrayList p = new System.Collections.ArrayList();
             // Update and delete select the row by ID; insert leaves the ID for the database to
             // assign.
-            if (updateType == Common.BusinessBaseUpdateType.Delete || updateType == Common.BusinessBaseUpdateType.Update)
+            if (updateType == Common.BusinessBaseUpdateType.Delete || updateType == Common.BusinessBaseUpdateType.Modify)
             {
                 p.Add(DataAccess.ConnectionFactory.GetParameter("@ID", ID));
             }

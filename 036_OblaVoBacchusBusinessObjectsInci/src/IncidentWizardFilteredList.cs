@@ -24,7 +24,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Incidents
         {
             // The bitwise filter keeps templates whose WizardModule bits include the incident
             // module key, so a template shared by several modules still appears.
-            Filters.Add(new BitwiseInComparer("WizardModule", (int)ModuleKey.Incident));
+            Filters.Add(new BitwiseInComparer("WizardModule", (int)ModuleKey.Incidents));
         }
 
         public WizardTemplate ObjectByIndex(int index)

@@ -156,7 +156,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents
 				
 				if(logger.Installed)
 				{
-					logger.PopulateLogEntry(SessionID,TrainingEventID,ModuleKey.TRAINING_MODULE_KEY,FriendlyName,SecurableObjectType.TRAINING,
+					logger.PopulateLogEntry(SessionID,TrainingEventID,ModuleKey.Training,FriendlyName,SecurableObjectType.TRAINING,
 						origObj,this,new AffectedPersonTrainingEventChangeSetGenerator());
 					logger.CommitTransaction();
 				}

@@ -718,14 +718,14 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents
 
 		protected override IDataParameter[] GetParametersCollection(BusinessBaseUpdateType updateType)
 		{
-			if (updateType == BusinessBaseUpdateType.None)
+			if (updateType == BusinessBaseUpdateType.Delete)
 			{
 				return base.GetParametersCollection(updateType);
 			}
 
 			var arrayList = new ArrayList();
 
-			if (updateType == BusinessBaseUpdateType.Update)
+			if (updateType == BusinessBaseUpdateType.Modify)
 			{
 				// The ID is passed only on update; on insert, CreatedByPersonID is added instead.
 				// The order of the parameters is not significant because each one is named.

@@ -139,14 +139,14 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents
 
 		protected override IDataParameter[] GetParametersCollection(BusinessBaseUpdateType updateType)
 		{
-			if (updateType == BusinessBaseUpdateType.None)
+			if (updateType == BusinessBaseUpdateType.Delete)
 			{
 				return base.GetParametersCollection(updateType);
 			}
 
 			var arrayList = new ArrayList();
 
-			if (updateType == BusinessBaseUpdateType.Update)
+			if (updateType == BusinessBaseUpdateType.Modify)
 			{
 				arrayList.Add(ConnectionFactory.GetParameter("@ID", ID, -1, "Sql"));
 			}

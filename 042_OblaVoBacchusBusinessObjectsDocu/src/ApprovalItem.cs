@@ -559,7 +559,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents
                 return base.GetParametersCollection(updateType);
             }
             ArrayList pParms = new ArrayList();
-            if (updateType == BusinessBaseUpdateType.Update)
+            if (updateType == BusinessBaseUpdateType.Modify)
             {
                 #region @ID field
                 pParms.Add(ConnectionFactory.GetParameter("@ID", ID, -1, "Sql"));

@@ -481,7 +481,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents
                 return base.GetParametersCollection(updateType);
             ArrayList parameters = new ArrayList();
             // Only an update sends @ID; an insert gets its key from the procedure.
-            if (updateType == BusinessBaseUpdateType.Update)
+            if (updateType == BusinessBaseUpdateType.Modify)
             {
                 parameters.Add(ConnectionFactory.
                     GetParameter("@ID", ID, -1, this.Provider));

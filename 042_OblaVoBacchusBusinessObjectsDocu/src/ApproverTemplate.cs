@@ -321,7 +321,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents
 				return base.GetParametersCollection(updateType);
             
 			ArrayList parameters = new ArrayList();
-			if (updateType == BusinessBaseUpdateType.Update)
+			if (updateType == BusinessBaseUpdateType.Modify)
 			{
 				// The parameter order matters: @ID comes first on update, @CreatedByPersonID only
 				// on insert.

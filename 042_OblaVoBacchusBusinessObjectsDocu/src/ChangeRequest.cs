@@ -859,7 +859,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents
         protected override IDataParameter[] GetParametersCollection(BusinessBaseUpdateType updateType)
         {
             // Retiring uses the base parameters only, without the request's fields.
-            if (updateType == BusinessBaseUpdateType.Retired)
+            if (updateType == BusinessBaseUpdateType.Delete)
             {
                 return base.GetParametersCollection(updateType);
             }

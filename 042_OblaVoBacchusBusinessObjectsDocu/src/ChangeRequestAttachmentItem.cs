@@ -133,7 +133,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents
             ArrayList parameters = new ArrayList();
 
             // specify ID only for updates
-            if (updateType == BusinessBaseUpdateType.Update)
+            if (updateType == BusinessBaseUpdateType.Modify)
             {
                 parameters.Add(ConnectionFactory.GetParameter("@ID", ID));
             }
@@ -149,7 +149,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents
             parameters.Add(ConnectionFactory.GetParameter("@ModifiedDate", mModifiedDate.DBValue, null));
             parameters.Add(ConnectionFactory.GetParameter("@IsIndex", mIsIndex, null));
 
-            if (updateType == BusinessBaseUpdateType.Update)
+            if (updateType == BusinessBaseUpdateType.Modify)
             {
                 // On update, UseFileData tells the procedure whether to write the file data sent
                 // with the item.

@@ -636,7 +636,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents
 
             ArrayList commandParams = new ArrayList();
             // @ID is sent only for updates; on insert the database supplies the key.
-            if (updateType == BusinessBaseUpdateType.Update)
+            if (updateType == BusinessBaseUpdateType.Modify)
                 commandParams.Add(ConnectionFactory.GetParameter("@ID", ID));
             commandParams.Add(ConnectionFactory.GetParameter("@RevisionID", RevisionID));
             commandParams.Add(ConnectionFactory.GetParameter("@PersonID", mPersonID));

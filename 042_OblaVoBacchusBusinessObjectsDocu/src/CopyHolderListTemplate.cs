@@ -345,7 +345,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents
 
             // @ID is sent only on update, and @CreatedByPersonID only on insert, so the creator
             // can never be changed by an update.
-            if (updateType == BusinessBaseUpdateType.Update)
+            if (updateType == BusinessBaseUpdateType.Modify)
             {
                 Parameters.Add(ConnectionFactory.GetParameter("@ID", ID,-1));
             }

@@ -477,14 +477,14 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents
 		{
 			// Creation uses the base class parameters unchanged; the list below serves update and
 			// universal update.
-			if (updateType == BusinessBaseUpdateType.Create)
+			if (updateType == BusinessBaseUpdateType.Insert)
 			{
 				return base.GetParametersCollection(updateType);
 			}
 
 			ArrayList parameters = new ArrayList();
 
-			if (updateType == BusinessBaseUpdateType.Update)
+			if (updateType == BusinessBaseUpdateType.Modify)
 				parameters.Add(ConnectionFactory.GetParameter ("@ID", ID, -1, "Sql"));
 
 			parameters.Add(ConnectionFactory.GetParameter ("@CopyHolderListTemplateID", CopyHolderListTemplateID, -1, "Sql"));
@@ -499,7 +499,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents
 			parameters.Add(ConnectionFactory.GetParameter ("@Comment", mComment, string.Empty, "Sql"));
 
 			// Only a universal update writes the creator; a normal update leaves it unchanged.
-			if (updateType == BusinessBaseUpdateType.UniversalUpdate)
+			if (updateType == BusinessBaseUpdateType.Insert)
 			{
 				parameters.Add(ConnectionFactory.GetParameter ("@CreatedByPersonID", mCreatedByPersonID, -1, "Sql"));
 

@@ -717,7 +717,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents
 
             // Only updates send @ID. Inserts instead send the creator and creation date, which are
             // never changed afterward.
-            if (updateType == BusinessBaseUpdateType.Update)
+            if (updateType == BusinessBaseUpdateType.Modify)
             {
                 parameters.Add(ConnectionFactory.GetParameter("@ID", ID, -1));
             }

@@ -344,7 +344,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents
             var parameters = new ArrayList();
 
             // Only updates send @ID. Inserts send the creator and creation date instead.
-            if (updateType == BusinessBaseUpdateType.Update)
+            if (updateType == BusinessBaseUpdateType.Modify)
             {
                 parameters.Add(ConnectionFactory.GetParameter("@ID", ID, -1));
             }

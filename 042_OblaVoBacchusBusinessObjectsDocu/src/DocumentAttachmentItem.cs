@@ -379,7 +379,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents
             // The parameter order and the update-only parameters must match the insert and update
             // procedures. @ID and the Use*FileData flags are sent only on update.
             System.Collections.ArrayList paramList = new System.Collections.ArrayList();
-            if (updateType == BusinessBaseUpdateType.Update)
+            if (updateType == BusinessBaseUpdateType.Modify)
             {
                 paramList.Add(ConnectionFactory.GetParameter("@ID", ID, -1, "Sql"));
             }
@@ -391,7 +391,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents
             paramList.Add(ConnectionFactory.GetParameter("@Extension", mExtension.Trim(), String.Empty, "Sql"));
             paramList.Add(ConnectionFactory.GetParameter("@ModifiedDate", mModifiedDate.DBValue, null, "Sql"));
             paramList.Add(ConnectionFactory.GetParameter("@IsIndex", mIsIndex, null, "Sql"));
-            if (updateType == BusinessBaseUpdateType.Update)
+            if (updateType == BusinessBaseUpdateType.Modify)
             {
                 paramList.Add(ConnectionFactory.GetParameter("@UseFileData", mPersistCurrentFileData, null, "Sql"));
             }
@@ -405,7 +405,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents
                 paramList.Add(ConnectionFactory.GetParameter("@ReadOnlyFileData", mReadOnlyFileData, null, "Sql"));
                 paramList.Add(ConnectionFactory.GetParameter("@ReadOnlyFileSize", mReadOnlyFileSize, -1, "Sql"));
                 paramList.Add(ConnectionFactory.GetParameter("@ReadOnlyFileExtension", mReadOnlyFileExtension.Trim(), String.Empty, "Sql"));
-                if (updateType == BusinessBaseUpdateType.Update)
+                if (updateType == BusinessBaseUpdateType.Modify)
                 {
                     paramList.Add(ConnectionFactory.GetParameter("@UseReadOnlyFileData", mPersistCurrentReadOnlyFileData, null, "Sql"));
                 }

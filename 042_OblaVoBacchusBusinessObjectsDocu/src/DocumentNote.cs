@@ -159,7 +159,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents {
                 return base.GetParametersCollection(updateType);
             } else {
                 System.Collections.ArrayList coll = new System.Collections.ArrayList();
-                if (updateType == BusinessBaseUpdateType.NewVersion) {
+                if (updateType == BusinessBaseUpdateType.Modify) {
                     coll.Add(ConnectionFactory.GetParameter("@ID", ID, -1, "Sql"));
                 }
                 coll.Add(ConnectionFactory.GetParameter("@DocumentID", DocumentID, -1, "Sql"));

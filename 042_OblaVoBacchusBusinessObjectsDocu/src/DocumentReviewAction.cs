@@ -573,7 +573,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents
             {
                 arrayList.Add(ConnectionFactory.GetParameter("@ID", ID, -1, "Sql"));
             }
-            if (updateType == BusinessBaseUpdateType.InsertUpdate)
+            if (updateType == BusinessBaseUpdateType.Insert)
             {
                 arrayList.Add(ConnectionFactory.GetParameter("@CreatedByPersonID", mCreatedByPersonID, -1, "Sql"));
                 arrayList.Add(ConnectionFactory.GetParameter("@DateCreated", mDateCreated.DBValue, null, "Sql")); 

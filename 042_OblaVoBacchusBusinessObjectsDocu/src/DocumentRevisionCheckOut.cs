@@ -197,7 +197,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents {
 
             ArrayList paramList = new ArrayList();
 
-            if (updateType == BusinessBaseUpdateType.Update) {
+            if (updateType == BusinessBaseUpdateType.Modify) {
                 // The ID is sent only on update; on insert it is assigned by the database.
                 paramList.Add(ConnectionFactory.GetParameter("@ID", this.ID, -1, "Sql"));
             }
@@ -210,7 +210,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents {
             paramList.Add(ConnectionFactory.GetParameter("@CheckOutReason", this.mCheckOutReason.Trim(), string.Empty, "Sql"));
             paramList.Add(ConnectionFactory.GetParameter("@CheckOutLocation", this.mCheckOutLocation.Trim(), string.Empty, "Sql"));
 
-            if (updateType == BusinessBaseUpdateType.Update) {
+            if (updateType == BusinessBaseUpdateType.Modify) {
                 // ExternalID is sent only on update, so a new insert never writes it.
                 paramList.Add(ConnectionFactory.GetParameter("@ExternalID", this.mExternalID.Trim(), string.Empty, "Sql"));
             }

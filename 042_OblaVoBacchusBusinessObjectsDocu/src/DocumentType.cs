@@ -510,7 +510,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents
         /// </summary>
         protected override IDataParameter[] GetParametersCollection(BusinessBaseUpdateType updateType)
         {
-          if (updateType == BusinessBaseUpdateType.None)
+          if (updateType == BusinessBaseUpdateType.Delete)
           {
             return base.GetParametersCollection(updateType);
           }

@@ -61,7 +61,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents
 
         protected override ModuleKey Module
         {
-            get { return ModuleKey.Document; }
+            get { return ModuleKey.Documents; }
         }
 
         protected override SecurableObjectType ObjectType

@@ -381,7 +381,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents
                 System.Collections.ArrayList ret = new System.Collections.ArrayList();
 
                 //for updates
-                if (updateType == BusinessBaseUpdateType.Update)
+                if (updateType == BusinessBaseUpdateType.Modify)
                 {
                     // The ID is sent only on update; inserts depend on the database to assign it.
                     ret.Add(ConnectionFactory.GetParameter("@ID", ID, -1));

@@ -98,25 +98,25 @@ namespace OblaVo.Bacchus.BusinessObjects.Messaging
         {
             switch (moduleKey)
             {
-                case ModuleKey.audit:
+                case ModuleKey.Audits:
                     return "Audit";
-                case ModuleKey.customer:
+                case ModuleKey.Customers:
                     return "Customer";
-                case ModuleKey.document:
+                case ModuleKey.Documents:
                     return "Document";
-                case ModuleKey.equipment:
+                case ModuleKey.Equipment:
                     return "EquipmentItem";
-                case ModuleKey.incident:
+                case ModuleKey.Incidents:
                     return "Incident";
-                case ModuleKey.people:
+                case ModuleKey.People:
                     return "Person";
-                case ModuleKey.supplier:
+                case ModuleKey.Suppliers:
                     return "Supplier";
-                case ModuleKey.training:
+                case ModuleKey.Training:
                     return "TrainingEvent";
-                case ModuleKey.occurrence:
+                case ModuleKey.Occurrences:
                     return "Occurrence";
-                case ModuleKey.occurrenceIncident:
+                case ModuleKey.OccurrenceIncidents:
                     return "OccurrenceIncident";                
                 default:
                     return string.Empty;
@@ -125,34 +125,34 @@ namespace OblaVo.Bacchus.BusinessObjects.Messaging
 
         /// <summary>
         /// Matching is case-sensitive and exact, so "incident" or an empty context gives
-        /// ModuleKey.none.
+        /// ModuleKey.None.
         /// </summary>
         public static ModuleKey GetModuleKey(string context)
         {
             switch (context)
             {
                 case "Audit":
-                    return ModuleKey.audit;
+                    return ModuleKey.Audits;
                 case "Customer":
-                    return ModuleKey.customer;
+                    return ModuleKey.Customers;
                 case "Document":
-                    return ModuleKey.document;
+                    return ModuleKey.Documents;
                 case "EquipmentItem":
-                    return ModuleKey.equipment;
+                    return ModuleKey.Equipment;
                 case "Incident":
-                    return ModuleKey.incident;
+                    return ModuleKey.Incidents;
                 case "Person":
-                    return ModuleKey.people;
+                    return ModuleKey.People;
                 case "Supplier":
-                    return ModuleKey.supplier;
+                    return ModuleKey.Suppliers;
                 case "TrainingEvent":
-                    return ModuleKey.training;
+                    return ModuleKey.Training;
                 case "Occurrence":
-                    return ModuleKey.occurrence;
+                    return ModuleKey.Occurrences;
                 case "OccurrenceIncident":
-                    return ModuleKey.occurrenceIncident;
+                    return ModuleKey.OccurrenceIncidents;
                 default:
-                    return ModuleKey.none;
+                    return ModuleKey.None;
             }
         }
 
@@ -180,7 +180,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Messaging
 
             // These cases compare the rule's database ID, so the result depends on stored row IDs
             // and changes if rules are recreated with other IDs.
-            if (ModuleKey == ModuleKey.incident || ModuleKey == ModuleKey.document)
+            if (ModuleKey == ModuleKey.Incidents || ModuleKey == ModuleKey.Documents)
             {
                 switch (ID)
                 {
@@ -660,13 +660,13 @@ namespace OblaVo.Bacchus.BusinessObjects.Messaging
         /// </summary>
         protected override IDataParameter[] GetParametersCollection( BusinessBaseUpdateType updateType)
         {
-            if (updateType == BusinessBaseUpdateType.None)
+            if (updateType == BusinessBaseUpdateType.Delete)
                 return base.GetParametersCollection(updateType);
 
             ArrayList @params = new ArrayList();
 
             // On insert the ID is sent as NothingOnInsert so the database assigns it.
-            if (updateType == BusinessBaseUpdateType.Update)
+            if (updateType == BusinessBaseUpdateType.Modify)
                 @params.Add(Bacchus.DataAccess.ConnectionFactory.GetParameter( "@ID", ID ) );
 
 			else // updateType == BusinessUpdateType.Insert

@@ -185,13 +185,13 @@ namespace OblaVo.Bacchus.BusinessObjects.Messaging
 
         protected override IDataParameter[] GetParametersCollection( BusinessBaseUpdateType updateType)
         {
-            if (updateType == BusinessBaseUpdateType.None)
+            if (updateType == BusinessBaseUpdateType.Delete)
                 return base.GetParametersCollection(updateType);
 
             ArrayList @params = new ArrayList();
 
             // On insert the ID is sent as NothingOnInsert so the database assigns it.
-            if (updateType == BusinessBaseUpdateType.Update)
+            if (updateType == BusinessBaseUpdateType.Modify)
                 @params.Add(Bacchus.DataAccess.ConnectionFactory.GetParameter( "@ID", ID ) );
 			else // updateType == BusinessUpdateType.Insert
                 @params.Add(  Bacchus.DataAccess.ConnectionFactory.GetParameter( "@ID", StoredProcedureSession.NothingOnInsert ) );

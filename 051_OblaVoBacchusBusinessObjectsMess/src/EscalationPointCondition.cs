@@ -47,12 +47,12 @@ namespace OblaVo.Bacchus.BusinessObjects.Messaging
 
         protected override IDataParameter[] GetParametersCollection(BusinessBaseUpdateType updateType)
         {
-            if (updateType == BusinessBaseUpdateType.Insert || updateType == BusinessBaseUpdateType.Update)
+            if (updateType == BusinessBaseUpdateType.Insert || updateType == BusinessBaseUpdateType.Modify)
             {             
                 ArrayList al = new ArrayList();
                 // The ID parameter is added only on update; on insert the stored procedure
                 // supplies the key.
-                if(updateType == BusinessBaseUpdateType.Update)
+                if(updateType == BusinessBaseUpdateType.Modify)
                     al.Add(ConnectionFactory.GetParameter("@ID" , ID));
 
                 // Unlike the base parameter set, the owning escalation point ID is also sent so

@@ -71,7 +71,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Messaging
         {
             // Priority is appended after the inherited parameters only for insert and update;
             // other update types use the base set unchanged.
-            if (updateType == BusinessBaseUpdateType.Insert || updateType == BusinessBaseUpdateType.Update)
+            if (updateType == BusinessBaseUpdateType.Insert || updateType == BusinessBaseUpdateType.Modify)
             {             
                 IDataParameter[] inheritedParam = base.GetParametersCollection(updateType);
                 ArrayList arrayList = new ArrayList(inheritedParam);

@@ -59,11 +59,11 @@ namespace OblaVo.Bacchus.BusinessObjects.Messaging
 
         protected override IDataParameter[] GetParametersCollection(BusinessBaseUpdateType updateType)
         {
-            if (updateType == BusinessBaseUpdateType.Insert || updateType == BusinessBaseUpdateType.Update)
+            if (updateType == BusinessBaseUpdateType.Insert || updateType == BusinessBaseUpdateType.Modify)
             {             
                 ArrayList al = new ArrayList();
                 // ID goes only into updates; inserts get their key from the stored procedure.
-                if(updateType == BusinessBaseUpdateType.Update)
+                if(updateType == BusinessBaseUpdateType.Modify)
                     al.Add(ConnectionFactory.GetParameter("@ID" , ID));
 
                 al.Add(ConnectionFactory.GetParameter("@Condition" , ConditionUtils.SerializeCondition(mMessageCondition.RootCondition)));

@@ -264,7 +264,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Messaging
 		protected override void DoModifyUpdate(AdoHelper helper, UpdateEventArgs args)
 		{
 			//update existing object
-			helper.ExecuteNonQuery(args.Transaction, CommandType.StoredProcedure, "UpdateMessageSettingByPK", this.GetParametersCollection(BusinessBaseUpdateType.Update));
+			helper.ExecuteNonQuery(args.Transaction, CommandType.StoredProcedure, "UpdateMessageSettingByPK", this.GetParametersCollection(BusinessBaseUpdateType.Modify));
 		}
 
 		
@@ -279,7 +279,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Messaging
 
         protected override IDataParameter[] GetParametersCollection(OblaVo.Bacchus.BusinessObjects.Common.BusinessBaseUpdateType updateType)
         {
-            if (updateType == BusinessBaseUpdateType.Insert || updateType == BusinessBaseUpdateType.Update)
+            if (updateType == BusinessBaseUpdateType.Insert || updateType == BusinessBaseUpdateType.Modify)
             {
 
                 ArrayList list = new ArrayList(base.GetParametersCollection(updateType));

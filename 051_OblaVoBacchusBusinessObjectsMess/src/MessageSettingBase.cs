@@ -259,17 +259,17 @@ namespace OblaVo.Bacchus.BusinessObjects.Messaging
                 {
                     switch ((ModuleKey)AssocModule)
                     {
-                        case ModuleKey.Auditing:
+                        case ModuleKey.Audits:
                             return "Audit";
-                        case ModuleKey.Document:
+                        case ModuleKey.Documents:
                             return "Document";
-                        case ModuleKey.Incident:
+                        case ModuleKey.Incidents:
                             return "Incident";
                         case ModuleKey.People:
                             return "Person";
-                        case ModuleKey.EquipmentItem:
+                        case ModuleKey.Equipment:
                             return "EquipmentItem";
-                        case ModuleKey.TrainingEvent:
+                        case ModuleKey.Training:
                             return "TrainingEvent";
                         default:
                             return "Incident";
@@ -413,12 +413,12 @@ namespace OblaVo.Bacchus.BusinessObjects.Messaging
         {
             // The ID parameter is only added for Update. Insert gets its ID from the value
             // returned by the stored procedure.
-            if (updateType == BusinessBaseUpdateType.Insert || updateType == BusinessBaseUpdateType.Update)
+            if (updateType == BusinessBaseUpdateType.Insert || updateType == BusinessBaseUpdateType.Modify)
             {
 
                 System.Collections.ArrayList list = new System.Collections.ArrayList();
 
-                if (updateType == BusinessBaseUpdateType.Update)
+                if (updateType == BusinessBaseUpdateType.Modify)
                 {
                     list.Add(ConnectionFactory.GetParameter("@ID", this.ID, "", "Sql"));
 

@@ -72,12 +72,12 @@ namespace OblaVo.Bacchus.BusinessObjects.Messaging
 
         protected override IDataParameter[] GetParametersCollection(OblaVo.Bacchus.BusinessObjects.Common.BusinessBaseUpdateType updateType)
         {
-            if (updateType == BusinessBaseUpdateType.Insert || updateType == BusinessBaseUpdateType.Update)
+            if (updateType == BusinessBaseUpdateType.Insert || updateType == BusinessBaseUpdateType.Modify)
             {
 
                 System.Collections.ArrayList list = new System.Collections.ArrayList();
 
-				if (updateType == BusinessBaseUpdateType.Update)
+				if (updateType == BusinessBaseUpdateType.Modify)
 				{
 					// -1 is the null marker for these integer parameters, and an empty string is
 					// the marker for Name.

@@ -222,12 +222,12 @@ namespace OblaVo.Bacchus.BusinessObjects.Messaging
       protected override IDataParameter[] GetParametersCollection( BusinessBaseUpdateType updateType )
       {
          // New and Update share one parameter layout; only Update adds @ID first.
-         if ( updateType == BusinessBaseUpdateType.New || 
-              updateType == BusinessBaseUpdateType.Update )
+         if ( updateType == BusinessBaseUpdateType.Insert || 
+              updateType == BusinessBaseUpdateType.Modify )
          {
             ArrayList parameters = new ArrayList();
 
-            if ( updateType == BusinessBaseUpdateType.Update )
+            if ( updateType == BusinessBaseUpdateType.Modify )
                parameters.Add( ConnectionFactory.GetParameter("@ID", base.ID ) );
 
             // The parent key parameter name comes from the subclass, so one layout serves

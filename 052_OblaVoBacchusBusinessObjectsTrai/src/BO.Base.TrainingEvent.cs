@@ -601,7 +601,7 @@ namespace OblaVo.Bacchus.BusinessObjects.TrainingCommon
 			var parameters = new ArrayList();
 
 			// @ID goes first and only on update; an insert gets its ID from elsewhere.
-			if (updateType == BusinessBaseUpdateType.Update)
+			if (updateType == BusinessBaseUpdateType.Modify)
 				parameters.Add(ConnectionFactory.GetParameter("@ID", ID));
 
 			// String fields are passed with string.Empty as a third argument, while numeric and

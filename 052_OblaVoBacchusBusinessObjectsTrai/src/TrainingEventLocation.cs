@@ -122,7 +122,7 @@ namespace OblaVo.Bacchus.BusinessObjects.TrainingCommon
 
 		protected override ModuleKey Module
 		{
-			get { return ModuleKey.TrainingAndDevelopment; }
+			get { return ModuleKey.Training; }
 		}
 
 		#endregion

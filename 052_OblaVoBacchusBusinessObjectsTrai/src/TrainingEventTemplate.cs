@@ -613,7 +613,7 @@ namespace OblaVo.Bacchus.BusinessObjects.TrainingCommon
     {
       get
       {
-        return ModuleKey.SystemAdmin;
+        return ModuleKey.Admin;
       }
     }
 

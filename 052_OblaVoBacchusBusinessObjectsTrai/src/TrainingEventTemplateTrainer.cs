@@ -102,7 +102,7 @@ namespace OblaVo.Bacchus.BusinessObjects.TrainingCommon
         /// <summary>To provide the parameters for the select, insert and delete stored procedures.</summary>
 		protected override IDataParameter[] GetParametersCollection(BusinessBaseUpdateType updateType)
 		{
-			if(updateType == BusinessBaseUpdateType.Select)
+			if(updateType == BusinessBaseUpdateType.Delete)
             {
                 ArrayList paramArrayList = new ArrayList();
                 // A select is keyed on the template and both trainer IDs, with -1 passed for the

@@ -101,7 +101,7 @@ namespace OblaVo.Bacchus.BusinessObjects.TrainingCommon
 		protected override IDataParameter[] GetParametersCollection(BusinessBaseUpdateType updateType)
 		{
             // Selects use the parameters of the derived class.
-            if (updateType == BusinessBaseUpdateType.Select)
+            if (updateType == BusinessBaseUpdateType.Delete)
             {
                 return base.GetParametersCollection(updateType);
             }

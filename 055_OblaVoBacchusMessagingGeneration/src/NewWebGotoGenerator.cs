@@ -34,7 +34,7 @@ namespace OblaVo.Bacchus.Messaging.Generation
             ModuleKey modKey = (ModuleKey) mtr.ID.AssocModule;
 
             // Only document triggers get a web path; every other module yields null.
-            if (modKey == ModuleKey.Document)
+            if (modKey == ModuleKey.Documents)
             {
                 return GenerateDocumentPath(mtr);
 

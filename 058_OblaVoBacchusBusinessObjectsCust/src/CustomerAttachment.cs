@@ -195,7 +195,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Customers
 			{
 				ArrayList parameters	=	new ArrayList();
 			
-				if(updateType == BusinessBaseUpdateType.Update)
+				if(updateType == BusinessBaseUpdateType.Modify)
 				{
                     // The ID parameter goes only to updates; on insert the stored procedure must
                     // not receive it.

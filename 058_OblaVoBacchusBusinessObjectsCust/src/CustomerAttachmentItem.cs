@@ -114,7 +114,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Customers
 			{
 				ArrayList parameters	=	new ArrayList();
 			
-				if(updateType == BusinessBaseUpdateType.Update)
+				if(updateType == BusinessBaseUpdateType.Modify)
 				{
                     parameters.Add(ConnectionFactory.GetParameter("@ID", ID, -1, "Sql"));	
 				}
@@ -129,7 +129,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Customers
                 parameters.Add(ConnectionFactory.GetParameter("@Extension", mExtension.Trim(), string.Empty, "Sql"));
                 parameters.Add(ConnectionFactory.GetParameter("@ModifiedDate", mModifiedDate.DBValue, null, "Sql"));
                 parameters.Add(ConnectionFactory.GetParameter("@IsIndex", mIsIndex, null, "Sql"));
-				if(updateType == BusinessBaseUpdateType.Update)
+				if(updateType == BusinessBaseUpdateType.Modify)
 				{
                     // Only updates send UseFileData, the flag whether the stored content is
                     // replaced.

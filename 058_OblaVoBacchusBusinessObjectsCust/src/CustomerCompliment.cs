@@ -604,7 +604,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Customers
 
         protected override IDataParameter[] GetParametersCollection(BusinessBaseUpdateType updateType)
         {
-            if (updateType == BusinessBaseUpdateType.None) return base.GetParametersCollection(updateType);
+            if (updateType == BusinessBaseUpdateType.Delete) return base.GetParametersCollection(updateType);
 
             ArrayList paramList = new ArrayList();
 
@@ -633,7 +633,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Customers
             // -1, an empty string or null.
             paramList.Add(ConnectionFactory.GetParameter("@AttachmentRemoveFiles", mCustomerComplimentAttachment.RemoveFiles, null, "Sql"));
 
-            if (updateType == BusinessBaseUpdateType.Add)
+            if (updateType == BusinessBaseUpdateType.Insert)
             {
             // The creator is sent only on insert, so modifying a compliment never changes who
             // created it.

@@ -204,7 +204,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Customers
 				return base.GetParametersCollection(updateType);
 			}
 			ArrayList al = new ArrayList();
-			if (updateType == BusinessBaseUpdateType.Update)
+			if (updateType == BusinessBaseUpdateType.Modify)
 			{
 				// @ID is only sent on update, because inserts get their key from the procedure.
 				al.Add(ConnectionFactory.GetParameter("@ID", ID));
@@ -221,7 +221,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Customers
 			al.Add(ConnectionFactory.GetParameter("@ModifiedDate", mModifiedDate.DBValue, null));
 			al.Add(ConnectionFactory.GetParameter("@IsIndex", mIsIndex, null));
 
-			if (updateType == BusinessBaseUpdateType.Update)
+			if (updateType == BusinessBaseUpdateType.Modify)
 			{
 				// @UseFileData is update only; it tells the procedure whether to keep the current
 				// file data or replace it with @FileData.

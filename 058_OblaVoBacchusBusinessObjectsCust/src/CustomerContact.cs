@@ -423,7 +423,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Customers
 				return base.GetParametersCollection(updateType);
 
 			ArrayList parameters = new ArrayList();
-			if (updateType == BusinessBaseUpdateType.Update)
+			if (updateType == BusinessBaseUpdateType.Modify)
 			{
 				// @ID is only sent on update.
 				parameters.Add(ConnectionFactory.GetParameter("@ID", this.ID));

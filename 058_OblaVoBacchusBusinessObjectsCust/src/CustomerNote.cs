@@ -207,7 +207,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Customers
             {
                 ArrayList parameterList = new ArrayList();
 
-                if (updateType == BusinessBaseUpdateType.Update)
+                if (updateType == BusinessBaseUpdateType.Modify)
                 {
                     parameterList.Add( ConnectionFactory.GetParameter("@ID", ID, -1));
                 }

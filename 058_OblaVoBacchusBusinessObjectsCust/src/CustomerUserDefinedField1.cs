@@ -90,7 +90,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Customers
 		/// </summary>
 		protected override ModuleKey Module
 		{
-			get{return ModuleKey.Customer;}
+			get{return ModuleKey.Customers;}
 		}
 		#endregion
 

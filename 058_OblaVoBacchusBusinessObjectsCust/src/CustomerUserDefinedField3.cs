@@ -125,7 +125,7 @@
 
         protected override ModuleKey Module
         {
-			get { return ModuleKey.CustomersModule; }
+			get { return ModuleKey.Customers; }
         }
 
 		#endregion

@@ -77,16 +77,16 @@ namespace OblaVo.Bacchus.BusinessObjects.Messaging.Tests
 		public void Escalation_ContextIsItsFirstFieldsRoot_AndMapsToTheDataModuleBothWays()
 		{
 			Escalation escalation = Escalation.NewEscalation();
-			Assert.Equal(ModuleKey.none, escalation.DataModuleKey);
+			Assert.Equal(ModuleKey.None, escalation.DataModuleKey);
 
 			escalation.Fields.Add(new Field("EquipmentItem.NextServiceDate"));
 			escalation.Fields.Add(new Field("Incident.Title"));
 
 			Assert.Equal("EquipmentItem", escalation.RootContext);
-			Assert.Equal(ModuleKey.equipment, escalation.DataModuleKey);
+			Assert.Equal(ModuleKey.Equipment, escalation.DataModuleKey);
 			foreach (string context in new[] { "Audit", "Customer", "Document", "EquipmentItem", "Incident", "Person", "Supplier", "TrainingEvent", "Occurrence", "OccurrenceIncident" })
 				Assert.Equal(context, Escalation.GetContext(Escalation.GetModuleKey(context)));
-			Assert.Equal(ModuleKey.none, Escalation.GetModuleKey("incident"));
+			Assert.Equal(ModuleKey.None, Escalation.GetModuleKey("incident"));
 		}
 
 		[Fact]

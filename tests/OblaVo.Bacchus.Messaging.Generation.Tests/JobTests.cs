@@ -121,7 +121,7 @@ namespace OblaVo.Bacchus.Messaging.Generation.Tests
 		{
 			string image = Path.GetTempFileName();
 			File.WriteAllBytes(image, new byte[] { 1, 2, 3 });
-			var settings = new SettingRow("DocumentCreated", ModuleKey.Document, Template(image), 3, true, Mappings());
+			var settings = new SettingRow("DocumentCreated", ModuleKey.Documents, Template(image), 3, true, Mappings());
 			var result = new DocumentResult(settings.MessageId, Document(), Document());
 
 			Message message = Generator().GenerateMessage(settings, result, Database, 42, true, "Fire plan");
@@ -261,14 +261,14 @@ namespace OblaVo.Bacchus.Messaging.Generation.Tests
 		[Fact]
 		public void FaultPaths_EmptyOrBrokenTemplate_NoConnection_AndTheDatabaseSteps()
 		{
-			var empty = new SettingRow("DocumentCreated", ModuleKey.Document, DBNull.Value, 2, false, "");
+			var empty = new SettingRow("DocumentCreated", ModuleKey.Documents, DBNull.Value, 2, false, "");
 			var result = new DocumentResult(empty.MessageId, Document(), Document()) { Goto = new SimpleCondition("ID", Operator.Equal, 7) };
 			var message = Generator().GenerateMessage(empty, result, Database);
 			Assert.Empty(message.Attachments);
 			Assert.DoesNotContain("Fire plan", message.Body.HTMLBody);
 			Assert.Equal("http://localhost/web/documents/7\r\nhttp://localhost/QPulseWeb/GoTo.aspx\r\n", message.Body.PlainTextBody);
 
-			var broken = new SettingRow("DocumentCreated", ModuleKey.Document, Encoding.UTF8.GetBytes("not a layout"), 0, false, "");
+			var broken = new SettingRow("DocumentCreated", ModuleKey.Documents, Encoding.UTF8.GetBytes("not a layout"), 0, false, "");
 			Assert.Throws<XmlException>(() => Generator().GenerateMessage(broken, result, Database));
 			Assert.Throws<InvalidOperationException>(() => new MessageGenerator().GenerateMessage(empty, result, Database));
 

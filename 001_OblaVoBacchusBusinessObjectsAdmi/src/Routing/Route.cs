@@ -225,7 +225,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Administration.Routing
             else
             {
                 ArrayList paramArray = new ArrayList();
-                if( updateType == BusinessBaseUpdateType.Update )
+                if( updateType == BusinessBaseUpdateType.Modify )
                     paramArray.Add( ConnectionFactory.GetParameter( "@ID", base.ID, -1, Provider ) );
 
                 paramArray.Add( ConnectionFactory.GetParameter( "@Title", mTitle, string.Empty, Provider ) );

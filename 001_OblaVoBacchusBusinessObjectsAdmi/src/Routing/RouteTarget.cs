@@ -188,7 +188,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Administration.Routing
 
         protected override void DoDeleteUpdate(AdoHelper helper, UpdateEventArgs args)
         {
-            helper.ExecuteNonQuery(args.Transaction, "DeleteRouteTargetbyPK", GetParametersCollection(BusinessBaseUpdateType.eDelete));
+            helper.ExecuteNonQuery(args.Transaction, "DeleteRouteTargetbyPK", GetParametersCollection(BusinessBaseUpdateType.Delete));
         }
         #endregion
         #region Server-side methods
@@ -218,13 +218,13 @@ namespace OblaVo.Bacchus.BusinessObjects.Administration.Routing
         {
             // Delete uses only the base class parameters; insert and update build the full set
             // below.
-            if (updateType == BusinessBaseUpdateType.eDelete)
+            if (updateType == BusinessBaseUpdateType.Delete)
                 return base.GetParametersCollection(updateType);
 
             ArrayList parameters = new ArrayList();
 
             // The ID is sent only on update, because an insert gets its ID from the database.
-            if (updateType == BusinessBaseUpdateType.eUpdate)
+            if (updateType == BusinessBaseUpdateType.Modify)
                 parameters.Add(ConnectionFactory.GetParameter("@ID", base.ID, -1, "Sql"));
 
             parameters.Add(ConnectionFactory.GetParameter("@RouteID", base.ParentID, -1, "Sql"));

@@ -15,7 +15,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Common.Wizards
         #region Parameters
         protected override IDataParameter[] GetParametersCollection(BusinessBaseUpdateType updateType)
         {
-            if (updateType == BusinessBaseUpdateType.Render) 
+            if (updateType == BusinessBaseUpdateType.Delete) 
                 return base.GetParametersCollection(updateType);
 
             System.Collections.ArrayList parametersList = new System.Collections.ArrayList();

@@ -415,7 +415,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Common.Wizards
 		protected override IDataParameter[] GetParametersCollection(BusinessBaseUpdateType updateType)
 		{
             // Remove needs only what the base supplies, so none of this object's fields are sent.
-            if (updateType == BusinessBaseUpdateType.Remove)
+            if (updateType == BusinessBaseUpdateType.Delete)
                 return base.GetParametersCollection(updateType);
 
 			ArrayList parameters = new ArrayList();

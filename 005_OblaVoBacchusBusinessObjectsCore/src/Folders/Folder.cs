@@ -434,7 +434,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Core.Folders
 
 		protected override Collection<IDataParameter> GetParametersCollection(BusinessBaseUpdateType updateType)
 		{
-			if(updateType == BusinessBaseUpdateType.None) return base.GetParametersCollection(updateType);
+			if(updateType == BusinessBaseUpdateType.Delete) return base.GetParametersCollection(updateType);
 			
 			Collection<IDataParameter> parameters = new Collection<IDataParameter>();
 

@@ -337,7 +337,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Core.NumberSequences
         protected override Collection<IDataParameter> GetParametersCollection(BusinessBaseUpdateType updateType)
         {
             // With no update type, the parameters come from the base class.
-            if (updateType == BusinessBaseUpdateType.None) return base.GetParametersCollection(updateType);
+            if (updateType == BusinessBaseUpdateType.Delete) return base.GetParametersCollection(updateType);
             
             Collection<IDataParameter> parameters = new Collection<IDataParameter>();
 

@@ -233,7 +233,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Core.ReferenceLists
 
         protected override Collection<IDataParameter> GetParametersCollection(BusinessBaseUpdateType updateType)
         {
-            if (updateType == BusinessBaseUpdateType.Fetch)
+            if (updateType == BusinessBaseUpdateType.Delete)
             {
                 return base.GetParametersCollection(updateType);
             }

@@ -657,7 +657,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences.Classification
         /// </summary>
         protected override CommonTypes.ModuleKey Module
         {
-            get { return ModuleKey.Administration; }
+            get { return ModuleKey.Admin; }
         }
         /// <summary>
         /// Returns the type of the object for use in security checks.

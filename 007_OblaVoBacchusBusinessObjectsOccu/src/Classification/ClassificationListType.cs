@@ -77,7 +77,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences.Classification
         
         protected override ModuleKey Module
         {
-            get { return ModuleKey.Occurrence; }
+            get { return ModuleKey.Occurrences; }
         }
 
         protected override OblaVo.Bacchus.Security.Common.SecurableObjectType ObjectType

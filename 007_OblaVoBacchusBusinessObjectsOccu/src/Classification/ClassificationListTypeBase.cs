@@ -233,7 +233,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences.Classification
             Collection<IDataParameter> parameterCollection = new Collection<IDataParameter>();
 
             // Inserts send no ID; only updates identify the row by ID.
-            if (updateType == BusinessBaseUpdateType.Update)
+            if (updateType == BusinessBaseUpdateType.Modify)
                 parameterCollection.Add(ConnectionFactory.GetParameter("ID", this.ID, -1));
 
             parameterCollection.Add(ConnectionFactory.GetParameter("Name", mName, string.Empty));

@@ -279,7 +279,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences.StandardEvents
     {
       Collection<IDataParameter> paramCollection = new Collection<IDataParameter>();
 
-      if (updateType == BusinessBaseUpdateType.Edit)
+      if (updateType == BusinessBaseUpdateType.Modify)
         paramCollection.Add(ConnectionFactory.GetParameter("ID", ID, -1, "Sql"));
 
       paramCollection.Add(ConnectionFactory.GetParameter("Title", mTitle, String.Empty));

@@ -131,7 +131,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences.StandardEvents
 		/// </summary>
 		protected override Collection<IDataParameter> GetParametersCollection(BusinessBaseUpdateType updateType)
 		{
-			if (updateType == BusinessBaseUpdateType.Add)
+			if (updateType == BusinessBaseUpdateType.Insert)
 			{
 				Collection<IDataParameter> paramCollection = new Collection<IDataParameter>();
 

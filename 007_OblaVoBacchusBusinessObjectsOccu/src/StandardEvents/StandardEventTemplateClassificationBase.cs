@@ -91,7 +91,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences.StandardEvents
         /// </summary>
         protected override Collection<IDataParameter> GetParametersCollection(BusinessBaseUpdateType updateType)
         {
-            if (updateType == BusinessBaseUpdateType.Add)
+            if (updateType == BusinessBaseUpdateType.Insert)
                 return base.GetParametersCollection(updateType);
 
             Collection<IDataParameter> paramCollection = new Collection<IDataParameter>();

@@ -514,12 +514,12 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences.StandardEvents
 		/// </summary>
 		protected override Collection<System.Data.IDataParameter> GetParametersCollection(BusinessBaseUpdateType updateType)
 		{			
-			if (updateType == BusinessBaseUpdateType.None) {
+			if (updateType == BusinessBaseUpdateType.Delete) {
 				return base.GetParametersCollection(updateType);	
 			}
 			
 			Collection<System.Data.IDataParameter> parameters = new Collection<System.Data.IDataParameter>();
-			if (updateType == BusinessBaseUpdateType.Update) {
+			if (updateType == BusinessBaseUpdateType.Modify) {
 				parameters.Add(ConnectionFactory.GetParameter("ID", ID, -1, "Sql"));
 			}
 			
@@ -545,7 +545,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences.StandardEvents
 			parameters.Add(ConnectionFactory.GetParameter("ResultCell", mResultCell, string.Empty, "Sql"));
 
 			// Only a new row needs the parent link. An update finds its row by ID.
-			if (updateType == BusinessBaseUpdateType.Add)	{
+			if (updateType == BusinessBaseUpdateType.Insert)	{
 				parameters.Add(ConnectionFactory.GetParameter("StandardEventTemplateID", ParentID, -1, "Sql"));
 			}
 			return parameters;			

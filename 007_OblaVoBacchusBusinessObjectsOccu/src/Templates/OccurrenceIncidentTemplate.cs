@@ -181,7 +181,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences.Templates
 
         protected override ModuleKey Module
         {
-           get { return ModuleKey.mkOccurrence; }
+           get { return ModuleKey.Occurrences; }
         }
 
         protected override SecurableObjectType ObjectType

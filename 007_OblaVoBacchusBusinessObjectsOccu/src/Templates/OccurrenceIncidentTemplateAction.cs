@@ -226,11 +226,11 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences.Templates
     
     protected override Collection<IDataParameter> GetParametersCollection (BusinessBaseUpdateType updateType)
     {
-      if (updateType == BusinessBaseUpdateType.NA) return base.GetParametersCollection (updateType);
+      if (updateType == BusinessBaseUpdateType.Delete) return base.GetParametersCollection (updateType);
 
       Collection<IDataParameter> parameters = base.GetParametersCollection (updateType);
 
-      if (updateType == BusinessBaseUpdateType.Create)
+      if (updateType == BusinessBaseUpdateType.Insert)
       {
         // An insert needs the parent template stage ID in first position; updates and deletes take
         // the row ID instead.

@@ -110,7 +110,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences.Templates
     {
       // For NA the base parameters are used as they are; for any other type the description,
       // duration and owner parameters are built.
-      if (updateType == BusinessBaseUpdateType.NA) return base.GetParametersCollection (updateType);
+      if (updateType == BusinessBaseUpdateType.Delete) return base.GetParametersCollection (updateType);
 
       Collection<IDataParameter> parameters = new Collection<IDataParameter>();
 

@@ -579,13 +579,13 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences.Templates
 		{
 			// For None, the base parameters are used and none of the template's own values are
 			// added.
-			if (updateType == BusinessBaseUpdateType.None)
+			if (updateType == BusinessBaseUpdateType.Delete)
 				return base.GetParametersCollection( updateType );
 
 			Collection<IDataParameter> parameterList = new Collection<IDataParameter>();
 
 			// ID is sent only on update, because an insert gets its key from the database.
-			if (updateType == BusinessBaseUpdateType.Update)
+			if (updateType == BusinessBaseUpdateType.Modify)
 				parameterList.Add( ConnectionFactory.GetParameter( @"ID", ID, -1, @"Sql" ) );
 			parameterList.Add( ConnectionFactory.GetParameter( @"Name", mName, string.Empty, @"Sql" ) );
 			parameterList.Add( ConnectionFactory.GetParameter( @"Description", mDescription, string.Empty, @"Sql" ) );

@@ -370,10 +370,10 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences.Templates
         protected override Collection<IDataParameter> GetParametersCollection(BusinessBaseUpdateType updateType)
         {
             Collection<IDataParameter> parameters = new Collection<IDataParameter>();
-            if (updateType == BusinessBaseUpdateType.Insert || updateType == BusinessBaseUpdateType.SelfUpdate)
+            if (updateType == BusinessBaseUpdateType.Insert || updateType == BusinessBaseUpdateType.Modify)
             {
                 // An insert is keyed by the parent template ID, a self-update by this item's ID.
-                parameters.Add((updateType == BusinessBaseUpdateType.SelfUpdate) ? ConnectionFactory.GetParameter("ID", this.ID, -1, "Sql") : ConnectionFactory.GetParameter("TemplateID", this.ParentID, -1, "Sql"));
+                parameters.Add((updateType == BusinessBaseUpdateType.Modify) ? ConnectionFactory.GetParameter("ID", this.ID, -1, "Sql") : ConnectionFactory.GetParameter("TemplateID", this.ParentID, -1, "Sql"));
                 parameters.Add(ConnectionFactory.GetParameter("Title", mTitle, string.Empty, "Sql"));
                 parameters.Add(ConnectionFactory.GetParameter("MatrixUsed", mMatrixUsed, string.Empty, "Sql"));
                 parameters.Add(ConnectionFactory.GetParameter("MatrixXValue", mMatrixXValue, string.Empty, "Sql"));

@@ -292,7 +292,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences.Templates
     {
       var coll = new Collection<IDataParameter>();
       // Inserts are keyed by the parent template ID; updates and deletes by this stage's ID.
-      if (updateType == BusinessBaseUpdateType.InsertChild)
+      if (updateType == BusinessBaseUpdateType.Insert)
       {
         coll.Add(ConnectionFactory.GetParameter("TemplateID", ParentID, -1));
       }

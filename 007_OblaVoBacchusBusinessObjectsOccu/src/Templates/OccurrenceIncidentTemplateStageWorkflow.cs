@@ -199,7 +199,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences.Templates
                 Params.Add(ConnectionFactory.GetParameter("TemplateStageID", this.mStageID, -1));
             }
 
-            if (updateType == BusinessBaseUpdateType.Update)
+            if (updateType == BusinessBaseUpdateType.Modify)
                 Params.Add(ConnectionFactory.GetParameter("ID", this.ID, -1));
 
             Params.Add(ConnectionFactory.GetParameter("WorkflowOrder", this.mWorkflowOrder, -1));

@@ -62,28 +62,28 @@ namespace OblaVo.Bacchus.BusinessObjects.Suppliers.FactoryHelpers
             
             // These display names are the ListFactory keys.
             ListFactory.Instance.Register("Supplier", typeof(Supplier), typeof(SuppliersList),
-            ModuleKey.Supplier, true);
+            ModuleKey.Suppliers, true);
             ListFactory.Instance.Register("Supplier User Defined Field 1", typeof(SupplierUserDefinedField1), typeof(SupplierUserDefinedField1sList),
-            ModuleKey.Supplier, true);
+            ModuleKey.Suppliers, true);
             ListFactory.Instance.Register("Supplier User Defined Field 2", typeof(SupplierUserDefinedField2), typeof(SupplierUserDefinedField2sList),
-            ModuleKey.Supplier, true);
+            ModuleKey.Suppliers, true);
             ListFactory.Instance.Register("Supplier User Defined Field 8", typeof(SupplierUserDefinedField8), typeof(SupplierUserDefinedField8sList),
-            ModuleKey.Supplier, true);
+            ModuleKey.Suppliers, true);
             ListFactory.Instance.Register("Supplier User Defined Field 9", typeof(SupplierUserDefinedField9), typeof(SupplierUserDefinedField9sList),
-            ModuleKey.Supplier, true);
+            ModuleKey.Suppliers, true);
             ListFactory.Instance.Register("Assessment Body", typeof(AssessmentBody), typeof(AssessmentBodyList),
-            ModuleKey.Supplier, true);
+            ModuleKey.Suppliers, true);
             ListFactory.Instance.Register("Approval Basis", typeof(SupplierApprovalBasis), typeof(SupplierApprovalBasisList),
-            ModuleKey.Supplier, true);
+            ModuleKey.Suppliers, true);
             ListFactory.Instance.Register("Approval Status", typeof(SupplierApprovalStatus), typeof(SupplierApprovalStatusList),
-            ModuleKey.Supplier, true);
+            ModuleKey.Suppliers, true);
             ListFactory.Instance.Register("Supplier Category", typeof(SupplierCategory), typeof(SupplierCategoryList),
-            ModuleKey.Supplier, true);
+            ModuleKey.Suppliers, true);
             ListFactory.Instance.Register("Supplier Standard Type", typeof(SupplierStandardType), typeof(SupplierStandardTypeList),
-            ModuleKey.Supplier, true);
+            ModuleKey.Suppliers, true);
             // A second key for the same Supplier and SuppliersList pair.
             ListFactory.Instance.Register("Supplier Name", typeof(Supplier), typeof(SuppliersList),
-            ModuleKey.Supplier, true);
+            ModuleKey.Suppliers, true);
         }
 
 		#endregion

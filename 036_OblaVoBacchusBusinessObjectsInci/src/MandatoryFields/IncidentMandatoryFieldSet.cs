@@ -193,7 +193,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Incidents.MandatoryFields
             var parameters = new ArrayList();
 
             // add the id if this is an update
-            if (updateType == BusinessBaseUpdateType.Update)
+            if (updateType == BusinessBaseUpdateType.Modify)
                 parameters.Add( DataAccess.ConnectionFactory.GetParameter( "@ID", ID, -1 ) );
 
             parameters.Add(DataAccess.ConnectionFactory.GetParameter( "@Title", mTitle, String.Empty ));

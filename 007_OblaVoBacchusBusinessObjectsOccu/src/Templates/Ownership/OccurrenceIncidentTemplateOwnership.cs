@@ -188,7 +188,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences.Templates.Ownership
             Collection<IDataParameter> parameters = new Collection<IDataParameter>();
 
             // Delete and update identify the row by its ID; insert has no ID yet.
-            if (updateType == BusinessBaseUpdateType.Delete || updateType == BusinessBaseUpdateType.Update)
+            if (updateType == BusinessBaseUpdateType.Delete || updateType == BusinessBaseUpdateType.Modify)
             {
                 parameters.Add(ConnectionFactory.GetParameter("ID", ID, -1, "Sql"));
             }
@@ -202,7 +202,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences.Templates.Ownership
             }
 
             // The owner is sent for both insert and update but not for delete.
-            if (updateType == BusinessBaseUpdateType.Update || updateType == BusinessBaseUpdateType.Insert)
+            if (updateType == BusinessBaseUpdateType.Modify || updateType == BusinessBaseUpdateType.Insert)
             {
                 parameters.Add(ConnectionFactory.GetParameter("OwnerPersonID", mOwnerPersonID, -1, "Sql"));
             }

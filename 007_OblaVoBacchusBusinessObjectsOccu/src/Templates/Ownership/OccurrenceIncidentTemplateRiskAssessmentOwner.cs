@@ -160,7 +160,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences.Templates.Ownership
 
             Collection<IDataParameter> parameters = new Collection<IDataParameter>();
 
-            if (updateType == BusinessBaseUpdateType.Update)
+            if (updateType == BusinessBaseUpdateType.Modify)
             {
                 parameters.Add(ConnectionFactory.GetParameter("ID", ID, -1, "Sql"));
             }

@@ -125,14 +125,14 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences.Templates.Ownership {
         /// </summary>
         protected override Collection<System.Data.IDataParameter> GetParametersCollection(Core.BusinessBaseUpdateType updateType)
         {
-            if (updateType == Core.BusinessBaseUpdateType.None)
+            if (updateType == Core.BusinessBaseUpdateType.Delete)
             {
                 return base.GetParametersCollection(updateType);
             }
             else
             {
                 Collection<System.Data.IDataParameter> retval = new Collection<System.Data.IDataParameter>();
-                if (updateType == Core.BusinessBaseUpdateType.Update)
+                if (updateType == Core.BusinessBaseUpdateType.Modify)
                 {
                     retval.Add(ConnectionFactory.GetParameter("ID", ID, -1));
                 }

@@ -36,13 +36,13 @@ namespace OblaVo.Bacchus.Core.FieldDescriptorsRegistrars
             ListFactory.Instance.Register("AreaOfStandard", typeof(AreaOfStandard), typeof(AreaOfStandardsList), ModuleKey.Generic, true);
             // "AreaOfStandard" above and "Area of Standard" here are different keys; callers must
             // use the exact spelling they were registered under.
-            ListFactory.Instance.Register("Area of Standard", typeof(AreaOfStandard), typeof(AreaOfStandardsList), ModuleKey.Customer, true);
+            ListFactory.Instance.Register("Area of Standard", typeof(AreaOfStandard), typeof(AreaOfStandardsList), ModuleKey.Customers, true);
             // This Generic registration of "Area of Standard" is made again further down with the
             // same arguments, so whatever the factory does with a repeated key applies here.
             ListFactory.Instance.Register("Area of Standard", typeof(AreaOfStandard), typeof(AreaOfStandardsList), ModuleKey.Generic, true);
-            ListFactory.Instance.Register("Process", typeof(Process), typeof(ProcessesList), ModuleKey.Customer, true);
-            ListFactory.Instance.Register("Product / Service", typeof(ProductService), typeof(ProductServicesList), ModuleKey.Customer, true);
-            ListFactory.Instance.Register("Currency", typeof(Currency), typeof(CurrencyList), ModuleKey.Customer, true);
+            ListFactory.Instance.Register("Process", typeof(Process), typeof(ProcessesList), ModuleKey.Customers, true);
+            ListFactory.Instance.Register("Product / Service", typeof(ProductService), typeof(ProductServicesList), ModuleKey.Customers, true);
+            ListFactory.Instance.Register("Currency", typeof(Currency), typeof(CurrencyList), ModuleKey.Customers, true);
             LookupListFactory.Instance.Register("ProductService", typeof(ProductServiceLookupList), SecurableCommandID.ProductServicePDLAddEdit, FieldDataSubType.LocalCodeTable, typeof(ProductService));
 
             LookupListFactory.Instance.Register("DurationUnit", typeof(DurationUnitLookupList), SecurableCommandID.None, FieldDataSubType.None);

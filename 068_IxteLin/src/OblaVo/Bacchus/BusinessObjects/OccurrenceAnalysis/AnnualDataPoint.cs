@@ -87,7 +87,7 @@ namespace OblaVo.Bacchus.BusinessObjects.OccurrenceAnalysis
 				return base.GetParametersCollection(updateType);
 
 			Collection<IDataParameter> parameters = new Collection<IDataParameter>();
-			if (updateType == BusinessBaseUpdateType.Update)
+			if (updateType == BusinessBaseUpdateType.Modify)
 				parameters.Add(ConnectionFactory.GetParameter("ID", ID, -1));
 			parameters.Add(ConnectionFactory.GetParameter("OccurrenceOperationalDataSetID", ParentID, -1));
 			parameters.Add(ConnectionFactory.GetParameter("Year", mYear, -1));

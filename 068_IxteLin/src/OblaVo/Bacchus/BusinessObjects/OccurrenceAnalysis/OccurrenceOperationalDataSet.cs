@@ -171,7 +171,7 @@ namespace OblaVo.Bacchus.BusinessObjects.OccurrenceAnalysis
 				return base.GetParametersCollection(updateType);
 
 			Collection<IDataParameter> parameters = new Collection<IDataParameter>();
-			if (updateType == BusinessBaseUpdateType.Update)
+			if (updateType == BusinessBaseUpdateType.Modify)
 				parameters.Add(ConnectionFactory.GetParameter("ID", ID, -1));
 			parameters.Add(ConnectionFactory.GetParameter("Name", mName, string.Empty));
 			parameters.Add(ConnectionFactory.GetParameter("Description", mDescription, string.Empty));
