@@ -1,5 +1,4 @@
 using System;
-using System.ComponentModel;
 using System.Data;
 using CSLA;
 using CSLA.Data;

@@ -1,10 +1,5 @@
 using System;
 using System.ComponentModel;
-using System.Data;
-using CSLA;
-using CSLA.Data;
-using GotDotNet.ApplicationBlocks.Data;
-using Observer;
 using OblaVo.Filters.Conditions;
 using OblaVo.QueryBuilder;
 
