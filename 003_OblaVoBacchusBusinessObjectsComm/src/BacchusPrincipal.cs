@@ -17,7 +17,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
         protected BacchusIdentity mIdentity;
         public IIdentity Identity => mIdentity;
 
-        public bool IsInRole(string role) => true;
+        public bool IsInRole(string role) => false;
 
         #endregion
 
