@@ -78,13 +78,11 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
 			{
 				((Conjunction)condition).Add(searchCondition);
 			}
-			else if(condition is SimpleCondition)
+			else if(condition != null)
 			{
-				// A simple condition is wrapped, so the caller's object is left unchanged. Any
-				// other kind of condition, or null, is replaced by the visibility filter alone and
-				// is therefore dropped.
-				SimpleCondition tempCondition = (SimpleCondition)condition;
-				condition = new Conjunction(tempCondition, searchCondition);
+				// Any other condition is wrapped, so the caller's object is left unchanged. A null
+				// condition is replaced by the visibility filter alone.
+				condition = new Conjunction(condition, searchCondition);
 			}
 			else
 				condition = searchCondition;
