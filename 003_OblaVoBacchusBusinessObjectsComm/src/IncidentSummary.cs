@@ -403,11 +403,10 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
         {
             get
             {
-				// Each read appends the person name to the stored field itself, so the suffix is
-				// added again on every call; CopyValues also reads this property.
+				// The person name is added to the returned text only; the stored path is kept as it is.
 				if(mRaisedAgainstPersonName != string.Empty)
 				{
-					mRaisedAgainstSupplierPath = mRaisedAgainstSupplierPath +
+					return mRaisedAgainstSupplierPath +
 						"(" + mRaisedAgainstPersonName+")";
 				}
                 return mRaisedAgainstSupplierPath;
@@ -438,11 +437,11 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
         {
             get
             {
-				// Like RaisedAgainstSupplierPath, this appends to the field on every read, so
-				// repeated reads repeat the "(name)" suffix.
+				// Like RaisedAgainstSupplierPath, the "(name)" suffix is added to the returned text
+				// only.
 				if(mRaisingPersonName != string.Empty)
 				{
-					mRaisingCustomerPath = mRaisingCustomerPath + "(" + 
+					return mRaisingCustomerPath + "(" + 
 						mRaisingPersonName + ")";
 				}
                 return mRaisingCustomerPath;
@@ -709,9 +708,9 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
 			mRaisedAgainstProcessDescription = incident.RaisedAgainstProcessDescription;
 			mRaisedAgainstProductServiceDescription = incident.RaisedAgainstProductServiceDescription;
 			mRaisedAgainstDepartmentPath = incident.RaisedAgainstDepartmentPath;
-			mRaisedAgainstSupplierPath = incident.RaisedAgainstSupplierPath;
+			mRaisedAgainstSupplierPath = incident is IncidentSummary ? ((IncidentSummary)incident).mRaisedAgainstSupplierPath : incident.RaisedAgainstSupplierPath;
 			mRaisingPersonName = incident.RaisingPersonName;
-			mRaisingCustomerPath = incident.RaisingCustomerPath;
+			mRaisingCustomerPath = incident is IncidentSummary ? ((IncidentSummary)incident).mRaisingCustomerPath : incident.RaisingCustomerPath;
 			mRaisedDate.Text = incident.RaisedDate;
 			mResolutionPath = incident.ResolutionPath;
 			mRootCausePath = incident.RootCausePath;
