@@ -45,7 +45,7 @@ namespace OblaVo.Utilities
 		{
 			mProgressMax = progressMax;
 			if(OnInitializeProgress != null)
-				ThreadUtils.ThreadUtils.ProcessDelegate(OnInitializeProgress, null, new EventArgs());
+				ThreadUtils.ThreadUtils.ProcessDelegate(OnInitializeProgress, null, this, new EventArgs());
 		}
 
 		public bool UpdateProgress(string progressMessage, int newPosition)
@@ -53,7 +53,7 @@ namespace OblaVo.Utilities
 			mProgressMessage = progressMessage;
 			this.Position = newPosition;
 			if(OnUpdateProgress != null)
-				ThreadUtils.ThreadUtils.ProcessDelegate(OnUpdateProgress, null, new EventArgs());
+				ThreadUtils.ThreadUtils.ProcessDelegate(OnUpdateProgress, null, this, new EventArgs());
 
 			// The return value is the cancel flag, so a listener can stop the worker by setting
 			// Cancelled during the update.
