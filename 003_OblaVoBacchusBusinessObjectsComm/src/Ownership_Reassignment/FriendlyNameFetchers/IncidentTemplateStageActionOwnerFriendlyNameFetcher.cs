@@ -9,12 +9,12 @@ namespace OblaVo.Bacchus.BusinessObjects.Common.Ownership_Reassignment.FriendlyN
 		private int mActionID;
 
 		/// <summary>
-		/// The id query maps this action to its template stage, and that stage supplies the root
-		/// label.
+		/// The id query maps this action through its template stage to its template, which
+		/// supplies the root label.
 		/// </summary>
 		public IncidentTemplateStageActionOwnerFriendlyNameFetcher(int actionID) :
 			base(FriendlyNameFetcher2.GenerateIdSql("IncidentTemplateAction",
-					"IncidentTemplateAction.TemplateStageID",
+					"IncidentTemplateAction.TemplateStageID.TemplateID",
 					"IncidentTemplateAction.ID",
 					actionID))
 		{

@@ -9,12 +9,12 @@ namespace OblaVo.Bacchus.BusinessObjects.Common.Ownership_Reassignment.FriendlyN
 		private int mActionID;
 
 		/// <summary>
-		/// The id query maps the action to its template stage, and that stage supplies the root
-		/// label.
+		/// The id query maps the action through its template stage to its template, which
+		/// supplies the root label.
 		/// </summary>
 		public OccurrenceIncidentTemplateStageActionOwnerFriendlyNameFetcher(int actionID) :
 			base(FriendlyNameFetcher2.GenerateIdSql("OccurrenceIncidentTemplateAction",
-					"OccurrenceIncidentTemplateAction.TemplateStageID",
+					"OccurrenceIncidentTemplateAction.TemplateStageID.TemplateID",
 					"OccurrenceIncidentTemplateAction.ID",
 					actionID))
 		{
