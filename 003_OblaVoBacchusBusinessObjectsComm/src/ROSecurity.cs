@@ -51,8 +51,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
         #region Methods
 
 		/// <summary>
-		/// Sorts by descending priority and never returns 0, so equal priorities are not treated as
-		/// equal and their order is not stable.
+		/// Sorts by descending priority; equal priorities compare as equal.
 		/// </summary>
 		public int CompareTo(object obj)
 		{
@@ -62,6 +61,10 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
 				if (commandInfo.Priority < this.Priority)
 				{
 					return -1;
+				}
+				else if (commandInfo.Priority == this.Priority)
+				{
+					return 0;
 				}
 				else
 				{
