@@ -139,10 +139,10 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
 						AdoHelper helper = AdoHelper.CreateHelper(Provider);
 						DoInsertUpdate(helper, args);
 
-						// MarkOld comes before Commit; if Commit throws, the object is already
-						// marked old with its new ID.
-						MarkOld();
+						// MarkOld comes after Commit, so if Commit throws the object stays new
+						// and the next save inserts it again.
 						args.mTransaction.Commit();
+						MarkOld();
 					}
 					finally
 					{
