@@ -239,8 +239,9 @@ namespace OblaVo.Bacchus.BusinessObjects.Common.Wizards
 
         private void Fetch(IDbConnection conn, Criteria crit)
         {
+            string command = SQLBuilder.BuildSql("WizardTemplate", crit.mCondition, SelectProperties);
             AdoHelper helper = AdoHelper.CreateHelper(Provider);
-            using (SafeDataReader reader = new SafeDataReader(helper.ExecuteReader(conn, CommandType.StoredProcedure, "SelectWizardTemplateList")))
+            using (SafeDataReader reader = new SafeDataReader(helper.ExecuteReader(conn, CommandType.Text, command)))
             {
                 try
                 {
@@ -259,7 +260,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Common.Wizards
                 #region Criteria
 
         /// <summary>
-        /// mCondition is carried to the data portal, but Fetch does not read it.
+        /// mCondition is carried to the data portal, where Fetch builds the query from it.
         /// </summary>
         [Serializable()]
         private class Criteria : CriteriaBase
