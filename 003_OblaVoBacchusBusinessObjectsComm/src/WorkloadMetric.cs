@@ -648,11 +648,11 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
             // Grab all metrics that are of appropriate type.
             Conjunction metricEvaluationCondition = new Conjunction(new Disjunction(new SimpleCondition("WorkloadMetric.Availability", "=", 2), new SimpleCondition("WorkloadMetric.Availability", "=", 3), new SimpleCondition("WorkloadMetric.Availability", "=", 4)));
 
-            metricEvaluationCondition.Add("WorkloadMetric.ModuleKey", Operator.Equal, OblaVo.Bacchus.BusinessObjects.CommonTypes.ModuleKey.Occurrences);
+            metricEvaluationCondition.Add("WorkloadMetric.ModuleKey", Operator.NotEqual, OblaVo.Bacchus.BusinessObjects.CommonTypes.ModuleKey.Occurrences);
 
-            metricEvaluationCondition.Add("WorkloadMetric.ModuleKey", Operator.Equal, OblaVo.Bacchus.BusinessObjects.CommonTypes.ModuleKey.AutomaticProcessing);
+            metricEvaluationCondition.Add("WorkloadMetric.ModuleKey", Operator.NotEqual, OblaVo.Bacchus.BusinessObjects.CommonTypes.ModuleKey.AutomaticProcessing);
 
-            metricEvaluationCondition.Add("WorkloadMetric.ID", Operator.Equal, 464); //user workload
+            metricEvaluationCondition.Add("WorkloadMetric.ID", Operator.NotEqual, 464); //user workload
 
             var workloadMetricList = WorkloadMetricList.GetWorkloadMetricList(metricEvaluationCondition);
 
