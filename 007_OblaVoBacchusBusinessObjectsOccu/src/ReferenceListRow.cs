@@ -42,13 +42,13 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
                 object value = type == "int" ? (object) dr.GetInt32(columnName) : dr.GetString(columnName);
                 ReferenceListRowItem item = new ReferenceListRowItem(ID, type, value, columnName);
                 mReferenceListRowItems.Add(item);
-                // For any table but Person, ParentID and CalculatedPath are appended after each
-                // listed column, so with two columns they appear twice.
-                if (tableName != "Person")
-                {
-                    mReferenceListRowItems.Add(new ReferenceListRowItem(ID, "int", dr.GetInt32("ParentID"), "ParentID"));
-                    mReferenceListRowItems.Add(new ReferenceListRowItem(ID, "nvarchar", dr.GetString("CalculatedPath"), "CalculatedPath"));
-                }
+            }
+            // For any table but Person, ParentID and CalculatedPath are appended once, after the
+            // listed columns.
+            if (tableName != "Person")
+            {
+                mReferenceListRowItems.Add(new ReferenceListRowItem(ID, "int", dr.GetInt32("ParentID"), "ParentID"));
+                mReferenceListRowItems.Add(new ReferenceListRowItem(ID, "nvarchar", dr.GetString("CalculatedPath"), "CalculatedPath"));
             }
             MarkAsChild();
         }
