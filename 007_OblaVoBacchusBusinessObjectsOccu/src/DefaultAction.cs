@@ -105,7 +105,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
         {
             get
             {
-                return SecurableObjectType.OccurrenceAction;
+                return SecurableObjectType.DefaultAction;
             }
         }
 
@@ -113,9 +113,8 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
         {
             get
             {
-                // The module differs from the one used by the field 4 items, so security checks
-                // run under the occurrence action module.
-                return ModuleKey.OccurrenceAction;
+                // The same module as the risk assessment action list that holds these items.
+                return ModuleKey.RiskAssessment;
             }
         }
 
