@@ -207,7 +207,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
 		{
 			get
 			{
-				return "SelectOccurrenceIncidentWizardModuleSettingsByParentID";
+				return "SelectOccurrenceIncidentWizardModuleSettingsByPK";
 			}
 		}
 		#endregion
