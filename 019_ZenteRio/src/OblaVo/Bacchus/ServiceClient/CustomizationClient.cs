@@ -95,12 +95,11 @@ namespace OblaVo.Bacchus.ServiceClient
         }
 
         /// <summary>
-        /// Passes the connection ID to the same GetCustomisations call that GetCultureCache passes
-        /// a session ID to.
+        /// Keyed by connection ID instead of session, for callers without a logged-in session.
         /// </summary>
         public Hashtable GetCultureCacheNoSession(string connectionID, string culture)
         {
-            return ApplicationServerClientProxy.DefaultInstance().GetCustomizationServer().GetCustomisations(connectionID, culture);
+            return ApplicationServerClientProxy.DefaultInstance().GetCustomizationServer().GetCustomisationsNoSession(connectionID, culture);
         }
 
         public void Dispose()
