@@ -197,5 +197,27 @@ namespace OblaVo.Bacchus.Core.Components.Tests
             Assert.Same(list, LookupListCache.Instance.GetList("Widgets", args));
             Assert.True(args.CompletedSynchronously);
         }
+
+        [Fact]
+        public void LookupListCache_AddingTheSameNewListFromTwoThreadsAtOnce_KeepsOneEntryWithoutThrowing()
+        {
+            List<Exception> errors = new List<Exception>();
+            for (int i = 0; i < 2000; i++)
+            {
+                string key = "Twice" + i;
+                Barrier start = new Barrier(2);
+                ThreadStart add = delegate
+                {
+                    start.SignalAndWait();
+                    try { LookupListCache.Instance.AddList(WidgetList.NewWidgetList(), key); }
+                    catch (Exception e) { lock (errors) errors.Add(e); }
+                };
+                Thread first = new Thread(add), second = new Thread(add);
+                first.Start(); second.Start();
+                first.Join(); second.Join();
+                Assert.True(LookupListCache.Instance.ContainsList(key));
+            }
+            Assert.Empty(errors);
+        }
     }
 }

@@ -12,8 +12,8 @@ namespace OblaVo.Bacchus.Core.Components
         private Hashtable mListCache;
 
         /// <summary>
-        /// Guards Contains and the insert in AddList; the other operations rely on the synchronized
-        /// Hashtable alone.
+        /// Guards Contains and the look-up and insert in AddList; the other operations rely on the
+        /// synchronized Hashtable alone.
         /// </summary>
         private readonly object locker = new object();
 
@@ -61,19 +61,19 @@ namespace OblaVo.Bacchus.Core.Components
 
         internal void AddList(Interfaces.ICachableLookupList list, string key, bool isFetched)
         {
-            ListStoreEntry entry = RetrieveList(key);
-            // An existing entry keeps its list; only the flag is updated and the passed list is
-            // not stored.
-            if (entry == null)
+            lock ((locker))
             {
-                lock ((locker))
+                ListStoreEntry entry = RetrieveList(key);
+                // An existing entry keeps its list; only the flag is updated and the passed list is
+                // not stored.
+                if (entry == null)
                 {
                     mListCache.Add(key, new ListStoreEntry { List = list, IsFetched = isFetched });
                 }
-            }
-            else
-            {
-                entry.IsFetched = isFetched;
+                else
+                {
+                    entry.IsFetched = isFetched;
+                }
             }
         }
 
