@@ -83,9 +83,9 @@ namespace OblaVo.Bacchus.BusinessObjects.Incidents.MandatoryFields
 
         protected override void CheckDelayedRules()
         {
-            // Counts stored sets with the same title; this includes this set's own row, so the
-            // check is meant to run before the row is saved.
-            var recordCount = RecordsCount.GetRecordsCount(new Filters.Conditions.SimpleCondition("IncidentMandatoryFieldSet.Title", Filters.Conditions.Operator.EqualTo, mTitle), "IncidentMandatoryFieldSet");
+            // Counts other stored sets with the same title; this set's own row is left out, so an
+            // existing set keeps its title when saved.
+            var recordCount = RecordsCount.GetRecordsCount(new Filters.Conditions.Conjunction(new Filters.Conditions.SimpleCondition("IncidentMandatoryFieldSet.Title", Filters.Conditions.Operator.EqualTo, mTitle), new Filters.Conditions.SimpleCondition("IncidentMandatoryFieldSet.ID", Filters.Conditions.Operator.NotEqualTo, ID)), "IncidentMandatoryFieldSet");
 
             BrokenRules.Assert("TitleUnique", "The title must be unique", "Title", recordCount.Count != 0);
             base.CheckDelayedRules();
