@@ -365,9 +365,9 @@ namespace OblaVo.Bacchus.BusinessObjects.Audits
 
 		protected override IDataParameter[] GetParametersCollection(BusinessBaseUpdateType updateType)
 		{
-			// Updates use the base parameters; only inserts and deletes need the explicit key
-			// columns listed here.
-			if (updateType == BusinessBaseUpdateType.Modify)
+			// Deletes use the base parameters; inserts and updates send the audit, person, lead
+			// flag and note listed here.
+			if (updateType == BusinessBaseUpdateType.Delete)
 				return base.GetParametersCollection(updateType);
 
 			System.Collections.ArrayList parameters = new System.Collections.ArrayList();

@@ -1,7 +1,9 @@
 using System;
+using System.Data;
 using System.Data.SqlClient;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Security.Principal;
 using System.Threading;
 using CSLA;
@@ -138,6 +140,22 @@ namespace OblaVo.Bacchus.BusinessObjects.Audits.Tests
 
 			Assert.Equal(new[] { -1, -1, 1, 2, 3, -1, 5, -1 }, Enumerable.Range(1, 8).Select(m => audit.GetAuditStatusInMonth(window, m)));
 			Assert.Equal(-1, audit.GetAuditStatusInMonth(window, 14));
+		}
+
+		[Fact]
+		public void Auditor_EditedNoteAndLeadFlag_GoWithItsUpdate()
+		{
+			var auditor = Audit.NewAudit().AuditorsCollection.AddNewAuditor(5, false);
+			auditor.Note = "Leads the site visit";
+			auditor.IsLeadAuditor = true;
+
+			var update = (IDataParameter[])typeof(Auditor).GetMethod("GetParametersCollection", BindingFlags.NonPublic | BindingFlags.Instance, null, new[] { typeof(BusinessBaseUpdateType) }, null)
+				.Invoke(auditor, new object[] { BusinessBaseUpdateType.Modify });
+
+			Assert.NotNull(update);
+			Assert.Equal(5, update.Single(p => p.ParameterName == "@PersonID").Value);
+			Assert.Equal(true, update.Single(p => p.ParameterName == "@IsLeadAuditor").Value);
+			Assert.Equal("Leads the site visit", update.Single(p => p.ParameterName == "@Note").Value);
 		}
 
 		[Fact]
