@@ -496,15 +496,15 @@ namespace OblaVo.Bacchus.BusinessObjects.Training
 		#endregion
 
         /// <summary>
-        /// mCanView is set to true after the permissions are fetched, whatever those permissions
-        /// contain.
+        /// mCanView follows the fetched permissions: the user may view the attendee when they hold
+        /// TrainingEvent_Can_View, the command the parent event checks on its attendees.
         /// </summary>
         protected override void ApplySecurity()
         {
             var securityClient = SecurityClient.GetInstance();
             var identity = (BacchusIdentity)Thread.CurrentPrincipal.Identity;
             ExtendedSecurityInfo = securityClient.GetInstanceSpecificPermissions(identity.SessionID, this, SecurableObjectType.Attendee, identity.UserID, ID);
-            mCanView = true;
+            mCanView = securityClient.CanView(identity.SessionID, this, SecurableCommandID.TrainingEvent_Can_View);
         }
 
         protected override BacchusBusinessBase GetServerObject(BacchusBusinessBase parentServerObject)

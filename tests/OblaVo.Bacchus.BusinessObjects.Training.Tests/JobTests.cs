@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Data.SqlClient;
 using System.Linq;
+using System.Reflection;
+using System.Runtime.Serialization;
 using System.Security.Principal;
 using System.Threading;
 using CSLA;
@@ -10,7 +12,9 @@ using OblaVo.Bacchus.BusinessObjects.CommonTypes;
 using OblaVo.Bacchus.BusinessObjects.CoreCommon;
 using OblaVo.Bacchus.BusinessObjects.Training.FactoryHelpers;
 using OblaVo.Bacchus.BusinessObjects.TrainingCommon;
+using OblaVo.Bacchus.BusinessObjects.Security;
 using OblaVo.Bacchus.Security.Common;
+using OblaVo.Bacchus.ServiceClient;
 using OblaVo.Filters.Conditions;
 using Velnozo.Threading;
 using Xunit;
@@ -113,6 +117,32 @@ namespace OblaVo.Bacchus.BusinessObjects.Training.Tests
 			Assert.Equal(0m, training.Attendees[0].AttendeeCost);
 			Assert.Equal("Cy", cy.FullName);
 			Assert.Same(training, cy.ParentTrainingEvent);
+		}
+
+		/// <summary>What an attendee's fetch runs once its row is read, for user 7 in a session holding the given non-instance rights.</summary>
+		private static bool FetchedAttendeeCanView(params SecurableCommandID[] rights)
+		{
+			string sessionID = Guid.NewGuid().ToString();
+			lock (ApplicationServer.Sessions)
+				ApplicationServer.Sessions[sessionID] = new SessionInfo(7, ApplicationServer.UserName, CountableKeyType.WorkGroupUsers, "Bacchus", "", "");
+			// The session's non-instance rights, as the security client keeps them once read from the server.
+			var rightsOfSessions = (Dictionary<string, SecurableCommandID[]>)typeof(SecurityClient).GetField("nisCache", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+			lock (rightsOfSessions) rightsOfSessions[sessionID] = rights;
+			var identity = (BacchusIdentity)FormatterServices.GetUninitializedObject(typeof(BacchusIdentity));
+			typeof(BacchusIdentity).GetField("mUserID", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(identity, 7);
+			typeof(BacchusIdentity).GetField("mSessionID", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(identity, sessionID);
+			Thread.CurrentPrincipal = new GenericPrincipal(identity, new string[0]);
+
+			var attendee = new Attendee(21);
+			typeof(Attendee).GetMethod("AfterFetch", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(attendee, null);
+			return attendee.CanView;
+		}
+
+		[Fact]
+		public void FetchedAttendee_IsViewable_OnlyWithTheEventsViewRight()
+		{
+			Assert.False(FetchedAttendeeCanView());
+			Assert.True(FetchedAttendeeCanView(SecurableCommandID.TrainingEvent_Can_View));
 		}
 
 		[Fact]
