@@ -354,7 +354,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Audits
 
 		protected override IDataParameter[] GetParametersCollection(BusinessBaseUpdateType updateType)
 		{
-			if (updateType == BusinessBaseUpdateType.Modify)
+			if (updateType == BusinessBaseUpdateType.Delete)
 				return base.GetParametersCollection(updateType);
 
 			System.Collections.ArrayList parameters = new System.Collections.ArrayList();

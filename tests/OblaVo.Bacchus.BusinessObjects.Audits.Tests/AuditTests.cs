@@ -159,6 +159,20 @@ namespace OblaVo.Bacchus.BusinessObjects.Audits.Tests
 		}
 
 		[Fact]
+		public void ScopeItem_EditedFlags_GoWithItsUpdate()
+		{
+			var item = Audit.NewAudit().AuditScopeItemsCollection.AddNewAuditScopeItem(8, ScopeItemType.AreaOfStandard, false);
+			item.IsPlanned = true;
+
+			var update = (IDataParameter[])typeof(AuditScopeItem).GetMethod("GetParametersCollection", BindingFlags.NonPublic | BindingFlags.Instance, null, new[] { typeof(BusinessBaseUpdateType) }, null)
+				.Invoke(item, new object[] { BusinessBaseUpdateType.Modify });
+
+			Assert.NotNull(update);
+			Assert.Equal(8, update.Single(p => p.ParameterName == "@ItemID").Value);
+			Assert.Equal(true, update.Single(p => p.ParameterName == "@IsPlanned").Value);
+		}
+
+		[Fact]
 		public void ChecklistTemplateQuestions_AreNumberedByTheirLevels()
 		{
 			var questions = AuditChecklistTemplate.NewAuditChecklistTemplate().AuditChecklistTemplateQuestionsCollection;
