@@ -142,6 +142,13 @@ namespace OblaVo.Bacchus.BusinessObjects.Audits.Tests
 			Assert.Equal(-1, audit.GetAuditStatusInMonth(window, 14));
 		}
 
+		/// <summary>The parameters an item's save sends with its update (DoModifyUpdate).</summary>
+		private static IDataParameter[] UpdateParameters(object item)
+		{
+			return (IDataParameter[])item.GetType().GetMethod("GetParametersCollection", BindingFlags.NonPublic | BindingFlags.Instance, null, new[] { typeof(BusinessBaseUpdateType) }, null)
+				.Invoke(item, new object[] { BusinessBaseUpdateType.Modify });
+		}
+
 		[Fact]
 		public void Auditor_EditedNoteAndLeadFlag_GoWithItsUpdate()
 		{
@@ -149,8 +156,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Audits.Tests
 			auditor.Note = "Leads the site visit";
 			auditor.IsLeadAuditor = true;
 
-			var update = (IDataParameter[])typeof(Auditor).GetMethod("GetParametersCollection", BindingFlags.NonPublic | BindingFlags.Instance, null, new[] { typeof(BusinessBaseUpdateType) }, null)
-				.Invoke(auditor, new object[] { BusinessBaseUpdateType.Modify });
+			var update = UpdateParameters(auditor);
 
 			Assert.NotNull(update);
 			Assert.Equal(5, update.Single(p => p.ParameterName == "@PersonID").Value);
@@ -164,8 +170,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Audits.Tests
 			var item = Audit.NewAudit().AuditScopeItemsCollection.AddNewAuditScopeItem(8, ScopeItemType.AreaOfStandard, false);
 			item.IsPlanned = true;
 
-			var update = (IDataParameter[])typeof(AuditScopeItem).GetMethod("GetParametersCollection", BindingFlags.NonPublic | BindingFlags.Instance, null, new[] { typeof(BusinessBaseUpdateType) }, null)
-				.Invoke(item, new object[] { BusinessBaseUpdateType.Modify });
+			var update = UpdateParameters(item);
 
 			Assert.NotNull(update);
 			Assert.Equal(8, update.Single(p => p.ParameterName == "@ItemID").Value);
