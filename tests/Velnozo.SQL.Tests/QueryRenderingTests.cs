@@ -163,6 +163,12 @@ namespace Velnozo.SQL.Tests
 			Assert.Equal("T1.[Flags] NOT BETWEEN 1 AND 9", Where(q => !new Expression(q["Incident.Flags"], Operator.Between, 1, 9)));
 		}
 
+		[Fact]
+		public void NullConstant_IsWrittenAsNull()
+		{
+			Assert.Equal("T1.[Flags] + NULL", Where(q => new Sum(q["Incident.Flags"], new Constant(null))));
+		}
+
 		enum Level : short { High = 3 }
 
 		static Expression Eq(Term lhs, Term rhs)

@@ -30,7 +30,7 @@ namespace Velnozo.SQL.Elements.Terms
             {
                 if (Value == null)
                 {
-                    return string.Empty;
+                    return "NULL";
                 }
                 else if (Value is DateTime)
                 {
@@ -95,7 +95,7 @@ namespace Velnozo.SQL.Elements.Terms
             }
             else
             {
-                // A null value writes empty text here, not NULL.
+                // A null value writes NULL here.
                 return s.Add(AsString);
             }
         }
