@@ -169,6 +169,16 @@ namespace Velnozo.SQL.Tests
 			Assert.Equal("T1.[Flags] + NULL", Where(q => new Sum(q["Incident.Flags"], new Constant(null))));
 		}
 
+		[Fact]
+		public void DateBetweenADayAndAPeriod_RunsToThePeriodsEnd()
+		{
+			Assert.Equal("T1.[Raised] >= '20230101' AND T1.[Raised] < '20240401'", Where(q =>
+			{
+				q.QueryBuilder.PeriodRanges = new Dictionary<int, DateTimeRange> { { 5, new DateTimeRange(new DateTime(2024, 1, 1), new DateTime(2024, 3, 31)) } };
+				return new Expression(q["Incident.Raised"], Operator.Between, new DateTime(2023, 1, 1), new Constant(new Period(Period.ThisEra, 5)));
+			}));
+		}
+
 		enum Level : short { High = 3 }
 
 		static Expression Eq(Term lhs, Term rhs)

@@ -167,6 +167,7 @@ namespace Velnozo.SQL.Elements.Terms {
 				case Operator.GreaterThan: return col > range.End;
 				case Operator.Equal:
 				case Operator.Within: return new Expression(col, Operator.Between, range.Start, range.End);
+				case Operator.Between: return new Expression(col, Operator.Between, Terms[1], range.End);
 				case Operator.UpTo: return col <= range.End;
 				case Operator.Since: return col >= range.Start;
 			}
