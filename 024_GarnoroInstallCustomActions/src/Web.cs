@@ -127,9 +127,8 @@ namespace Garnoro.Install.CustomActions
         {
             string installationPath = session["ARPINSTALLLOCATION"];
             // ARPINSTALLLOCATION must end in a path separator, since it is joined by plain
-            // concatenation; File.Copy without overwrite throws if Web.config already exists in
-            // the temp folder.
-            File.Copy(installationPath + "Web.config", Path.GetTempPath() + "Web.config");
+            // concatenation; a Web.config left in the temp folder by an earlier run is overwritten.
+            File.Copy(installationPath + "Web.config", Path.GetTempPath() + "Web.config", true);
             return ActionResult.Success;
         }
     }

@@ -29,6 +29,20 @@ public class WebTests
     }
 
     [Fact]
+    public void BackUpWebConfigs_ReplacesTheBackupOfAnEarlierRun()
+    {
+        string site = NewDir(), backup = Path.Combine(Path.GetTempPath(), "Web.config");
+        File.WriteAllText(Path.Combine(site, "Web.config"), "<configuration><!-- new --></configuration>");
+        File.WriteAllText(backup, "<configuration><!-- old --></configuration>");
+        Session session = new Session();
+        session["ARPINSTALLLOCATION"] = site + Path.DirectorySeparatorChar;
+
+        Assert.Equal(ActionResult.Success, Web.BackUpWebConfigs(session));
+        Assert.Equal("<configuration><!-- new --></configuration>", File.ReadAllText(backup));
+        File.Delete(backup);
+    }
+
+    [Fact]
     public void RemoveFiles_DeletesMatchingFilesOfTheTopFolder()
     {
         string dir = NewDir();
