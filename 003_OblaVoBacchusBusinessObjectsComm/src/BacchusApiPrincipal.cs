@@ -35,7 +35,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
             if (currentPrincipal != null && currentPrincipal.Identity != null)
             {
                 BacchusIdentity currentIdentity = currentPrincipal.Identity as BacchusIdentity;
-                if (currentIdentity != null && currentIdentity.IsAuthenticated && currentIdentity.ClientType == ClientType.API)
+                if (currentIdentity != null && currentIdentity.IsAuthenticated && currentIdentity.ClientType == ClientType.Api)
                 {
                     OriginalPrincipal = Thread.CurrentPrincipal;
                     // Marks the session as borrowed so Dispose restores it without logging it out.
@@ -49,7 +49,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
             if (!(Thread.CurrentPrincipal is ClaimsPrincipal principal) || string.IsNullOrEmpty(principal.Identity?.Name))
             {
                 OriginalPrincipal = Thread.CurrentPrincipal;
-                new BacchusPrincipal(ClientType.API);
+                new BacchusPrincipal(ClientType.Api);
             }
             else
             {
@@ -139,16 +139,16 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
                 {
                     throw new AuthenticationException();
                 }
-                BacchusPrincipal.Login(username, password, database, ClientType.API);
+                BacchusPrincipal.Login(username, password, database, ClientType.Api);
                 
             }
             else if (authMode == AuthenticationMode.Windows)
             {
-                BacchusPrincipal.Login(username, database, ClientType.API);
+                BacchusPrincipal.Login(username, database, ClientType.Api);
             }
             else if (authMode == AuthenticationMode.Ldap)
             {
-                BacchusPrincipal.LoginLdap(username, password, database, ClientType.API);
+                BacchusPrincipal.LoginLdap(username, password, database, ClientType.Api);
             }
 
             // Unlike the identity-server principal, every failure here gives the generic exception

@@ -30,7 +30,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
             if (currentPrincipal != null && currentPrincipal.Identity != null)
             {
                 BacchusIdentity currentIdentity = currentPrincipal.Identity as BacchusIdentity;
-                if (currentIdentity != null && currentIdentity.IsAuthenticated && currentIdentity.ClientType == ClientType.BacchusIdentityServer)
+                if (currentIdentity != null && currentIdentity.IsAuthenticated && currentIdentity.ClientType == ClientType.IdentityServer)
                 {
                     // Dispose restores this same principal, so a nested scope leaves the outer
                     // login in place.
@@ -46,7 +46,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
                 OriginalPrincipal = Thread.CurrentPrincipal;
                 // The instance is not kept; the constructor is relied on to install itself as the
                 // thread principal.
-                new BacchusPrincipal(ClientType.BacchusIdentityServer);
+                new BacchusPrincipal(ClientType.IdentityServer);
             }
             else
             {
@@ -152,7 +152,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
             // password.
             if (authMode == AuthenticationMode.Custom & impersonating)
             {
-                BacchusPrincipal.LoginAndUpdateWindowsUser(impersonateUsername, username, password, database, ClientType.BacchusIdentityServer);
+                BacchusPrincipal.LoginAndUpdateWindowsUser(impersonateUsername, username, password, database, ClientType.IdentityServer);
             }
             else if (authMode == AuthenticationMode.Custom && !impersonating)
             {
@@ -160,15 +160,15 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
                 {
                     throw new AuthenticationException();
                 }
-                BacchusPrincipal.Login(username, password, database, ClientType.BacchusIdentityServer);
+                BacchusPrincipal.Login(username, password, database, ClientType.IdentityServer);
             }
             else if (authMode == AuthenticationMode.Windows)
             {
-                BacchusPrincipal.Login(username, database, ClientType.BacchusIdentityServer);
+                BacchusPrincipal.Login(username, database, ClientType.IdentityServer);
             }
             else if (authMode == AuthenticationMode.Ldap)
             {
-                BacchusPrincipal.LoginLdap(username, password, database, ClientType.BacchusIdentityServer);
+                BacchusPrincipal.LoginLdap(username, password, database, ClientType.IdentityServer);
             }
             
 
