@@ -29,9 +29,10 @@ namespace OblaVo.Bacchus.Common.Customisation.Tests
 				ApplicationServer.Labels["en"] = new Hashtable {
 					["Occurrence"] = new ServicedCustomisationInfo { Label = "Event" },
 					["UserAccount.Department"] = new ServicedCustomisationInfo { Label = "Team" },
-					["Department.Name"] = new ServicedCustomisationInfo { Label = "Unit" } };
-				// FieldDescriptorsRegistrar.Register stops at the incidents assembly (not built yet): its Admin and Document steps.
-				foreach (var name in new[] { "Admin", "Document" })
+					["Department.Name"] = new ServicedCustomisationInfo { Label = "Unit" },
+					["Revision.ReviewDate"] = new ServicedCustomisationInfo { Label = "Next Review" } };
+				// FieldDescriptorsRegistrar.Register stops at the incidents assembly (not built yet): its Admin, Document and Equipment steps.
+				foreach (var name in new[] { "Admin", "Document", "Equipment" })
 					typeof(FieldDescriptorsRegistrar).Assembly.GetType("OblaVo.Bacchus.Core.FieldDescriptorsRegistrars." + name + "FieldsRegistrar")
 						.GetMethod("Register").Invoke(null, null);
 				Thread.CurrentPrincipal = new GenericPrincipal(new SignedInIdentity(), new string[0]);
@@ -68,6 +69,12 @@ namespace OblaVo.Bacchus.Common.Customisation.Tests
 			FieldMetadata metadata = mProvider.GetFieldMetadata("Revision.ReviewDate");
 			Assert.Equal(new object[] { DataType.DateTime, FieldDataType.DateTime, FieldDataSubType.None },
 				new object[] { metadata.DataType, metadata.FieldDataType, metadata.FieldDataSubType });
+		}
+
+		[Fact]
+		public void FieldCaption_OfAnAssetsAssociatedDocument_FollowsTheReferenceToItsRevision()
+		{
+			Assert.Equal("Associated Document Next Review", mProvider.GetFieldCaption("EquipmentItem.AssociatedDocumentID.ReviewDate"));
 		}
 
 		[Fact]

@@ -87,7 +87,7 @@ namespace OblaVo.Bacchus.Core.FieldDescriptorsRegistrars
                 new BusinessObjectReferenceListFieldDescriptor("OwnerPersonID", "Person", FieldDataSubType.IDReferenceListNullableIdentifier) { DisplayFieldName = "OwnerPersonName" },
                 new BusinessObjectReferenceListFieldDescriptor("DepartmentID", "Department") { DisplayFieldName = "DepartmentDescription" },
                 new BusinessObjectReferenceListFieldDescriptor("CurrencyID", "Currency", FieldDataSubType.IDReferenceListIdentifier) { DisplayFieldName = "CurrencyDescription" },
-                new BusinessObjectReferenceListFieldDescriptor("AssociatedDocumentID", "Document", FieldDataSubType.IDReferenceListIdentifier) { DisplayFieldName = "RevisionDescription" }
+                new BusinessObjectReferenceListFieldDescriptor("AssociatedDocumentID", "Revision", FieldDataSubType.IDReferenceListIdentifier) { DisplayFieldName = "RevisionDescription" }
                 );
 
             // Asset notes allow add and edit but not delete, unlike activity notes, which allow
