@@ -377,7 +377,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Customers
 
 			pi = objType.GetProperty(RaisedAgainstSupplierPathFieldName);
 			if (pi != null)
-				mRaisedAgainstSupplierPath = pi.GetValue(customerIncident, null) as string;
+				mRaisedAgainstSupplierPath = customerIncident is CustomerIncidentSummary ? ((CustomerIncidentSummary)customerIncident).mRaisedAgainstSupplierPath : pi.GetValue(customerIncident, null) as string;
 
 			pi = objType.GetProperty(RaisingPersonNameFieldName);
 			if (pi != null)
@@ -385,7 +385,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Customers
 
 			pi = objType.GetProperty(RaisingCustomerPathFieldName);
 			if (pi != null)
-				mRaisingCustomerPath = pi.GetValue(customerIncident, null) as string;
+				mRaisingCustomerPath = customerIncident is CustomerIncidentSummary ? ((CustomerIncidentSummary)customerIncident).mRaisingCustomerPath : pi.GetValue(customerIncident, null) as string;
 
 			pi = objType.GetProperty(RaisedDateFieldName);
 			if (pi != null)

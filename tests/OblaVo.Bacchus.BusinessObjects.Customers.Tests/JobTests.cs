@@ -115,6 +115,23 @@ namespace OblaVo.Bacchus.BusinessObjects.Customers.Tests
 			Assert.Equal("Acme/North(Jane Doe)", summary.RaisingCustomerPath);
 		}
 
+		[Fact]
+		public void ComplaintSummary_UpdatedFromTheSameCustomer_ShowsThePersonsOnce()
+		{
+			object[] values = Summary(7, null, 1);
+			values[18] = "Parts Ltd";
+			values[19] = "Jane Doe";
+			values[20] = "Acme/North";
+			values[25] = "Bob Roe";
+			Customer customer = Customer.NewCustomer();
+			CustomerIncidentSummary summary = customer.CustomerIncidentSummaryCollection.AddNonPersistentIncident(values);
+
+			customer.UpdateFromCustomer((Customer)customer.Clone());
+
+			Assert.Equal("Parts Ltd(Bob Roe)", summary.RaisedAgainstSupplierPath);
+			Assert.Equal("Acme/North(Jane Doe)", summary.RaisingCustomerPath);
+		}
+
 		/// <summary>The row SelectCustomerIncidentSummarysByCustomerID gives for one complaint.</summary>
 		private static object[] Summary(int id, DateTime? targetDate, int statusID)
 		{
