@@ -795,6 +795,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
 			mRaisedAgainstDepartmentPath = reader.GetString("RaisedAgainstDepartmentPath");
 			mRaisedAgainstSupplierPath = reader.GetString("RaisedAgainstSupplierPath");
 			mRaisingPersonName = reader.GetString("RaisingPersonName");
+			mRaisingContactName = reader.GetString("RaisingPersonName");
 			mRaisingCustomerPath = reader.GetString("RaisingCustomerPath");
 			mRaisedDate = reader.GetSmartDate("RaisedDate", mRaisedDate.EmptyIsMin);
 			mResolutionPath = reader.GetString("ResolutionPath");

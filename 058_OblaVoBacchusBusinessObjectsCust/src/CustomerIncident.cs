@@ -573,6 +573,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Customers
 			customerIncidentSummary.mRaisedAgainstSupplierPath = (values[i] != null ? (string)values[i] : null);
 			i++;
 			customerIncidentSummary.mRaisingPersonName = (values[i] != null ? (string)values[i] : null);
+			customerIncidentSummary.mRaisingContactName = customerIncidentSummary.mRaisingPersonName;
 			i++;
 			customerIncidentSummary.mRaisingCustomerPath = (values[i] != null ? (string)values[i] : null);
 			i++;
@@ -694,6 +695,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Customers
 			mRaisedAgainstSupplierPath = reader.GetString(RaisedAgainstSupplierPathFieldName);
 
 			mRaisingPersonName = reader.GetString(RaisingPersonNameFieldName);
+			mRaisingContactName = reader.GetString(RaisingPersonNameFieldName);
 
 			mRaisingCustomerPath = reader.GetString(RaisingCustomerPathFieldName);
            

@@ -17,7 +17,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Common.Tests
 		};
 
 		/// <summary>A summary read from a row raised by Ann at customer Beta, against Acme's person Bob.</summary>
-		private static IncidentSummary Fetched()
+		private static IncidentSummary Fetched(bool raisedByCustomer = false)
 		{
 			var table = new DataTable();
 			foreach (string column in Columns)
@@ -31,6 +31,11 @@ namespace OblaVo.Bacchus.BusinessObjects.Common.Tests
 			row["RaisedAgainstPersonName"] = "Bob";
 			row["RaisingCustomerPath"] = "Beta";
 			row["RaisingPersonName"] = "Ann";
+			if (raisedByCustomer)
+			{
+				row["RaisingCustomerID"] = 7;
+				row["RaisingPersonID"] = 9;
+			}
 			table.Rows.Add(row);
 			IDataReader reader = table.CreateDataReader();
 			reader.Read();
@@ -60,6 +65,12 @@ namespace OblaVo.Bacchus.BusinessObjects.Common.Tests
 			Assert.Equal("Beta(Ann)", copy.RaisingCustomerPath);
 			Assert.Equal("Acme", copy.RaisedAgainstName);
 			Assert.Equal("Acme(Bob)", summary.RaisedAgainstSupplierPath);
+		}
+
+		[Fact]
+		public void RaisingName_OfASummaryRaisedByACustomersContact_NamesTheContact()
+		{
+			Assert.Equal("Beta (Ann)", Fetched(true).RaisingName);
 		}
 	}
 }

@@ -132,6 +132,19 @@ namespace OblaVo.Bacchus.BusinessObjects.Customers.Tests
 			Assert.Equal("Acme/North(Jane Doe)", summary.RaisingCustomerPath);
 		}
 
+		[Fact]
+		public void ComplaintSummary_RaisedByACustomersContact_NamesTheContact()
+		{
+			object[] values = Summary(8, null, 1);
+			values[4] = 3;
+			values[5] = 9;
+			values[19] = "Jane Doe";
+			values[20] = "Acme/North";
+			var summary = Customer.NewCustomer().CustomerIncidentSummaryCollection.AddNonPersistentIncident(values);
+
+			Assert.Equal("Acme/North (Jane Doe)", summary.RaisingName);
+		}
+
 		/// <summary>The row SelectCustomerIncidentSummarysByCustomerID gives for one complaint.</summary>
 		private static object[] Summary(int id, DateTime? targetDate, int statusID)
 		{
