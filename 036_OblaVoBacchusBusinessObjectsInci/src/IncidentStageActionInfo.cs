@@ -331,7 +331,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Incidents
                                                         , new object[]{base.ID
                                                                       ,StageID
                                                                       ,mIncidentID});
-                    mCanClose = result != null && (int)result > 0 && mActionCompletedDate.IsEmpty ;
+                    mCanClose = result != null && result != DBNull.Value && (int)result > 0 && mActionCompletedDate.IsEmpty ;
                 }
                 finally
                 {

@@ -219,7 +219,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Incidents
                                                         , new object[]{base.ID
                                                                       ,StageID
                                                                       ,mIncidentID});
-                    if (result != null && (int)result > 0)
+                    if (result != null && result != DBNull.Value && (int)result > 0)
                     {
                         mCanClose = true;
                     }
