@@ -448,9 +448,9 @@ namespace OblaVo.Bacchus.BusinessObjects.Incidents
             this.mIncidentTargetDate.Date = inc.TargetDateTime;
             this.mIncidentStatus = inc.StatusName;
             this.mIncidentSeverity = inc.SeverityName;
-            // The stage owner name is taken from the incident's owner, not from a stage field.
-            this.mStageOwnerPersonName = inc.OwnerPersonName;
             IncidentStage stg = inc.IncidentStagesCollection.ItemByID(this.mStageID) as IncidentStage;
+            // The stage owner name is taken from the stage's owner, as the fetch reads it.
+            this.mStageOwnerPersonName = stg.OwnerPersonName;
             this.mStageDetails = stg.Summary;
             this.mStageTargetDate.Date = stg.TargetDateTime;
             this.mStageClosedDate.Date = stg.ClosedDateTime;

@@ -126,6 +126,23 @@ namespace OblaVo.Bacchus.BusinessObjects.Incidents.Tests
 			Assert.True(info.CanReopen);
 		}
 
+		[Fact]
+		public void ActionInfo_CopiedFromTheIncident_KeepsTheStageOwnersName()
+		{
+			var incident = CreatedIncident();
+			incident.OwnerPersonName = "Ivy Lane";
+			var stage = incident.IncidentStagesCollection.AddNewIncidentStage(1, "Investigate");
+			FindField(stage.GetType(), "mOwnerPersonName").SetValue(stage, "Sam Hill");
+			var action = stage.IncidentStageActionsCollection.AddNewIncidentStageAction();
+			var info = (IncidentStageActionInfo)Activator.CreateInstance(typeof(IncidentStageActionInfo), true);
+			foreach (var (field, value) in new[] { ("mID", action.ID), ("mStageID", stage.ID) })
+				FindField(info.GetType(), field).SetValue(info, value);
+
+			info.CopyValuesFromIncident(incident);
+
+			Assert.Equal("Sam Hill", info.StageOwnerPersonName);
+		}
+
 		private static FieldInfo FindField(Type type, string name)
 			=> type.GetField(name, BindingFlags.NonPublic | BindingFlags.Instance) ?? FindField(type.BaseType, name);
 	}
