@@ -520,7 +520,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Suppliers
 			property = supplierIncidentType.GetProperty(RaisedAgainstSupplierPathFieldName);
 			if (property != null)
 			{
-                mRaisedAgainstSupplierPath = property.GetValue(supplierIncident, null) as string;
+                mRaisedAgainstSupplierPath = supplierIncident is SupplierIncidentSummary ? ((SupplierIncidentSummary)supplierIncident).mRaisedAgainstSupplierPath : property.GetValue(supplierIncident, null) as string;
 			}
 			
 			property = supplierIncidentType.GetProperty(RaisingPersonNameFieldName);
@@ -532,7 +532,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Suppliers
 			property = supplierIncidentType.GetProperty(RaisingCustomerPathFieldName);
 			if (property != null)
 			{
-                mRaisingCustomerPath = property.GetValue(supplierIncident, null) as string;
+                mRaisingCustomerPath = supplierIncident is SupplierIncidentSummary ? ((SupplierIncidentSummary)supplierIncident).mRaisingCustomerPath : property.GetValue(supplierIncident, null) as string;
 			}
 			
 			property = supplierIncidentType.GetProperty(RaisedDateFieldName);
@@ -769,6 +769,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Suppliers
 			mRaisedAgainstDepartmentPath = reader.GetString (RaisedAgainstDepartmentPathFieldName);
 			mRaisedAgainstSupplierPath	 = reader.GetString (RaisedAgainstSupplierPathFieldName);
 			mRaisingPersonName			 = reader.GetString (RaisingPersonNameFieldName);
+			mRaisingContactName			 = reader.GetString (RaisingPersonNameFieldName);
 			mRaisingCustomerPath		 = reader.GetString (RaisingCustomerPathFieldName);
 			mRaisedDate					 = reader.GetSmartDate (RaisedDateFieldName, mRaisedDate.EmptyIsMin);
 			mResolutionPath				 = reader.GetString (ResolutionPathFieldName);
