@@ -64,6 +64,10 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents
             {
                 mApprovalTemplateID = fromRO.ApprovalTemplateID;
             }
+            else if (fromItem is DocumentType)
+            {
+                mApprovalTemplateID = ((DocumentType)fromItem).ApprovalTemplateID;
+            }
             base.ApplyValues(fromItem);
         }
         #endregion

@@ -160,6 +160,22 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents.Tests
 		}
 
 		[Fact]
+		public void DocumentTypeLookup_AddedThenUpdatedType_ShowsItsApprovalTemplate()
+		{
+			DocumentTypeLookupList lookup = DocumentTypeLookupList.NewDocumentTypeLookupList();
+			DocumentType type = DocumentType.NewDocumentType();
+			type.Name = "Policy";
+			type.ApprovalTemplateID = 5;
+
+			lookup.ChannelNotification(new Observer.ChannelEvent(null, "DocumentType", "Added", type));
+			Assert.Equal(5, lookup[0].ApprovalTemplateID);
+
+			type.ApprovalTemplateID = 6;
+			lookup.ChannelNotification(new Observer.ChannelEvent(null, "DocumentType", "Updated", type));
+			Assert.Equal(6, lookup[0].ApprovalTemplateID);
+		}
+
+		[Fact]
 		public void Attachment_WithoutReadOnlyCopy_IsAppliedAndClearedKeepingItsDisplayName()
 		{
 			Document source = Document.NewDocument();
