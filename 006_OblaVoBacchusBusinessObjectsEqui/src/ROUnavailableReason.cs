@@ -44,6 +44,17 @@ namespace OblaVo.Bacchus.BusinessObjects.Equipment
             }
         }
 
+        public override void ApplyValues(IReferenceItem fromItem)
+        {
+            // An edited reason brings its flag before the base apply raises EndUpdate.
+            UnavailableReason fromRootItem = fromItem as UnavailableReason;
+            if (fromRootItem != null)
+            {
+                this.mArchiveAsset = fromRootItem.ArchiveAsset;
+            }
+            base.ApplyValues(fromItem);
+        }
+
         #endregion
 
         #region Factory Methods

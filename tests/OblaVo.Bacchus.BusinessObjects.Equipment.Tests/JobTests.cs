@@ -65,6 +65,21 @@ namespace OblaVo.Bacchus.BusinessObjects.Equipment.Tests
 		}
 
 		[Fact]
+		public void UnavailableReasonLookup_EditedReason_ShowsWhetherItArchivesTheAsset()
+		{
+			var lookup = UnavailableReasonLookupList.NewUnavailableReasonLookupList();
+			var reason = UnavailableReason.NewUnavailableReason();
+			reason.Name = "Sent for repair";
+			lookup.ChannelNotification(new global::Observer.ChannelEvent(null, "UnavailableReason", "Added", reason));
+			Assert.False(lookup[0].ArchiveAsset);
+
+			reason.ArchiveAsset = true;
+			lookup.ChannelNotification(new global::Observer.ChannelEvent(null, "UnavailableReason", "Updated", reason));
+
+			Assert.True(lookup[0].ArchiveAsset);
+		}
+
+		[Fact]
 		public void PerformingTheScheduledActivity_SchedulesTheNextOneIntervalAfterIt()
 		{
 			var item = EquipmentItem.NewEquipmentItem();
