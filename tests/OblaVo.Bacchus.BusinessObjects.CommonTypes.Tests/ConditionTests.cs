@@ -31,5 +31,15 @@ namespace OblaVo.Bacchus.BusinessObjects.CommonTypes.Tests
             Assert.False(views.AreEqual(new ArrayList { "a", "b", "c" }, new ArrayList { "a", "B", "c" }));
             Assert.True(views.AreEqual(new ArrayList { "a", "b", "c" }, new ArrayList { "a", "b", "c" }));
         }
+
+        [Fact]
+        public void GridViews_WrittenToXmlStringsTwice_KeepTheirStreamsOpen()
+        {
+            var grids = ViewUtils.GetGridDataList(new ArrayList { "<grid/>DefaultRelationIndex2" });
+
+            ViewUtils.GetXmlStringsList(grids);
+
+            Assert.Equal(new ArrayList { "<grid/>DefaultRelationIndex2" }, ViewUtils.GetXmlStringsList(grids));
+        }
     }
 }

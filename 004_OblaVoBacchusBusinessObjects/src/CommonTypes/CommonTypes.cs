@@ -423,7 +423,8 @@ namespace OblaVo.Bacchus.BusinessObjects.CommonTypes
 
 				viewData.Position = 0;
 
-				using (System.IO.StreamReader sr = new System.IO.StreamReader(viewData))
+				// leaveOpen keeps the caller's stream usable after the reader is disposed.
+				using (System.IO.StreamReader sr = new System.IO.StreamReader(viewData, System.Text.Encoding.UTF8, true, 1024, true))
 				{
 					// The marker and the index are always appended, with -1 when there is none.
 					// GetGridDataList therefore always finds a marker on strings written here.
