@@ -21,6 +21,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents
     /// Documents, like a few other features, has some "alt" functionality in the data layer.
     /// Some time will be needed to make the BO more generic.
     /// </remarks>
+    [Serializable()]
     public class DocumentCheckStatus : BacchusReadOnlyBase
     {
         [NotUndoable()]
@@ -34,7 +35,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Documents
         /// <summary>
         /// Static factory method for obtaining an instance of the object.
         /// </summary>
-        private static DocumentCheckStatus GetDocumentVersionStatus(int ID)
+        public static DocumentCheckStatus GetDocumentVersionStatus(int ID)
         {
             return Session2.Instance().GetObject(
               new Criteria(ID)) as DocumentCheckStatus;
