@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Collections.Specialized;
 using System.Data.SqlClient;
 using System.IO;
@@ -9,7 +10,10 @@ using System.Threading;
 using System.Web;
 using AuthenticationType = IxteLin.Contracts.Data.AuthenticationType;
 using DocumentFolder = IxteLin.Contracts.Data.DocumentFolder;
+using IxteLin.Contracts.Contracts.Data;
+using IxteLin.Contracts.Data;
 using IxteLin.Contracts.Fault;
+using IxteLin.Core.EntityTranslators.ManagedLists;
 using IxteLin.Core.Utils;
 using Svc = IxteLin.Services;
 using OblaVo.Bacchus.Security.Common;
@@ -108,6 +112,22 @@ namespace IxteLin.Tests
 			Assert.Equal("Notes", layout[0].Name);
 			Assert.False(layout[0].TextVisible);
 			Assert.Equal("Root", layout[0].ParentName);
+		}
+
+		[Fact]
+		public void ManagedLists_IncidentAndReferenceLists_AreServed_AndASupplierListReadsItsSuppliers()
+		{
+			var held = new[] { new RecordVersion { ID = 7, Version = "1" } };
+			foreach (var type in new[] { ManagedListType.IncidentPriority, ManagedListType.IncidentStatus, ManagedListType.IncidentType, ManagedListType.ReferenceList })
+			{
+				Assert.Equal(new[] { 7 }, ManagedListTranslatorFactory.GetManagedListTranslator(type, DateTime.Now, false).GetDeletedItems(new object[0], held));
+			}
+
+			var supplier = OblaVo.Bacchus.BusinessObjects.Suppliers.Supplier.NewSupplier();
+			supplier.Name = "Acme Castings";
+			var added = ManagedListTranslatorFactory.GetManagedListTranslator(ManagedListType.Supplier, DateTime.Now, false).GetNewItems(new[] { supplier }, new RecordVersion[0]);
+
+			Assert.Equal("Acme Castings", added.Single().Name);
 		}
 	}
 }

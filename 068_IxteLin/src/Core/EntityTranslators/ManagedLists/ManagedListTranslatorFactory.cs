@@ -16,7 +16,10 @@ namespace IxteLin.Core.EntityTranslators.ManagedLists
             {
                 case ManagedListType.ContactPerson:
                 case ManagedListType.Organisation:
-                case ManagedListType.Supplier:
+                case ManagedListType.IncidentPriority:
+                case ManagedListType.IncidentStatus:
+                case ManagedListType.IncidentType:
+                case ManagedListType.ReferenceList:
                 case ManagedListType.Location:
                     return new CoreManagedListTranslator(listType, lastUpdated, isHierarchical);
                 
@@ -34,6 +37,7 @@ namespace IxteLin.Core.EntityTranslators.ManagedLists
 
                 // These list types share one generic translator, while Document below uses the
                 // XPO-based one.
+                case ManagedListType.Supplier:
                 case ManagedListType.Personnel:
                 case ManagedListType.Department:
                 case ManagedListType.DocumentCategory:
