@@ -35,7 +35,7 @@ namespace IxteLin.Core.XpoEntity.Common
         /// Stored as CreatedByPersonID and indexed in the same way as on the other entities that
         /// record their creator.
         /// </summary>
-        [PersistentAttribute("CreatedByPersonID"), Indexed("Person")]
+        [PersistentAttribute("CreatedByPersonID"), Indexed(Name = "Person")]
         public Common.Person CreatedByPerson
         {
             get { return mCreatedByPerson; }

@@ -57,7 +57,7 @@ namespace IxteLin.Core.XpoEntity.Customer
         /// <summary>
         /// Stored as CreatedByPersonID and indexed, as on Supplier.
         /// </summary>
-        [PersistentAttribute("CreatedByPersonID"), Indexed("Person")]
+        [PersistentAttribute("CreatedByPersonID"), Indexed(Name = "Person")]
         public Common.Person CreatedByPerson
         {
             get { return mCreatedByPerson; }

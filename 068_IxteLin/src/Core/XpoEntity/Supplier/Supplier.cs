@@ -75,7 +75,7 @@ namespace IxteLin.Core.XpoEntity.Supplier
         /// Stored as the CreatedByPersonID foreign key and indexed, so lookups of suppliers by
         /// creator use that index.
         /// </summary>
-        [PersistentAttribute("CreatedByPersonID"), Indexed("Person")]
+        [PersistentAttribute("CreatedByPersonID"), Indexed(Name = "Person")]
         public Common.Person CreatedByPerson
         {
             get { return mCreatedByPerson; }
