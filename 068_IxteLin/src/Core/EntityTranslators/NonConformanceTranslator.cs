@@ -367,9 +367,8 @@ namespace IxteLin.Core.EntityTranslators
         // Resolve from managed list
         try
         {
-          // This customer path is looked up in the People list, the same list used for person
-          // names.
-          to.RaisingCustomerID = Resolver.GetID(ManagedListType.People, from.RaisingCustomerPath);
+          // The customer path is looked up by calculated path in the customer list.
+          to.RaisingCustomerID = Resolver.GetID(ManagedListType.Customer, from.RaisingCustomerPath);
         }
         catch (System.Exception x)
         {
