@@ -118,7 +118,7 @@ namespace IxteLin.Tests
 		public void ManagedLists_IncidentAndReferenceLists_AreServed_AndASupplierListReadsItsSuppliers()
 		{
 			var held = new[] { new RecordVersion { ID = 7, Version = "1" } };
-			foreach (var type in new[] { ManagedListType.IncidentPriority, ManagedListType.IncidentStatus, ManagedListType.IncidentType, ManagedListType.ReferenceList })
+			foreach (var type in new[] { ManagedListType.IncidentPriority, ManagedListType.IncidentStatus, ManagedListType.OccurrenceReportType, ManagedListType.ReferenceList })
 			{
 				Assert.Equal(new[] { 7 }, ManagedListTranslatorFactory.GetManagedListTranslator(type, DateTime.Now, false).GetDeletedItems(new object[0], held));
 			}
@@ -128,6 +128,16 @@ namespace IxteLin.Tests
 			var added = ManagedListTranslatorFactory.GetManagedListTranslator(ManagedListType.Supplier, DateTime.Now, false).GetNewItems(new[] { supplier }, new RecordVersion[0]);
 
 			Assert.Equal("Acme Castings", added.Single().Name);
+		}
+
+		[Fact]
+		public void Core_ManagedLists_AskedByTheirContractValue_AreFetched_NotMissing()
+		{
+			foreach (var type in new[] { ManagedListType.IncidentPriority, ManagedListType.Location, ManagedListType.Supplier, ManagedListType.Person })
+			{
+				// The list's own fetch reaches the application server, which cannot build its query here.
+				Assert.IsType<OblaVo.Bacchus.BusinessObjects.CommonTypes.ServerOperationException>(Assert.ThrowsAny<Exception>(() => Svc.Core.RetrieveManagedList(type)).GetBaseException());
+			}
 		}
 	}
 }

@@ -340,7 +340,7 @@ namespace IxteLin.Services
 
                     var resolver = new ReferenceListItemResolver();
 
-                    OccurrenceBO toSave = OccurrenceBO.NewOccurrence(resolver.GetID(ManagedListType.ReportTypes, newOcc.ReportTypeName));
+                    OccurrenceBO toSave = OccurrenceBO.NewOccurrence(resolver.GetID(ManagedListType.OccurrenceReportType, newOcc.ReportTypeName));
                     session.VerifyPermission(SecurableCommandID.ServicesOCCreate, toSave.ExtendedSecurityInfo);
                     var translator = new OccurrenceTranslator(resolver);
                     var contractBrokenRules = translator.UpdateObjectFromContract(ref toSave, newOcc);
@@ -515,9 +515,9 @@ namespace IxteLin.Services
                 return list;
             }
             var resolver = new ReferenceListItemResolver();
-            var listInfo = FetchFactory.FetchManagedListInfo(ManagedListType.CustomReferenceLists, referenceListName, resolver);
+            var listInfo = FetchFactory.FetchManagedListInfo(ManagedListType.ReferenceList, referenceListName, resolver);
 
-            var rv = ManagedListTranslatorFactory.GetManagedListTranslator(ManagedListType.CustomReferenceLists, listInfo.Item2, listInfo.Item3).ContractFromBusinessObject(listInfo.Item1);
+            var rv = ManagedListTranslatorFactory.GetManagedListTranslator(ManagedListType.ReferenceList, listInfo.Item2, listInfo.Item3).ContractFromBusinessObject(listInfo.Item1);
             rv.ReferenceListName = referenceListName;
             rv.IsHierarchy = listInfo.Item3;
             return rv;
@@ -597,7 +597,7 @@ namespace IxteLin.Services
             //add managed list info
             var managedRetList = new ManagedList
             {
-                ListType = ManagedListType.ReportTypes,
+                ListType = ManagedListType.OccurrenceReportType,
                 Items = resultList.ToArray()
             };
 

@@ -74,7 +74,7 @@ namespace IxteLin.Core.EntityTranslators
 
             if (!string.IsNullOrEmpty(query.UnavailableReason))
             {
-                int unavailableReasonId = resolver.GetID(Contracts.Data.ManagedListType.AssetReason, query.UnavailableReason);
+                int unavailableReasonId = resolver.GetID(Contracts.Data.ManagedListType.UnavailableReason, query.UnavailableReason);
 
                 if (unavailableReasonId == -1)
                 {
@@ -107,7 +107,7 @@ namespace IxteLin.Core.EntityTranslators
             {
                 // Activity criteria reach through the item's activity definition, so they match
                 // assets by their linked activities.
-                int activityTypeId = resolver.GetID(Contracts.Data.ManagedListType.AssetActivityType, query.ActivityType);
+                int activityTypeId = resolver.GetID(Contracts.Data.ManagedListType.ActivityType, query.ActivityType);
 
                 if (activityTypeId == -1)
                 {

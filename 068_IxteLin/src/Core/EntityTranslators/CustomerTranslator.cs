@@ -48,7 +48,7 @@ namespace IxteLin.Core.EntityTranslators
             }
             else if (!string.IsNullOrEmpty(contract.Country))
             {
-                int countryID = itemResolver.GetID(ManagedListType.Countries, contract.Country);
+                int countryID = itemResolver.GetID(ManagedListType.Country, contract.Country);
                 if (countryID > 0) bo.CountryID = countryID;
             }
             if (!string.IsNullOrEmpty(contract.PostCode))

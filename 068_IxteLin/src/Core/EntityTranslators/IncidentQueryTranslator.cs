@@ -23,7 +23,7 @@ namespace IxteLin.Core.EntityTranslators
 
             if (!String.IsNullOrEmpty(query.ReportTypeName))
             {
-                 var reportTypeID = resolver.GetID(ManagedListType.IncidentReportTypes, query.ReportTypeName);
+                 var reportTypeID = resolver.GetID(ManagedListType.OccurrenceReportType, query.ReportTypeName);
 
                  // The -1 check runs before the condition is built; if Global.Throw did not stop
                  // execution, a filter on ID -1 would still be added.
@@ -37,7 +37,7 @@ namespace IxteLin.Core.EntityTranslators
 
             if (!String.IsNullOrEmpty(query.PriorityName))
             {
-                var priorityID = resolver.GetID(ManagedListType.IncidentPriorities, query.PriorityName);
+                var priorityID = resolver.GetID(ManagedListType.IncidentPriority, query.PriorityName);
 
                 if (priorityID == -1)
                     Global.Throw(string.Format("The priority '{0}' was not found in the database, check the name provided or supply an empty string for unlimited scope.", query.PriorityName), Contracts.Fault.ServiceFaultCode.Invalid);
@@ -49,7 +49,7 @@ namespace IxteLin.Core.EntityTranslators
 
             if (!String.IsNullOrEmpty(query.StatusName))
             {
-                var statusID = resolver.GetID(ManagedListType.IncidentStatuses, query.StatusName);
+                var statusID = resolver.GetID(ManagedListType.IncidentStatus, query.StatusName);
 
                 if (statusID == -1)
                     Global.Throw(string.Format("The status '{0}' was not found in the database, check the name provided or supply an empty string for unlimited scope.", query.StatusName), Contracts.Fault.ServiceFaultCode.Invalid);
@@ -76,7 +76,7 @@ namespace IxteLin.Core.EntityTranslators
 
             if (!String.IsNullOrEmpty(query.OwnerName))
             {
-                var ownerID = resolver.GetID(ManagedListType.Persons, query.OwnerName);
+                var ownerID = resolver.GetID(ManagedListType.Person, query.OwnerName);
 
                 if (ownerID == -1)
                     Global.Throw(string.Format("The person '{0}' was not found in the database, check the name provided or supply an empty string for unlimited scope.", query.OwnerName), Contracts.Fault.ServiceFaultCode.Invalid);

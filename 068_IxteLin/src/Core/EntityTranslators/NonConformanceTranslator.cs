@@ -267,7 +267,7 @@ namespace IxteLin.Core.EntityTranslators
         // Resolve from managed list
         try
         {
-          to.StatusID = Resolver.GetID(ManagedListType.IncidentStatuses, from.StatusName);
+          to.StatusID = Resolver.GetID(ManagedListType.NonConformanceStatus, from.StatusName);
         }
         catch (System.Exception x)
         {
@@ -293,7 +293,7 @@ namespace IxteLin.Core.EntityTranslators
         // Resolve from managed list
         try
         {
-          to.OwnerPersonID = Resolver.GetID(ManagedListType.People, from.OwnerPersonName);
+          to.OwnerPersonID = Resolver.GetID(ManagedListType.Person, from.OwnerPersonName);
         }
         catch (System.Exception x)
         {
@@ -317,7 +317,7 @@ namespace IxteLin.Core.EntityTranslators
         // Resolve from managed list
         try
         {
-          to.RaisingPersonID = Resolver.GetID(ManagedListType.People, from.RaisingPersonName);
+          to.RaisingPersonID = Resolver.GetID(ManagedListType.Person, from.RaisingPersonName);
         }
         catch (System.Exception x)
         {
@@ -343,7 +343,7 @@ namespace IxteLin.Core.EntityTranslators
         // Resolve from managed list
         try
         {
-          to.RaisingContactID = Resolver.GetID(ManagedListType.People, from.RaisingContactName);
+          to.RaisingContactID = Resolver.GetID(ManagedListType.Person, from.RaisingContactName);
         }
         catch (System.Exception x)
         {
@@ -392,7 +392,7 @@ namespace IxteLin.Core.EntityTranslators
         // Resolve from managed list
         try
         {
-          to.SeverityID = Resolver.GetID(ManagedListType.IncidentSeverities, from.SeverityName);
+          to.SeverityID = Resolver.GetID(ManagedListType.NonConformanceSeverity, from.SeverityName);
         }
         catch (System.Exception x)
         {
@@ -416,7 +416,7 @@ namespace IxteLin.Core.EntityTranslators
         // Resolve from managed list
         try
         {
-          to.RaisedAgainstDepartmentID = Resolver.GetID(ManagedListType.Departments, from.RaisedAgainstDepartmentPath);
+          to.RaisedAgainstDepartmentID = Resolver.GetID(ManagedListType.Department, from.RaisedAgainstDepartmentPath);
         }
         catch (System.Exception x)
         {
@@ -440,7 +440,7 @@ namespace IxteLin.Core.EntityTranslators
         // Resolve from managed list
         try
         {
-          to.RaisedAgainstPersonID = Resolver.GetID(ManagedListType.People, from.RaisedAgainstPersonName);
+          to.RaisedAgainstPersonID = Resolver.GetID(ManagedListType.Person, from.RaisedAgainstPersonName);
         }
         catch (System.Exception x)
         {
@@ -464,7 +464,7 @@ namespace IxteLin.Core.EntityTranslators
         // Resolve from managed list
         try
         {
-          to.IncidentSourceTypeID = Resolver.GetID(ManagedListType.IncidentSourceTypes, from.IncidentSourceTypePath);
+          to.IncidentSourceTypeID = Resolver.GetID(ManagedListType.NonConformanceSource, from.IncidentSourceTypePath);
         }
         catch (System.Exception x)
         {
@@ -650,7 +650,7 @@ namespace IxteLin.Core.EntityTranslators
         // Resolve from managed list
         try
         {
-          to.UserDefinedField5PersonID = Resolver.GetID(ManagedListType.People, from.UserDefinedField5PersonName);
+          to.UserDefinedField5PersonID = Resolver.GetID(ManagedListType.Person, from.UserDefinedField5PersonName);
         }
         catch (System.Exception x)
         {
@@ -672,7 +672,7 @@ namespace IxteLin.Core.EntityTranslators
         // Resolve from managed list
         try
         {
-          to.UserDefinedField6PersonID = Resolver.GetID(ManagedListType.People, from.UserDefinedField6PersonName);
+          to.UserDefinedField6PersonID = Resolver.GetID(ManagedListType.Person, from.UserDefinedField6PersonName);
         }
         catch (System.Exception x)
         {

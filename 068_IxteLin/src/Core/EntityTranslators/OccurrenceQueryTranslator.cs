@@ -25,7 +25,7 @@ namespace IxteLin.Core.EntityTranslators
 
             if (!String.IsNullOrEmpty(query.ReportTypeName))
             {
-                var reportTypeId = resolver.GetID(ManagedListType.ReportTypes, query.ReportTypeName);
+                var reportTypeId = resolver.GetID(ManagedListType.OccurrenceReportType, query.ReportTypeName);
                 // A name the resolver cannot match gives -1, which is reported as an invalid query
                 // rather than silently dropping the filter.
                 if (reportTypeId == -1)
@@ -92,7 +92,7 @@ namespace IxteLin.Core.EntityTranslators
 
             if (!String.IsNullOrEmpty(query.RecordedByPersonName))
             {
-                var personId = resolver.GetID(ManagedListType.PersonDescription, query.RecordedByPersonName);
+                var personId = resolver.GetID(ManagedListType.Person, query.RecordedByPersonName);
                 if (personId == -1)
                 {
                     Global.Throw(String.Format("The person '{0}' was not found in the database, check the name provided or supply an empty string for unlimited scope.", query.RecordedByPersonName), ServiceFaultCode.InvalidQuery);
@@ -104,7 +104,7 @@ namespace IxteLin.Core.EntityTranslators
 
             if (!String.IsNullOrEmpty(query.ReportedByPersonName))
             {
-                var personId = resolver.GetID(ManagedListType.PersonDescription, query.ReportedByPersonName);
+                var personId = resolver.GetID(ManagedListType.Person, query.ReportedByPersonName);
                 if (personId == -1)
                 {
                     Global.Throw(String.Format("The person '{0}' was not found in the database, check the name provided or supply an empty string for unlimited scope.", query.ReportedByPersonName), ServiceFaultCode.InvalidQuery);

@@ -211,7 +211,7 @@ namespace IxteLin.Core.EntityTranslators
             // Location is optional: an empty name leaves the current location untouched.
             if (!string.IsNullOrEmpty(from.LocationName))
             {
-                int LocationID = this.Resolver.GetID(Contract.ManagedListType.OccurrenceLocation, from.LocationName);
+                int LocationID = this.Resolver.GetID(Contract.ManagedListType.Location, from.LocationName);
                 if (LocationID == -1)
                 {
                     brokenRules.Add(new Contract.BrokenRule

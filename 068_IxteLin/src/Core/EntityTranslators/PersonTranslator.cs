@@ -136,7 +136,7 @@ namespace IxteLin.Core.EntityTranslators
                 int currentDeptId = -1;
                 try
                 {
-                    currentDeptId = resolver.GetID(ManagedListType.DepartmentType, currentPath);
+                    currentDeptId = resolver.GetID(ManagedListType.Department, currentPath);
                 }
                 catch (FaultException<ServiceFault> fex)
                 {
@@ -177,13 +177,12 @@ namespace IxteLin.Core.EntityTranslators
             List<BrokenRule> retVal = new List<BrokenRule>();
             ReferenceListItemResolver resolver = new ReferenceListItemResolver();
 
-            // Unlike the department lookup, a fault here is not caught, so an unknown title
-            // propagates to the caller.
-            int ttlID = resolver.GetID(ManagedListType.PersonTitleType, from.Title);
+            // An unknown or missing title gives -1, which leaves the person's title unchanged.
+            int ttlID = resolver.GetID(ManagedListType.Title, from.Title);
             int deptID = -1;
             try
             {
-                deptID = resolver.GetID(ManagedListType.DepartmentType, from.DepartmentPath);
+                deptID = resolver.GetID(ManagedListType.Department, from.DepartmentPath);
             }
             catch (FaultException<ServiceFault> fex)
             {
@@ -285,7 +284,7 @@ namespace IxteLin.Core.EntityTranslators
                     int personId = -1;
                     try
                     {
-                        personId = resolver.GetID(ManagedListType.PersonType, directReport.FullName);
+                        personId = resolver.GetID(ManagedListType.Person, directReport.FullName);
                     }
                     catch (FaultException<ServiceFault> fex)
                     {

@@ -35,7 +35,7 @@ namespace IxteLin.Core.EntityTranslators
             }
             else if (!string.IsNullOrEmpty(contract.CategoryName))
             {
-                int categoryID = itemResolver.GetID(ManagedListType.SupplierCategories, contract.CategoryName);
+                int categoryID = itemResolver.GetID(ManagedListType.SupplierCategory, contract.CategoryName);
                 if (categoryID > 0) bo.SupplierCategoryID = categoryID;
             }
             if (!string.IsNullOrEmpty(contract.Name))
@@ -62,7 +62,7 @@ namespace IxteLin.Core.EntityTranslators
             }
             else if (!string.IsNullOrEmpty(contract.Country))
             {
-                int countryID = itemResolver.GetID(ManagedListType.Countries, contract.Country);
+                int countryID = itemResolver.GetID(ManagedListType.Country, contract.Country);
                 if (countryID > 0) bo.CountryID = countryID;
             }
             if (!string.IsNullOrEmpty(contract.PostCode))

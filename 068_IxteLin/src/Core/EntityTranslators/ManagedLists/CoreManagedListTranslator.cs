@@ -86,7 +86,7 @@ namespace IxteLin.Core.EntityTranslators.ManagedLists
                 case ManagedListType.IncidentStatus:
                     version = ((OccurrenceIncidentStatus) item).Version;
                     break;
-                case ManagedListType.IncidentType:
+                case ManagedListType.OccurrenceReportType:
                     version = ((ReportType) item).Version;
                     break;
                 case ManagedListType.Location:

@@ -18,7 +18,7 @@ namespace IxteLin.Core.EntityTranslators.ManagedLists
                 case ManagedListType.Organisation:
                 case ManagedListType.IncidentPriority:
                 case ManagedListType.IncidentStatus:
-                case ManagedListType.IncidentType:
+                case ManagedListType.OccurrenceReportType:
                 case ManagedListType.ReferenceList:
                 case ManagedListType.Location:
                     return new CoreManagedListTranslator(listType, lastUpdated, isHierarchical);
@@ -26,13 +26,13 @@ namespace IxteLin.Core.EntityTranslators.ManagedLists
                 case ManagedListType.CustomReferenceList:
                     return new CustomReferenceListTranslator(listType, lastUpdated, isHierarchical);
 
-                case ManagedListType.AssetRegister:
+                case ManagedListType.Asset:
                     return new AssetManagedListTranslator(listType, lastUpdated, isHierarchical);
 
                 case ManagedListType.Person:
                     return new PersonManagedListTranslator(listType, lastUpdated, isHierarchical);
 
-                case ManagedListType.AuditStatusList:
+                case ManagedListType.AuditStatus:
                     return new AuditStatusListTranslator(listType, lastUpdated, isHierarchical);
 
                 // These list types share one generic translator, while Document below uses the

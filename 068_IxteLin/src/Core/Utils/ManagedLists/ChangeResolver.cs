@@ -24,7 +24,7 @@ namespace IxteLin.Core.Utils.ManagedLists
 			else if (Enum.GetNames(typeof(ManagedListType)).Contains(lastUpdatedInfo.ManagedListName))
 				return GetLastUpdatedDateTime((ManagedListType)Enum.Parse(typeof(ManagedListType), lastUpdatedInfo.ManagedListName));
 			else
-				return GetLastUpdatedDateTime(ManagedListType.DynamicReferenceListItems,
+				return GetLastUpdatedDateTime(ManagedListType.ReferenceList,
 					resolver.GetReferenceListID(lastUpdatedInfo.ManagedListName));
 		}
 
@@ -38,64 +38,64 @@ namespace IxteLin.Core.Utils.ManagedLists
 
 			switch (listType)
 			{
-				case ManagedListType.ZFolderCategories:
+				case ManagedListType.FolderCategory:
 					tableName = "zFolderCategory";
 					break;
-				case ManagedListType.Suppliers:
+				case ManagedListType.Supplier:
 					tableName = "ySupplier";
 					break;
-				case ManagedListType.Departments:
+				case ManagedListType.Department:
 					tableName = "yDepartment";
 					break;
-				case ManagedListType.Customers:
+				case ManagedListType.Customer:
 					tableName = "yCustomer";
 					break;
-				case ManagedListType.Countries:
+				case ManagedListType.Country:
 					tableName = "zCountry";
 					break;
-				case ManagedListType.EquipmentItems:
+				case ManagedListType.Asset:
 					tableName = "EquipmentItem";
 					break;
-				case ManagedListType.IncidentIncidentStatuses:
+				case ManagedListType.IncidentStatus:
 					tableName = "zOccurrenceIncidentStatus";
 					break;
-				case ManagedListType.IncidentIncidentPriorities:
+				case ManagedListType.IncidentPriority:
 					tableName = "zOccurrenceIncidentPriority";
 					break;
-				case ManagedListType.Persons:
+				case ManagedListType.Person:
 					tableName = "Person";
 					break;
-				case ManagedListType.ReportTypes:
+				case ManagedListType.OccurrenceReportType:
 					tableName = "zReportType";
 					break;
-				case ManagedListType.IncidentIncidentSourceTypes:
+				case ManagedListType.NonConformanceSource:
 					tableName = "yIncidentSourceType";
 					break;
-				case ManagedListType.IncidentSeverities:
+				case ManagedListType.NonConformanceSeverity:
 					tableName = "zSeverity";
 					break;
-				case ManagedListType.IncidentStatuses:
+				case ManagedListType.NonConformanceStatus:
 					tableName = "zIncidentStatus";
 					break;
-				case ManagedListType.DocumentDocumentTypes:
+				case ManagedListType.DocumentType:
 					tableName = "yDocumentType";
 					break;
-				case ManagedListType.AuditAuditCategories:
+				case ManagedListType.AuditCalendarCategory:
 					tableName = "yAuditCategory";
 					break;
-				case ManagedListType.AuditAuditStatuses:
+				case ManagedListType.AuditStatus:
 					tableName = "zAuditStatus";
 					break;
-				case ManagedListType.ZSupplierCategories:
+				case ManagedListType.SupplierCategory:
 					tableName = "ySupplierCategory";
 					break;
-				case ManagedListType.ZTitles:
+				case ManagedListType.Title:
 					tableName = "zTitle";
 					break;
-				case ManagedListType.ZLocations:
+				case ManagedListType.Location:
 					tableName = "yLocation";
 					break;
-				case ManagedListType.DynamicReferenceListItems:
+				case ManagedListType.ReferenceList:
 					// Dynamic reference lists share one table, so each list gets its own key, e.g.
 					// ID 12 gives "ReferenceListItem-12". With the default ID of 0 the key is
 					// "ReferenceListItem-0".

@@ -36,99 +36,99 @@ namespace IxteLin.Core.Utils.ManagedLists
 
 			switch (listType)
 			{
-				case ManagedListType.ZFolderCategories:
+				case ManagedListType.FolderCategory:
 					items = FolderCategoriesList.GetFolderCategoriesList(new SimpleCondition("FolderCategory.IsVisible", Operator.Equal));
 					break;
-				case ManagedListType.Suppliers:
+				case ManagedListType.Supplier:
 					items = SuppliersList.GetSuppliersList(new SimpleCondition("Supplier.IsVisible", Operator.Equal));
 					isHierarchical = true;
 					break;
-				case ManagedListType.Departments:
+				case ManagedListType.Department:
 					items = DepartmentsList.GetDepartmentsList(new SimpleCondition("Department.IsVisible", Operator.Equal));
 					isHierarchical = true;
 					break;
-				case ManagedListType.Customers:
+				case ManagedListType.Customer:
 					// Customers are loaded straight through XPO rather than a CSLA list class,
 					// using the Incident type's assembly to build the metadata.
 					items = GetReferenceList<OblaVo.Bacchus.BusinessObjects.XPO.Incidents.Customer>(typeof(OblaVo.Bacchus.BusinessObjects.XPO.Incidents.Incident));
 					isHierarchical = true;
 					break;
-				case ManagedListType.Countries:
+				case ManagedListType.Country:
 					items = CountryList.GetCountryList(new SimpleCondition("Country.IsVisible", Operator.Equal));
 					break;
-				case ManagedListType.EquipmentItems:
+				case ManagedListType.Asset:
 					// Equipment items are fetched with no visibility condition, unlike the other
 					// lists.
 					items = EquipmentItemsList.GetEquipmentItemsList(null);
 					break;
-				case ManagedListType.IncidentIncidentStatuses:
+				case ManagedListType.IncidentStatus:
 					items = OccurrenceIncidentStatusList.GetOccurrenceIncidentStatusList(new SimpleCondition("OccurrenceIncidentStatus.IsVisible", Operator.Equal));
 					break;
-				case ManagedListType.IncidentIncidentPriorities:
+				case ManagedListType.IncidentPriority:
 					items = OccurrenceIncidentPriorityList.GetOccurrenceIncidentPriorityList(new SimpleCondition("OccurrenceIncidentPriority.IsVisible", Operator.Equal));
 					break;
-				case ManagedListType.Persons:
+				case ManagedListType.Person:
 					// Persons are filtered on not being deleted instead of on IsVisible.
 					items = PersonLookupList.GetPersonLookupList(new SimpleCondition("Person.IsPersonDeleted", Operator.NotEqual));
 					break;
-				case ManagedListType.ReportTypes:
+				case ManagedListType.OccurrenceReportType:
 					items = ReportTypesList.GetReportTypesList(new SimpleCondition("ReportType.IsVisible", Operator.Equal));
 					break;
-				case ManagedListType.IncidentIncidentSourceTypes:
+				case ManagedListType.NonConformanceSource:
 					items = IncidentSourceTypesList.GetIncidentSourceTypesList(new SimpleCondition("IncidentSourceType.IsVisible", Operator.Equal));
 					isHierarchical = true;
 					break;
-				case ManagedListType.IncidentSeverities:
+				case ManagedListType.NonConformanceSeverity:
 					items = SeveritiesList.GetSeveritiesList(new SimpleCondition("Severity.IsVisible", Operator.Equal));
 					break;
-				case ManagedListType.IncidentStatuses:
+				case ManagedListType.NonConformanceStatus:
 					items = IncidentStatusList.GetIncidentStatusList(new SimpleCondition("IncidentStatus.IsVisible", Operator.Equal));
 					break;
-				case ManagedListType.AuditAuditStatuses:
+				case ManagedListType.AuditStatus:
 					items = AuditStatusLookupList.GetAuditStatusLookupList(new SimpleCondition("AuditStatus.IsVisible", Operator.Equal));
 					break;
-				case ManagedListType.DocumentDocumentTypes:
+				case ManagedListType.DocumentType:
 					items = DocumentTypeList.GetDocumentTypeList(new SimpleCondition("DocumentType.IsVisible", Operator.Equal));
 					isHierarchical = true;
 					break;
-				case ManagedListType.AuditAuditCategories:
+				case ManagedListType.AuditCalendarCategory:
 					items = AuditCategoryList.GetAuditCategoryList(new SimpleCondition("AuditCategory.IsVisible", Operator.Equal));
 					isHierarchical = true;
 					break;
-				case ManagedListType.ZLocations:
+				case ManagedListType.Location:
 					items = LocationsList.GetLocationsList(new SimpleCondition("Location.IsVisible", Operator.Equal));
 					isHierarchical = true;
 					break;
-				case ManagedListType.ZSupplierCategories:
+				case ManagedListType.SupplierCategory:
 					items = SupplierCategoryList.GetSupplierCategoryList(new SimpleCondition("SupplierCategory.IsVisible", Operator.Equal));
 					break;
-				case ManagedListType.ZTitles:
+				case ManagedListType.Title:
 					items = TitleList.GetTitleList(new SimpleCondition("Title.IsVisible", Operator.Equal));
 					break;
 				// Work order numbers, customer references, standard items, user-defined field 2
 				// and product services have no case in ChangeResolver, so their timestamp is
 				// always MaxValue.
-				case ManagedListType.IncidentWorkOrderNumbers:
+				case ManagedListType.WorkOrderNumber:
 					items = WorkOrderNumberList.GetWorkOrderNumberList(new SimpleCondition("WorkOrderNumber.IsVisible", Operator.Equal));
 					isHierarchical = true;
 					break;
-				case ManagedListType.IncidentCustomerReferences:
+				case ManagedListType.CustomerReference:
 					items = CustomerReferenceList.GetCustomerReferenceList(new SimpleCondition("CustomerReference.IsVisible", Operator.Equal));
 					isHierarchical = true;
 					break;
-				case ManagedListType.EquipmentStandardItems:
+				case ManagedListType.StandardItem:
 					items = StandardItemsList.GetStandardItemsList(new SimpleCondition("StandardItem.IsVisible", Operator.Equal));
 					isHierarchical = true;
 					break;
-				case ManagedListType.IncidentIncidentIUserDefinedField2:
+				case ManagedListType.IncidentUserDefinedField2:
 					items = IncidentUserDefinedField2sList.GetIncidentUserDefinedField2sList(new SimpleCondition("IncidentUserDefinedField2.IsVisible", Operator.Equal));
 					isHierarchical = true;
 					break;
-				case ManagedListType.IncidentIncidentProductServices:
+				case ManagedListType.ProductService:
 					items = ProductServicesList.GetProductServicesList(new SimpleCondition("ProductServiceView.IsVisible", Operator.Equal));
 					isHierarchical = true;
 					break;
-				case ManagedListType.DynamicReferenceListItems:
+				case ManagedListType.ReferenceList:
 					if (!string.IsNullOrEmpty(dynamicListName))
 					{
 						int id;

@@ -136,7 +136,7 @@ namespace IxteLin.Core.Utils.ManagedLists
 					list = OccurrenceIncidentPriorityList.GetOccurrenceIncidentPriorityList(new SimpleCondition("OccurrenceIncidentPriority.Name", Operator.Equal, new object[] { fullPath }));
 					errorMessage = ErrorStrings.IncidentPriorityCannotBeResolvedError;
 					break;
-				case ManagedListType.ReportType:
+				case ManagedListType.OccurrenceReportType:
 					list = ReportTypeLookupList.GetReportTypeLookupList(new SimpleCondition("ReportType.Name", Operator.Equal, new object[] { fullPath }));
 					errorMessage = ErrorStrings.ReportTypeNameCannotBeResolvedError;
 					break;
@@ -160,7 +160,7 @@ namespace IxteLin.Core.Utils.ManagedLists
 					list = DocumentTypeList.GetDocumentTypeList(new SimpleCondition("DocumentType.CalculatedPath", Operator.Equal, new object[] { fullPath }));	
 					errorMessage = ErrorStrings.DocumentTypeCannotBeResolvedError;
 					break;
-				case ManagedListType.AuditCalendar:
+				case ManagedListType.AuditCalendarCategory:
 					list = AuditCategoryList.GetAuditCategoryList(new SimpleCondition("AuditCategory.CalculatedPath", Operator.Equal, new object[] { fullPath }));
 					errorMessage = ErrorStrings.AuditCalendarCannotBeResolvedError;
 					break;
@@ -182,7 +182,7 @@ namespace IxteLin.Core.Utils.ManagedLists
 					list = StandardItemsList.GetStandardItemsList(new SimpleCondition("StandardItem.CalculatedPath", Operator.Equal, new object[] { fullPath }));
 					errorMessage = string.Format(ErrorStrings.StandardItemCannotBeResolvedError, fullPath);
 					break;
-				case ManagedListType.ProductServices:
+				case ManagedListType.ProductService:
 					list = ProductServicesList.GetProductServicesList(new SimpleCondition("ProductServiceView.CalculatedPath", Operator.Equal, new object[] { fullPath }));
 					errorMessage = string.Format(ErrorStrings.ProductServiceCannotBeResolvedError, fullPath);
 					break;
@@ -455,7 +455,7 @@ namespace IxteLin.Core.Utils.ManagedLists
 					return CustomerReference.GetCustomerReference(id);
 				case ManagedListItemType.StandardItem:
 					return StandardItem.GetStandardItem(id);
-				case ManagedListItemType.ProductServices:
+				case ManagedListItemType.ProductService:
 					return ProductService.GetProductService(id);
 				case ManagedListItemType.IncidentUserDefinedField2:
 					return IncidentUserDefinedField2.GetIncidentUserDefinedField2(id);
