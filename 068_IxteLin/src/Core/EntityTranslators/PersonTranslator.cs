@@ -142,7 +142,7 @@ namespace IxteLin.Core.EntityTranslators
                 {
                     // A missing item only means that this level must be created. Every other fault
                     // propagates.
-                    if (fex.Detail.FaultCode != ServiceFaultCode.ItemNotFoundInManagedList)
+                    if (fex.Detail.FaultCode != ServiceFaultCode.InstanceNotFoundError)
                     {
                         throw;
                     }
@@ -186,7 +186,7 @@ namespace IxteLin.Core.EntityTranslators
             }
             catch (FaultException<ServiceFault> fex)
             {
-                if (fex.Detail.FaultCode != ServiceFaultCode.ItemNotFoundInManagedList)
+                if (fex.Detail.FaultCode != ServiceFaultCode.InstanceNotFoundError)
                 {
                     throw;
                 }
@@ -288,7 +288,7 @@ namespace IxteLin.Core.EntityTranslators
                     }
                     catch (FaultException<ServiceFault> fex)
                     {
-                        if (fex.Detail.FaultCode != ServiceFaultCode.ItemNotFoundInManagedList)
+                        if (fex.Detail.FaultCode != ServiceFaultCode.InstanceNotFoundError)
                         {
                             throw;
                         }
