@@ -3,7 +3,7 @@ using System.Runtime.Serialization;
 namespace IxteLin.Contracts.Data
 {
 	/// <summary>
-	/// Values run without gaps from 0 to 28. Numbers 20 to 24 are shared with ManagedListItemType,
+	/// Values run without gaps from 0 to 93. Numbers 20 to 24 are shared with ManagedListItemType,
 	/// so none of them may change alone.
 	/// </summary>
 	[DataContractAttribute(Namespace = "http://www.servicehost.example/IxteLin/v1.2/")]
