@@ -56,6 +56,17 @@ namespace OblaVo.Bacchus.BusinessObjects.Audits
 			get { return mRaiseAsIncident; }
 		}
 
+		public override void ApplyValues(IReferenceItem fromItem)
+		{
+			// The flag comes from a read-only or an edited category, before the base apply
+			// raises EndUpdate.
+			if (fromItem is ROAuditCategory)
+				mRaiseAsIncident = ((ROAuditCategory)fromItem).RaiseAsIncident;
+			else if (fromItem is AuditCategory)
+				mRaiseAsIncident = ((AuditCategory)fromItem).RaiseAsIncident;
+			base.ApplyValues(fromItem);
+		}
+
 		internal static ROAuditCategory GetROAuditCategory(SafeDataReader reader, bool textBased)
 		{
 			ROAuditCategory cat = new ROAuditCategory();

@@ -209,5 +209,20 @@ namespace OblaVo.Bacchus.BusinessObjects.Audits.Tests
 
 			Assert.Equal(Path.Combine(Path.GetDirectoryName(new Uri(typeof(AuditTests).Assembly.CodeBase).LocalPath), "OblaVo.Bacchus.BusinessObjects.Incidents.dll"), e.FileName);
 		}
+
+		[Fact]
+		public void AuditCategoryLookup_EditedCategory_ShowsWhetherItRaisesAnIncident()
+		{
+			var lookup = AuditCategoryLookupList.NewAuditCategoryLookupList();
+			var category = AuditCategory.NewAuditCategory();
+			category.Name = "Supplier";
+			lookup.ChannelNotification(new global::Observer.ChannelEvent(null, "AuditCategory", "Added", category));
+			Assert.False(lookup[0].RaiseAsIncident);
+
+			category.RaiseAsIncident = true;
+			lookup.ChannelNotification(new global::Observer.ChannelEvent(null, "AuditCategory", "Updated", category));
+
+			Assert.True(lookup[0].RaiseAsIncident);
+		}
 	}
 }
