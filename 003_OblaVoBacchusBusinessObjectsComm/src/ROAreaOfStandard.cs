@@ -61,6 +61,17 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
 			}
 		}
 
+		public override void ApplyValues(IReferenceItem fromItem)
+		{
+			// The sort order comes from a read-only or an edited area, before the base apply
+			// raises EndUpdate.
+			if (fromItem is ROAreaOfStandard)
+				this.mSortOrder = ((ROAreaOfStandard)fromItem).SortOrder;
+			else if (fromItem is AreaOfStandard)
+				this.mSortOrder = ((AreaOfStandard)fromItem).SortOrder;
+			base.ApplyValues(fromItem);
+		}
+
 		public new static QueryBuilder.FieldCollection GetSelectProperties()
 		{
 			// SortOrder is added after the base fields. The positional Fetch reads it at index 4,

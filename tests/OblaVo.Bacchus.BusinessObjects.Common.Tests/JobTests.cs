@@ -121,6 +121,21 @@ namespace OblaVo.Bacchus.BusinessObjects.Common.Tests
 			Assert.False(File.Exists("outside.bin"));
 		}
 
+		[Fact]
+		public void AreaOfStandardLookup_EditedArea_ShowsItsNewSortOrder()
+		{
+			var lookup = AreaOfStandardLookupList.NewAreaOfStandardLookupList();
+			var area = AreaOfStandard.NewAreaOfStandard();
+			area.Name = "Clause 4";
+			area.SortOrder = 1;
+			lookup.ChannelNotification(new global::Observer.ChannelEvent(null, "AreaOfStandard", "Added", area));
+
+			area.SortOrder = 2;
+			lookup.ChannelNotification(new global::Observer.ChannelEvent(null, "AreaOfStandard", "Updated", area));
+
+			Assert.Equal(2, lookup[0].SortOrder);
+		}
+
 		/// <summary>The client's side of an upload: hands out a local file in portions.</summary>
 		private class FileProvider : IContentProvider
 		{
