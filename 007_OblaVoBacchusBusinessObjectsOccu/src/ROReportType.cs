@@ -129,6 +129,36 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences
             Notify("EndUpdate", this);
         }
 
+        public override void ApplyValues(IReferenceItem fromItem)
+        {
+            // The form, sequences, template and managed flag come from a read-only or an edited
+            // type, before the base apply raises EndUpdate.
+            ROReportType fromRO = fromItem as ROReportType;
+            if (fromRO != null)
+            {
+                mReportFormID = fromRO.ReportFormID;
+                mReportFormDescription = fromRO.ReportFormDescription;
+                mReportFormIsArchived = fromRO.ReportFormIsArchived;
+                mReportFormIsActive = fromRO.ReportFormIsActive;
+                mOccurrenceNumberSequenceID = fromRO.OccurrenceNumberSequenceID;
+                mIncidentNumberSequenceID = fromRO.IncidentNumberSequenceID;
+                mIncidentTemplateID = fromRO.IncidentTemplateID;
+                mManagedType = fromRO.ManagedType;
+            }
+            ReportType fromType = fromItem as ReportType;
+            if (fromType != null)
+            {
+                mReportFormID = fromType.ReportFormID;
+                mReportFormIsArchived = fromType.ReportFormIsArchived;
+                mReportFormIsActive = fromType.ReportFormIsActive;
+                mOccurrenceNumberSequenceID = fromType.OccurrenceNumberSequenceID;
+                mIncidentNumberSequenceID = fromType.IncidentNumberSequenceID;
+                mIncidentTemplateID = fromType.IncidentTemplateID;
+                mManagedType = fromType.ManagedType;
+            }
+            base.ApplyValues(fromItem);
+        }
+
         #endregion
 
         #region Protected/Internal Methods

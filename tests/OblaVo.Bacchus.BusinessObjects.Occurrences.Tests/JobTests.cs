@@ -184,5 +184,22 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences.Tests
 			Assert.True(incident.IsNew);
 			Assert.Equal("Spill in bay 4", incident.Title);
 		}
+
+		[Fact]
+		public void ReportTypeLookup_AddedThenEditedType_ShowsItsFormAndNumberSequences()
+		{
+			var lookup = ReportTypeLookupList.NewReportTypeLookupList();
+			var type = ReportType.NewReportType();
+			type.Name = "Near miss";
+			type.ReportFormID = 4;
+			type.OccurrenceNumberSequenceID = 3;
+			lookup.ChannelNotification(null, "ReportType", new ObserverEventArgs("Added", type));
+			Assert.Equal(4, lookup[0].ReportFormID);
+
+			type.IncidentNumberSequenceID = 5;
+			lookup.ChannelNotification(null, "ReportType", new ObserverEventArgs("Updated", type));
+
+			Assert.Equal(new[] { 3, 5 }, new[] { lookup[0].OccurrenceNumberSequenceID, lookup[0].IncidentNumberSequenceID });
+		}
 	}
 }
