@@ -51,6 +51,7 @@ namespace OblaVo.Bacchus.BusinessObjects.Common
         private ROPerson(PersonBase fromItem)
             : base(fromItem)
         {
+            ApplyValues(fromItem);
         }
 
         #endregion
