@@ -33,5 +33,9 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences.Templates.Ownership {
 			return obj;
 		}
 		#endregion
+        protected override OccurrenceIncidentTemplateStageLocationActionOwner PopulateChildObject(SafeDataReader reader)
+        {
+            return OccurrenceIncidentTemplateStageLocationActionOwner.GetOccurrenceIncidentTemplateStageLocationActionOwner(reader);
+        }
     }
 }

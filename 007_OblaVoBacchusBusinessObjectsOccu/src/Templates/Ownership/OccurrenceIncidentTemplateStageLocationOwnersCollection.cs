@@ -32,5 +32,9 @@ namespace OblaVo.Bacchus.BusinessObjects.Occurrences.Templates.Ownership {
 			return obj;
 		}
 		#endregion
+        protected override OccurrenceIncidentTemplateStageLocationOwner PopulateChildObject(SafeDataReader reader)
+        {
+            return OccurrenceIncidentTemplateStageLocationOwner.GetOccurrenceIncidentTemplateStageLocationOwner(reader);
+        }
     }
 }
