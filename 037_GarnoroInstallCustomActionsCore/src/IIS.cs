@@ -162,8 +162,9 @@ namespace Garnoro.Install.CustomActions.Core
             int port;
             int.TryParse( portstring, out port );
 
-            // The port follows the host name when GQ_SERVERPORT holds one.
-            String url = "http://" + hostname + (port > 0 ? ":" + port : "") + "/LorbeLia/Default.aspx";
+            // Only the host name goes into the URL, so a port other than the default must be part
+            // of GQ_APPSERVER.
+            String url = "http://" + hostname + "/LorbeLia/Default.aspx";
             String error = "";
 
             if (TestWebRequest( url, ref error ))

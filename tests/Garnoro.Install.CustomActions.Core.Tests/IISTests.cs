@@ -43,7 +43,7 @@ public class IISTests
     }
 
     [Fact]
-    public void TestConnection_ReachesTheServerOnItsPort_AndReportsAnHttpError()
+    public void TestConnection_ReachesTheWebServerNamedWithItsPort_AndReportsAnHttpError()
     {
         int port = FreePort();
         HttpListener listener = new HttpListener();
@@ -62,8 +62,8 @@ public class IISTests
             }
         });
         Session session = new Session();
-        session["GQ_APPSERVER"] = "127.0.0.1";
-        session["GQ_SERVERPORT"] = port.ToString();
+        session["GQ_APPSERVER"] = "127.0.0.1:" + port;
+        session["GQ_SERVERPORT"] = "8090";
 
         IIS.TestConnection(session);
         Assert.Equal("", session["GQ_SERVEROK"]);
@@ -73,6 +73,6 @@ public class IISTests
         Assert.Equal("Yes", session["GQ_SERVEROK"]);
         Assert.Equal("", session["GQ_ServerError"]);
         Assert.Equal(new[] { "/LorbeLia/Default.aspx", "/LorbeLia/Default.aspx" }, asked);
-        Assert.Equal("ActionStart: TestConnection: Successfully connected to the Q-Pulse server running on 127.0.0.1", session.Messages[1]);
+        Assert.Equal("ActionStart: TestConnection: Successfully connected to the Q-Pulse server running on 127.0.0.1:" + port, session.Messages[1]);
     }
 }
