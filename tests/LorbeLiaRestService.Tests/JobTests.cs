@@ -84,6 +84,13 @@ namespace LorbeLiaRestService.Tests
 		}
 
 		[Fact]
+		public void AttachmentFeed_ForADocumentWithNoAttachmentsArray_HasNoItems()
+		{
+			var feed = new DocumentFeedFormatter().GetFeedForAttachments(new FixedSession(), "WI-1/A", "Attachments", new Uri(ServicePath), Revision("WI-1/A", "3", null));
+			Assert.Empty(feed.Feed.Items);
+		}
+
+		[Fact]
 		public void RevisionAttachment_WithSeveralAndNoIndex_IsChosenFromALinkToEach()
 		{
 			var revision = Revision("WI-1/A", "3", new AttachmentContract { AttachmentID = 4, DisplayFileName = "plan.pdf" }, new AttachmentContract { AttachmentID = 5, DisplayFileName = "seal & gasket.dwg" });

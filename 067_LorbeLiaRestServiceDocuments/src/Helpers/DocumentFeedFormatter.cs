@@ -177,8 +177,8 @@ namespace LorbeLiaRestService.Documents.Helpers
             var syndItems = new List<SyndicationItem>();
 
             // Every attachment becomes a syndication item, in the order given, with no index
-            // selection.
-            foreach (AttachmentContract item in document.Attachments)
+            // selection; a null array gives an empty feed.
+            foreach (AttachmentContract item in document.Attachments ?? new AttachmentContract[0])
             {
                 syndItems.Add(GetItemFeedForDocumentAttachment(session, document.DocumentNumber, item));
             }
