@@ -797,9 +797,9 @@ namespace OblaVo.Bacchus.BusinessObjects.Audits.Utils
 
         public static bool IsSeriesInfoMatched(string currentSeriesInfo, string recurrenceFormSeriesInfo)
         {
-            // Only the part of the series text before EXDATE is compared. Text without EXDATE
-            // compares as empty.
-            string currentAuditSeriesInfo = !string.IsNullOrEmpty(currentSeriesInfo) && currentSeriesInfo.Contains(ExDate) ? currentSeriesInfo.Substring(0, currentSeriesInfo.IndexOf(ExDate, StringComparison.Ordinal)).Trim() : string.Empty;
+            // Only the part of the series text before EXDATE is compared; text without EXDATE
+            // is compared whole.
+            string currentAuditSeriesInfo = string.IsNullOrEmpty(currentSeriesInfo) ? string.Empty : (currentSeriesInfo.Contains(ExDate) ? currentSeriesInfo.Substring(0, currentSeriesInfo.IndexOf(ExDate, StringComparison.Ordinal)) : currentSeriesInfo).Trim();
             return currentAuditSeriesInfo == recurrenceFormSeriesInfo.Trim();
         }
     }
