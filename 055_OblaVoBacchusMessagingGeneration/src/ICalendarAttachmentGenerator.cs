@@ -112,8 +112,8 @@ namespace OblaVo.Bacchus.Messaging.Generation {
             iCalText.AppendLine();
             iCalText.AppendFormat(ICalendarStrings.SSequenceNoEntry, fieldMappings.SequenceNumber);
             iCalText.AppendLine();
-            // The UID is built from the record, so repeat sends for the same record object share
-            // one UID.
+            // The UID is built from the record's type and ID, so repeat sends for the same record
+            // share one UID even when it was loaded again.
             iCalText.AppendFormat(ICalendarStrings.SUIDEntry, GetUID(data));
             iCalText.AppendLine();
             iCalText.AppendLine(ICalendarStrings.SEndEventEntry);
@@ -248,9 +248,10 @@ namespace OblaVo.Bacchus.Messaging.Generation {
             // The data object must expose an int ID property; if it is missing, the null cannot be
             // cast to int and this throws.
             int id = (int)GetData("ID", data);
-            int hashCode = data.GetHashCode();
             string className = data.GetType().Name;
-            return string.Format("{0}-{1}-{2}", className, hashCode, id);
+            // Built from the type and ID only, so every load of the record gives the same UID. The
+            // ID fills the middle part too, keeping the Type-ID-ID form of events already sent.
+            return string.Format("{0}-{1}-{1}", className, id);
         }
 
         private static string GetNonRequiredString(string field, object data) {

@@ -175,6 +175,21 @@ namespace OblaVo.Bacchus.Messaging.Generation.Tests
 			Assert.Null(ICalendarAttachmentGenerator.GenerateICalendarAttachment(Mappings(), doc, GotoInclude.None, null, null, null, null));
 		}
 
+		private class ReviewMeeting
+		{
+			public int ID { get; set; }
+			public string Title { get; set; }
+			public DateTime ReviewDate { get; set; }
+		}
+
+		[Fact]
+		public void CalendarUid_OfTheSameRecordLoadedTwice_IsTheSame()
+		{
+			Func<string> uid = () => ICalendarAttachmentGenerator.GenerateICalendarAttachment(Mappings(), new ReviewMeeting { ID = 7, Title = "Fire plan", ReviewDate = new DateTime(2030, 5, 6) },
+				GotoInclude.None, null, null, null, null).GetFileData().ReadAll().Split('\n').Single(l => l.StartsWith("UID:"));
+			Assert.Equal(uid(), uid());
+		}
+
 		[Fact]
 		public void CalendarDates_TimedStartWithoutEndOrDurationFields_IsAllDay()
 		{
