@@ -339,6 +339,10 @@ namespace Velnozo.Threading
 		private int mMaxThreads = (GetMaxThreadPoolThreads()) / 10;
 		private int mMaxPayloads = int.MaxValue;
 		private int mProcessedPayloads;
+		/// <summary>
+		/// Guards CurrentPayloads, which caller threads raise and both processor threads lower.
+		/// </summary>
+		private readonly object mPayloadCountLock = new object();
 
 		#region Queue management members
 		/// <summary>
@@ -570,16 +574,19 @@ namespace Velnozo.Threading
 			// Once CurrentPayloads reaches MaxPayloads the payload is refused, nothing is queued
 			// and false is returned, so callers must check the result. CurrentPayloads only falls
 			// again on response completion or ServiceAgentNoLongerActive.
-			if( CurrentPayloads < MaxPayloads )
+			lock( mPayloadCountLock )
 			{
-				// add to the RequestQueue
-				mRequestQueue.Enqueue( p, p.Priority );
-				OnRequestQueueLengthChange();
+				if( CurrentPayloads < MaxPayloads )
+				{
+					// add to the RequestQueue
+					mRequestQueue.Enqueue( p, p.Priority );
+					OnRequestQueueLengthChange();
 
-				// tell any listeners that a request was queued
-				mRequestQueueWaitHandle.Set();
-				CurrentPayloads++;
-				return true;
+					// tell any listeners that a request was queued
+					mRequestQueueWaitHandle.Set();
+					CurrentPayloads++;
+					return true;
+				}
 			}
 
 			return false;
@@ -651,7 +658,10 @@ namespace Velnozo.Threading
 
 			// The count drops after the callback, so the payload still counts against MaxPayloads
 			// while the agent handles its result.
-			CurrentPayloads--;
+			lock( mPayloadCountLock )
+			{
+				CurrentPayloads--;
+			}
 			OnProcessedPayloads();
 			OnProcessingTime( p );
 		}
@@ -659,7 +669,10 @@ namespace Velnozo.Threading
 		private void ServiceAgentNoLongerActive()
 		{
 			// Frees a slot for a payload whose agent is gone and will get no callback.
-			CurrentPayloads--;
+			lock( mPayloadCountLock )
+			{
+				CurrentPayloads--;
+			}
 		}
 		#endregion
 

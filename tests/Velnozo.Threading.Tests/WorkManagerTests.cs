@@ -109,5 +109,31 @@ namespace Velnozo.Threading.Tests
 				bwm.Dispose();
 			}
 		}
+
+		[Fact]
+		public void PayloadsSubmittedFromManyThreadsStopExactlyAtMaxPayloads()
+		{
+			var registry = new ServiceAgentRegistry();
+			var bwm = new BackgroundWorkManager(registry) { MaxPayloads = 1000 };
+			var agent = new GenericWorkResponseAgent(registry);
+			var accepted = 0;
+			var threads = new List<Thread>();
+			using (var start = new Barrier(8))
+			{
+				for (var t = 0; t < 8; t++)
+					threads.Add(new Thread(() =>
+					{
+						start.SignalAndWait();
+						for (var i = 0; i < 500; i++)
+							if (bwm.SubmitPayload(new Payload(RequestPriority.Normal, new InstanceWorkMethodProxyContext(new Work(), "Echo"), agent.Guid, Callback, "x")))
+								Interlocked.Increment(ref accepted);
+					}));
+				threads.ForEach(t => t.Start());
+				threads.ForEach(t => t.Join());
+			}
+			Assert.Equal(1000, accepted);
+			Assert.Equal(1000, bwm.CurrentPayloads);
+			bwm.Dispose();
+		}
 	}
 }
