@@ -179,6 +179,17 @@ namespace Velnozo.SQL.Tests
 			}));
 		}
 
+		[Fact]
+		public void DateUpToADayOrAPeriod_RunsToTheEndOfIt()
+		{
+			Assert.Equal("T1.[Raised] < '20240306'", Where(q => new Expression(q["Incident.Raised"], Operator.UpTo, new DateTime(2024, 3, 5))));
+			Assert.Equal("T1.[Raised] < '20240401'", Where(q =>
+			{
+				q.QueryBuilder.PeriodRanges = new Dictionary<int, DateTimeRange> { { 5, new DateTimeRange(new DateTime(2024, 1, 1), new DateTime(2024, 3, 31)) } };
+				return new Expression(q["Incident.Raised"], Operator.UpTo, new Constant(new Period(Period.ThisEra, 5)));
+			}));
+		}
+
 		enum Level : short { High = 3 }
 
 		static Expression Eq(Term lhs, Term rhs)

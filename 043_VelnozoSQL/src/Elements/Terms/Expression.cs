@@ -286,6 +286,10 @@ namespace Velnozo.SQL.Elements.Terms {
 					if (DataKind != global::OblaVo.Utilities.DataKind.DateTime)
 						return QueryBuilder.NormWithin(this);
 					break;
+				// Up to and since include their bound, so they take the <= and >= paths, which
+				// widen a day or a period to its end.
+				case Operator.UpTo: return new Expression(Operator.NotGreaterThan, Terms.ToArray()) { Quantifier = Quantifier }.Norm;
+				case Operator.Since: return new Expression(Operator.NotLessThan, Terms.ToArray()) { Quantifier = Quantifier }.Norm;
 			}
 			var normalized = this;
 
