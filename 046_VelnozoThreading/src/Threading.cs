@@ -1091,21 +1091,22 @@ namespace Velnozo.Threading
 				callbackMethod, types, dataList ) );
 		}
 
-		public void DoBackgroundWorkQueued(RequestPriority priority, string assemblyName, string className, string methodName, bool isStatic, Guid serviceAgentGuid, ServiceAgentContext callbackMethod, params object[] dataList)
+		public bool DoBackgroundWorkQueued(RequestPriority priority, string assemblyName, string className, string methodName, bool isStatic, Guid serviceAgentGuid, ServiceAgentContext callbackMethod, params object[] dataList)
 		{
-			DoBackgroundWorkQueued( priority, new WorkMethodProxyContext( assemblyName, className, methodName, isStatic ), serviceAgentGuid, callbackMethod, null, dataList );
+			return DoBackgroundWorkQueued( priority, new WorkMethodProxyContext( assemblyName, className, methodName, isStatic ), serviceAgentGuid, callbackMethod, null, dataList );
 		}
 
-		public void DoBackgroundWorkQueued(RequestPriority priority, ProxyContextBase workContext, Guid serviceAgentGuid, ServiceAgentContext callbackMethod, params object[] dataList)
+		public bool DoBackgroundWorkQueued(RequestPriority priority, ProxyContextBase workContext, Guid serviceAgentGuid, ServiceAgentContext callbackMethod, params object[] dataList)
 		{
-			DoBackgroundWorkQueued(priority, workContext, serviceAgentGuid, callbackMethod, null, dataList);
+			return DoBackgroundWorkQueued(priority, workContext, serviceAgentGuid, callbackMethod, null, dataList);
 		}
 
-		public void DoBackgroundWorkQueued( RequestPriority priority, ProxyContextBase workContext, Guid serviceAgentGuid,
+		public bool DoBackgroundWorkQueued( RequestPriority priority, ProxyContextBase workContext, Guid serviceAgentGuid,
 			ServiceAgentContext callbackMethod, Type[] typeList, params object[] dataList )
 		{
-			// Subject to the MaxPayloads limit in BackgroundWorkManager.SubmitPayload.
-			mBackgroundWorkManager.SubmitPayload(new Payload(priority, workContext, serviceAgentGuid, callbackMethod, typeList, dataList));
+			// Subject to the MaxPayloads limit in BackgroundWorkManager.SubmitPayload: false means
+			// the work was refused and will never run or call back.
+			return mBackgroundWorkManager.SubmitPayload(new Payload(priority, workContext, serviceAgentGuid, callbackMethod, typeList, dataList));
 		}
 
 		/// <summary>

@@ -111,6 +111,18 @@ namespace Velnozo.Threading.Tests
 		}
 
 		[Fact]
+		public void QueuedWorkPastMaxPayloadsIsReportedAsRefused()
+		{
+			using (var wm = new WorkManager { MaxPayloads = 1 })
+			{
+				var agent = new GenericWorkResponseAgent(wm.MyServiceAgentRegistry);
+				var work = new InstanceWorkMethodProxyContext(new Work(), "Echo");
+				Assert.True(wm.DoBackgroundWorkQueued(RequestPriority.Normal, work, agent.Guid, Callback, "x"));
+				Assert.False(wm.DoBackgroundWorkQueued(RequestPriority.Normal, work, agent.Guid, Callback, "y"));
+			}
+		}
+
+		[Fact]
 		public void PayloadsSubmittedFromManyThreadsStopExactlyAtMaxPayloads()
 		{
 			var registry = new ServiceAgentRegistry();
