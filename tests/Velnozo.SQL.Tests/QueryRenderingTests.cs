@@ -190,6 +190,26 @@ namespace Velnozo.SQL.Tests
 			}));
 		}
 
+		/// <summary>
+		/// A condition on a column of the subquery of a root query over Incident IDs, as quantified conditions need.
+		/// </summary>
+		static string SubqueryWhere(Func<SelectQuery, Term> condition)
+		{
+			var root = new SelectQuery(IncidentBuilder());
+			var inner = new SelectQuery(root.QueryBuilder);
+			inner.SelectPath("Incident.ID");
+			root.Where = new Expression(root["Incident.ID"], Operator.In, inner);
+			return Sql(condition(inner));
+		}
+
+		[Fact]
+		public void QuantifiedEmptySysCode_KeepsItsQuantifier()
+		{
+			Assert.Equal(
+				SubqueryWhere(q => new Expression(q["Incident.Status"], Operator.Null) { Quantifier = Quantifier.All } | new Expression(q["Incident.Status"], Operator.Like, string.Empty) { Quantifier = Quantifier.All }),
+				SubqueryWhere(q => new Expression(q["Incident.Status"], Operator.Empty) { Quantifier = Quantifier.All }));
+		}
+
 		enum Level : short { High = 3 }
 
 		static Expression Eq(Term lhs, Term rhs)

@@ -235,17 +235,16 @@ namespace Velnozo.SQL.Elements.Terms {
 			switch (Operator) {
 				case Operator.Empty:
 					var term = Terms[0];
-					Expression isNull = new Expression(term, Operator.Null);
+					Expression isNull = new Expression(term, Operator.Null) { Quantifier = Quantifier };
 					switch (DataKind) {
 						case global::OblaVo.Utilities.DataKind.SysCodeKey:
 						case global::OblaVo.Utilities.DataKind.SysCode:
 							// For these kinds an empty string also counts as empty, not only NULL.
-							return isNull | new Expression(term, Operator.Like, string.Empty);
+							return isNull.Norm | new Expression(term, Operator.Like, string.Empty) { Quantifier = Quantifier }.Norm;
 						case global::OblaVo.Utilities.DataKind.Choice:
-							return isNull | new Expression(term, Operator.Like, string.Empty) |
-							       new Expression(term, Operator.Like, "-1");
+							return isNull.Norm | new Expression(term, Operator.Like, string.Empty) { Quantifier = Quantifier }.Norm |
+							       new Expression(term, Operator.Like, "-1") { Quantifier = Quantifier }.Norm;
 						default:
-							isNull.Quantifier = Quantifier;
 							return isNull.Norm;
 					}
 				case Operator.True: return new Expression(Terms[0], Operator.NotEqual, 0);
