@@ -287,19 +287,19 @@ namespace Velnozo.Threading
 			}
 		}
 
-		internal void BeginWork( RequestPriority priority, Type[] typeList, string assemblyName, string className, string methodName, bool isStatic, ServiceAgent serviceAgent, params object[] dataList )
+		internal bool BeginWork( RequestPriority priority, Type[] typeList, string assemblyName, string className, string methodName, bool isStatic, ServiceAgent serviceAgent, params object[] dataList )
 		{
 			var workProxy = CreateProxyContext( assemblyName, className, methodName, isStatic );
-			BeginWork( priority, workProxy, serviceAgent, typeList, dataList );
+			return BeginWork( priority, workProxy, serviceAgent, typeList, dataList );
 		}
 
-		internal void BeginWork( RequestPriority priority, ProxyContextBase workProxy, ServiceAgent serviceAgent, params object[] dataList )
+		internal bool BeginWork( RequestPriority priority, ProxyContextBase workProxy, ServiceAgent serviceAgent, params object[] dataList )
 		{
 			// Null types make Payload derive them from the arguments' runtime types.
-			BeginWork( priority, workProxy, serviceAgent, null, dataList );
+			return BeginWork( priority, workProxy, serviceAgent, null, dataList );
 		}
 
-		internal void BeginWork( RequestPriority priority, ProxyContextBase workProxy, ServiceAgent serviceAgent,
+		internal bool BeginWork( RequestPriority priority, ProxyContextBase workProxy, ServiceAgent serviceAgent,
 								Type[] typeList, params object[] dataList )
 		{
 			// register the service agent to say it is being used for a request
@@ -307,7 +307,15 @@ namespace Velnozo.Threading
 
 			// GenericWorkServiceAgent declares a method with this callback name, so
 			// ServiceAgentManager can find it on that agent by name.
-			mBackgroundWorkManager.SubmitPayload( new Payload( priority, workProxy, serviceAgent.Guid, new ServiceAgentContext( GenericWorkResponseAgent.CallbackMethodName ), typeList, dataList ) );
+			if( !mBackgroundWorkManager.SubmitPayload( new Payload( priority, workProxy, serviceAgent.Guid, new ServiceAgentContext( GenericWorkResponseAgent.CallbackMethodName ), typeList, dataList ) ) )
+			{
+				// Refused at MaxPayloads: no result will come, so the agent is released and its
+				// Guid dropped here, as ProcessPayloadResult does once a result is handled.
+				serviceAgent.UnRegister();
+				mServiceAgents.Remove( serviceAgent.Guid );
+				return false;
+			}
+			return true;
 		}
 	}
 
